@@ -1,0 +1,10 @@
+public class BramstGroupBtn : GroupButton
+{
+	protected override void OnClicked()
+	{
+		FacadeMgr.BoardMessage(Commands.ShowBramstType, this, new object[]
+		{
+			Utility.CTInt(base.name)
+		});
+	}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class DonDestroy : MonoBehaviour {
+    void Start () {
+        DontDestroyOnLoad(this);
+	}
+
+}

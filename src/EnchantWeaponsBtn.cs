@@ -1,0 +1,11 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class EnchantWeaponsBtn : GroupButton
+{
+    protected override void OnClicked()
+    {
+        FacadeMgr.BoardMessage(Commands.SelectEnchantPropType, this, Utility.CTInt(this.name));
+    }
+
+}

@@ -1,0 +1,9 @@
+/*
+ * Declares a MonoBehaviour with no fields, so attaching it changes nothing.
+ */
+using UnityEngine;
+
+public class EnviroMirrorPlayer : MonoBehaviour
+{
+
+}

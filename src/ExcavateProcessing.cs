@@ -1,0 +1,9 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Coreui;
+
+public class ExcavateProcessing : ProcessingView<ExcavateProcessing>
+{
+
+
+}

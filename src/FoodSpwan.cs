@@ -1,0 +1,13 @@
+using UnityEngine;
+public class FoodSpwan : MonoBehaviour
+{
+    void Start()
+    {
+
+    }
+
+    void Update()
+    {
+
+    }
+}

@@ -1,0 +1,24 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class GodTimeTrigger : MonoBehaviour
+{
+    Text text;
+    private void Start()
+    {
+        FacadeMgr.AddMessage(Commands.OnSettingChange, this, OnSettingChange);
+        text = GetComponent<Text>();
+        text.text = FacadeMgr.inputMgr.godTime.ToString();
+    }
+
+    void OnSettingChange(object[] parms)
+    {
+        text.text = FacadeMgr.inputMgr.godTime.ToString();
+    }
+
+
+    private void OnDestroy()
+    {
+        FacadeMgr.RemoveMessage(Commands.OnSettingChange, this);
+    }
+}

@@ -1,0 +1,5 @@
+public abstract class HallowMagical:IHallow
+{
+    public CharacterBattleCtrl cbc;
+    public abstract void HallowEffect();
+}

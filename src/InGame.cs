@@ -1,0 +1,6 @@
+public class InGame : MonoSingleton<InGame>
+{
+    protected override void Initialize()
+    {
+    }
+}

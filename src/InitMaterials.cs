@@ -1,0 +1,8 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class InitMaterials : MonoBehaviour
+{
+    public List<Material> materials;
+
+}

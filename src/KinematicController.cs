@@ -1,0 +1,32 @@
+using UnityEngine;
+
+public class KinematicController : StateMachineBehaviour
+{
+    public bool state;
+    public float start;
+    public float end =1f;
+    private CharacterBattleCtrl cbc;
+
+    public override void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
+    {
+        cbc = animator.GetComponent<CharacterBattleCtrl>();
+    }
+
+    public override void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
+    {
+        base.OnStateUpdate(animator, stateInfo, layerIndex);
+        if (stateInfo.normalizedTime >= start && stateInfo.normalizedTime <= end && cbc != null && cbc.rig != null)
+        {
+            cbc.rig.isKinematic = state;
+        }
+    }
+
+    public override void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
+    {
+        base.OnStateExit(animator, stateInfo, layerIndex);
+        if (cbc != null && cbc.rig!=null)
+        {
+            cbc.rig.isKinematic = !state;
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+public class OnFightSlot : MonoBehaviour {
+
+    public Image icon;
+
+}

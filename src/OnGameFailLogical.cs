@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class OnGameFailLogical : BattleController
+{
+    private bool cost = false;
+}

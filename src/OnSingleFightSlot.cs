@@ -1,0 +1,9 @@
+using UnityEngine;
+using UniRx;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+public class OnSingleFightSlot : MonoBehaviour
+{
+
+}

@@ -1,0 +1,99 @@
+using System;
+using System.Collections.Generic;
+using DG.Tweening;
+using UnityEngine;
+
+[Serializable]
+public class PickConfig
+{
+    public PickRateType PickRateType;
+    public Sprite sprite;
+    public int text;
+}
+
+public class PickWaySystem : MUIBase
+{
+    public List<PickConfig> configs;
+    public Transform center;
+    public Transform layout;
+
+    public PickRateType[] testPickRateTypes;
+
+    public static List<GameObject> tpoints = new List<GameObject>();
+
+    private List<GameObject> waycards = new List<GameObject>();
+
+    private string cardPointPath = "PickWaySystem/CardPoint";
+    private string wayCard = "PickWaySystem/WayCard";
+
+    public override void OnAwake()
+    {
+        base.OnAwake();
+        command.AddMessage(Commands.OnWayCardClickFinished, this, OnWayCardClickFinish);
+    }
+
+    void OnWayCardClickFinish(params object[] parms)
+    {
+        gameObject.SetActive(false);
+    }
+
+    [ContextMenu("Test")]
+    public void Test()
+    {
+        Open(testPickRateTypes);
+    }
+    
+    public override void Open(params object[] parms)
+    {
+        base.Open(parms);
+        var rateTypes = (PickRateType[])parms[0];
+        var num = rateTypes.Length;
+        for (var i = 0; i < tpoints.Count; i++)
+        {
+            Destroy(tpoints[i].gameObject);
+        }
+
+        tpoints.ResetCache();
+        waycards.ResetCache();
+        for (var i = 0; i < num; i++)
+        {
+            var point = ResourceMgr.CreateUIPrefab(cardPointPath, layout);
+            tpoints.Add(point);
+        }
+
+        var seq = DOTween.Sequence();
+        seq.AppendInterval(.2f);
+        seq.AppendCallback(() =>
+        {
+            for (var i = 0; i < num; i++)
+            {
+                var card = ResourceMgr.CreateUIPrefab(wayCard, transform);
+                card.transform.position = tpoints[i].transform.position;
+                waycards.Add(card);
+            }
+
+            for (var i = 0; i < waycards.Count; i++)
+            {
+                var pc = (int)rateTypes[i];
+                var wayCard = waycards[i].GetComponent<WayCard>();
+                wayCard.SetView(configs[pc], center, i);
+                wayCard.StartRotation();
+            }
+        });
+        seq.PlayForward();
+    }
+
+    public static Vector3 PickAWayPoint()
+    {
+        if (tpoints.Count > 0)
+        {
+            var index = Utility.RollIndex(0, tpoints.Count);
+            var v = tpoints[index].transform.position;
+            Destroy(tpoints[index]);
+            tpoints.RemoveAt(index);
+            return v;
+        }
+
+        return Vector3.zero;
+    }
+}

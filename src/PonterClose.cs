@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class PonterClose : MonoBehaviour
+{
+    private void OnDisable()
+    {
+        gameObject.SetActive(false);
+    }
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class SaveMgr : MonoBehaviour
+{
+    private void Awake()
+    {
+        DontDestroyOnLoad(this);
+    }
+
+    [ContextMenu("Save")]
+    public void Save()
+    {
+        GameSaveMgr.SaveGame();
+    }
+}

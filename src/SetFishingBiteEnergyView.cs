@@ -1,0 +1,8 @@
+/*
+ * Declares a state behaviour with no overrides, so attaching it does nothing.
+ */
+using UnityEngine;
+
+public class SetFishingBiteEnergyView : StateMachineBehaviour
+{
+}

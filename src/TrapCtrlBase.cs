@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class TrapCtrlBase : MonoBehaviour
+{
+    public virtual void Trigger()
+    {
+    }
+}
