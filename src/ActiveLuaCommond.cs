@@ -1,4 +1,4 @@
-using GameTypes;
+using static GameTypes;
 using UnityEngine;
 
 public class ActiveLuaCommond : MonoBehaviour

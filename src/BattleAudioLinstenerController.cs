@@ -13,7 +13,7 @@ public class BattleAudioLinstenerController : BattleController
             if (mau == null)
             {
                 mau = new GameObject().AddComponent<AudioListener>();
-                Destroy(Camera.main.GetComponent<AudioListener>());
+                Object.Destroy(Camera.main.GetComponent<AudioListener>());
                 _followTarget = mau.gameObject.AddComponent<FollowTarget>();
             }
 

@@ -13,7 +13,7 @@ public class BattleInfoTransition
     public int skillLv;
     public float levelFactor;
     public GameObject fly;
-    public BattleInfoTransition(CharacterBattleCtrl from, CharacterBattleCtrl to, SkillGroupConfig sgc, int skillLv, float levelFactor, GameObject fly)
+    public BattleInfoTransition(CharacterBattleCtrl from, CharacterBattleCtrl to, SkillGroupConfig sgc, int skillLv, float levelFactor, GameObject fly = null)
     {
         this.from = from;
         this.to = to;

@@ -79,7 +79,7 @@ public class BattleSkillTimer
     /// </summary>
     public bool CanDo;
 
-    public BattleSkillTimer(string skillGroup, int level, CharacterBattleCtrl owner)
+    public BattleSkillTimer(string skillGroup, int level, CharacterBattleCtrl owner = null)
     {
         config = SkillGroupConfig.GetConfig(skillGroup);
         accTime = new ReactiveProperty<float>();
@@ -92,7 +92,7 @@ public class BattleSkillTimer
         this.owner = owner;
     }
 
-    public void SetTime(float time,float factor)
+    public void SetTime(float time,float factor = 0)
     {
         this.factor = factor;
         // accTime grows by the gap since the previous call, e.g. calls at 5.0 and 5.5 add 0.5.

@@ -2197,7 +2197,7 @@ public class CharacterBattleCtrl : TargetObjCtrl, IBeHit, IFreezen, ITimeScale, 
     float traceSpeed;
     private float attackFactor;
 
-    public void DoTargetAttack(int actionIndex)
+    public void DoTargetAttack(int actionIndex = 0)
     {
         isNormalAttacking = actionIndex == 0;
 
@@ -2412,7 +2412,7 @@ public class CharacterBattleCtrl : TargetObjCtrl, IBeHit, IFreezen, ITimeScale, 
         currentSendSkill = sgc;
         ShowBattleDialog();
         lastPressPoint = transform.position;
-        if (bst.config.onFinishDo == OnFinishDo.FollowAttack)
+        if (bst.config.onFinishDo == OnFinishDo.ContinueFollowAttack)
         {
             if ((behaviourType == PlayerBehaviourType.MoveToPoint) && this.target == null)
             {
@@ -2771,7 +2771,7 @@ public class CharacterBattleCtrl : TargetObjCtrl, IBeHit, IFreezen, ITimeScale, 
         return cd.Length;
     }
 
-    public bool CheckHpRate(float rate)
+    public bool CheckHpRate(float rate = 0.3f)
     {
         return DeathRate <= rate;
     }
@@ -3720,7 +3720,7 @@ public class CharacterBattleCtrl : TargetObjCtrl, IBeHit, IFreezen, ITimeScale, 
 
     public static bool SkillTypeFilter(SkillConfig skillConfig, GameObject attacker, GameObject target)
     {
-        if (skillConfig.effectType == BuffEffectType.OtherTeam)
+        if (skillConfig.effectType == BuffEffectType.EnemyTeam)
         {
             if (attacker.layer == target.layer)
             {

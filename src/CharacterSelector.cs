@@ -69,7 +69,7 @@ public class CharacterSelector : MUIBase
         currentType.Value = CharacterPickType.All;
         showFightType = (ShowFightType)parms[0];
 
-        if (showFightType == ShowFightType.CampaignMode)
+        if (showFightType == ShowFightType.TeamFightType)
         {
             // parms[1] is read only in campaign mode and gives the slot passed to
             // AddFightCharacter.
@@ -131,7 +131,7 @@ public class CharacterSelector : MUIBase
                     Close();
                 });
             }
-            else if (showFightType == ShowFightType.CampaignMode)
+            else if (showFightType == ShowFightType.TeamFightType)
             {
                 cards[targetKey].btn.onClick.AddListener(delegate
                 {

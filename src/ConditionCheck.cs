@@ -9,14 +9,9 @@ using System;
 using XLua;
 using UnityEngine;
 
-public delegate bool BoolSkillCondtion(CharacterBattleCtrl go);
-public delegate bool EventCondigs();
-public delegate void TirggerCommand(CharacterBattleCtrl cbc);
 public delegate void ProceEvent();
 public delegate void EventProcess();
 public delegate void EventProcessEnd();
-public delegate void ExcutePropInBattle(CharacterBattleCtrl cbc, PropConfig prop);
-public delegate void ExcuteProp(CharacterData chardata, PropConfig prop);
 public delegate void ExcuteCommand(string command);
 public class ConditionMgr
 {

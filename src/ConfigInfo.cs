@@ -378,7 +378,7 @@ public class ConfigInfo:ManagerBase
             {
                 EquipmentForgeConfigs.Add(item.Key, item.Value);
             }
-            else if (item.Value.ForgeType == ForgeType.Medical)
+            else if (item.Value.ForgeType == ForgeType.Medicical)
             {
                 MedicicalForgeConfigs.Add(item.Key, item.Value);
             }

@@ -125,7 +125,7 @@ public class EffectMgr : MonoManagerBase
         return totalTime;
     }
 
-    public static void ScalerAllParticleSystem(GameObject effectobj, float scale, bool scaleTransformLocalPosition)
+    public static void ScalerAllParticleSystem(GameObject effectobj, float scale, bool scaleTransformLocalPosition = false)
     {
         var ps = effectobj.GetComponentsInChildren<ParticleSystem>();
         foreach (var particle in ps)

@@ -1,4 +1,4 @@
-using Config;
+using static Config;
 using HutongGames.PlayMaker;
 using I2.Loc;
 using System;

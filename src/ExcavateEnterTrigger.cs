@@ -1,6 +1,6 @@
 #region Using
 using DG.Tweening;
-using GameTypes;
+using static GameTypes;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 #endregion

@@ -30,7 +30,7 @@ public class FightInterator : MonoBehaviour, IPointerEnterHandler, IPointerExitH
 		});
 
         defaultSprite = icon.sprite;
-        if (showFightType == ShowFightType.OnFightType)
+        if (showFightType == ShowFightType.TeamFightType)
         {
             FacadeMgr.gameData.onfightDatas[index].Subscribe(Value => {
                 if (Value != -1)

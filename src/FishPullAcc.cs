@@ -1,5 +1,5 @@
 using System.Linq;
-using GameTypes;
+using static GameTypes;
 using Lorsario.Scripts.OtherSystem;
 using UnityEngine;
 

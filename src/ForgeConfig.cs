@@ -1,4 +1,4 @@
-using Config;
+using static Config;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -33,7 +33,7 @@ public class ForgeConfig
 
     public SkillConfig GetSkillConfig()
     {
-        return Config.ConfigInfo.GetSkillConfig(combinedProp);
+        return ConfigInfo.GetSkillConfig(combinedProp);
     }
 
     public bool GetRequireProp()

@@ -1976,7 +1976,7 @@ public class GameDataMgr : ManagerBase
         }
     }
 
-    public void ChangeFinishEvent(FinishInfo targetInfo, bool state)
+    public void ChangeFinishEvent(FinishInfo targetInfo, bool state = true)
     {
         if (finishCaches == null)
         {
@@ -3230,7 +3230,7 @@ public class GameDataMgr : ManagerBase
         return equips;
     }
 
-    public void AddPropDataAndEquip(CharacterData player, int slot, string propId, int num, bool NoshowTip = false)
+    public void AddPropDataAndEquip(CharacterData player, int slot, string propId, int num = 1, bool NoshowTip = false)
     {
         EquipData equipData = AddEquipByConfig(propId, num, NoshowTip)[0];
         if (slot >= 1200)
@@ -3249,7 +3249,7 @@ public class GameDataMgr : ManagerBase
     /// </summary>
     /// <param name="propId"></param>
     /// <param name="num"></param>
-    public List<EquipData> AddEquipByConfig(string propId, int num, bool NoshowTip = false, bool showAwardsystem = true, bool skipEncomic = false)
+    public List<EquipData> AddEquipByConfig(string propId, int num = 1, bool NoshowTip = false, bool showAwardsystem = true, bool skipEncomic = false)
     {
         var config = ConfigInfo.GetProp(propId);
         List<EquipData> datas = new List<EquipData>();

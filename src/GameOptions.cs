@@ -394,7 +394,7 @@ public class GameOptions : MonoBehaviour
 
                         awaitingInputOption.currentValue = KeyCodeToString(keyList[i]);
                         awaitingInputOption.inputKeyButton1.shownKey.text = KeyCodeToString(keyList[i]);
-                        awaitingInputOption.callBack(awaitingInputOption);
+                        awaitingInputOption.callBack.Invoke(awaitingInputOption);
 
                         ShowHideAwaitingKey(false);
 

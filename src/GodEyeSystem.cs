@@ -1,7 +1,7 @@
 using System;
 using DG.Tweening;
 using DG.Tweening.Core;
-using GameTypes;
+using static GameTypes;
 using UniRx;
 using UnityEngine;
 using UnityEngine.EventSystems;

@@ -473,7 +473,7 @@ public class MCSMapBase
                 mCSCard.gameEvent = gameEvent;
                 if (gameEvent.UseGroupEvent)
                 {
-                    if (config.excuteProcesingType == ExcuteProcesingType.按照顺序固定)
+                    if (config.excuteProcesingType == ExcuteProcesingType.Sequence)
                     {
                         gameEvent.sepcaleventId = (mCSCard.saveData.eventId = list[nodeInfo.targetIndex - 1]);
                         mCSCard.eventConfig = EventConfig.GetEvent(gameEvent.sepcaleventId);

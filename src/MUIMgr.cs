@@ -226,7 +226,7 @@ public class MUIMgr : ManagerBase
                 }
                 if (canvas == null)
                 {
-                    canvas = FindObjectOfType<Canvas>().transform;
+                    canvas = UnityEngine.Object.FindObjectOfType<Canvas>().transform;
                 }
                 #endregion
             }
@@ -470,7 +470,7 @@ public class MUIMgr : ManagerBase
     {
         if (alert != null)
         {
-            Destroy(alert.gameObject);
+            UnityEngine.Object.Destroy(alert.gameObject);
         }
         alert = ResourceMgr.CreateUIPrefab("Alerts/Alert", TopCanvas).GetComponent<MUIAlert>();
         switch (type)
@@ -488,7 +488,7 @@ public class MUIMgr : ManagerBase
     {
         if (alert != null)
         {
-            Destroy(alert.gameObject);
+            UnityEngine.Object.Destroy(alert.gameObject);
         }
         alert = ResourceMgr.CreateUIPrefab("Alerts/Alert", TopCanvas).GetComponent<MUIAlert>();
         alert.OpenTwoButton(one, two, content, title, oneText, twoText);
@@ -544,7 +544,7 @@ public class MUIMgr : ManagerBase
             if (item.Value.NoDispose == false)
             {
                 systemTypes.Add(item.Key);
-                Destroy(item.Value.gameObject);
+                UnityEngine.Object.Destroy(item.Value.gameObject);
             }
         }
 
@@ -602,7 +602,7 @@ public class MUIMgr : ManagerBase
     {
         if (Uis.ContainsKey(type))
         {
-            Destroy(Uis[type].gameObject);
+            UnityEngine.Object.Destroy(Uis[type].gameObject);
             RemoveUI(type);
         }
     }
@@ -710,7 +710,7 @@ public class MUIMgr : ManagerBase
         seq.OnComplete(() =>
             {
 
-                Destroy(taskAlert);
+                UnityEngine.Object.Destroy(taskAlert);
             });
         seq.Play();
         if(callback!=null)
@@ -731,7 +731,7 @@ public class MUIMgr : ManagerBase
         Observable.Timer(TimeSpan.FromSeconds(durationchange + 1)).Subscribe(x =>
         {
             taskAlert.GetComponent<Animator>().SetTrigger(Reverse);
-            Destroy(taskAlert, 4);
+            UnityEngine.Object.Destroy(taskAlert, 4);
         }).AddTo(taskAlert);
         if (ontextDo != null)
         {
@@ -776,7 +776,7 @@ public class MUIMgr : ManagerBase
         seq.Append(Dialog.transform.DOScale(0, 0.5f));
         seq.AppendCallback(() =>
         {
-            Destroy(Dialog);
+            UnityEngine.Object.Destroy(Dialog);
         });
         seq.Play();
         return Dialog;
@@ -795,7 +795,7 @@ public class MUIMgr : ManagerBase
             item.text = message;
             item.color = color;
         }
-        Destroy(go, 10);
+        UnityEngine.Object.Destroy(go, 10);
         return go;
     }
     #endregion

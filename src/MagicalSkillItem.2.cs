@@ -49,6 +49,6 @@ public class MagicalSkillItem : ItemInterator<EquipData>, IShowGodTip, IMarkTip,
     {
         base.OnPointerClick(eventData);
         SetView(null);
-        FacadeMgr.BoardMessage(Commands.ResetMagicalSkillUpgrate);
+        FacadeMgr.BoardMessage(Commands.ResetMagicalSkillUpgrate, this);
     }
 }

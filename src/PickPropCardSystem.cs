@@ -289,7 +289,7 @@ public class PickPropCardSystem : MUIBase
                 var wayCardScrpt = waycards[i].GetComponent<PropCard>();
                 param.DoCardWay(wayCardScrpt, center, i, configType);
 
-                if (param.propType == PickPropType.Prop)    wayCardScrpt.StartRotation();
+                if (param.propType == PickPropType.HideBack)    wayCardScrpt.StartRotation();
                 else    wayCardScrpt.DirShow();
                 if (configType == PickPropUseConfig.GiveAllProps)
                 {

@@ -112,7 +112,7 @@ public class PickSystem : MUIBase
             // For a multi battle, every character must be placed. With 3 characterDatas and 2
             // non-null players, the method returns without a message.
             if (alive < MonoSingleton<SimBattle>.Instance.characterDatas.Count &&
-                monsterConfig.battleControllerType == BattleControllerType.MultiBattle) //人数不满禁止开始
+                monsterConfig.battleControllerType == BattleControllerType.TeamBattle) //人数不满禁止开始
             {
                 return;
             }

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using BehaviorDesigner.Runtime;
 using DG.Tweening;
-using GameTypes;
+using static GameTypes;
 using HutongGames.PlayMaker.Actions;
 using UniRx;
 using UnityEngine;
@@ -237,7 +237,7 @@ public class SimBattle : MonoSingleton<SimBattle>
         playerHud = ResourceMgr.CreateUIPrefab("PlayerHuds/PlayerHud", FacadeMgr.uiMgr.Canvas, false);
         playerHud.GetComponent<PlayerHudMgr>().IsInBattle = true;
         FacadeMgr.uiMgr.Mel.PointerExit();
-        playerHud.gameObject.SetActive(BattleSceneType == BattleSceneType.Normal ||
+        playerHud.gameObject.SetActive(BattleSceneType == BattleSceneType.Battle ||
                                        BattleSceneType == BattleSceneType.Defend ||
                                        BattleSceneType == BattleSceneType.RoundBattle ||
                                        BattleSceneType == BattleSceneType.TrapDefend||
@@ -393,7 +393,7 @@ public class SimBattle : MonoSingleton<SimBattle>
     /// </summary>
     public void CollectionDrops()
     {
-        var showItem = MonoSingleton<PropDropCtrl>.Instance?.Finish();
+        MonoSingleton<PropDropCtrl>.Instance?.Finish();
         
         for (int i = 0; i < drops.Count; i++)
         {
@@ -636,7 +636,7 @@ public class SimBattle : MonoSingleton<SimBattle>
         SwapDefendMonsterByGroup();
     }
 
-    public Vector3 GetPos(long id, Vector3 pos, bool wantChange)
+    public Vector3 GetPos(long id, Vector3 pos, bool wantChange = false)
     {
         if (cachesPos.ContainsKey(id))
         {
@@ -1385,7 +1385,7 @@ public class SimBattle : MonoSingleton<SimBattle>
             maxMonsterGroup = monsterConfig.MonsterDatas.Max(x => x.GroupId);
         }
 
-        if ((int) BattleSceneType == (int) BattleSceneType.Normal)
+        if ((int) BattleSceneType == (int) BattleSceneType.Battle)
         {
             CreateEnemyObjs();
             CreatePlayerObjs();
@@ -1582,7 +1582,7 @@ public class SimBattle : MonoSingleton<SimBattle>
             if (enemyGroup > 0)
             {
                 monsterConfig = MonsterConfig.GetGroup(enemyGroup);
-                if (monsterConfig.battleControllerType == BattleControllerType.NormalBattle) //多人模式
+                if (monsterConfig.battleControllerType == BattleControllerType.TeamBattle) //多人模式
                 {
                     for (int i = 0; i < FacadeMgr.gameData.onfightDatas.Count; i++)
                     {

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
+using static GameTypes;
 
 public class SkillConfig
 {
@@ -413,7 +414,7 @@ public class SkillConfig
     /// <param name="showLv"></param>
     /// <param name="levelUpFactor"></param>
     /// <returns></returns>
-    public string GetInstructionDescriptions(SkillConfig skillConfig, InstructionConfig instructionConfig, BattleSkillTimer bst, int showLv, double levelUpFactor)
+    public string GetInstructionDescriptions(SkillConfig skillConfig, InstructionConfig instructionConfig, BattleSkillTimer bst, int showLv = 0, double levelUpFactor = 0)
     {
         StringBuilder builder = new StringBuilder();
         int level = (bst != null ? bst.level : showLv);

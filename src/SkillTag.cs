@@ -265,7 +265,7 @@ public class SkillGroupConfig
                     }
                     CreateSkillConfigDes(temp, sb, battleSkillTimer, showLv);
                 }
-                else if (temp.buffType == BuffType.Instant)
+                else if (temp.buffType == BuffType.OneTime)
                 {
                     CreateSkillConfigDes(temp, sb, battleSkillTimer, showLv);
                 }

@@ -483,7 +483,7 @@ public class SoundManager : MonoSingleton<SoundManager>
         }
     }
 
-    public static AudioSource Create2DAudio(string path, GameSoundType type, float volume, bool usePool = false)
+    public static AudioSource Create2DAudio(string path, GameSoundType type, float volume = 1f, bool usePool = false)
     {
         AudioSource audio = null;
         if (!usePool)

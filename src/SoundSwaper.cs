@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using static GameTypes;
 using UnityStandardAssets.ImageEffects;
 using Object = UnityEngine.Object;
 using Random = UnityEngine.Random;

@@ -31,7 +31,7 @@ public class WarningArea : MonoBehaviour
     {
         switch (EffectBoundType)
         {
-            case EffectBoundType.None:
+            case EffectBoundType.Nothing:
                 break;
             case EffectBoundType.Call:
                 break;

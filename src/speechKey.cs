@@ -9,7 +9,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Windows.Speech;
-using VoiceInCanvas;
+using static VoiceInCanvas;
 
 public class speechKey : MonoBehaviour
 {

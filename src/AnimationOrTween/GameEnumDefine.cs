@@ -240,7 +240,8 @@ public enum PlayerBehaviourType
     MoveToPoint,
     MoveToPlayer,
     StopDoNothing,
-    StopDoDefend
+    StopDoDefend,
+    None
 }
 
 public enum PickPropUseConfig
@@ -259,7 +260,8 @@ public enum EffectSpwanType
     OrignalPos,
     EveryPlayer,
     EvetyPlayerTrackPos,
-    CenterCircleCastGroup
+    CenterCircleCastGroup,
+    Spread
 }
 public enum RepeatEffectType
 {
@@ -382,7 +384,8 @@ public enum ForgeType
     EnchantSkill,
     Cooking,
     FishSalvage,
-    EquipDecomposition
+    EquipDecomposition,
+    MedicalMaterial
 }
 
 /// <summary>
@@ -1099,7 +1102,7 @@ public enum CardEventType
 
 public enum EffectBoundType
 {
-    EscapeArea, DangerArea, Nothing
+    EscapeArea, DangerArea, Nothing, Call, Hide, Other
 }
 
 public enum EventProcessingType
@@ -1135,7 +1138,8 @@ public enum SkillTriggerType
 {
     NormalTrigger,
     DirectionTrigger,
-    DirectionTriggerWhenNoControlling
+    DirectionTriggerWhenNoControlling,
+    MouseTrigger
 }
 
 namespace AnimationOrTween
