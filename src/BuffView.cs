@@ -2,6 +2,7 @@ using System;
 using System.Text;
 using SUIFW;
 using UnityEngine;
+using UniRx;
 using UnityEngine.EventSystems;
 using DG.Tweening;
 using UnityEngine.UI;

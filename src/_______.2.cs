@@ -7,7 +7,6 @@ using UniRx;
 using UniRx.Triggers;
 using GarleDex.Utility;
 using LuaInterface;
-using LuaAPI;
 using UnityEngine.Events;
 
 public class 打击效果增强器:PlayableAsset

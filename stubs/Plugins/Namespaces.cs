@@ -1,0 +1,65 @@
+// Stand-in for namespaces that src imports with `using` but takes nothing from (outside libraries and
+// namespaces of other projects); holds only those namespaces. A namespace exists for the compiler only if it holds a type, so each one
+// holds one internal placeholder (an internal type in this assembly is enough for `using X;` in
+// Assembly-CSharp). Not declared on purpose: GameTypes, Config and LuaAPI (src uses those names as types
+// or an alias), SavingAndLoading (the game's own), and namespaces that other stand-ins fill.
+namespace BaseData.Grid { internal static class NamespacePlaceholder { } }
+namespace Battle.AISystem { internal static class NamespacePlaceholder { } }
+namespace Battle.Props { internal static class NamespacePlaceholder { } }
+namespace Battle.Skills { internal static class NamespacePlaceholder { } }
+namespace BattleCore.MPCore { internal static class NamespacePlaceholder { } }
+namespace BDUI { internal static class NamespacePlaceholder { } }
+namespace Boo.Proto { internal static class NamespacePlaceholder { } }
+namespace BoundaryEditorTools.Runtime { internal static class NamespacePlaceholder { } }
+namespace BT { internal static class NamespacePlaceholder { } }
+namespace CatDarkGame.GpUI { internal static class NamespacePlaceholder { } }
+namespace com.jalladex.battle { internal static class NamespacePlaceholder { } }
+namespace Coreui { internal static class NamespacePlaceholder { } }
+namespace Cyvidex_Utils { internal static class NamespacePlaceholder { } }
+namespace DarkTonic.MasterAudio { internal static class NamespacePlaceholder { } }
+namespace Doozy.Engine.Progress { internal static class NamespacePlaceholder { } }
+namespace Doozy.Engine.UI { internal static class NamespacePlaceholder { } }
+namespace EventSystemUI { internal static class NamespacePlaceholder { } }
+namespace EZ_Pooled { internal static class NamespacePlaceholder { } }
+namespace F8Framework.Core { internal static class NamespacePlaceholder { } }
+namespace FluffyUnderware.Curvy.Controllers { internal static class NamespacePlaceholder { } }
+namespace FPS_Counter_System { internal static class NamespacePlaceholder { } }
+namespace GarleDex.ResourceManage { internal static class NamespacePlaceholder { } }
+namespace GarleDex.Utility { internal static class NamespacePlaceholder { } }
+namespace HeathenEngineering.SteamworksIntegration { internal static class NamespacePlaceholder { } }
+namespace Hero.Player { internal static class NamespacePlaceholder { } }
+namespace Hotfix_LT.UI { internal static class NamespacePlaceholder { } }
+namespace I2.Loc { internal static class NamespacePlaceholder { } }
+namespace Lean.Localization { internal static class NamespacePlaceholder { } }
+namespace LF.Net { internal static class NamespacePlaceholder { } }
+namespace LF.UI { internal static class NamespacePlaceholder { } }
+namespace LF5 { internal static class NamespacePlaceholder { } }
+namespace Lorsario.Scripts.Map { internal static class NamespacePlaceholder { } }
+namespace Lorsario.Scripts.SearchSystem.Prop { internal static class NamespacePlaceholder { } }
+namespace LuaInterface { internal static class NamespacePlaceholder { } }
+namespace MeltaNia.UI.PopMenu { internal static class NamespacePlaceholder { } }
+namespace MiniExcelLibs { internal static class NamespacePlaceholder { } }
+namespace MOBA { internal static class NamespacePlaceholder { } }
+namespace MyBox { internal static class NamespacePlaceholder { } }
+namespace ParticleEffectForUGUI { internal static class NamespacePlaceholder { } }
+namespace PigeonLib { internal static class NamespacePlaceholder { } }
+namespace PigeonLibWrapLua { internal static class NamespacePlaceholder { } }
+namespace PlaneXcom.Tools { internal static class NamespacePlaceholder { } }
+namespace PonyTriad.Audio { internal static class NamespacePlaceholder { } }
+namespace Priveza { internal static class NamespacePlaceholder { } }
+namespace rv.collections { internal static class NamespacePlaceholder { } }
+namespace rv.Cp.Json { internal static class NamespacePlaceholder { } }
+namespace SceneManagement { internal static class NamespacePlaceholder { } }
+namespace Shapes { internal static class NamespacePlaceholder { } }
+namespace SimpleJSON { internal static class NamespacePlaceholder { } }
+namespace SimpleSpeech { internal static class NamespacePlaceholder { } }
+namespace Sirenix.OdinInspector { internal static class NamespacePlaceholder { } }
+namespace Spine { internal static class NamespacePlaceholder { } }
+namespace SUIFW { internal static class NamespacePlaceholder { } }
+namespace SydaVan.Achievement.NewbieGuide { internal static class NamespacePlaceholder { } }
+namespace TableConfig { internal static class NamespacePlaceholder { } }
+namespace TACTICS.Framework { internal static class NamespacePlaceholder { } }
+namespace TACTICS.Game { internal static class NamespacePlaceholder { } }
+namespace UnityEngine.UI.ProceduralImage { internal static class NamespacePlaceholder { } }
+namespace UnityStandardAssets.ImageEffects { internal static class NamespacePlaceholder { } }
+namespace Wraps { internal static class NamespacePlaceholder { } }
