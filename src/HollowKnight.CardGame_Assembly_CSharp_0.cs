@@ -353,7 +353,7 @@ public abstract class CardEventBase
     public void DoDark(MCSCard card)
     {
         string path = AppConst.darkeventPath;
-        FacadeMgr.eventMgr.SetFsmTemplate(ResourceMgr.Load<HutongGames.PlayMaker.FsmTemplate>(path, false));
+        FacadeMgr.eventMgr.SetFsmTemplate(ResourceMgr.Load<FsmTemplate>(path, false));
         FacadeMgr.eventMgr.Fsm.Start();
         FacadeMgr.eventMgr.SetState(MessageEnum.开始.ToString());
         EventConfig eventConfig = card.eventConfig;
@@ -396,7 +396,7 @@ public class CardPointEvent : CardEventBase
         {
             text = eventConfig.EventTemplatePath;
         }
-        FacadeMgr.eventMgr.SetFsmTemplate(ResourceMgr.Load<HutongGames.PlayMaker.FsmTemplate>(text, false));
+        FacadeMgr.eventMgr.SetFsmTemplate(ResourceMgr.Load<FsmTemplate>(text, false));
         FacadeMgr.eventMgr.Fsm.Start();
         FacadeMgr.eventMgr.SetState(MessageEnum.开始.ToString());
         card.core?.ShowCoreImg(eventConfig);
