@@ -26,6 +26,6 @@ public class BattleFomular
             missFactor *= Mathf.Pow(0.8f, Mathf.Abs(deltalv));
         }
 
-        return !Utility.Roll(Mathf.Max(0.08f, missFactor + hitFactor));
+        return !Utility.Roll(Mathf.Max(0.08f, (float)(missFactor + hitFactor)));
     }
 }

@@ -92,7 +92,7 @@ public class GodSkillWheelSystem : MUIBase
             return;
         }
         SoundManager.Create2DAudio("LevelUp");
-        FacadeMgr.gameData.ChangeCurrency(GameTypes.CurrencyType.SkillPoint, -skillconfig.soundVolume);
+        FacadeMgr.gameData.ChangeCurrency(GameTypes.CurrencyType.SkillPoint, -(long)skillconfig.soundVolume);
         FacadeMgr.gameData.SetGodValue(perAttr, currentLevel + 1);
         currentLevel = (int)FacadeMgr.gameData.GetGodValue(perAttr);
         FacadeMgr.gameData.SetGodValue(fullAttr, currentLevel * skillconfig.soundPitch);
@@ -112,7 +112,7 @@ public class GodSkillWheelSystem : MUIBase
             SoundManager.Create2DAudio("Close");
             return;
         }
-        FacadeMgr.gameData.ChangeCurrency(GameTypes.CurrencyType.SkillPoint, skillconfig.soundVolume);
+        FacadeMgr.gameData.ChangeCurrency(GameTypes.CurrencyType.SkillPoint, (long)skillconfig.soundVolume);
         FacadeMgr.gameData.SetGodValue(perAttr, currentLevel - 1);
         currentLevel = (int)FacadeMgr.gameData.GetGodValue(perAttr);
         FacadeMgr.gameData.SetGodValue(fullAttr, currentLevel * skillconfig.soundPitch);

@@ -138,7 +138,7 @@ public class SoundManager : MonoSingleton<SoundManager>
     /// <summary>
     /// 播放声音 
     /// </summary>
-    public static AudioSource PlayEffect(AudioClip ac, bool isChild, Transform target = null, float pitch = 1, float volumeFactor = 1, bool is3D = false, bool isLoop = false, int priority = 128)
+    public static AudioSource PlayEffect(AudioClip ac, bool isChild = false, Transform target = null, float pitch = 1, float volumeFactor = 1, bool is3D = false, bool isLoop = false, int priority = 128)
     {
         if (ac == null)
         {

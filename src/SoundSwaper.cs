@@ -102,11 +102,11 @@ public class SoundSwaper : StateMachineBehaviour
         }
 
         AudioSource source = SoundManager.PlayEffect(target, s.isChild, transT,
-            s.pitch, factor,affectBymusic:true, ifprev:false,type);
+            s.pitch, factor,is3D:true, isLoop:false,type);
         if (source == null)
         {
             source = SoundManager.PlayEffect(s.soundPath + Random.Range(1, s.num + 1),
-                s.isChild, transT, s.pitch, factor,affectBymusic:true, ifprev:false,type);
+                s.isChild, transT, s.pitch, factor,is3D:true, isLoop:false,type);
         }
 
         if (s.useCurve)

@@ -41,6 +41,7 @@ namespace MeltaNia.UI.PopMenu { internal static class NamespacePlaceholder { } }
 namespace MiniExcelLibs { internal static class NamespacePlaceholder { } }
 namespace MOBA { internal static class NamespacePlaceholder { } }
 namespace MyBox { internal static class NamespacePlaceholder { } }
+namespace MyGUIHelper { internal static class NamespacePlaceholder { } }
 namespace ParticleEffectForUGUI { internal static class NamespacePlaceholder { } }
 namespace PigeonLib { internal static class NamespacePlaceholder { } }
 namespace PigeonLibWrapLua { internal static class NamespacePlaceholder { } }

@@ -1,0 +1,170 @@
+/*
+ * The card duel (3x3 board, two hands). StartGame deals player one the card props in playerCards
+ * and player two cards drawn from enemyDeck (or the same props without one), then player one
+ * moves. A card placed next to an opponent's card takes it over when its touching side is higher.
+ * Turns alternate until the board is full; on player two's turn the AI is told (Commands.AI行动).
+ */
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using PonyTriad.Model;
+using UnityEngine;
+
+public class GameController : MonoBehaviour
+{
+    /// <summary>
+    /// One row of the board.
+    /// </summary>
+    [Serializable]
+    public class VerticalListableAreas
+    {
+        public CardBoardPartView[] parts;
+
+        public CardBoardPartView this[int column]
+        {
+            get { return parts[column]; }
+        }
+    }
+
+    /// <summary>
+    /// A player's hand.
+    /// </summary>
+    [Serializable]
+    public class HandView
+    {
+        public List<CardView> cards = new List<CardView>();
+
+        public List<CardView> GetCardHand()
+        {
+            return cards;
+        }
+    }
+
+    public static GameController Instance { get; private set; }
+
+    public List<string> playerCards = new List<string>();
+    public CardLevelDefinition enemyDeck;
+    public HandView playerOneView = new HandView();
+    public HandView playerTwoView = new HandView();
+    private VerticalListableAreas[] areas = new VerticalListableAreas[0];
+    private Game game;
+
+    private void Awake()
+    {
+        Instance = this;
+    }
+
+    private void OnDestroy()
+    {
+        if (Instance == this)
+        {
+            Instance = null;
+        }
+    }
+
+    public VerticalListableAreas[] GetAreaList()
+    {
+        return areas;
+    }
+
+    public Game GetGameData()
+    {
+        return game;
+    }
+
+    public void StartGame()
+    {
+        game = new Game();
+        areas = new VerticalListableAreas[Game.Size];
+        for (int row = 0; row < Game.Size; row++)
+        {
+            areas[row] = new VerticalListableAreas { parts = new CardBoardPartView[Game.Size] };
+            for (int column = 0; column < Game.Size; column++)
+            {
+                var part = new GameObject("Area" + row + column).AddComponent<CardBoardPartView>();
+                part.transform.SetParent(transform, false);
+                part.row = row;
+                part.column = column;
+                areas[row].parts[column] = part;
+            }
+        }
+        Deal(playerOneView, playerCards, PlayerNumber.One);
+        var enemyCards = enemyDeck != null
+            ? enemyDeck.GetRandomCard(playerCards.Count).Select(card => card.propId)
+            : playerCards;
+        Deal(playerTwoView, enemyCards, PlayerNumber.Two);
+    }
+
+    /// <summary>
+    /// Puts the card of the player whose turn it is on a free cell, takes over the weaker
+    /// neighbours and passes the turn. False when the move is not allowed.
+    /// </summary>
+    public bool PlayCard(CardView card, CardBoardPartView part)
+    {
+        if (game == null || game.IsOver || card == null || part == null || part.Card != null || card.PlayerOwner != game.Turn)
+        {
+            return false;
+        }
+        Hand(card.PlayerOwner).cards.Remove(card);
+        part.Card = card;
+        card.transform.SetParent(part.transform, false);
+        TakeOver(part, -1, 0, 0, 1);
+        TakeOver(part, 1, 0, 1, 0);
+        TakeOver(part, 0, -1, 2, 3);
+        TakeOver(part, 0, 1, 3, 2);
+        game.Placed++;
+        game.Turn = game.Turn == PlayerNumber.One ? PlayerNumber.Two : PlayerNumber.One;
+        if (game.IsOver)
+        {
+            int one = Count(PlayerNumber.One);
+            int two = Count(PlayerNumber.Two);
+            game.Winner = one > two ? PlayerNumber.One : two > one ? PlayerNumber.Two : PlayerNumber.None;
+        }
+        else if (game.Turn == PlayerNumber.Two)
+        {
+            FacadeMgr.BoardMessage(Commands.AI行动, this);
+        }
+        return true;
+    }
+
+    private void Deal(HandView hand, IEnumerable<string> propIds, PlayerNumber owner)
+    {
+        hand.cards.Clear();
+        foreach (var propId in propIds)
+        {
+            var card = new GameObject("Card" + propId).AddComponent<CardView>();
+            card.transform.SetParent(transform, false);
+            card.data = CardConfig.GetCardDataByName(propId);
+            card.PlayerOwner = owner;
+            hand.cards.Add(card);
+        }
+    }
+
+    private HandView Hand(PlayerNumber owner)
+    {
+        return owner == PlayerNumber.One ? playerOneView : playerTwoView;
+    }
+
+    private void TakeOver(CardBoardPartView part, int rowStep, int columnStep, int side, int opposite)
+    {
+        int row = part.row + rowStep;
+        int column = part.column + columnStep;
+        if (row < 0 || column < 0 || row >= areas.Length || column >= areas.Length)
+        {
+            return;
+        }
+        var other = areas[row][column].Card;
+        if (other != null && other.PlayerOwner != part.Card.PlayerOwner && part.Card.GetValue(side) > other.GetValue(opposite))
+        {
+            other.PlayerOwner = part.Card.PlayerOwner;
+        }
+    }
+
+    /// <summary>
+    /// The owner's cards on the board and in hand.
+    /// </summary>
+    private int Count(PlayerNumber owner)
+    {
+        return areas.Sum(row => row.parts.Count(p => p.Card != null && p.Card.PlayerOwner == owner)) + Hand(owner).cards.Count;
+    }
+}

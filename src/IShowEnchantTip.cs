@@ -1,0 +1,6 @@
+/*
+ * Marker: an ItemInterator that implements it gets an IShowEnchantView among its smart tips.
+ */
+public interface IShowEnchantTip
+{
+}

@@ -1,0 +1,6 @@
+/*
+ * Marker: an ItemInterator that implements it gets an IShowFaceView among its smart tips.
+ */
+public interface IShowFaceTip
+{
+}

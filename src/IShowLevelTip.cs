@@ -1,0 +1,6 @@
+/*
+ * Marker: an ItemInterator that implements it gets an IShowLevelView among its smart tips.
+ */
+public interface IShowLevelTip
+{
+}
