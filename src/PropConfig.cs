@@ -52,8 +52,8 @@ public class PropConfig
     public double qualityAssessment;
 
     public int MaxLevel;
-    public float PreLevelExp;
-    public float PreExpLevelAccFactor;
+    public double PreLevelExp;
+    public double PreExpLevelAccFactor;
 
     public Attribtues att;
     public CardPowers cardPower = new CardPowers();

@@ -10,7 +10,6 @@ namespace Battle.Skills { internal static class NamespacePlaceholder { } }
 namespace BattleCore.MPCore { internal static class NamespacePlaceholder { } }
 namespace BDUI { internal static class NamespacePlaceholder { } }
 namespace Boo.Proto { internal static class NamespacePlaceholder { } }
-namespace BoundaryEditorTools.Runtime { internal static class NamespacePlaceholder { } }
 namespace BT { internal static class NamespacePlaceholder { } }
 namespace CatDarkGame.GpUI { internal static class NamespacePlaceholder { } }
 namespace com.jalladex.battle { internal static class NamespacePlaceholder { } }
@@ -50,7 +49,6 @@ namespace PonyTriad.Audio { internal static class NamespacePlaceholder { } }
 namespace Priveza { internal static class NamespacePlaceholder { } }
 namespace rv.collections { internal static class NamespacePlaceholder { } }
 namespace rv.Cp.Json { internal static class NamespacePlaceholder { } }
-namespace SceneManagement { internal static class NamespacePlaceholder { } }
 namespace Shapes { internal static class NamespacePlaceholder { } }
 namespace SimpleJSON { internal static class NamespacePlaceholder { } }
 namespace SimpleSpeech { internal static class NamespacePlaceholder { } }

@@ -1,0 +1,79 @@
+// The start. Unity builds the first scene and calls its objects; this program does that part and no more:
+// it creates the first scene's objects with their inspector values in place before Awake, then runs the
+// engine stand-in's player loop (the log goes to the console) until SlashController has loaded "Login".
+// Exit code 0 when the Login scene is up with every manager and no exception was logged.
+using System;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+public static class Program
+{
+    public static int Main()
+    {
+        int exceptions = 0;
+        Application.logMessageReceivedThreaded += (text, stack, type) => { if (type == LogType.Exception) exceptions++; };
+
+        CreateFirstScene();
+        bool up = EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "Login", 5000);
+
+        var managers = new (string, object)[]
+        {
+            ("systemNames", FacadeMgr.systemNames), ("messageMgr", FacadeMgr.messageMgr), ("expMgr", FacadeMgr.expMgr),
+            ("configMgr", FacadeMgr.configMgr), ("uiMgr", FacadeMgr.uiMgr), ("resMgr", FacadeMgr.resMgr),
+            ("effectMgr", FacadeMgr.effectMgr), ("sceneMgr", FacadeMgr.sceneMgr), ("luaMgr", FacadeMgr.luaMgr),
+            ("utilityMgr", FacadeMgr.utilityMgr), ("inputMgr", FacadeMgr.inputMgr)
+        };
+        bool all = true;
+        Console.WriteLine(up ? "Scene: Login (frame " + Time.frameCount + ")" : "Timed out before the Login scene");
+        foreach (var (name, manager) in managers)
+        {
+            bool has = manager is UnityEngine.Object o ? o != null : manager != null;
+            all &= has;
+            Console.WriteLine("  " + name + ": " + (has ? manager.GetType().Name : "missing"));
+        }
+        Console.WriteLine("Exceptions logged: " + exceptions);
+        return up && all && exceptions == 0 ? 0 : 1;
+    }
+
+    // The first scene: the options menu, the splash with its logos and notice text, the canvas the scene
+    // transition view is parented to, and the facade with its inspector flags (the rest at their defaults).
+    static void CreateFirstScene()
+    {
+        var options = Inactive("GameOptions").AddComponent<GameOptions>();
+        var window = new GameObject("OptionsWindow").transform;
+        window.SetParent(options.transform);
+        typeof(GameOptions).GetField("optionsWindow", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(options, window);
+
+        var slash = Inactive("SlashController").AddComponent<SlashController>();
+        slash.logo = Child<Image>(slash, "logo");
+        slash.logo2 = Child<Image>(slash, "logo2");
+        slash.info = Child<Text>(slash, "info");
+
+        UnityEngine.Object.DontDestroyOnLoad(new GameObject("SlashCanvas"));
+
+        var facade = Inactive("FacadeMgr").AddComponent<FacadeMgr>();
+        facade.UseLocalAssets = true;
+        facade.UseXlua = true;
+
+        // FacadeMgr's Awake finds GameOptions, so that one is live first.
+        options.gameObject.SetActive(true);
+        slash.gameObject.SetActive(true);
+        facade.gameObject.SetActive(true);
+    }
+
+    static GameObject Inactive(string name)
+    {
+        var go = new GameObject(name);
+        go.SetActive(false);
+        return go;
+    }
+
+    static T Child<T>(Component parent, string name) where T : Component
+    {
+        var go = new GameObject(name);
+        go.transform.SetParent(parent.transform);
+        return go.AddComponent<T>();
+    }
+}
