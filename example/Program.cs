@@ -39,12 +39,11 @@ public static class Program
 
     // The first scene: the options menu, the splash with its logos and notice text, the canvas the scene
     // transition view is parented to, and the facade with its inspector flags (the rest at their defaults).
-    static void CreateFirstScene()
+    public static void CreateFirstScene()
     {
         var options = Inactive("GameOptions").AddComponent<GameOptions>();
-        var window = new GameObject("OptionsWindow").transform;
-        window.SetParent(options.transform);
-        typeof(GameOptions).GetField("optionsWindow", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(options, window);
+        Set(options, "optionsWindow", Child<Transform>(options, "OptionsWindow"));
+        Set(options, "WindowedToggle", Child<Toggle>(options, "Windowed"));
 
         var slash = Inactive("SlashController").AddComponent<SlashController>();
         slash.logo = Child<Image>(slash, "logo");
@@ -74,6 +73,10 @@ public static class Program
     {
         var go = new GameObject(name);
         go.transform.SetParent(parent.transform);
-        return go.AddComponent<T>();
+        return go.GetComponent<T>() ?? go.AddComponent<T>();
     }
+
+    // A private [SerializeField] the scene sets, as Unity's serializer does.
+    static void Set(object target, string field, object value) =>
+        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
 }

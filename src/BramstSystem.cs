@@ -214,7 +214,6 @@ public class BramstSystem : MUIBase
         if (currentSelectUngradeEquip.Value != null)
         {
             currentSelectUngradeEquip.Value.Exp += UpgradeGoldAmount.Value;
-            FacadeMgr.gameData.ChangeCurrency(CurrencyType.SkillPoint, -UpgradeGoldAmount.Value, false);
             UpgradeGoldAmount.Value = 0;
             command.SendMessage(Commands.ChangePropInfo, this);
         }

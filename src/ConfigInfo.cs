@@ -490,6 +490,7 @@ public class ConfigInfo:ManagerBase
     public static List<AwardInfo> GetEquipDecomposition(List<EquipData> removeEquipDatas)
     {
         List<AwardInfo> awardInfos = new List<AwardInfo>();
+        var forges = ForgeConfigs; // the bounds are filled when the forge table loads, which is on first use
 
         for (int i = 0; i < removeEquipDatas.Count; i++)
         {

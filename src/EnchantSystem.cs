@@ -125,13 +125,13 @@ public class EnchantSystem : MUIBase
             return;
         }
 
-        if (currentPickProp.Value != null && currentPickEnchant != null)
-        {
-            currentPickProp.Value.enchantId = currentPickEnchant.id;
-        }
         if (result.result == false)
         {
             return;
+        }
+        if (currentPickProp.Value != null && currentPickEnchant != null)
+        {
+            currentPickProp.Value.enchantId = currentPickEnchant.id;
         }
         FacadeMgr.uiMgr.ShowPopMessage(Localization.Get(90564));
         currentPickProp.Value = null;

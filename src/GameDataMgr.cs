@@ -41,7 +41,7 @@ public class GameDataMgr : ManagerBase
     public long levelUpSkill = 60;
 
     #region AdventureJobCoin
-    ReactiveProperty<long> job0Coin;
+    ReactiveProperty<long> job0Coin = new ReactiveProperty<long>(0);
     ReactiveProperty<long> job1Coin;
     ReactiveProperty<long> job2Coin;
     ReactiveProperty<long> job3Coin;
@@ -2702,6 +2702,7 @@ public class GameDataMgr : ManagerBase
                 else
                 {
                     NoNeedEnforceProp = false;
+                    wantRemove.AddRange(noEnforceId);
                     if (enforceIds.Count - num >= 0)
                     {
                         for (int i = 0; i < num; i++)

@@ -118,6 +118,8 @@ public class MCS : MUIBase
         command.AddMessage(Commands.OnTransportCardPress, this, OnTransportCardPress);
         command.AddMessage(Commands.CardBoardInitFinished, this, OnCardInitFinished);
         command.AddMessage(Commands.HallowChanged, this, OnHallowChanged);
+        // The start card's flip shows its hallow before CardBoardInitFinished, so the map's hallow save must exist now.
+        CreateHallowSave();
 
         if (!needLoadData)
         {

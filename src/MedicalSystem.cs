@@ -161,7 +161,7 @@ public class MedicalSystem : MUIBase {
     {
             foreach (var item in result.CheckPropResults)
             {
-                for (int i = 0; i < item.eqiupIds.Count; i++)
+                for (int i = 0; i < item.wantRemove.Count && i < item.needAmount; i++)
                 {
                     long equipId = item.wantRemove[i];
                     FacadeMgr.gameData.RemoveEquip(equipId, item.needAmount * num, true);

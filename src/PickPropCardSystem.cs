@@ -250,6 +250,7 @@ public class PickPropCardSystem : MUIBase
         {
             propType = (PickPropType)Convert.ToInt32(parms[1]);
             removeProps = parms[2] as List<long>;
+            num = Utility.CTInt(parms[3]);
         }
     }
 

@@ -22,7 +22,7 @@ public class QuickSaveMgrSystem : MUIBase
     private GameObject saveItem;
 
     ReactiveProperty<GameObject> selectSave;
-    public static ReactiveProperty<FileInfo> fileInfo;
+    public static ReactiveProperty<FileInfo> fileInfo { get => SaveMgrSystem.fileInfo; set => SaveMgrSystem.fileInfo = value; }
     public override void OnAwake()
     {
         base.OnAwake();

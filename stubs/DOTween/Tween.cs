@@ -32,7 +32,9 @@ namespace DG.Tweening
 
     public abstract class Tween
     {
-        internal object target;
+        object m_target;
+        bool hasTarget;
+        internal object target { get => m_target; set { m_target = value; hasTarget = true; } }
         internal float delay, duration, delayElapsed, elapsed;
         internal int loops = 1, createdFrame;
         internal LoopType loopType;
@@ -48,7 +50,8 @@ namespace DG.Tweening
         internal abstract void Startup();
         internal abstract void Evaluate(float position);
 
-        internal bool TargetGone => target is UnityEngine.Object o && o == null;
+        // As DOTween's safe mode: a shortcut tween whose target is missing or destroyed is killed quietly.
+        internal bool TargetGone => hasTarget && (m_target == null || m_target is UnityEngine.Object o && o == null);
 
         internal void Start()
         {

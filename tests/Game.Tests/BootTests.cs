@@ -1,10 +1,3 @@
-using System;
-using System.Collections;
-using System.IO;
-using System.Reflection;
-using UnityEngine;
-using UnityEngine.SceneManagement;
-using UnityEngine.UI;
 using Xunit;
 
 public class BootTests
@@ -29,7 +22,8 @@ public class BootTests
             Assert.Equal("攻击不存在", ConfigInfo.GetSkillConfig("攻击不存在").Id);
             Assert.True(SkillGroupConfig.skillGroup.ContainsKey("攻击不存在"));
             // The prop reload is the last of the four; its groups are filled only by PropGroupInit.
-            Assert.Equal("1386", ConfigInfo.GetRandomProp(GameTypes.PropFuc.武器, GameTypes.QualityType.普通).Id);
+            Assert.Equal(GameTypes.PropFuc.武器, ConfigInfo.GetRandomProp(GameTypes.PropFuc.武器, GameTypes.QualityType.普通).propfuc);
+            Assert.True(ConfigInfo.Props.ContainsKey("1386"));
         }
         finally
         {

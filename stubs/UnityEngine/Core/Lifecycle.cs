@@ -104,7 +104,7 @@ namespace UnityEngine
             old.m_Destroyed = true;
         }
 
-        // Serialized List/array fields of a new component are non-null (and AnimationCurve, UnityEvents), as Unity's serializer leaves them.
+        // Serialized List/array fields (of elements Unity serializes) of a new component are non-null (and AnimationCurve, UnityEvents), as Unity's serializer leaves them.
         static void InitSerializedFields(Component c)
         {
             for (Type t = c.GetType(); t != null && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
@@ -112,12 +112,17 @@ namespace UnityEngine
                 {
                     if (!IsSerialized(f) || f.GetValue(c) != null) continue;
                     Type ft = f.FieldType;
-                    if (ft.IsArray && ft.GetArrayRank() == 1) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
-                    else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) || ft == typeof(AnimationCurve)
+                    if (ft.IsArray && ft.GetArrayRank() == 1 && SerializedElement(ft.GetElementType())) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
+                    else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && SerializedElement(ft.GetGenericArguments()[0]) || ft == typeof(AnimationCurve)
                              || typeof(Events.UnityEventBase).IsAssignableFrom(ft) && !ft.IsAbstract)
                         f.SetValue(c, Activator.CreateInstance(ft));
                 }
         }
+
+        // Unity serializes list/array elements of plain, enum, string, engine and [Serializable] types only.
+        static bool SerializedElement(Type e) =>
+            e.IsPrimitive || e.IsEnum || e == typeof(string) || typeof(Object).IsAssignableFrom(e) ||
+            e.Assembly == typeof(Object).Assembly && e.IsValueType || e.IsSerializable && !e.IsGenericType && !e.IsAbstract && !e.IsArray;
 
         internal static bool IsSerialized(FieldInfo f) =>
             !f.IsStatic && !f.IsInitOnly && !f.IsLiteral && !f.IsNotSerialized &&

@@ -387,12 +387,14 @@ namespace UnityEngine
         public static Vector3 insideUnitSphere => onUnitSphere * (float)Math.Pow(rng.NextDouble(), 1.0 / 3.0);
     }
 
-    // Layers: Unity's built-in names; any other name gets the next free user layer (8..31) on first use.
+    // Layers: Unity's built-in names and the project's layers the game's code numbers itself (Ground 10, Enemy 30,
+    // Player 31); any other name gets the next free user layer (8..29) on first use.
     public struct LayerMask
     {
-        static readonly System.Collections.Generic.List<string> names = new System.Collections.Generic.List<string>
+        static readonly string[] names =
         {
-            "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI", null, null
+            "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI", null, null, null, null, "Ground", null, null, null, null, null,
+            null, null, null, null, null, null, null, null, null, null, null, null, null, null, "Enemy", "Player"
         };
         public int value;
         public static implicit operator LayerMask(int v) => new LayerMask { value = v };
@@ -400,11 +402,12 @@ namespace UnityEngine
         public static int NameToLayer(string layerName)
         {
             if (string.IsNullOrEmpty(layerName)) return -1;
-            int i = names.IndexOf(layerName);
+            int i = System.Array.IndexOf(names, layerName);
             if (i >= 0) return i;
-            if (names.Count >= 32) return -1;
-            names.Add(layerName);
-            return names.Count - 1;
+            i = System.Array.IndexOf(names, null, 8);
+            if (i < 0) return -1;
+            names[i] = layerName;
+            return i;
         }
     }
 }

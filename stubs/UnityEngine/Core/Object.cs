@@ -125,13 +125,14 @@ namespace UnityEngine
             return null;
         }
 
+        // As Unity: the object called on is always searched, inactive children only with includeInactive.
         public T GetComponentInChildren<T>(bool includeInactive = false)
         {
-            if (!includeInactive && !activeInHierarchy) return default;
             T t = GetComponent<T>();
             if (t != null) return t;
             foreach (var ch in m_Transform.m_Children)
             {
+                if (!includeInactive && !ch.m_GameObject.activeInHierarchy) continue;
                 t = ch.m_GameObject.GetComponentInChildren<T>(includeInactive);
                 if (t != null) return t;
             }

@@ -156,6 +156,14 @@ namespace UnityEngine
                 list.CopyTo(array, 0);
                 return array;
             }
+            // A serializable plain class inline (as Unity serializes it): its members set one by one, so refs inside resolve.
+            if (v is JObject s && type.IsClass && !typeof(Object).IsAssignableFrom(type) && type.IsDefined(typeof(SerializableAttribute), false)
+                && !typeof(IEnumerable).IsAssignableFrom(type))
+            {
+                object inst = Activator.CreateInstance(type);
+                foreach (var m in s.Properties()) SetMember(inst, m.Name, m.Value, root);
+                return inst;
+            }
             return v.ToObject(type);
         }
     }

@@ -1,0 +1,265 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using HutongGames.PlayMaker;
+using UniRx;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+// Card events run from CardPointEvent.DoCardEvent on the event machine (FacadeMgr.eventMgr). The FSM templates are
+// editor assets that are not written, so each test builds its event's machine here as the template holds it: states
+// with the game's own actions and transitions on the events the actions and screens send.
+public class CardEventTests
+{
+    const string Map = "Test Cave", Prop = "5102";
+
+    [Fact]
+    public void An_option_grants_its_prop_and_an_option_whose_lua_condition_fails_is_hidden()
+    {
+        try
+        {
+            var card = StartOnCard("Test Gift",
+                State("开始", new FsmStateAction[] { new EventContentShow { contentId = new FsmInt(), selects = new[] {
+                        new EventSelections { localizationId = new FsmInt() },
+                        new EventSelections { localizationId = new FsmInt(), luaEventCompare = "CS.FacadeMgr.gameData.GoodDegree >= 5" } } } },
+                    ("1", "Take"), ("2", "Leave")),
+                State("Take", new FsmStateAction[] { new Event_AddProp { propId = Prop }, new CloseUI { uiName = SystemType.ContentEvent } }),
+                State("Leave", new FsmStateAction[] { new CloseUI { uiName = SystemType.ContentEvent } }));
+
+            var panel = FacadeMgr.uiMgr.GetUI<ContentEventPanel>(SystemType.ContentEvent);
+            Assert.True(panel.gameObject.activeSelf);
+            Assert.Single(panel.selects);
+
+            panel.selects[0].GetComponent<Button>().onClick.Invoke();
+            Assert.Equal("Take", FacadeMgr.eventMgr.ActiveStateName);
+            Assert.Single(FacadeMgr.gameData.props.Values, p => p.propId == Prop);
+            Until(() => !panel.gameObject.activeSelf, 500);
+            Assert.True(FacadeMgr.uiMgr.GetUI(SystemType.AwardsSystem).gameObject.activeSelf);
+            Assert.Empty(errors);
+        }
+        finally { GameHost.Reset(); }
+    }
+
+    [Fact]
+    public void A_finished_event_is_marked_on_its_card_and_does_not_run_again()
+    {
+        try
+        {
+            var card = StartOnCard("Test Gift",
+                State("开始", new FsmStateAction[] { new Event_AddProp { propId = Prop }, new FinishCard() }));
+            var info = new FinishInfo { mapName = Map, depth = 1, nodeIndex = 0, eventId = "Test Gift" };
+            Assert.True(FacadeMgr.gameData.GetFinishEvent(info));
+            Assert.False(card.core.gameObject.activeSelf);
+
+            card.cardEvent.DoCardEvent(InGameMgr.Board, card);
+            Assert.Single(FacadeMgr.gameData.props.Values, p => p.propId == Prop);
+            Assert.Empty(errors);
+        }
+        finally { GameHost.Reset(); }
+    }
+
+    [Fact]
+    public void A_pick_a_way_draw_sends_its_result_event()
+    {
+        try
+        {
+            StartOnCard("Test Way",
+                State("开始", new FsmStateAction[] { new ShowCardChoose { _pickRateTypes = new[] { PickRateType.Succ } } }, ("Succ", "Lucky")),
+                State("Lucky", new FsmStateAction[] { new Event_ChangeCurrency { currentType = GameTypes.CurrencyType.Money, value = 50, add = true } }));
+            long money = FacadeMgr.gameData.money.Value;
+
+            Click(WaitForCard<WayCard>());
+            Until(() => FacadeMgr.eventMgr.ActiveStateName == "Lucky", 500);
+            Assert.Equal(money + 50, FacadeMgr.gameData.money.Value);
+            Assert.Empty(errors);
+        }
+        finally { GameHost.Reset(); }
+    }
+
+    [Fact]
+    public void A_face_down_card_gives_its_prop_and_a_loss_card_takes_one()
+    {
+        try
+        {
+            StartOnCard("Test Chest",
+                State("开始", new FsmStateAction[] { new ShowPropChoose { num = 1, PickPropType = PickPropType.HideBack,
+                    PickPropConfigs = new[] { new PickPropConfig { Id = Prop, num = 1 } } } }, ("FinishPickCard", "Loss")),
+                State("Loss", new FsmStateAction[] { new RemovePropRandom { num = 1, showType = PickPropType.DirShow } }, ("FinishPickCard", "End")),
+                State("End", new FsmStateAction[0]));
+
+            Click(WaitForCard<PropCard>());
+            Until(() => FacadeMgr.eventMgr.ActiveStateName == "Loss", 1000);
+            Assert.Single(FacadeMgr.gameData.props.Values, p => p.propId == Prop);
+
+            EngineLoop.Step();
+            Click(WaitForCard<PropCard>());
+            Until(() => FacadeMgr.eventMgr.ActiveStateName == "End", 1000);
+            Assert.DoesNotContain(FacadeMgr.gameData.props.Values, p => p.propId == Prop);
+            Assert.Empty(errors);
+        }
+        finally { GameHost.Reset(); }
+    }
+
+    [Fact]
+    public void A_compare_branches_on_gold_and_the_paid_branch_costs_stamina_and_sets_the_battle()
+    {
+        try
+        {
+            var card = StartOnCard("Test Toll",
+                State("开始", new FsmStateAction[] { new CompareGoldEnough { cost = 100 } }, ("Yes", "Pay"), ("No", "Poor")),
+                State("Pay", new FsmStateAction[] { new Event_ChangeCurrency { currentType = GameTypes.CurrencyType.Money, value = 100 },
+                    new CostStima { sub = 2 }, new SetMonsterGroup { GroupId = 7 }, new SaveEventPath() }),
+                State("Poor", new FsmStateAction[] { new CostStima { sub = 5 } }));
+            var gd = FacadeMgr.gameData;
+            Assert.Equal("Poor", FacadeMgr.eventMgr.ActiveStateName);
+            Assert.Equal(4, gd.stima.Value);
+
+            gd.money.Value = 500;
+            card.cardEvent.DoCardEvent(InGameMgr.Board, card);
+            Assert.Equal("Pay", FacadeMgr.eventMgr.ActiveStateName);
+            Assert.Equal(400, gd.money.Value);
+            Assert.Equal(2, gd.stima.Value);
+            Assert.Equal(7, gd.LevelGroupId);
+            Assert.True(gd.isFlipingEventCard);
+            Assert.Equal("Pay", gd.lastActiveState);
+            Assert.Empty(errors);
+        }
+        finally { GameHost.Reset(); }
+    }
+
+    [Fact]
+    public void A_battle_branch_saves_the_event_path_and_loads_the_maps_battle_scene()
+    {
+        try
+        {
+            StartOnCard("Test Toll",
+                State("开始", new FsmStateAction[] { new SetMonsterGroup { GroupId = 7 }, new SaveEventPath(), new MoveToScene() }));
+            Until(() => SceneManager.GetActiveScene().name == "Battle1", 500);
+            Assert.True(FacadeMgr.gameData.isFlipingEventCard);
+            Assert.Equal("开始", FacadeMgr.gameData.lastActiveState);
+            Assert.Empty(errors);
+        }
+        finally { GameHost.Reset(); }
+    }
+
+    [Fact]
+    public void An_event_flag_set_by_the_event_steers_its_lua_dispatch()
+    {
+        try
+        {
+            StartOnCard("Test Bridge",
+                State("开始", new FsmStateAction[] { new ChangeEvent { EventName = "Test Bridge", EventType = EventProcessingType.Processed },
+                    new EventDispacher { selects = new[] { new EventConditionTrigger { EventTrigger = "Closed" },
+                        new EventConditionTrigger { showCondition = "CS.FacadeMgr.gameData:GetEvent('Test Bridge') ~= nil", EventTrigger = "Open" } } } },
+                    ("Closed", "Wait"), ("Open", "Cross")),
+                State("Wait", new FsmStateAction[0]),
+                State("Cross", new FsmStateAction[0]));
+            Assert.Equal("Cross", FacadeMgr.eventMgr.ActiveStateName);
+            Assert.True(FacadeMgr.gameData.EventFinished("Test Bridge", EventProcessingType.Processed));
+            Assert.Empty(errors);
+        }
+        finally { GameHost.Reset(); }
+    }
+
+    [Fact]
+    public void A_spring_restores_stamina_once_per_map()
+    {
+        try
+        {
+            var card = StartOnCard("Test Spring",
+                State("开始", new FsmStateAction[] { new SpringRecoveryCurrentMap() }, ("1", "Bathe"), ("2", "Dry")),
+                State("Bathe", new FsmStateAction[] { new RecoveryPlayersStatus { recoveryType = RecoveryPlayersStatus.RecoveryType.RecoveryStima, percent = 1 },
+                    new SpringSave() }),
+                State("Dry", new FsmStateAction[0]));
+            var gd = FacadeMgr.gameData;
+            Assert.Equal("Bathe", FacadeMgr.eventMgr.ActiveStateName);
+            Assert.Equal(gd.MaxStima, gd.stima.Value);
+
+            card.cardEvent.DoCardEvent(InGameMgr.Board, card);
+            Assert.Equal("Dry", FacadeMgr.eventMgr.ActiveStateName);
+            Assert.Empty(errors);
+        }
+        finally { GameHost.Reset(); }
+    }
+
+    // A game in progress on a one-card board of the InGame scene, standing on the event's card, then DoCardEvent.
+    internal static MCSCard StartOnCard(string eventId, params FsmState[] states)
+    {
+        GameHost.BootToLogin();
+        errors.Clear();
+        Application.logMessageReceivedThreaded += (text, stack, type) =>
+        {
+            if (type == LogType.Exception || type == LogType.Error) errors.Add(text + "\n" + stack);
+        };
+        // The scene's GameOptions holds its sound-effect table asset (none is shipped: an empty one).
+        GameOptions.Instance.UISE = new BGMController { configs = new List<BGMConfig>() };
+        FacadeMgr.gameData?.Dispose();
+        FacadeMgr.Instance.LoadGameData();
+        var gd = FacadeMgr.gameData;
+        gd.currentMapRootName.Value = Map;
+        gd.orignalMapName = Map;
+        gd.stima = new ReactiveProperty<int>(9);
+        gd.CurrentDepth = 1;
+
+        var config = EventConfig.GetEvent(eventId);
+        var machine = new List<FsmState> { new FsmState("State 1") };
+        machine.AddRange(states);
+        Resources.Load<FsmTemplate>(config.EventTemplatePath).fsm = new Fsm { States = machine.ToArray(), StartState = "State 1" };
+
+        var boardObject = new GameObject("MCS");
+        boardObject.SetActive(false);
+        var board = boardObject.AddComponent<MCS>();
+        board.currentMapConfig = ConfigInfo.GetMapConfig(Map);
+        var card = new GameObject("1").AddComponent<MCSCard>();
+        card.index = 1;
+        card.eventConfig = config;
+        card.nodeInfo = new NodeInfo { realIndex = 0, events = { new GameEvent { sepcaleventId = eventId } } };
+        card.saveData = new NodeSaveData { index = 1, eventId = eventId, flipd = true, seeked = true };
+        card.flip = new ReactiveProperty<bool>(true);
+        card.seeked = new ReactiveProperty<bool>(true);
+        card.stimaValue = card.gameObject.AddComponent<StimaValue>();
+        card.cardEvent = CardEventMgr.CreateCardEvent();
+        var core = new GameObject("CardCore");
+        core.transform.SetParent(card.transform);
+        card.core = core.AddComponent<MCSCardCore>();
+        card.core.core = core.AddComponent<Image>();
+        var text = new GameObject("Text");
+        text.transform.SetParent(core.transform);
+        card.core.text = text.AddComponent<Text>();
+        board.allcards = new List<MCSCard> { card };
+        board.cardsCache = new List<MCSCard> { card };
+        board.markedCards = new List<MCSCard> { card };
+        board.startPoint = card;
+        board.curretPoint = new ReactiveProperty<MCSCard>(card);
+        InGameMgr.Board = board;
+        board.CreateSave();
+        gd.InitAllHallows();
+        gd.TryCreateNewMapHallowSave();
+        // Standing on a card shows its "enter" button (MCS.CreateLoginButton, run on a step).
+        typeof(MCS).GetMethod("CreateLoginButton", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(board, new object[] { card });
+
+        card.cardEvent.DoCardEvent(board, card);
+        return card;
+    }
+
+    // Exceptions and errors the game logs (callbacks log them instead of throwing).
+    internal static readonly List<string> errors = new List<string>();
+
+    static void Until(System.Func<bool> done, int frames) => Assert.True(EngineLoop.RunUntil(done, frames), string.Join("\n", errors));
+
+    static FsmState State(string name, FsmStateAction[] actions, params (string ev, string to)[] transitions) =>
+        new FsmState(name) { Actions = actions, Transitions = transitions.Select(t => new FsmTransition(t.ev, t.to)).ToArray() };
+
+    // The first card of the screen once its deal animation lets it be clicked.
+    static T WaitForCard<T>() where T : Component
+    {
+        T card = null;
+        Until(() => (card = Object.FindObjectsOfType<T>().FirstOrDefault(c => c.GetComponent<CanvasGroup>().blocksRaycasts)) != null, 1000);
+        return card;
+    }
+
+    static void Click(Component c) => ((IPointerClickHandler)c).OnPointerClick(new PointerEventData(EventSystem.current));
+}

@@ -1,0 +1,195 @@
+using System.Collections.Generic;
+using System.Linq;
+using HutongGames.PlayMaker;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+using static GameTypes;
+
+// A new game from the main menu: Login's startGame → CharacterCreator → DifficultySelection → "Start" → "Main".
+public class NewGameTests
+{
+    [Fact]
+    public void Start_game_creates_the_picked_character_and_skipping_the_prologue_grants_the_kit_and_opens_Main()
+    {
+        try
+        {
+            var errors = Boot();
+            var creator = OpenCreator();
+            Find<Toggle>(creator.transform, "Male").isOn = true;
+            Create(creator, JobType.法师, "Tester", 1);
+            SkipPrologue();
+
+            var gd = FacadeMgr.gameData;
+            var hero = Assert.Single(gd.mapCharacterInfos).Value;
+            Assert.Equal("Tester", hero.Name);
+            Assert.Equal(JobType.法师, hero.battleInfo.job);
+            Assert.Equal(1, hero.sex);
+            Assert.Equal(hero.Cid, gd.sigleFight.Value);
+            Assert.Equal(1, gd.levelSelect);
+            Assert.Equal("Main", SceneManager.GetActiveScene().name);
+            Assert.Equal("梅特拉蒂", gd.currentMapRootName.Value);
+            Assert.Equal("1437", gd.godBattleData.equipGodWeapon.propId);
+            Assert.Equal(hero.Cid, gd.props.Values.Single(p => p.propId == "641").ownerId);
+            Assert.Equal(1201, gd.props.Values.Single(p => p.propId == "5102").slot);
+            Assert.Equal(5, gd.props.Values.Single(p => p.propId == "696").num);
+            Assert.Equal(5, gd.money.Value);
+            Assert.Equal(361, gd.skillPoint.Value);
+            Assert.Empty(errors);
+        }
+        finally
+        {
+            GameHost.Reset();
+        }
+    }
+
+    [Fact]
+    public void An_emptied_name_field_keeps_the_last_name_typed()
+    {
+        try
+        {
+            Boot();
+            var creator = OpenCreator();
+            creator.nameInput.text = "Tester";
+            Create(creator, JobType.战士, "", 0);
+
+            Assert.Equal("Tester", Assert.Single(FacadeMgr.gameData.mapCharacterInfos).Value.Name);
+            Assert.Equal("Start", SceneManager.GetActiveScene().name);
+        }
+        finally
+        {
+            GameHost.Reset();
+        }
+    }
+
+    // Spending every AP skips the confirmation; a picked award behaviour runs its Lua award on creation.
+    [Fact]
+    public void A_picked_award_behaviour_is_learned_and_runs_its_award_when_the_character_is_made()
+    {
+        try
+        {
+            var errors = Boot();
+            FacadeMgr.luaMgr.DoLuaString("function NewGameAward() CS.FacadeMgr.gameData.skillPoint.Value = 42 end");
+            var creator = OpenCreator();
+            var award = creator.grid.GetComponentsInChildren<EventListener>().Single();
+            award.onClick(null);
+            Create(creator, JobType.骑士, "Tester", 0);
+
+            Assert.Null(Object.FindObjectOfType<MUIAlert>());
+            Assert.Contains(100, Assert.Single(FacadeMgr.gameData.mapCharacterInfos).Value.behaviours);
+            Assert.Equal(42, FacadeMgr.gameData.skillPoint.Value);
+            Assert.Empty(errors);
+        }
+        finally
+        {
+            GameHost.Reset();
+        }
+    }
+
+    [Fact]
+    public void The_prologue_plays_through_and_opens_its_scene_on_its_map_with_full_stamina()
+    {
+        try
+        {
+            var errors = Boot();
+            Create(OpenCreator(), JobType.游侠, "Tester", 0);
+            var prologue = new GameObject("StartMessage");
+            prologue.SetActive(false);
+            var message = prologue.AddComponent<StartMessage>();
+            message.des = prologue.AddComponent<Text>();
+            message.skip = new GameObject("skip").AddComponent<Button>();
+            message.skip.gameObject.SetActive(false);
+            message.moveScene = "Main";
+            message.mapName = "梅特拉蒂";
+            FacadeMgr.gameData.stima.Value = 1;
+            prologue.SetActive(true);
+
+            Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "Main", 3000));
+            Assert.Equal(FacadeMgr.gameData.MaxStima, FacadeMgr.gameData.stima.Value);
+            Assert.Equal("梅特拉蒂", FacadeMgr.gameData.currentMapRootName.Value);
+            Assert.Empty(errors);
+        }
+        finally
+        {
+            GameHost.Reset();
+        }
+    }
+
+    // A game in progress on the first map, made through the menus as a player makes one.
+    internal static List<string> StartNewGame(JobType job, string name)
+    {
+        var errors = Boot();
+        Create(OpenCreator(), job, name, 0);
+        SkipPrologue();
+        return errors;
+    }
+
+    static List<string> Boot()
+    {
+        GameHost.BootToLogin();
+        // The sound-effect list is an asset the first scene's GameOptions holds.
+        GameOptions.Instance.UISE = new BGMController { configs = new List<BGMConfig>() };
+        var errors = new List<string>();
+        Application.logMessageReceivedThreaded += (message, stack, type) =>
+        {
+            if (type == LogType.Exception || type == LogType.Error) errors.Add(message);
+        };
+        return errors;
+    }
+
+    // The Login scene's menu, then its startGame button, then the CharacterCreator scene's screen.
+    static CharacterCreatorSystem OpenCreator()
+    {
+        var login = new GameObject("LoginSystem");
+        login.SetActive(false);
+        var system = login.AddComponent<LoginSystem>();
+        Child<Button>(login.transform, "startGame");
+        Child<Button>(login.transform, "Contine");
+        system.img = Child<Image>(login.transform, "img");
+        system.bg = Child<Image>(login.transform, "bg");
+        system.start = Child<Text>(login.transform, "start");
+        login.SetActive(true);
+        EngineLoop.Step();
+
+        Find<Button>(login.transform, "startGame").onClick.Invoke();
+        Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "CharacterCreator", 1000));
+        new GameObject("ViewPort");
+        var view = Resources.Load<GameObject>("GUIs/CharacterCreatorSystem/CharacterCreatorSystem");
+        var creator = Object.Instantiate(view, FacadeMgr.uiMgr.Canvas).GetComponent<CharacterCreatorSystem>();
+        EngineLoop.Step();
+        return creator;
+    }
+
+    static void Create(CharacterCreatorSystem creator, JobType job, string name, int difficulty)
+    {
+        Find<Button>(creator.transform, ((int)job).ToString()).onClick.Invoke();
+        creator.nameInput.text = name;
+        creator.StartGame.onClick.Invoke();
+        var difficulties = Object.FindObjectOfType<DifficultySelection>();
+        difficulties.diffbtns[difficulty].onClick.Invoke();
+        difficulties.StartBttn.onClick.Invoke();
+        Object.FindObjectOfType<MUIAlert>()?.oneButton.onClick.Invoke();
+        Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "Start", 1000));
+    }
+
+    // The "Start" scene's state machine taking its skip-prologue state.
+    static void SkipPrologue()
+    {
+        var fsm = new GameObject("Prologue").AddComponent<PlayMakerFSM>();
+        fsm.Fsm = new Fsm { States = new[] { new FsmState("Skip") { Actions = new FsmStateAction[] { new SkipPrologue() } } } };
+        Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "Main", 1000));
+    }
+
+    static T Child<T>(Transform parent, string name) where T : Component
+    {
+        var go = new GameObject(name);
+        go.transform.SetParent(parent);
+        return go.AddComponent<T>();
+    }
+
+    static T Find<T>(Transform root, string name) where T : Component
+    {
+        return Utility.FindChild<T>(root, name);
+    }
+}

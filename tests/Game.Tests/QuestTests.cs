@@ -1,0 +1,168 @@
+using System.Collections.Generic;
+using System.Linq;
+using HutongGames.PlayMaker;
+using UniRx;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+
+// Quests, dialogue and the system wheel, opened as the program opens them: the quest and dialogue actions run in a
+// machine on the event/guide FSM (FacadeMgr.eventMgr, which guideFsm shares), built here as its template holds it.
+public class QuestTests
+{
+    [Fact]
+    public void A_quest_stage_takes_the_collected_items_and_gives_its_award()
+    {
+        try
+        {
+            StartGame();
+            var gd = FacadeMgr.gameData;
+            gd.AddEquipByConfig("5101", 2);
+            Run(State("开始", new FsmStateAction[] { new AddEventQuest { questId = "Test Errand", state = 0 } }, ("1", "Done")),
+                State("Done", new FsmStateAction[] { new AddEventQuest { questId = "Test Errand", state = 1 } }));
+            Assert.Equal(0, gd.questStatus["Test Errand"].currentState);
+            Assert.True(gd.GetTaskTraceState("Test Errand"));
+
+            FacadeMgr.eventMgr.SendEvent("1");
+            Assert.Equal(1, gd.questStatus["Test Errand"].currentState);
+            Assert.False(gd.ContainProp("5101", 1));
+            Assert.True(gd.ContainProp("5102", 1));
+            Assert.False(gd.GetTaskTraceState("Test Errand"));
+            EngineLoop.Run(300);
+            Assert.Empty(errors);
+        }
+        finally { GameHost.Reset(); }
+    }
+
+    [Fact]
+    public void A_quest_whose_condition_an_event_flag_meets_starts_when_the_flag_is_added()
+    {
+        try
+        {
+            StartGame();
+            Run(State("开始", new FsmStateAction[] { new AddEvent { EventName = "Test Rumour" } }));
+            Assert.Equal(0, FacadeMgr.gameData.questStatus["Test Rumour"].currentState);
+            Assert.Empty(errors);
+        }
+        finally { GameHost.Reset(); }
+    }
+
+    [Fact]
+    public void A_click_on_a_dialogue_line_completes_its_text_and_the_next_moves_the_guide_machine()
+    {
+        try
+        {
+            StartGame();
+            Run(State("开始", new FsmStateAction[] { new ShowDialogSystem { messageId = new FsmInt(), hideView = true } }, ("Next", "Second")),
+                State("Second", new FsmStateAction[] { new ShowDialogSystem { messageId = new FsmInt(), hideView = true } }));
+            var dialog = FacadeMgr.uiMgr.GetUI<DialogSystem>(SystemType.DialogSystem);
+            Assert.Same(FacadeMgr.eventMgr, FacadeMgr.guideFsm);
+            var bg = EventListener.Get(dialog.Bg.gameObject);
+            EngineLoop.Step();
+
+            bg.onClick(new PointerEventData(EventSystem.current));
+            Assert.Equal("开始", FacadeMgr.eventMgr.ActiveStateName);
+            bg.onClick(new PointerEventData(EventSystem.current));
+            Assert.Equal("Second", FacadeMgr.eventMgr.ActiveStateName);
+            Assert.Equal(2, FacadeMgr.eventMgr.Fsm.GetFsmInt("AudioName").Value);
+            Assert.Empty(errors);
+        }
+        finally { GameHost.Reset(); }
+    }
+
+    [Fact]
+    public void The_system_wheel_lists_only_entries_whose_condition_holds_and_runs_the_picked_ones_lua()
+    {
+        try
+        {
+            StartGame();
+            // The game's Lua defines the commands the SYSTEMS rows name; that Lua is not shipped, so one is defined here.
+            FacadeMgr.luaMgr.DoLuaString("function OpenQuestLog() picked = 'Quest Log' end function OpenForge() picked = 'Forge' end");
+            var wheel = (SystemWheelPicker)FacadeMgr.uiMgr.OpenUI(SystemType.SystemWheelPicker);
+            Assert.Equal(new[] { "Quest Log" }, wheel.buttonText.Select(c => c.name));
+
+            EngineLoop.Run(50);
+            wheel.create[0].GetComponentInChildren<Button>().onClick.Invoke();
+            Assert.Equal("Quest Log", LuaSumlator.MyLuaEnv.Global.Get<string>("picked"));
+            Until(() => !wheel.gameObject.activeSelf, 200);
+            Assert.Empty(errors);
+        }
+        finally { GameHost.Reset(); }
+    }
+
+    [Fact]
+    public void A_sun_altar_gives_its_hallow_on_the_first_visit_and_the_hallow_is_equipped_on_the_node_and_released()
+    {
+        try
+        {
+            // The altar is a card event whose machine opens the altar screen; the map's node holds the hallow.
+            CardEventTests.StartOnCard("Test Altar", State("开始", new FsmStateAction[] { new OpenUI { uiName = SystemType.SunHallowSystem } }));
+            var gd = FacadeMgr.gameData;
+            var altar = FacadeMgr.uiMgr.GetUI<SunHallowSystem>(SystemType.SunHallowSystem);
+            Assert.True(altar.gameObject.activeSelf);
+            Assert.True(gd.ContainProp("9201", 1));
+            Assert.Equal(CardEventType.Sun, gd.currentPickHallowType);
+            Assert.Equal("9201", gd.GetCurrentNodeHallow());
+
+            PickHallow(altar);
+            Assert.Equal("", gd.GetCurrentNodeHallow());
+            EngineLoop.Run(50);
+            PickHallow(altar);
+            Assert.Equal("9201", gd.GetCurrentNodeHallow());
+
+            gd.skillPoint.Value = 5;
+            altar.hallowSlot.GetComponent<Button>().onClick.Invoke();
+            FacadeMgr.uiMgr.GetUI<HallowSystem>(SystemType.HallowSystem).GetComponentInChildren<HallowCard>().mark.GetComponent<Button>().onClick.Invoke();
+            FacadeMgr.uiMgr.alert.oneButton.onClick.Invoke();
+            Assert.True(gd.IsReleaseHallow("9201"));
+            Assert.Equal(2, gd.skillPoint.Value);
+            Assert.Empty(CardEventTests.errors);
+        }
+        finally { GameHost.Reset(); }
+    }
+
+    // Opens the hallow list from the altar's slot and clicks the hallow's card (puts it on the node or takes it off).
+    static void PickHallow(SunHallowSystem altar)
+    {
+        altar.hallowSlot.GetComponent<Button>().onClick.Invoke();
+        var list = FacadeMgr.uiMgr.GetUI<HallowSystem>(SystemType.HallowSystem);
+        EngineLoop.Run(5);
+        list.GetComponentInChildren<HallowCard>().btn.onClick.Invoke();
+        Assert.False(list.gameObject.activeSelf);
+    }
+
+    // A game in progress (as a new game leaves it), with a log watch for exceptions and errors.
+    static void StartGame()
+    {
+        GameHost.BootToLogin();
+        errors.Clear();
+        Application.logMessageReceivedThreaded += (text, stack, type) =>
+        {
+            if (type == LogType.Exception || type == LogType.Error) errors.Add(text + "\n" + stack);
+        };
+        GameOptions.Instance.UISE = new BGMController { configs = new List<BGMConfig>() };
+        FacadeMgr.gameData?.Dispose();
+        FacadeMgr.Instance.LoadGameData();
+        QuestConfigInfo.LoadQuests();
+        FacadeMgr.gameData.SimulatorData(new List<CharacterData> { new CharacterData { Cid = 1 } });
+        FacadeMgr.gameData.stima = new ReactiveProperty<int>(9);
+    }
+
+    // Loads the machine onto the event FSM and enters "开始", as an event or a guide is started.
+    static void Run(params FsmState[] states)
+    {
+        var template = new FsmTemplate { fsm = new Fsm { States = new[] { new FsmState("State 1") }.Concat(states).ToArray(), StartState = "State 1" } };
+        FacadeMgr.eventMgr.SetFsmTemplate(template);
+        FacadeMgr.eventMgr.Fsm.Start();
+        FacadeMgr.eventMgr.SetState("开始");
+    }
+
+    // Exceptions and errors the game logs (callbacks log them instead of throwing).
+    static readonly List<string> errors = new List<string>();
+
+    static void Until(System.Func<bool> done, int frames) => Assert.True(EngineLoop.RunUntil(done, frames), string.Join("\n", errors));
+
+    static FsmState State(string name, FsmStateAction[] actions, params (string ev, string to)[] transitions) =>
+        new FsmState(name) { Actions = actions, Transitions = transitions.Select(t => new FsmTransition(t.ev, t.to)).ToArray() };
+}
