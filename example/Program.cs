@@ -3,6 +3,7 @@
 // engine stand-in's player loop (the log goes to the console) until SlashController has loaded "Login".
 // Exit code 0 when the Login scene is up with every manager and no exception was logged.
 using System;
+using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -44,6 +45,7 @@ public static class Program
         var options = Inactive("GameOptions").AddComponent<GameOptions>();
         Set(options, "optionsWindow", Child<Transform>(options, "OptionsWindow"));
         Set(options, "WindowedToggle", Child<Toggle>(options, "Windowed"));
+        options.UISE = new BGMController { configs = new List<BGMConfig>() };
 
         var slash = Inactive("SlashController").AddComponent<SlashController>();
         slash.logo = Child<Image>(slash, "logo");

@@ -152,7 +152,7 @@ public class OpenTalk : FsmStateAction
     public override void OnEnter()
     {
         base.OnEnter();
-        MUIMgr.ShowTalkSystem(name,message,icon);
+        MUIMgr.ShowTalkSystem(message,name,icon);
     }
 }
 

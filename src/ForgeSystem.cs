@@ -117,7 +117,7 @@ public class ForgeSystem : MUIBase
                 foreach (var checkPropResult in result.CheckPropResults)
                 {
                     walkThrough &= checkPropResult.NoNeedEnforceProp;
-                    if (checkPropResult.NoNeedEnforceProp)
+                    if (!checkPropResult.NoNeedEnforceProp)
                     {
                         randPropResults.Add(checkPropResult);
                     }

@@ -5,6 +5,7 @@
  */
 using System;
 using BehaviorDesigner.Runtime.Tasks;
+using DG.Tweening;
 using UnityEngine;
 
 [TaskCategory("LORSARIO/行为")] 

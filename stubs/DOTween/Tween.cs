@@ -83,7 +83,7 @@ namespace DG.Tweening
                 onUpdate?.Invoke();
                 isComplete = true;
                 onComplete?.Invoke();
-                if (parent == null) Kill();
+                if (parent == null) DoKill(false);
                 return;
             }
             var index = (int)(total / duration);
@@ -111,7 +111,7 @@ namespace DG.Tweening
             isComplete = false;
         }
 
-        public void Kill(bool complete = false)
+        internal void DoKill(bool complete)
         {
             if (!active) return;
             if (complete) TweenExtensions.Complete(this);
@@ -258,7 +258,8 @@ namespace DG.Tweening
             t.GotoTotal(t.elapsed);
         }
 
-        public static void Kill(this Tween t, bool complete = false) => t.Kill(complete);
+        // As DOTween, killing a tween that was never made (null) does nothing.
+        public static void Kill(this Tween t, bool complete = false) => t?.DoKill(complete);
 
         // Tweens play as soon as they are made (DOTween's autoplay) and nothing here pauses them.
         public static T Play<T>(this T t) where T : Tween => t;

@@ -146,6 +146,50 @@ public class CardEventTests
     }
 
     [Fact]
+    public void The_enemy_preview_rolls_the_groups_monsters_and_a_key_after_the_deal_goes_on()
+    {
+        try
+        {
+            StartOnCard("Test Ambush",
+                State("开始", new FsmStateAction[] { new SetMonsterGroup { GroupId = 9301 }, new ShowMonsterInfos() }, ("FinishPickCard", "Fight")),
+                State("Fight", new FsmStateAction[0]));
+            Assert.Equal(new[] { 1001 }, FacadeMgr.gameData.confirmedMonster);
+            var preview = FacadeMgr.uiMgr.GetUI<ShowMonsterInfoSystem>(SystemType.ShowMonsterInfoSystem);
+            Until(() => preview.canExit, 500);
+            Assert.Equal("X2", Object.FindObjectOfType<MonsterCard>().amountText.text);
+
+            Input.QueueKeyDown(KeyCode.Space);
+            Until(() => FacadeMgr.eventMgr.ActiveStateName == "Fight", 10);
+            Assert.Empty(errors);
+        }
+        finally { GameHost.Reset(); }
+    }
+
+    [Fact]
+    public void Quest_items_handed_over_in_the_pick_screen_take_the_given_branch_and_are_removed()
+    {
+        try
+        {
+            StartOnCard("Test Courier", gd => { gd.AddEquipByConfig("9202"); gd.AddEquipByConfig(Prop); },
+                State("开始", new FsmStateAction[] { new OpenPropPickSystem() }, ("Selected", "Check"), ("UnSelected", "Refuse")),
+                State("Check", new FsmStateAction[] { new ComparePropPicked { requesedPropIds = new[] { "9202" } } }, ("Selected", "Hand"), ("UnSelected", "Refuse")),
+                State("Hand", new FsmStateAction[] { new RemoveProp { props = new[] { new AddPropInfo { propId = "9202" } } } }),
+                State("Refuse", new FsmStateAction[0]));
+            var pick = FacadeMgr.uiMgr.GetUI<PickPropSystem>(SystemType.PickPropSystem);
+            PickPropInterator item = null;
+            Until(() => (item = pick.baglayout.GetComponentInChildren<PickPropInterator>()) != null, 50);
+            Assert.Single(pick.baglayout.GetComponentsInChildren<PickPropInterator>());
+
+            Click(item);
+            pick.withDraw.onClick.Invoke();
+            Assert.Equal("Hand", FacadeMgr.eventMgr.ActiveStateName);
+            Assert.False(FacadeMgr.gameData.ContainProp("9202", 1));
+            Assert.Empty(errors);
+        }
+        finally { GameHost.Reset(); }
+    }
+
+    [Fact]
     public void An_event_flag_set_by_the_event_steers_its_lua_dispatch()
     {
         try
@@ -186,7 +230,10 @@ public class CardEventTests
     }
 
     // A game in progress on a one-card board of the InGame scene, standing on the event's card, then DoCardEvent.
-    internal static MCSCard StartOnCard(string eventId, params FsmState[] states)
+    internal static MCSCard StartOnCard(string eventId, params FsmState[] states) => StartOnCard(eventId, null, states);
+
+    // gives: what the player carries when stepping on the card.
+    static MCSCard StartOnCard(string eventId, System.Action<GameDataMgr> gives, params FsmState[] states)
     {
         GameHost.BootToLogin();
         errors.Clear();
@@ -241,6 +288,7 @@ public class CardEventTests
         // Standing on a card shows its "enter" button (MCS.CreateLoginButton, run on a step).
         typeof(MCS).GetMethod("CreateLoginButton", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(board, new object[] { card });
 
+        gives?.Invoke(gd);
         card.cardEvent.DoCardEvent(board, card);
         return card;
     }

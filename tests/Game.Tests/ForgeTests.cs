@@ -36,7 +36,7 @@ public class ForgeTests
     }
 
     [Fact]
-    public void Forging_with_an_enhanced_material_warns_and_on_confirm_uses_the_plain_and_the_enhanced_one()
+    public void Forging_with_an_enhanced_material_warns_naming_it_and_on_confirm_uses_the_plain_and_the_enhanced_one()
     {
         try
         {
@@ -49,6 +49,7 @@ public class ForgeTests
 
             Assert.Equal(2, Amount("5102"));
             var alert = UnityEngine.Object.FindObjectOfType<MUIAlert>();
+            Assert.Contains("- Iron Sword", alert.content.text);
             alert.oneButton.onClick.Invoke();
             EngineLoop.Step();
 

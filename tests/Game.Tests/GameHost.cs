@@ -19,6 +19,8 @@ public static class GameHost
         Persistent = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
         Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Persistent);
         // The game fills this static table once per process (SystemNames.cs:10); an earlier boot in this run may have.
+        // The game reads the save folder once per run (AppConst.realSavePath); each test has its own.
+        typeof(AppConst).GetField("realSavePath", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, Persistent + "/saves/");
         ((IDictionary)typeof(SystemNames).GetField("systems", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
     }
 

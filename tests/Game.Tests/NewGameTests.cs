@@ -128,8 +128,6 @@ public class NewGameTests
     static List<string> Boot()
     {
         GameHost.BootToLogin();
-        // The sound-effect list is an asset the first scene's GameOptions holds.
-        GameOptions.Instance.UISE = new BGMController { configs = new List<BGMConfig>() };
         var errors = new List<string>();
         Application.logMessageReceivedThreaded += (message, stack, type) =>
         {

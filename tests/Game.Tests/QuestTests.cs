@@ -72,6 +72,40 @@ public class QuestTests
     }
 
     [Fact]
+    public void A_talk_shows_the_speakers_name_and_the_message_in_their_places()
+    {
+        try
+        {
+            StartGame();
+            Run(State("开始", new FsmStateAction[] { new OpenTalk { name = "Guard", message = "Halt" } }));
+            var talk = FacadeMgr.uiMgr.GetUI<TalkSystem>(SystemType.Talk).transform.Find("Talk(Clone)");
+            Assert.Equal("Guard", talk.Find("Name").GetComponent<Text>().text);
+            Assert.Equal("Halt", talk.Find("Content").GetComponent<Text>().text);
+            Assert.Empty(errors);
+        }
+        finally { GameHost.Reset(); }
+    }
+
+    [Fact]
+    public void A_guide_shows_only_when_its_condition_holds_and_types_its_message()
+    {
+        try
+        {
+            StartGame();
+            Run(State("开始", new FsmStateAction[] { new ShowGuid { messageId = 90700, condition = "CS.FacadeMgr.gameData.GoodDegree >= 5" } }, ("Next", "Guide")),
+                State("Guide", new FsmStateAction[] { new ShowGuid { messageId = 90700 }, new OpenSystemTip { systemId = 901 } }));
+            Assert.Null(FacadeMgr.uiMgr.GetUI(SystemType.GuideSystem));
+
+            FacadeMgr.eventMgr.SendEvent("Next");
+            var guide = FacadeMgr.uiMgr.GetUI<GuideSystem>(SystemType.GuideSystem);
+            Until(() => guide.message.text == DialogConfig.GetDialog(90700).Message, 200);
+            Assert.True(FacadeMgr.uiMgr.GetUI(SystemType.OpenSystem).gameObject.activeSelf);
+            Assert.Empty(errors);
+        }
+        finally { GameHost.Reset(); }
+    }
+
+    [Fact]
     public void The_system_wheel_lists_only_entries_whose_condition_holds_and_runs_the_picked_ones_lua()
     {
         try

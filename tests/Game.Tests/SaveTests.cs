@@ -73,6 +73,29 @@ public class SaveTests
     }
 
     [Fact]
+    public void Saving_over_the_picked_save_replaces_it()
+    {
+        try
+        {
+            var errors = NewGame(JobType.战士, "Tester");
+            SaveAtSavePoint();
+            FacadeMgr.gameData.GetPlayerData().cnName = "Second";
+            RunAction(new SaveStore { WorldSave = true });
+            var screen = (CreateSaveSystem)FacadeMgr.uiMgr.GetUI(SystemType.CreateSaveSystem);
+            Click(ListedItems(screen).Single());
+            Find<Button>(screen.transform, "createSave").onClick.Invoke();
+            Object.FindObjectOfType<MUIAlert>().oneButton.onClick.Invoke();
+
+            Assert.StartsWith("Second_", Assert.Single(SaveFiles()).Name);
+            Assert.Empty(errors);
+        }
+        finally
+        {
+            GameHost.Reset();
+        }
+    }
+
+    [Fact]
     public void Deleting_the_picked_save_removes_its_file_and_its_row()
     {
         try
@@ -109,6 +132,7 @@ public class SaveTests
             LeaveToTitle();
 
             var view = Resources.Load<GameObject>("GUIs/QuickSaveMgrSystem/QuickSaveMgrSystem");
+            // The Login scene's quick-load list (a scene object with no screen type of its own), opened.
             var quick = Object.Instantiate(view, FacadeMgr.uiMgr.Canvas).GetComponent<QuickSaveMgrSystem>();
             quick.Open();
             Click(ListedItems(quick).Single(i => i.saveName.text.Contains("Tester_")).gameObject);
@@ -164,9 +188,6 @@ public class SaveTests
     static System.Collections.Generic.List<string> NewGame(JobType job, string name)
     {
         var errors = NewGameTests.StartNewGame(job, name);
-        // The game reads the save folder once per run (AppConst.realSavePath); each test has its own.
-        typeof(AppConst).GetField("realSavePath", BindingFlags.Static | BindingFlags.NonPublic)
-            .SetValue(null, Application.persistentDataPath + "/saves/");
         return errors;
     }
 

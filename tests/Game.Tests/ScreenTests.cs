@@ -41,4 +41,32 @@ public class ScreenTests
             GameHost.Reset();
         }
     }
+
+    [Fact]
+    public void A_scene_change_ends_the_open_screen_and_OpenUI_then_makes_a_new_one_on_the_new_scenes_canvas()
+    {
+        try
+        {
+            GameHost.BootToLogin();
+            var ui = FacadeMgr.uiMgr;
+            var config = new SystemConfig { nameId = 90032 };
+            var old = ui.OpenUI(SystemType.OpenSystem, config);
+            var oldCanvas = ui.Canvas;
+
+            FacadeMgr.sceneMgr.LoadSceneAsync("Start");
+            Assert.True(EngineLoop.RunUntil(() => FacadeMgr.sceneMgr.SceneName == "Start", 500));
+            EngineLoop.Step();
+            Assert.True(old == null);
+            Assert.Null(ui.GetUI(SystemType.OpenSystem));
+
+            var fresh = ui.OpenUI(SystemType.OpenSystem, config);
+            Assert.True(fresh != null && fresh.gameObject.activeSelf);
+            Assert.True(oldCanvas == null);
+            Assert.Same(ui.Canvas, fresh.transform.parent);
+        }
+        finally
+        {
+            GameHost.Reset();
+        }
+    }
 }

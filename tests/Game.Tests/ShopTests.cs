@@ -219,8 +219,6 @@ public class ShopTests
     static void NewGame(int money)
     {
         GameHost.BootToLogin();
-        // The first scene's options object holds the UI sound table the purchases play from.
-        GameOptions.Instance.UISE = new BGMController { configs = new List<BGMConfig>() };
         FacadeMgr.gameData?.Dispose();
         FacadeMgr.Instance.LoadGameData();
         FacadeMgr.gameData.currentMapRootName.Value = MessageEnum.梅特拉蒂.ToString();
