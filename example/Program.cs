@@ -46,6 +46,7 @@ public static class Program
         Set(options, "optionsWindow", Child<Transform>(options, "OptionsWindow"));
         Set(options, "WindowedToggle", Child<Toggle>(options, "Windowed"));
         options.UISE = new BGMController { configs = new List<BGMConfig>() };
+        Child<AudioSource>(options, "BGM");
 
         var slash = Inactive("SlashController").AddComponent<SlashController>();
         slash.logo = Child<Image>(slash, "logo");

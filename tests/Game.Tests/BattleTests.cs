@@ -22,23 +22,19 @@ public class BattleTests
     {
         GameHost.BootToLogin();
         Exceptions = new List<string>();
-        Application.logMessageReceivedThreaded += (message, trace, type) =>
+        Application.logMessageReceivedThreaded += (message, trace, kind) =>
         {
-            if (type == LogType.Exception) Exceptions.Add(message);
+            if (kind == LogType.Exception) Exceptions.Add(message);
         };
-        // the first scene's GameOptions holds the UI sound list asset and the BGM audio source (GameHost leaves them out)
-        GameOptions.Instance.UISE ??= new BGMController { configs = new List<BGMConfig>() };
-        if (GameOptions.Instance.transform.Find("BGM") == null)
-        {
-            new GameObject("BGM").AddComponent<AudioSource>().transform.SetParent(GameOptions.Instance.transform);
-        }
         FacadeMgr.Instance.LoadGameData();
         var hero = new CharacterCreateModuleMgr(0, GameTypes.JobType.战士).Characters.characterData;
         hero.cnName = "Hero";
-        hero.characterModelPath = "Players/Male/M1";
+        hero.characterModelPath = "Players/Male/M1"; // the creator's first male face
+        hero.useBehaivourTree = true;
         hero.CurrentAp = new ReactiveProperty<double>();
         hero.CurrentHp = new ReactiveProperty<double>();
         hero.luaAIPath = "AI/DefendAI";
+        hero.btpath = "BehaviourTemplate/DefendAI";
         FacadeMgr.gameData.SimulatorData(new List<CharacterData> { hero });
         FacadeMgr.gameData.SetFightSlot();
         // a skill card equipped to the hero (the team screen's EquipProp)
@@ -219,6 +215,21 @@ public class BattleTests
             UnityEngine.Object.FindObjectOfType<MUIAlert>().oneButton.onClick.Invoke();
             Assert.Equal(1, FacadeMgr.gameData.BattleResult);
             Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "InGame", 1000));
+            Assert.Empty(Exceptions);
+        }
+        finally { GameHost.Reset(); }
+    }
+
+    [Fact]
+    public void A_timed_battle_is_lost_when_its_countdown_runs_out()
+    {
+        try
+        {
+            var battle = EnterBattle(102);
+            StartBattle(battle);
+            Assert.True(EngineLoop.RunUntil(() => battle.gameIsFinish, 300));
+            Assert.False(battle.players[0].isDead);
+            Assert.NotNull(GameObject.Find("LeftEvent(Clone)"));
             Assert.Empty(Exceptions);
         }
         finally { GameHost.Reset(); }

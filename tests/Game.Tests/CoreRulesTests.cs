@@ -39,6 +39,11 @@ public class CoreRulesTests
         {
             GameHost.BootToLogin();
             FacadeMgr.Instance.LoadGameData();
+            var errors = new List<string>();
+            Application.logMessageReceivedThreaded += (text, stack, type) =>
+            {
+                if (type == LogType.Exception || type == LogType.Error) errors.Add(text);
+            };
             object sceneOnly = new object(), lasting = new object();
             int sceneOnlyCalls = 0, lastingCalls = 0;
             object ended = null;
@@ -57,6 +62,7 @@ public class CoreRulesTests
             FacadeMgr.BoardMessage(Commands.HallowChanged, this);
             Assert.Equal(0, sceneOnlyCalls);
             Assert.Equal(1, lastingCalls);
+            Assert.Empty(errors);
         }
         finally
         {

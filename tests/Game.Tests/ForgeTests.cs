@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using HutongGames.PlayMaker;
@@ -200,8 +199,6 @@ public class ForgeTests
         FacadeMgr.gameData?.Dispose();
         FacadeMgr.Instance.LoadGameData();
         FacadeMgr.gameData.SimulatorData(new List<CharacterData>());
-        // The first scene's options object carries the list of UI sounds (an editor asset; none listed here).
-        GameOptions.Instance.UISE ??= new BGMController { configs = new List<BGMConfig>() };
         foreach (var (id, num) in props)
         {
             FacadeMgr.gameData.AddEquipByConfig(id, num, true, false);

@@ -106,6 +106,23 @@ public class QuestTests
     }
 
     [Fact]
+    public void A_guide_tip_opens_the_codex_at_its_guide()
+    {
+        try
+        {
+            StartGame();
+            Run(State("开始", new FsmStateAction[] { new ShowGuideTip { key = 9903 } }));
+            var codex = FacadeMgr.uiMgr.GetUI<GuideBookSystem>(SystemType.GuideBookSystem);
+            var page = (GuideSystemPage)codex.systemPage[0];
+            Assert.Equal(2, page.layoutbtns.Count);
+            Assert.Equal(new[] { Localization.Get(9903), Localization.Get(9904) },
+                page.caches.Where(c => c != null).Select(c => c.GetComponent<Text>().text));
+            Assert.Empty(errors);
+        }
+        finally { GameHost.Reset(); }
+    }
+
+    [Fact]
     public void The_system_wheel_lists_only_entries_whose_condition_holds_and_runs_the_picked_ones_lua()
     {
         try

@@ -7,7 +7,7 @@ using Xunit;
 public class SaveDataTests
 {
     [Fact]
-    public void A_saved_game_loads_back_with_its_money_props_and_created_hero()
+    public void A_saved_game_loads_back_with_its_money_props_created_hero_and_hallow_places()
     {
         try
         {
@@ -20,6 +20,10 @@ public class SaveDataTests
             gd.money.Value = 1234;
             gd.AddEquip(new EquipData { id = gd.GetPropId(), propId = "5102", ownerId = 7 });
             gd.AddEquip(new EquipData { id = gd.GetPropId(), propId = "5101", num = 12 });
+            gd.CurrentDepth = 2;
+            gd.currentCardIndex = 5;
+            gd.hallowMapSaves = new Dictionary<string, HallowMapSave> { ["Test Cave"] = new HallowMapSave() };
+            gd.hallowMapSaves["Test Cave"].ChangeHallowSave("H1", CardEventType.Moon);
 
             GameSaveMgr.SaveGame();
             string file = Assert.Single(Directory.GetFiles(AppConst.savePath));
@@ -35,7 +39,8 @@ public class SaveDataTests
             Assert.Equal("Test Hero", back.Name);
             Assert.Equal(GameTypes.JobType.战士, back.battleInfo.job);
             Assert.Equal(50, back.battleInfo.exp);
-            Assert.Equal(gd.GetPropId(), loaded.GetPropId());   // the id counter goes on where it was
+            Assert.Equal(gd.GetPropId(), loaded.GetPropId());
+            Assert.Equal("H1", loaded.hallowMapSaves["Test Cave"].GetCurrentNodeHallow());   // a node-and-depth key read back   // the id counter goes on where it was
             Assert.Empty(errors);
         }
         finally
