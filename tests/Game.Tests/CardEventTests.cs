@@ -21,7 +21,7 @@ public class CardEventTests
     {
         try
         {
-            var card = StartOnCard("Test Gift",
+            StartOnCard("Test Gift",
                 State("开始", new FsmStateAction[] { new EventContentShow { contentId = new FsmInt(), selects = new[] {
                         new EventSelections { localizationId = new FsmInt() },
                         new EventSelections { localizationId = new FsmInt(), luaEventCompare = "CS.FacadeMgr.gameData.GoodDegree >= 5" } } } },

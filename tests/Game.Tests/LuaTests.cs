@@ -68,8 +68,6 @@ public class LuaTests
         {
             if (type == LogType.Exception || type == LogType.Error) errors.Add(text);
         };
-        // The scene's GameOptions holds its sound-effect table asset (none is shipped: an empty one).
-        GameOptions.Instance.UISE = new BGMController { configs = new List<BGMConfig>() };
         FacadeMgr.Instance.LoadGameData();
         return errors;
     }

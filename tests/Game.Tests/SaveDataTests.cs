@@ -81,8 +81,6 @@ public class SaveDataTests
         {
             if (type == LogType.Exception || type == LogType.Error) errors.Add(text);
         };
-        // The scene's GameOptions holds its sound-effect table asset (none is shipped: an empty one).
-        GameOptions.Instance.UISE = new BGMController { configs = new List<BGMConfig>() };
         FacadeMgr.gameData?.Dispose();
         FacadeMgr.Instance.LoadGameData();
         return errors;
