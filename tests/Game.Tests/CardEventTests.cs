@@ -241,8 +241,6 @@ public class CardEventTests
         {
             if (type == LogType.Exception || type == LogType.Error) errors.Add(text + "\n" + stack);
         };
-        // The scene's GameOptions holds its sound-effect table asset (none is shipped: an empty one).
-        GameOptions.Instance.UISE = new BGMController { configs = new List<BGMConfig>() };
         FacadeMgr.gameData?.Dispose();
         FacadeMgr.Instance.LoadGameData();
         var gd = FacadeMgr.gameData;

@@ -192,7 +192,6 @@ public class QuestTests
         {
             if (type == LogType.Exception || type == LogType.Error) errors.Add(text + "\n" + stack);
         };
-        GameOptions.Instance.UISE = new BGMController { configs = new List<BGMConfig>() };
         FacadeMgr.gameData?.Dispose();
         FacadeMgr.Instance.LoadGameData();
         QuestConfigInfo.LoadQuests();
