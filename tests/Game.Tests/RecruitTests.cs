@@ -150,7 +150,6 @@ public class RecruitTests
     static void NewGame()
     {
         GameHost.BootToLogin();
-        GameOptions.Instance.UISE = new BGMController { configs = new List<BGMConfig>() };
         FacadeMgr.gameData?.Dispose();
         FacadeMgr.Instance.LoadGameData();
         var gd = FacadeMgr.gameData;

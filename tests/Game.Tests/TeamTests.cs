@@ -191,7 +191,6 @@ public class TeamTests
     static void NewGame()
     {
         GameHost.BootToLogin();
-        GameOptions.Instance.UISE = new BGMController { configs = new List<BGMConfig>() };
         FacadeMgr.gameData?.Dispose();
         FacadeMgr.Instance.LoadGameData();
         var gd = FacadeMgr.gameData;
@@ -213,6 +212,8 @@ public class TeamTests
         FacadeMgr.luaMgr.DoLuaString("function RecoverHp(value, target, prop) target:ChangeHp(value) end");
     }
 
+    // Gathered once the sheet is open: on its first opening the stand-in wakes the sheet before its slots, and the bag
+    // it opens from OnAwake makes it refresh slots not yet awake (a logged NullReferenceException in WeaponInteratorSlot).
     static List<string> Errors()
     {
         var errors = new List<string>();
