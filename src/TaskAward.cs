@@ -15,7 +15,7 @@ public class TaskAward : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
     private void Awake()
     {
         // The quality frame and count text are children named quality and num, and the icon is
-        // this object's own Image, so SetDataView must run after Awake.
+        // this object's own Image.
         quality = Utility.FindChild<Image>(transform, "quality");
         num = Utility.FindChild<Text>(transform, "num");
         icon = GetComponent<Image>();
@@ -23,6 +23,7 @@ public class TaskAward : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
     public void SetDataView(PropConfig propConfig,int awardNum )
     {
         _propConfig = propConfig;
+        if (quality == null) Awake(); // created under an inactive layout, Awake has not run yet
         quality.color = ColorMgr.GetPropQuality(propConfig.quality);
         icon.sprite =propConfig.Icon;
         num.text = awardNum.ToString();

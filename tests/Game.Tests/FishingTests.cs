@@ -1,0 +1,131 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.PostProcessing;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+using static GameTypes;
+
+// Fishing in a 3-D search area. No Animator controller runs on the stand-in engine, so the tests play the
+// fishing states as the controller would: each state behaviour's OnStateEnter, OnStateUpdate each frame, then
+// OnStateExit, moving on when the FishingState parameter the behaviours set says so.
+public class FishingTests
+{
+    static readonly int FishingState = Animator.StringToHash("FishingState");
+
+    // A game in progress entered into a search area scene with the objects the scene holds: the camera rig,
+    // the start point and the area's HUD (NormalSearchSystem), which spawns the player and its controllers.
+    static (List<string> errors, NormalSearchSystem area) EnterSearchArea()
+    {
+        var errors = NewGameTests.StartNewGame(JobType.战士, "Tester");
+        Application.logMessageReceivedThreaded += (m, s, t) => { if (t == LogType.Exception) errors.Add(s); };
+        FacadeMgr.gameData.AddSingleFightCharacter(FacadeMgr.gameData.mapCharacterInfos.Values.First());
+        FacadeMgr.sceneMgr.LoadSceneAsync("SearchArea");
+        Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "SearchArea", 1000));
+        // The options window's sliders, which the first scene leaves out; the camera rig reads them.
+        GameOptions.Instance.OutlineSlider = new GameObject("Outline").AddComponent<Slider>();
+        GameOptions.Instance.CameraRotationSlider = new GameObject("CameraRotation").AddComponent<Slider>();
+        var rig = new GameObject("CameraRig");
+        rig.SetActive(false);
+        rig.AddComponent<FinshCameraFollow>();
+        var cam = new GameObject("Main Camera") { tag = "MainCamera" };
+        cam.transform.SetParent(rig.transform);
+        cam.AddComponent<Camera>();
+        cam.AddComponent<PostProcessingBehaviour>();
+        rig.SetActive(true);
+        new GameObject("StartPoint") { tag = "StartPoint" };
+        var hud = new GameObject("NormalSearchSystem");
+        hud.SetActive(false);
+        var area = hud.AddComponent<NormalSearchSystem>();
+        area.icon = new GameObject("Icon").AddComponent<Image>();
+        area.name = new GameObject("Name").AddComponent<Text>();
+        area.exp = new GameObject("Exp").AddComponent<Image>();
+        area.lv = new GameObject("Lv").AddComponent<Text>();
+        area.expText = new GameObject("ExpText").AddComponent<Text>();
+        area.leaveButton = new GameObject("Leave").AddComponent<Button>();
+        hud.SetActive(true);
+        EngineLoop.Step();
+        return (errors, area);
+    }
+
+    static int Amount(string propId)
+    {
+        return FacadeMgr.gameData.props.Values.Where(p => p.propId == propId).Sum(p => p.num);
+    }
+
+    // One Animator state: enter, update once a frame until the FishingState parameter moves off the value it
+    // entered with (or the frames run out), exit. normalizedTime is what the clip's progress would be.
+    static void Play(Animator ani, StateMachineBehaviour state, int frames = 1, float normalizedTime = 0)
+    {
+        object info = new AnimatorStateInfo();
+        typeof(AnimatorStateInfo).GetField("m_NormalizedTime", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(info, normalizedTime);
+        var stateInfo = (AnimatorStateInfo)info;
+        state.OnStateEnter(ani, stateInfo, 0);
+        int entered = ani.GetInteger(FishingState);
+        for (int i = 0; i < frames && ani.GetInteger(FishingState) == entered; i++)
+        {
+            EngineLoop.Step();
+            state.OnStateUpdate(ani, stateInfo, 0);
+        }
+        state.OnStateExit(ani, stateInfo, 0);
+    }
+
+    static T State<T>(System.Action<T> set = null) where T : StateMachineBehaviour, new()
+    {
+        var s = new T();
+        set?.Invoke(s);
+        return s;
+    }
+
+    // At the water's edge the trigger's button starts fishing; the rod comes out, a fish bites, a click hooks
+    // it, a plain (普通) fish needs no tension game, and the end of the catch drops the fish, which flies
+    // into the bag by itself; the catch is counted once.
+    [Fact]
+    public void A_catch_through_the_fishing_states_adds_the_fish_of_its_quality_and_counts_once()
+    {
+        try
+        {
+            var (errors, area) = EnterSearchArea();
+            var shore = new GameObject("Shore");
+            shore.AddComponent<SetFishDropConfig>().fishSubGroup = "A";
+            var water = new GameObject("Water").AddComponent<FishTrigger>();
+            EngineLoop.Step();
+            var ani = area.player.ani;
+            var rod = area.GetCtrl<FishMgrCtrl>().fishRod;
+            int fish = Amount("5150");
+
+            water.OnTriggerEnter(area.player.GetComponent<Collider>() ?? area.player.gameObject.AddComponent<CapsuleCollider>());
+            area.triggerButton.onClick.Invoke();
+            Assert.Equal(1, ani.GetInteger(FishingState));
+
+            Play(ani, State<FishRotationToSea>(), 5);
+            Play(ani, State<ShowRod>(s => { s.enter = true; s.active = true; }));
+            Assert.True(rod.activeSelf);
+            Play(ani, State<FishBite>(s => { s.range = new Vector2(0.1f, 0.2f); s.intName = "FishingState"; s.intvalue = 2; }), 50);
+            Assert.Equal(2, ani.GetInteger(FishingState));
+            Input.QueueMouseButtonDown(0);
+            Play(ani, State<FishBiting>(s => s.timeSplitRange = new Vector2(1, 1)), 50);
+            Assert.Equal(3, ani.GetInteger(FishingState));
+            Play(ani, State<FishPullAcc>(), 5);
+            Assert.Equal(5, ani.GetInteger(FishingState));
+            Assert.Equal(QualityType.普通, area.currentDrop.config.quality);
+            Assert.Equal("5150", area.currentDrop.config.Id);
+
+            Play(ani, State<FinshFishing>(s => s.addAward = true), 3, 0.95f);
+            Play(ani, State<ShowRod>(s => { s.enter = false; s.active = false; }));
+            Assert.Equal(0, ani.GetInteger(FishingState));
+            Assert.False(rod.activeSelf);
+            EngineLoop.Run(300);
+
+            Assert.Equal(fish + 1, Amount("5150"));
+            Assert.Equal(1, FacadeMgr.gameData.FishingTime);
+            Assert.True(errors.Count == 0, string.Join("\n", errors));
+        }
+        finally
+        {
+            GameHost.Reset();
+        }
+    }
+}

@@ -1,0 +1,129 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using HutongGames.PlayMaker;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+
+public class ShopMoreTests
+{
+    [Fact]
+    public void The_enchant_shop_and_the_book_store_open_the_store_with_the_current_maps_entries()
+    {
+        try
+        {
+            NewGame();
+            var errors = Errors();
+            RunAction(new OpenForgeUIByMap());
+            var store = FacadeMgr.uiMgr.GetUI<StoreSystem>(SystemType.PropStore);
+            Assert.True(store.gameObject.activeSelf);
+            Assert.Equal(new[] { "5306", "5307" }, Shown(store));
+            store.Close();
+
+            RunAction(new OpenBookStoreUIByMap());
+            Assert.True(store.gameObject.activeSelf);
+            Assert.Equal(new[] { "5120" }, Shown(store));
+            Assert.Empty(errors);
+        }
+        finally
+        {
+            GameHost.Reset();
+        }
+    }
+
+    [Fact]
+    public void Recycling_a_learned_skill_gives_its_buy_price_in_skill_points_and_removes_it()
+    {
+        try
+        {
+            NewGame();
+            var book = FacadeMgr.gameData.AddEquipByConfig("5313", 1, true, false).Single();
+            FacadeMgr.gameData.GetCharacterData(1).ChangeSkillState(0, book);
+            var errors = Errors();
+            RunAction(new OpenWithDrawUI { withdrawtype = WithDrawShowType.WithDrawSkills });
+            var recycle = FacadeMgr.uiMgr.GetUI<WithDrawSystem>(SystemType.WithDrawSystem);
+
+            Click(recycle.GetComponentsInChildren<SellItemInterator>().Single(i => i.data.Value != null && i.data.Value.propId == "5313"));
+            recycle.recycleBtn.onClick.Invoke();
+            Utility.FindChild<Button>(FacadeMgr.uiMgr.alert.transform, "one").onClick.Invoke();
+
+            Assert.Equal(20, FacadeMgr.gameData.skillPoint.Value);
+            Assert.Equal(0, FacadeMgr.gameData.GetPropAmount("5313"));
+            Assert.Empty(errors);
+        }
+        finally
+        {
+            GameHost.Reset();
+        }
+    }
+
+    [Fact]
+    public void Clicking_a_god_weapon_on_the_pause_wheel_makes_it_the_active_one()
+    {
+        try
+        {
+            var battle = BattleTests.EnterBattle();
+            var spear = FacadeMgr.gameData.AddEquipByConfig("5140", 1, true, false).Single();
+            var bow = FacadeMgr.gameData.AddEquipByConfig("5141", 1, true, false).Single();
+            FacadeMgr.gameData.godBattleData.equipGodWeapon = spear;
+            BattleTests.StartBattle(battle);
+
+            FacadeMgr.uiMgr.OpenUI(SystemType.PropUseMenu); // KeyOpenSystem, on the wheel key
+            EngineLoop.Run(5);
+            var items = UnityEngine.Object.FindObjectOfType<PropUseMenu>().GetComponentsInChildren<PropUseGodItem>();
+            Assert.Equal(2, items.Length);
+            Assert.True(items.Single(i => i.data.Value == spear).selected.activeSelf);
+            Click(items.Single(i => i.data.Value == bow));
+
+            Assert.Same(bow, FacadeMgr.gameData.GetGodWeapon());
+            Assert.True(BattleTests.Exceptions.Count == 0, string.Join("\n", BattleTests.Exceptions));
+        }
+        finally
+        {
+            GameHost.Reset();
+        }
+    }
+
+    static string[] Shown(Component store)
+    {
+        return store.GetComponentsInChildren<StoreItem>().Where(i => i.slot != null).Select(i => i.slot.propId).OrderBy(x => x).ToArray();
+    }
+
+    static void NewGame()
+    {
+        GameHost.BootToLogin();
+        FacadeMgr.gameData?.Dispose();
+        FacadeMgr.Instance.LoadGameData();
+        FacadeMgr.gameData.currentMapRootName.Value = MessageEnum.梅特拉蒂.ToString();
+        FacadeMgr.gameData.orignalMapName = MessageEnum.梅特拉蒂.ToString();
+        var hero = new CharacterData { Cid = 1 };
+        hero.battleInfo.job = GameTypes.JobType.游侠;
+        FacadeMgr.gameData.SimulatorData(new List<CharacterData> { hero });
+    }
+
+    static void RunAction(FsmStateAction action)
+    {
+        var go = new GameObject("Npc");
+        go.SetActive(false);
+        go.AddComponent<PlayMakerFSM>().Fsm = new Fsm { States = new[] { new FsmState("Open") { Actions = new[] { action } } } };
+        go.SetActive(true);
+        EngineLoop.Step();
+    }
+
+    static void Click(Component c)
+    {
+        ((IPointerClickHandler)c).OnPointerClick(new PointerEventData(EventSystem.current));
+    }
+
+    static List<string> Errors()
+    {
+        var errors = new List<string>();
+        Application.logMessageReceivedThreaded += (text, stack, type) =>
+        {
+            if (type == LogType.Exception || type == LogType.Error) errors.Add(text);
+        };
+        return errors;
+    }
+}
