@@ -20,7 +20,6 @@ public class FishingTests
     static (List<string> errors, NormalSearchSystem area) EnterSearchArea()
     {
         var errors = NewGameTests.StartNewGame(JobType.战士, "Tester");
-        Application.logMessageReceivedThreaded += (m, s, t) => { if (t == LogType.Exception) errors.Add(s); };
         FacadeMgr.gameData.AddSingleFightCharacter(FacadeMgr.gameData.mapCharacterInfos.Values.First());
         FacadeMgr.sceneMgr.LoadSceneAsync("SearchArea");
         Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "SearchArea", 1000));
@@ -121,7 +120,35 @@ public class FishingTests
 
             Assert.Equal(fish + 1, Amount("5150"));
             Assert.Equal(1, FacadeMgr.gameData.FishingTime);
-            Assert.True(errors.Count == 0, string.Join("\n", errors));
+            Assert.Empty(errors);
+        }
+        finally
+        {
+            GameHost.Reset();
+        }
+    }
+
+    // The exit's button asks first; confirming collects the drops still lying on their labels and, two
+    // seconds later, goes back to the board (InGame).
+    [Fact]
+    public void Leaving_through_the_exit_credits_the_drops_left_lying_and_returns_to_the_board()
+    {
+        try
+        {
+            var (errors, area) = EnterSearchArea();
+            int swords = Amount("5102");
+            MonoSingleton<PropDropCtrl>.Instance.CreateFishDrop(
+                new List<DropConfig.DropPropConfig> { new DropConfig.DropPropConfig("5102", 1) }, area.player.transform);
+            EngineLoop.Run(5);
+            var exit = new GameObject("Exit").AddComponent<ExitTrigger>();
+            exit.OnTriggerEnter(area.player.GetComponent<Collider>() ?? area.player.gameObject.AddComponent<CapsuleCollider>());
+            area.triggerButton.onClick.Invoke();
+            Assert.Equal(swords, Amount("5102"));
+
+            FacadeMgr.uiMgr.alert.oneButton.onClick.Invoke();
+            Assert.Equal(swords + 1, Amount("5102"));
+            Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "InGame", 1000));
+            Assert.Empty(errors);
         }
         finally
         {
