@@ -67,7 +67,7 @@ public class BattleTests
 
     // The engine's part of a cast: the skill's Animator state runs its SpwanEffects behaviour (the
     // effect as the animator asset holds it), then the spawned effect's trigger touches the target.
-    static void CastAndHit(CharacterBattleCtrl from, int skill, CharacterBattleCtrl to)
+    internal static void CastAndHit(CharacterBattleCtrl from, int skill, CharacterBattleCtrl to)
     {
         from.SetTarget(to.gameObject);
         from.DoTargetAttack(skill);

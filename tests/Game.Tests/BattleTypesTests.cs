@@ -7,11 +7,6 @@ using Xunit;
 // Battle types and battle-time actions, on the battle set up as BattleTests does.
 public class BattleTypesTests
 {
-    static void CastAndHit(CharacterBattleCtrl from, int skill, CharacterBattleCtrl to)
-    {
-        typeof(BattleTests).GetMethod("CastAndHit", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new object[] { from, skill, to });
-    }
-
     static void Confirm(string button)
     {
         GameObject.Find(button + "(Clone)").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
@@ -28,7 +23,7 @@ public class BattleTypesTests
             var hero = battle.players[0];
             var money = FacadeMgr.gameData.money.Value;
             battle.enemys[0].Hp.Value = 1;
-            CastAndHit(hero, 0, battle.enemys[0]);
+            BattleTests.CastAndHit(hero, 0, battle.enemys[0]);
             Assert.True(EngineLoop.RunUntil(() => FacadeMgr.gameData.money.Value == money + 10, 200));
             Assert.False(battle.gameIsFinish);
 
@@ -55,7 +50,7 @@ public class BattleTypesTests
             var hero = battle.players[0];
             var first = Assert.Single(battle.enemys);
             first.Hp.Value = 1;
-            CastAndHit(hero, 0, first);
+            BattleTests.CastAndHit(hero, 0, first);
             Assert.Equal(1, battle.currentGroup.Value);
             Assert.Equal("1/1", GameObject.Find("RoundView(Clone)/Round").GetComponent<UnityEngine.UI.Text>().text);
             Assert.False(battle.gameIsFinish);
@@ -66,7 +61,7 @@ public class BattleTypesTests
             Assert.Equal(roundPos.transform.position, second.transform.position);
             EngineLoop.Run(100);
             second.Hp.Value = 1;
-            CastAndHit(hero, 0, second);
+            BattleTests.CastAndHit(hero, 0, second);
             Assert.True(battle.gameIsFinish);
             Assert.NotNull(GameObject.Find("LeftEvent(Clone)"));
             Assert.True(BattleTests.Exceptions.Count == 0, string.Join("\n", BattleTests.Exceptions));
@@ -86,7 +81,7 @@ public class BattleTypesTests
             Assert.Equal(1, battle.maxNum);
             Assert.True(EngineLoop.RunUntil(() => battle.enemys != null && battle.enemys.Count == 1, 200));
             battle.enemys[0].Hp.Value = 1;
-            CastAndHit(hero, 0, battle.enemys[0]);
+            BattleTests.CastAndHit(hero, 0, battle.enemys[0]);
             Assert.Equal(1, battle.currentGroup.Value);
             Assert.Equal(0, battle.killnum);
             Assert.False(battle.gameIsFinish);
@@ -94,7 +89,7 @@ public class BattleTypesTests
             Assert.True(EngineLoop.RunUntil(() => battle.enemys.Count == 1 && hero.skills[0].canActive, 1000));
             EngineLoop.Run(100);
             battle.enemys[0].Hp.Value = 1;
-            CastAndHit(hero, 0, battle.enemys[0]);
+            BattleTests.CastAndHit(hero, 0, battle.enemys[0]);
             Assert.True(battle.gameIsFinish);
             Assert.NotNull(GameObject.Find("LeftEvent(Clone)"));
             Assert.True(BattleTests.Exceptions.Count == 0, string.Join("\n", BattleTests.Exceptions));
