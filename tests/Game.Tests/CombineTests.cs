@@ -13,21 +13,21 @@ public class CombineTests
     {
         try
         {
-            var errors = NewGame(("5120", 2));
+            var errors = ForgeTests.NewGame(("5120", 2));
             var books = FacadeMgr.gameData.props.Values.Where(x => x.propId == "5120").ToList();
             books.ForEach(x => x.Exp = 1);
             var ring = (MagicalRingSystem)FacadeMgr.uiMgr.OpenUI(SystemType.MagicalRingSystem);
             ring.extractBtn.isOn = true;
             ring.Interators.First(x => x.data.Value == books[0]).extract.onClick.Invoke();
-            Click(ring, "Extract");
+            ForgeTests.Click(ring, "Extract");
             Assert.Equal(10, Souls);
-            Assert.Equal(1, Amount("5120"));
+            Assert.Equal(1, ForgeTests.Amount("5120"));
 
             ring.upgrateBtn.isOn = true;
             ring.Interators.First(x => x.data.Value == books[1]).extract.onClick.Invoke();
-            for (int i = 0; i < 4; i++) Click(ring, "Charge");
+            for (int i = 0; i < 4; i++) ForgeTests.Click(ring, "Charge");
             Assert.Equal(6, Souls);
-            Click(ring, "Upgrade");
+            ForgeTests.Click(ring, "Upgrade");
             Assert.Equal(5, books[1].Exp);
             Assert.Equal(6, Souls);
             Assert.Empty(errors);
@@ -43,16 +43,16 @@ public class CombineTests
     {
         try
         {
-            var errors = NewGame(("5102", 1));
+            var errors = ForgeTests.NewGame(("5102", 1));
             FacadeMgr.gameData.ChangeCurrency(GameTypes.CurrencyType.SkillPoint, 10, false);
             var sword = FacadeMgr.gameData.props.Values.First(x => x.propId == "5102");
             var bramst = (BramstSystem)FacadeMgr.uiMgr.OpenUI(SystemType.BramstSystem);
             EngineLoop.Step();
-            Click(bramst, "Tabs/1201");
+            ForgeTests.Click(bramst, "Tabs/1201");
             bramst.Interators.First(x => x.data.Value == sword).extract.onClick.Invoke();
-            for (int i = 0; i < 3; i++) Click(bramst, "Charge");
+            for (int i = 0; i < 3; i++) ForgeTests.Click(bramst, "Charge");
             Assert.Equal(7, Souls);
-            Click(bramst, "Upgrade");
+            ForgeTests.Click(bramst, "Upgrade");
             Assert.Equal(3, sword.Exp);
             Assert.Equal(7, Souls);
             Assert.Empty(errors);
@@ -68,15 +68,15 @@ public class CombineTests
     {
         try
         {
-            var errors = NewGame(("5130", 5), ("972", 1));
+            var errors = ForgeTests.NewGame(("5130", 5), ("972", 1));
             var box = (CombineSystem)FacadeMgr.uiMgr.OpenUI(SystemType.CombineSystem);
             EngineLoop.Step();
             for (int i = 0; i < 5; i++) Put(box, i, "5130");
-            Click(box, "Combine");
+            ForgeTests.Click(box, "Combine");
             box.Comined();   // the button started the combine clip; its animation event (not raised by the plain Animator) calls this
 
-            Assert.Equal(0, Amount("5130"));
-            Assert.Equal(1, Amount("5132"));
+            Assert.Equal(0, ForgeTests.Amount("5130"));
+            Assert.Equal(1, ForgeTests.Amount("5132"));
             Assert.Empty(errors);
         }
         finally
@@ -90,19 +90,19 @@ public class CombineTests
     {
         try
         {
-            var errors = NewGame(("5101", 3));
+            var errors = ForgeTests.NewGame(("5101", 3));
             var ore = FacadeMgr.gameData.props.Values.First(x => x.propId == "5101");
             var box = (CombineSystem)FacadeMgr.uiMgr.OpenUI(SystemType.CombineSystem);
             EngineLoop.Step();
-            Click(box, "Tabs/5");
+            ForgeTests.Click(box, "Tabs/5");
             Put(box, 0, "5101");
             var alert = FacadeMgr.uiMgr.GetUI(SystemType.NumberAlert);
-            Click(alert, "add");
-            Click(alert, "confirm");
+            ForgeTests.Click(alert, "add");
+            ForgeTests.Click(alert, "confirm");
 
             Assert.Equal(ore.id, box.combineSlots[0].GetData().id);
             Assert.Equal(2, box.combineSlots[0].GetData().num);
-            Assert.Equal(3, Amount("5101"));
+            Assert.Equal(3, ForgeTests.Amount("5101"));
             Assert.Empty(errors);
         }
         finally
@@ -118,7 +118,7 @@ public class CombineTests
     {
         try
         {
-            NewGame(("5130", 5), ("5133", 1), ("5134", 1));
+            ForgeTests.NewGame(("5130", 5), ("5133", 1), ("5134", 1));
             var box = (CombineSystem)FacadeMgr.uiMgr.OpenUI(SystemType.CombineSystem);
             EngineLoop.Step();
             for (int i = 0; i < 4; i++) Put(box, i, "5130");
@@ -147,7 +147,7 @@ public class CombineTests
     {
         try
         {
-            var errors = NewGame(("5140", 1));
+            var errors = ForgeTests.NewGame(("5140", 1));
             FacadeMgr.gameData.ChangeCurrency(GameTypes.CurrencyType.SkillPoint, 10, false);
             var god = FacadeMgr.gameData.godBattleData;
             var wheel = (GodSkillWheelSystem)FacadeMgr.uiMgr.OpenUI(SystemType.GodSkillSystem);
@@ -163,7 +163,7 @@ public class CombineTests
             Assert.Equal(7, Souls);
             Assert.Equal(1, spear.Exp);
 
-            Click(wheel, "Reset");
+            ForgeTests.Click(wheel, "Reset");
             Assert.Equal(9, Souls);
             Assert.Equal(0, god.SkillDamageFactorLevel);
             Assert.Equal(0f, god.SkillDamageFactor);
@@ -180,7 +180,7 @@ public class CombineTests
     {
         try
         {
-            var errors = NewGame(("5140", 1), ("5141", 1));
+            var errors = ForgeTests.NewGame(("5140", 1), ("5141", 1));
             var bow = FacadeMgr.gameData.props.Values.First(x => x.propId == "5141");
             var slot = new GameObject("GodSlot");
             new GameObject("Icon").AddComponent<Image>().transform.SetParent(slot.transform);
@@ -209,32 +209,4 @@ public class CombineTests
         (double)typeof(CombineSystem).GetField("dropRate", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(box);
 
     static long Souls => FacadeMgr.gameData.skillPoint.Value;
-
-    static int Amount(string propId) => FacadeMgr.gameData.GetPropAmount(propId);
-
-    static void Click(Component screen, string path)
-    {
-        screen.transform.Find(path).GetComponent<Button>().onClick.Invoke();
-        EngineLoop.Step();
-    }
-
-    // A game in progress as the program makes one: the start button's new game data, then the created
-    // character's map list (CharacterCreatorSystem.CreateCharacterData), then the given props in the bag.
-    static List<string> NewGame(params (string id, int num)[] props)
-    {
-        GameHost.BootToLogin();
-        FacadeMgr.gameData?.Dispose();
-        FacadeMgr.Instance.LoadGameData();
-        FacadeMgr.gameData.SimulatorData(new List<CharacterData>());
-        foreach (var (id, num) in props)
-        {
-            FacadeMgr.gameData.AddEquipByConfig(id, num, true, false);
-        }
-        var errors = new List<string>();
-        Application.logMessageReceivedThreaded += (msg, stack, type) =>
-        {
-            if (type == LogType.Exception || type == LogType.Error) errors.Add(msg);
-        };
-        return errors;
-    }
 }

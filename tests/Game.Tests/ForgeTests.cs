@@ -183,17 +183,17 @@ public class ForgeTests
         items.First(x => x.gameObject.activeSelf && x.propConfig.Id == product).onClick();
     }
 
-    static void Click(Component screen, string path)
+    internal static void Click(Component screen, string path)
     {
         screen.transform.Find(path).GetComponent<Button>().onClick.Invoke();
         EngineLoop.Step();
     }
 
-    static int Amount(string propId) => FacadeMgr.gameData.GetPropAmount(propId);
+    internal static int Amount(string propId) => FacadeMgr.gameData.GetPropAmount(propId);
 
     // A game in progress as the program makes one: the start button's new game data, then the created
     // character's map list (CharacterCreatorSystem.CreateCharacterData), then the given props in the bag.
-    static List<string> NewGame(params (string id, int num)[] props)
+    internal static List<string> NewGame(params (string id, int num)[] props)
     {
         GameHost.BootToLogin();
         FacadeMgr.gameData?.Dispose();
