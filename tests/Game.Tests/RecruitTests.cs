@@ -18,22 +18,22 @@ public class RecruitTests
     {
         try
         {
-            NewGame();
+            TeamTests.NewGame();
             var gd = FacadeMgr.gameData;
             var knight = gd.AddCharacter(2001);
             var team = (TeamSystem)FacadeMgr.uiMgr.OpenUI(SystemType.Team);
-            var errors = Errors();
+            var errors = TeamTests.Errors();
 
             Pick(team.onfightSlots[2], knight);
             Assert.Equal(knight.Cid, gd.onfightDatas[2].Value);
-            Assert.Equal(Hero.Cid, gd.onfightDatas[0].Value);
-            Pick(team.onfightSlots[3], Hero);
-            Assert.Equal(Hero.Cid, gd.onfightDatas[3].Value);
+            Assert.Equal(TeamTests.Hero.Cid, gd.onfightDatas[0].Value);
+            Pick(team.onfightSlots[3], TeamTests.Hero);
+            Assert.Equal(TeamTests.Hero.Cid, gd.onfightDatas[3].Value);
             Assert.Equal(-1, gd.onfightDatas[0].Value);
             Assert.Equal(knight.Cid, team.onfightSlots[2].GetComponent<FightInterator>().characterData.Cid);
 
             var view = FacadeMgr.uiMgr.OpenUI(SystemType.OnFight);
-            Assert.Equal(Hero, Utility.FindChild<Transform>(view.transform, "3").GetComponentInChildren<TeamItem>().data);
+            Assert.Equal(TeamTests.Hero, Utility.FindChild<Transform>(view.transform, "3").GetComponentInChildren<TeamItem>().data);
             Assert.Null(Utility.FindChild<Transform>(view.transform, "0").GetComponentInChildren<TeamItem>());
 
             Pick(Utility.FindChild<Transform>(team.transform, "single"), knight);
@@ -51,7 +51,7 @@ public class RecruitTests
     {
         try
         {
-            NewGame();
+            TeamTests.NewGame();
             var knight = FacadeMgr.gameData.AddCharacter(2001);
             FacadeMgr.uiMgr.OpenUI(SystemType.CharacterSelector, ShowFightType.TeamFightType, 1);
             var selector = FacadeMgr.uiMgr.GetUI<CharacterSelector>(SystemType.CharacterSelector);
@@ -72,9 +72,9 @@ public class RecruitTests
     {
         try
         {
-            NewGame();
+            TeamTests.NewGame();
             var gd = FacadeMgr.gameData;
-            var errors = Errors();
+            var errors = TeamTests.Errors();
             var go = new GameObject("Shrine");
             go.SetActive(false);
             var action = new OpenCharacterUIAndId { uiName = SystemType.SoulSystem, DropGroupId = 1, useDropGroup = true };
@@ -142,38 +142,6 @@ public class RecruitTests
         {
             GameHost.Reset();
         }
-    }
-
-    static CharacterData Hero => FacadeMgr.gameData.mapCharacterInfos.Values.Single(c => c.Name == "Tester");
-
-    // A game in progress made as the character creator makes one (CharacterCreatorSystem.CreateCharacterData).
-    static void NewGame()
-    {
-        GameHost.BootToLogin();
-        FacadeMgr.gameData?.Dispose();
-        FacadeMgr.Instance.LoadGameData();
-        var gd = FacadeMgr.gameData;
-        gd.currentMapRootName.Value = MessageEnum.梅特拉蒂.ToString();
-        gd.orignalMapName = MessageEnum.梅特拉蒂.ToString();
-        var hero = new CharacterCreateModuleMgr(gd.behaviourPoint, JobType.战士).Characters.characterData;
-        hero.cnName = "Tester";
-        hero.characterModelPath = "Models/Units/Hero";
-        hero.CurrentAp = new ReactiveProperty<double>();
-        hero.CurrentHp = new ReactiveProperty<double>();
-        gd.InitAllHallows();
-        gd.SimulatorData(new List<CharacterData> { hero });
-        gd.SetFightSlot();
-        gd.InitAllBasePointByBehaviours();
-    }
-
-    static List<string> Errors()
-    {
-        var errors = new List<string>();
-        Application.logMessageReceivedThreaded += (text, stack, type) =>
-        {
-            if (type == LogType.Exception || type == LogType.Error) errors.Add(text);
-        };
-        return errors;
     }
 
     // A fight slot's button opens the selector; the hero's card there is clicked.

@@ -184,11 +184,11 @@ public class TeamTests
         }
     }
 
-    static CharacterData Hero => FacadeMgr.gameData.mapCharacterInfos.Values.Single(c => c.Name == "Tester");
+    internal static CharacterData Hero => FacadeMgr.gameData.mapCharacterInfos.Values.Single(c => c.Name == "Tester");
 
     // A game in progress made as the character creator makes one (CharacterCreatorSystem.CreateCharacterData),
     // with the food's Lua command (the prop's skillname) defined.
-    static void NewGame()
+    internal static void NewGame()
     {
         GameHost.BootToLogin();
         FacadeMgr.gameData?.Dispose();
@@ -214,7 +214,7 @@ public class TeamTests
 
     // Gathered once the sheet is open: on its first opening the stand-in wakes the sheet before its slots, and the bag
     // it opens from OnAwake makes it refresh slots not yet awake (a logged NullReferenceException in WeaponInteratorSlot).
-    static List<string> Errors()
+    internal static List<string> Errors()
     {
         var errors = new List<string>();
         Application.logMessageReceivedThreaded += (text, stack, type) =>
