@@ -14,7 +14,7 @@ public class QuestMoreTests
     {
         try
         {
-            StartGame();
+            QuestTests.StartGame();
             var gd = FacadeMgr.gameData;
             foreach (var q in new[] { "Test Errand", "Test Rumour", "Test Chore A", "Test Chore B" }) gd.AddOrChangeQuestStatus(q, 0);
             var tracker = (QuestSystem)FacadeMgr.uiMgr.OpenUI(SystemType.QuestSystem);
@@ -32,7 +32,7 @@ public class QuestMoreTests
             Assert.False(gd.GetTaskTraceState("Test Errand"));
             Assert.Equal(3, Shown(tracker).Count);
             Assert.DoesNotContain(Shown(tracker), t => t.Contains("Iron Ore"));
-            Assert.Empty(errors);
+            Assert.Empty(QuestTests.errors);
         }
         finally { GameHost.Reset(); }
     }
@@ -42,7 +42,7 @@ public class QuestMoreTests
     {
         try
         {
-            StartGame();
+            QuestTests.StartGame();
             // The game's Lua that defines the command the prop names is not shipped, so one is defined here.
             FacadeMgr.luaMgr.DoLuaString("function OpenBook(id, target, prop) CS.FacadeMgr.uiMgr:OpenUI(CS.SystemType.BookSystem, id) end");
             var book = new EquipData { id = FacadeMgr.gameData.GetPropId(), propId = "9203", num = 1 };
@@ -55,7 +55,7 @@ public class QuestMoreTests
             EngineLoop.Run(50);
             reader.transform.Find("Close").GetComponent<Button>().onClick.Invoke();
             Assert.True(EngineLoop.RunUntil(() => !reader.gameObject.activeSelf, 200));
-            Assert.Empty(errors);
+            Assert.Empty(QuestTests.errors);
         }
         finally { GameHost.Reset(); }
     }
@@ -87,22 +87,4 @@ public class QuestMoreTests
 
     static List<string> Shown(QuestSystem tracker) =>
         tracker.layout.Cast<Transform>().Where(t => t.gameObject.activeSelf).Select(t => t.GetComponent<Text>().text).ToList();
-
-    // A game in progress (as a new game leaves it), with a log watch for exceptions and errors (as QuestTests).
-    static void StartGame()
-    {
-        GameHost.BootToLogin();
-        errors.Clear();
-        Application.logMessageReceivedThreaded += (text, stack, type) =>
-        {
-            if (type == LogType.Exception || type == LogType.Error) errors.Add(text + "\n" + stack);
-        };
-        FacadeMgr.gameData?.Dispose();
-        FacadeMgr.Instance.LoadGameData();
-        QuestConfigInfo.LoadQuests();
-        FacadeMgr.gameData.SimulatorData(new List<CharacterData> { new CharacterData { Cid = 1 } });
-        FacadeMgr.gameData.stima = new ReactiveProperty<int>(9);
-    }
-
-    static readonly List<string> errors = new List<string>();
 }

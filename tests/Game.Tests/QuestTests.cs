@@ -184,7 +184,7 @@ public class QuestTests
     }
 
     // A game in progress (as a new game leaves it), with a log watch for exceptions and errors.
-    static void StartGame()
+    internal static void StartGame()
     {
         GameHost.BootToLogin();
         errors.Clear();
@@ -209,7 +209,7 @@ public class QuestTests
     }
 
     // Exceptions and errors the game logs (callbacks log them instead of throwing).
-    static readonly List<string> errors = new List<string>();
+    internal static readonly List<string> errors = new List<string>();
 
     static void Until(System.Func<bool> done, int frames) => Assert.True(EngineLoop.RunUntil(done, frames), string.Join("\n", errors));
 

@@ -15,14 +15,14 @@ public class ShopMoreTests
         try
         {
             NewGame();
-            var errors = Errors();
-            RunAction(new OpenForgeUIByMap());
+            var errors = ShopTests.Errors();
+            ShopTests.RunAction(new OpenForgeUIByMap());
             var store = FacadeMgr.uiMgr.GetUI<StoreSystem>(SystemType.PropStore);
             Assert.True(store.gameObject.activeSelf);
             Assert.Equal(new[] { "5306", "5307" }, Shown(store));
             store.Close();
 
-            RunAction(new OpenBookStoreUIByMap());
+            ShopTests.RunAction(new OpenBookStoreUIByMap());
             Assert.True(store.gameObject.activeSelf);
             Assert.Equal(new[] { "5120" }, Shown(store));
             Assert.Empty(errors);
@@ -41,11 +41,11 @@ public class ShopMoreTests
             NewGame();
             var book = FacadeMgr.gameData.AddEquipByConfig("5313", 1, true, false).Single();
             FacadeMgr.gameData.GetCharacterData(1).ChangeSkillState(0, book);
-            var errors = Errors();
-            RunAction(new OpenWithDrawUI { withdrawtype = WithDrawShowType.WithDrawSkills });
+            var errors = ShopTests.Errors();
+            ShopTests.RunAction(new OpenWithDrawUI { withdrawtype = WithDrawShowType.WithDrawSkills });
             var recycle = FacadeMgr.uiMgr.GetUI<WithDrawSystem>(SystemType.WithDrawSystem);
 
-            Click(recycle.GetComponentsInChildren<SellItemInterator>().Single(i => i.data.Value != null && i.data.Value.propId == "5313"));
+            ShopTests.Click(recycle.GetComponentsInChildren<SellItemInterator>().Single(i => i.data.Value != null && i.data.Value.propId == "5313"));
             recycle.recycleBtn.onClick.Invoke();
             Utility.FindChild<Button>(FacadeMgr.uiMgr.alert.transform, "one").onClick.Invoke();
 
@@ -75,7 +75,7 @@ public class ShopMoreTests
             var items = UnityEngine.Object.FindObjectOfType<PropUseMenu>().GetComponentsInChildren<PropUseGodItem>();
             Assert.Equal(2, items.Length);
             Assert.True(items.Single(i => i.data.Value == spear).selected.activeSelf);
-            Click(items.Single(i => i.data.Value == bow));
+            ShopTests.Click(items.Single(i => i.data.Value == bow));
 
             Assert.Same(bow, FacadeMgr.gameData.GetGodWeapon());
             Assert.True(BattleTests.Exceptions.Count == 0, string.Join("\n", BattleTests.Exceptions));
@@ -101,29 +101,5 @@ public class ShopMoreTests
         var hero = new CharacterData { Cid = 1 };
         hero.battleInfo.job = GameTypes.JobType.游侠;
         FacadeMgr.gameData.SimulatorData(new List<CharacterData> { hero });
-    }
-
-    static void RunAction(FsmStateAction action)
-    {
-        var go = new GameObject("Npc");
-        go.SetActive(false);
-        go.AddComponent<PlayMakerFSM>().Fsm = new Fsm { States = new[] { new FsmState("Open") { Actions = new[] { action } } } };
-        go.SetActive(true);
-        EngineLoop.Step();
-    }
-
-    static void Click(Component c)
-    {
-        ((IPointerClickHandler)c).OnPointerClick(new PointerEventData(EventSystem.current));
-    }
-
-    static List<string> Errors()
-    {
-        var errors = new List<string>();
-        Application.logMessageReceivedThreaded += (text, stack, type) =>
-        {
-            if (type == LogType.Exception || type == LogType.Error) errors.Add(text);
-        };
-        return errors;
     }
 }

@@ -230,7 +230,7 @@ public class ShopTests
     }
 
     // The action as the map NPC's FSM state runs it.
-    static void RunAction(FsmStateAction action)
+    internal static void RunAction(FsmStateAction action)
     {
         var go = new GameObject("Npc");
         go.SetActive(false);
@@ -246,12 +246,12 @@ public class ShopTests
         return store.GetComponentsInChildren<StoreItem>().Single(i => i.slot != null && i.slot.propId == propId);
     }
 
-    static void Click(Component c)
+    internal static void Click(Component c)
     {
         ((IPointerClickHandler)c).OnPointerClick(new PointerEventData(EventSystem.current));
     }
 
-    static List<string> Errors()
+    internal static List<string> Errors()
     {
         var errors = new List<string>();
         Application.logMessageReceivedThreaded += (text, stack, type) =>
