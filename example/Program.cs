@@ -6,6 +6,7 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.Audio;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
@@ -38,14 +39,18 @@ public static class Program
         return up && all && exceptions == 0 ? 0 : 1;
     }
 
-    // The first scene: the options menu, the splash with its logos and notice text, the canvas the scene
-    // transition view is parented to, and the facade with its inspector flags (the rest at their defaults).
+    // The first scene: the options menu (its window's camera-rotation and outline sliders, its mixer the MasterMixer
+    // asset SoundManager plays through), the splash with its logos and notice text, the canvas the scene transition
+    // view is parented to, and the facade with its inspector flags (the rest at their defaults).
     public static void CreateFirstScene()
     {
         var options = Inactive("GameOptions").AddComponent<GameOptions>();
         Set(options, "optionsWindow", Child<Transform>(options, "OptionsWindow"));
         Set(options, "WindowedToggle", Child<Toggle>(options, "Windowed"));
+        options.CameraRotationSlider = Child<Slider>(options.transform.Find("OptionsWindow"), "CameraRotation");
+        options.OutlineSlider = Child<Slider>(options.transform.Find("OptionsWindow"), "Outline");
         options.UISE = new BGMController { configs = new List<BGMConfig>() };
+        options.mainMixer = Resources.Load<AudioMixer>("AudioMixer/MasterMixer");
         Child<AudioSource>(options, "BGM");
 
         var slash = Inactive("SlashController").AddComponent<SlashController>();

@@ -2929,7 +2929,6 @@ public class CharacterBattleCtrl : TargetObjCtrl, IBeHit, IFreezen, ITimeScale, 
             if (buff.skill.IsDebuff && !buff.skill.IsConst)
             {
                 debu.Add(buff);
-                break;
             }
         }
 

@@ -5,13 +5,15 @@
 // when every enabled action has called Finish() the FINISHED event is sent. An event takes the active state's
 // transition for it, else a global one; leaving a state runs its actions' OnExit. A switch made by an action
 // happens at once and the rest of the old state's actions are skipped. Actions get Awake once, when bound.
-// Trigger/collision handling flags are kept only: the physics stand-in sends no contacts.
+// Trigger/collision handling flags are kept only: the physics stand-in sends no contacts. Saved FSMs: FsmJson.cs.
 using System;
 using System.Collections.Generic;
+using Newtonsoft.Json;
 using UnityEngine;
 
 namespace HutongGames.PlayMaker
 {
+    [JsonConverter(typeof(FsmJson))]
     public class Fsm
     {
         const int MaxLoop = 100;
@@ -267,6 +269,7 @@ namespace HutongGames.PlayMaker
         public string ToState { get; set; }
     }
 
+    [JsonConverter(typeof(FsmJson))]
     public class FsmEvent
     {
         static readonly Dictionary<string, FsmEvent> events = new Dictionary<string, FsmEvent>();

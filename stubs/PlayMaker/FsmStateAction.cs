@@ -6,6 +6,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
+using Newtonsoft.Json;
 using UnityEngine;
 
 namespace HutongGames.PlayMaker
@@ -73,6 +74,7 @@ namespace HutongGames.PlayMaker
         internal NamedVariable Clone() => (NamedVariable)MemberwiseClone();
     }
 
+    [JsonConverter(typeof(FsmJson))]
     public class FsmInt : NamedVariable
     {
         public FsmInt() { }
@@ -80,6 +82,7 @@ namespace HutongGames.PlayMaker
         public int Value { get; set; }
     }
 
+    [JsonConverter(typeof(FsmJson))]
     public class FsmFloat : NamedVariable
     {
         public FsmFloat() { }
@@ -87,6 +90,7 @@ namespace HutongGames.PlayMaker
         public float Value { get; set; }
     }
 
+    [JsonConverter(typeof(FsmJson))]
     public class FsmString : NamedVariable
     {
         public FsmString() { }

@@ -1,8 +1,8 @@
 // Stand-in for PlayMaker's component side: PlayMakerFSM (a MonoBehaviour holding and ticking one Fsm) and
 // FsmTemplate (a ScriptableObject holding an Fsm). Holds only what src calls, plus the Fsm setter to build an FSM in
 // code. The component starts its Fsm at Start (or at once in SetFsmTemplate/OnEnable once Start has run), runs the
-// active state's actions every Update and stops it (OnExit of the active state) when disabled. The editor's FSM
-// assets are not written: a template loaded from Resources is blank (no states).
+// active state's actions every Update and stops it (OnExit of the active state) when disabled. A template loaded from
+// Resources reads its Fsm from the data file <path>.asset (FsmJson.cs); without one it is blank (no states).
 using HutongGames.PlayMaker;
 using UnityEngine;
 

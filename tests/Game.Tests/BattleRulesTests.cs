@@ -1,3 +1,4 @@
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -39,6 +40,99 @@ public class BattleRulesTests
             enemy.ChangeHp(1000);
             Assert.True(enemy.isDead);
             Assert.Equal(0, enemy.Hp.Value);
+        }
+        finally { GameHost.Reset(); }
+    }
+
+    // A ray of the caster's skill touching the target (the SpwanRays behaviour's BeHit).
+    static void RayHit(CharacterBattleCtrl from, string skill, CharacterBattleCtrl to) => to.BeHit(from.gameObject, skill, 0, null);
+
+    static int Stun(CharacterBattleCtrl unit) =>
+        (int)typeof(CharacterBattleCtrl).GetField("stun", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(unit);
+
+    [Fact]
+    public void A_paralysing_hit_stuns_unless_resisted_and_cleansing_removes_every_debuff()
+    {
+        try
+        {
+            var battle = BattleTests.EnterBattle();
+            BattleTests.StartBattle(battle);
+            var hero = battle.players[0];
+            var enemy = battle.enemys[0];
+
+            hero.PARALYSIS = 1;
+            RayHit(enemy, "Stunning Blow", hero);
+            Assert.False(hero.ContainBuff("Stunned"));
+            Assert.True(hero.ContainBuff("Weakened"));
+
+            hero.PARALYSIS = 0;
+            RayHit(enemy, "Stunning Blow", hero);
+            EngineLoop.Step();
+            Assert.Equal(1, Stun(hero));
+            RayHit(hero, "Cleanse", hero);
+            Assert.Empty(hero.GetDebuff());
+            Assert.Equal(0, Stun(hero));
+
+            RayHit(enemy, "Stunning Blow", hero);
+            EngineLoop.Step();
+            Assert.Equal(1, Stun(hero));
+            Assert.True(EngineLoop.RunUntil(() => !hero.ContainBuff("Stunned"), 100));
+            Assert.Equal(0, Stun(hero));
+            Assert.Empty(BattleTests.Exceptions);
+        }
+        finally { GameHost.Reset(); }
+    }
+
+    [Fact]
+    public void A_hit_that_can_miss_never_misses_a_sure_chance_and_misses_a_low_one()
+    {
+        try
+        {
+            var battle = BattleTests.EnterBattle();
+            BattleTests.StartBattle(battle);
+            var hero = battle.players[0];
+            var enemy = battle.enemys[0];
+            hero.PARALYSIS = 1;
+            for (int i = 0; i < 20; i++) RayHit(enemy, "Stunning Blow", hero);
+            Assert.True(hero.ContainBuff("Weakened"));
+
+            enemy.HIT = 0;
+            hero.ADV = 100;
+            int landed = 0;
+            for (int i = 0; i < 30; i++)
+            {
+                hero.RemoveBuff("Weakened");
+                RayHit(enemy, "Stunning Blow", hero);
+                if (hero.ContainBuff("Weakened")) landed++;
+            }
+            Assert.InRange(landed, 1, 29);
+            Assert.Empty(BattleTests.Exceptions);
+        }
+        finally { GameHost.Reset(); }
+    }
+
+    [Fact]
+    public void Exp_past_the_next_level_levels_the_hero_up_with_a_full_heal_and_its_soul_and_coin_awards()
+    {
+        try
+        {
+            var battle = BattleTests.EnterBattle();
+            BattleTests.StartBattle(battle);
+            var hero = battle.players[0];
+            var enemy = battle.enemys[0];
+            hero.info.exp = 90;
+            Assert.Equal(1, hero.info.level);
+            EngineLoop.Run(10);
+            var souls = FacadeMgr.gameData.skillPoint.Value;
+            hero.ChangeHp(100, enemy, hero);
+            hero.AP.Value = 0;
+            enemy.Hp.Value = 1;
+            BattleTests.CastAndHit(hero, 0, enemy);
+            Assert.Equal(2, hero.info.level);
+            Assert.Equal(hero.MAXHP, hero.Hp.Value);
+            Assert.Equal(hero.MAXAP, hero.AP.Value);
+            Assert.True(EngineLoop.RunUntil(() => FacadeMgr.gameData.skillPoint.Value == souls + FacadeMgr.gameData.levelUpSkill, 100));
+            Assert.Empty(BattleTests.Exceptions);
         }
         finally { GameHost.Reset(); }
     }

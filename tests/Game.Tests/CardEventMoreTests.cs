@@ -1,13 +1,12 @@
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using HutongGames.PlayMaker;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-// More kinds of card-event action, each through a real event from DoCardEvent (setup: CardEventTests.StartOnCard).
+// More kinds of card-event action, each through a shipped event from DoCardEvent (setup: CardEventTests.StartEvent).
 public class CardEventMoreTests
 {
     [Fact]
@@ -15,8 +14,7 @@ public class CardEventMoreTests
     {
         try
         {
-            StartOnCard(State("开始", new FsmStateAction[] { new SaveStore { WorldSave = true } }));
-            Hero();
+            CardEventTests.StartEvent("Test Shrine", gd => Hero());
             var screen = (CreateSaveSystem)FacadeMgr.uiMgr.GetUI(SystemType.CreateSaveSystem);
             Assert.True(screen.gameObject.activeSelf);
 
@@ -34,17 +32,14 @@ public class CardEventMoreTests
     {
         try
         {
-            var card = StartOnCard(State("开始", new FsmStateAction[] { new CostPlayersHPPercent { value = 0.5f }, new CostPlayersAPPercent { value = 0.5f } }, ("1", "Heal")),
-                State("Heal", new FsmStateAction[] { new RecoveryPlayersStatus { recoveryType = RecoveryPlayersStatus.RecoveryType.RecoveryHp, percent = 1 } }));
-            var hero = Hero();
-            double hp = hero.CurrentHp.Value, ap = hero.CurrentAp.Value;
+            CharacterData hero = null;
+            double hp = 0, ap = 0;
+            CardEventTests.StartEvent("Test Camp", gd => { hero = Hero(); hp = hero.CurrentHp.Value; ap = hero.CurrentAp.Value; });
             Assert.True(hp > 0 && ap > 0);
-
-            card.cardEvent.DoCardEvent(InGameMgr.Board, card);
             Assert.Equal(hp / 2, hero.CurrentHp.Value, 3);
             Assert.Equal(ap / 2, hero.CurrentAp.Value, 3);
 
-            FacadeMgr.eventMgr.SendEvent("1");
+            ChooseOption();
             Assert.Equal(hero.GetMaxHp(), hero.CurrentHp.Value, 3);
             Assert.Empty(CardEventTests.errors);
         }
@@ -56,8 +51,7 @@ public class CardEventMoreTests
     {
         try
         {
-            StartOnCard(State("开始", new FsmStateAction[] { new Event_LoadSceneAsync { SceneName = "Main", onfightCheck = true, returnStateName = "Stay" } }),
-                State("Stay", new FsmStateAction[] { new MoveEvent { SceneName = "Main" } }));
+            CardEventTests.StartEvent("Test Portal");
             Assert.Equal("Stay", FacadeMgr.eventMgr.ActiveStateName);
             Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "Main", 500));
             Assert.Empty(CardEventTests.errors);
@@ -70,7 +64,7 @@ public class CardEventMoreTests
     {
         try
         {
-            var card = StartOnCard(State("开始", new FsmStateAction[0], ("1", "Open")), State("Open", new FsmStateAction[] { new ChangeCardGroupState() }));
+            var card = CardEventTests.StartEvent("Test Duel");
             ConfigInfo.GetMapConfig("Test Cave").depths.Add(new DepthInfo { infos = { card.nodeInfo } });
             EngineLoop.Step();
             // Stepping onto the card names its card group on the enter button (MCS.SetCardGameButtonState).
@@ -78,19 +72,17 @@ public class CardEventMoreTests
             var login = Object.FindObjectOfType<DoCardLogin>();
             Assert.False(login.cardBtn.gameObject.activeSelf);
 
-            FacadeMgr.eventMgr.SendEvent("1");
+            ChooseOption();
             Assert.True(login.cardBtn.gameObject.activeSelf);
 
             login.cardBtn.onClick.Invoke();
             Object.FindObjectOfType<MUIAlert>().oneButton.onClick.Invoke();
-            Assert.Equal("Test Gift", FacadeMgr.gameData.CardLevel);
+            Assert.Equal("Test Duel", FacadeMgr.gameData.CardLevel);
             Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "CardScene", 500));
             Assert.Empty(CardEventTests.errors);
         }
         finally { GameHost.Reset(); }
     }
-
-    static MCSCard StartOnCard(params FsmState[] states) => CardEventTests.StartOnCard("Test Gift", states);
 
     // The party leader, at full health.
     static CharacterData Hero()
@@ -104,8 +96,8 @@ public class CardEventMoreTests
         return hero;
     }
 
-    static FsmState State(string name, FsmStateAction[] actions, params (string ev, string to)[] transitions) =>
-        new FsmState(name) { Actions = actions, Transitions = transitions.Select(t => new FsmTransition(t.ev, t.to)).ToArray() };
+    static void ChooseOption() =>
+        FacadeMgr.uiMgr.GetUI<ContentEventPanel>(SystemType.ContentEvent).selects[0].GetComponent<Button>().onClick.Invoke();
 
     static T Find<T>(Component root, string name) where T : Component =>
         root.GetComponentsInChildren<T>(true).First(c => c.name == name);

@@ -9,52 +9,33 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-// Card events run from CardPointEvent.DoCardEvent on the event machine (FacadeMgr.eventMgr). The FSM templates are
-// editor assets that are not written, so each test builds its event's machine here as the template holds it: states
-// with the game's own actions and transitions on the events the actions and screens send.
+// Card events run from CardPointEvent.DoCardEvent on the event machine (FacadeMgr.eventMgr), each test through a row
+// of EVENTS.es3 and its shipped template (Assets/Resources/FSMTemplate/Events/<name>.asset): states with the game's
+// own actions, moved on by the events the actions send from OnEnter and the screens send from their tween callbacks.
 public class CardEventTests
 {
     const string Map = "Test Cave", Prop = "5102";
 
     [Fact]
-    public void An_option_grants_its_prop_and_an_option_whose_lua_condition_fails_is_hidden()
+    public void An_option_grants_its_prop_one_whose_lua_condition_fails_is_hidden_and_the_card_is_marked_finished()
     {
         try
         {
-            StartOnCard("Test Gift",
-                State("开始", new FsmStateAction[] { new EventContentShow { contentId = new FsmInt(), selects = new[] {
-                        new EventSelections { localizationId = new FsmInt() },
-                        new EventSelections { localizationId = new FsmInt(), luaEventCompare = "CS.FacadeMgr.gameData.GoodDegree >= 5" } } } },
-                    ("1", "Take"), ("2", "Leave")),
-                State("Take", new FsmStateAction[] { new Event_AddProp { propId = Prop }, new CloseUI { uiName = SystemType.ContentEvent } }),
-                State("Leave", new FsmStateAction[] { new CloseUI { uiName = SystemType.ContentEvent } }));
-
+            var card = StartEvent("Test Gift");
             var panel = FacadeMgr.uiMgr.GetUI<ContentEventPanel>(SystemType.ContentEvent);
             Assert.True(panel.gameObject.activeSelf);
-            Assert.Single(panel.selects);
+            Assert.Equal(new[] { "1. Open it.", "2. Leave." }, panel.selects.Select(o => o.GetComponentInChildren<Text>().text));
 
             panel.selects[0].GetComponent<Button>().onClick.Invoke();
             Assert.Equal("Take", FacadeMgr.eventMgr.ActiveStateName);
             Assert.Single(FacadeMgr.gameData.props.Values, p => p.propId == Prop);
             Until(() => !panel.gameObject.activeSelf, 500);
             Assert.True(FacadeMgr.uiMgr.GetUI(SystemType.AwardsSystem).gameObject.activeSelf);
-            Assert.Empty(errors);
-        }
-        finally { GameHost.Reset(); }
-    }
-
-    [Fact]
-    public void A_finished_event_is_marked_on_its_card_and_does_not_run_again()
-    {
-        try
-        {
-            var card = StartOnCard("Test Gift",
-                State("开始", new FsmStateAction[] { new Event_AddProp { propId = Prop }, new FinishCard() }));
-            var info = new FinishInfo { mapName = Map, depth = 1, nodeIndex = 0, eventId = "Test Gift" };
-            Assert.True(FacadeMgr.gameData.GetFinishEvent(info));
+            Assert.True(FacadeMgr.gameData.GetFinishEvent(new FinishInfo { mapName = Map, depth = 1, nodeIndex = 0, eventId = "Test Gift" }));
             Assert.False(card.core.gameObject.activeSelf);
 
             card.cardEvent.DoCardEvent(InGameMgr.Board, card);
+            Assert.False(panel.gameObject.activeSelf);
             Assert.Single(FacadeMgr.gameData.props.Values, p => p.propId == Prop);
             Assert.Empty(errors);
         }
@@ -66,9 +47,7 @@ public class CardEventTests
     {
         try
         {
-            StartOnCard("Test Way",
-                State("开始", new FsmStateAction[] { new ShowCardChoose { _pickRateTypes = new[] { PickRateType.Succ } } }, ("Succ", "Lucky")),
-                State("Lucky", new FsmStateAction[] { new Event_ChangeCurrency { currentType = GameTypes.CurrencyType.Money, value = 50, add = true } }));
+            StartEvent("Test Way");
             long money = FacadeMgr.gameData.money.Value;
 
             Click(WaitForCard<WayCard>());
@@ -84,11 +63,7 @@ public class CardEventTests
     {
         try
         {
-            StartOnCard("Test Chest",
-                State("开始", new FsmStateAction[] { new ShowPropChoose { num = 1, PickPropType = PickPropType.HideBack,
-                    PickPropConfigs = new[] { new PickPropConfig { Id = Prop, num = 1 } } } }, ("FinishPickCard", "Loss")),
-                State("Loss", new FsmStateAction[] { new RemovePropRandom { num = 1, showType = PickPropType.DirShow } }, ("FinishPickCard", "End")),
-                State("End", new FsmStateAction[0]));
+            StartEvent("Test Chest");
 
             Click(WaitForCard<PropCard>());
             Until(() => FacadeMgr.eventMgr.ActiveStateName == "Loss", 1000);
@@ -104,15 +79,11 @@ public class CardEventTests
     }
 
     [Fact]
-    public void A_compare_branches_on_gold_and_the_paid_branch_costs_stamina_and_sets_the_battle()
+    public void A_compare_branches_on_gold_and_the_paid_branch_costs_stamina_saves_the_path_and_enters_the_maps_battle()
     {
         try
         {
-            var card = StartOnCard("Test Toll",
-                State("开始", new FsmStateAction[] { new CompareGoldEnough { cost = 100 } }, ("Yes", "Pay"), ("No", "Poor")),
-                State("Pay", new FsmStateAction[] { new Event_ChangeCurrency { currentType = GameTypes.CurrencyType.Money, value = 100 },
-                    new CostStima { sub = 2 }, new SetMonsterGroup { GroupId = 7 }, new SaveEventPath() }),
-                State("Poor", new FsmStateAction[] { new CostStima { sub = 5 } }));
+            var card = StartEvent("Test Toll");
             var gd = FacadeMgr.gameData;
             Assert.Equal("Poor", FacadeMgr.eventMgr.ActiveStateName);
             Assert.Equal(4, gd.stima.Value);
@@ -125,21 +96,7 @@ public class CardEventTests
             Assert.Equal(7, gd.LevelGroupId);
             Assert.True(gd.isFlipingEventCard);
             Assert.Equal("Pay", gd.lastActiveState);
-            Assert.Empty(errors);
-        }
-        finally { GameHost.Reset(); }
-    }
-
-    [Fact]
-    public void A_battle_branch_saves_the_event_path_and_loads_the_maps_battle_scene()
-    {
-        try
-        {
-            StartOnCard("Test Toll",
-                State("开始", new FsmStateAction[] { new SetMonsterGroup { GroupId = 7 }, new SaveEventPath(), new MoveToScene() }));
             Until(() => SceneManager.GetActiveScene().name == "Battle1", 500);
-            Assert.True(FacadeMgr.gameData.isFlipingEventCard);
-            Assert.Equal("开始", FacadeMgr.gameData.lastActiveState);
             Assert.Empty(errors);
         }
         finally { GameHost.Reset(); }
@@ -150,9 +107,7 @@ public class CardEventTests
     {
         try
         {
-            StartOnCard("Test Ambush",
-                State("开始", new FsmStateAction[] { new SetMonsterGroup { GroupId = 9301 }, new ShowMonsterInfos() }, ("FinishPickCard", "Fight")),
-                State("Fight", new FsmStateAction[0]));
+            StartEvent("Test Ambush");
             Assert.Equal(new[] { 1001 }, FacadeMgr.gameData.confirmedMonster);
             var preview = FacadeMgr.uiMgr.GetUI<ShowMonsterInfoSystem>(SystemType.ShowMonsterInfoSystem);
             Until(() => preview.canExit, 500);
@@ -170,11 +125,7 @@ public class CardEventTests
     {
         try
         {
-            StartOnCard("Test Courier", gd => { gd.AddEquipByConfig("9202"); gd.AddEquipByConfig(Prop); },
-                State("开始", new FsmStateAction[] { new OpenPropPickSystem() }, ("Selected", "Check"), ("UnSelected", "Refuse")),
-                State("Check", new FsmStateAction[] { new ComparePropPicked { requesedPropIds = new[] { "9202" } } }, ("Selected", "Hand"), ("UnSelected", "Refuse")),
-                State("Hand", new FsmStateAction[] { new RemoveProp { props = new[] { new AddPropInfo { propId = "9202" } } } }),
-                State("Refuse", new FsmStateAction[0]));
+            StartEvent("Test Courier", gd => { gd.AddEquipByConfig("9202"); gd.AddEquipByConfig(Prop); });
             var pick = FacadeMgr.uiMgr.GetUI<PickPropSystem>(SystemType.PickPropSystem);
             PickPropInterator item = null;
             Until(() => (item = pick.baglayout.GetComponentInChildren<PickPropInterator>()) != null, 50);
@@ -194,13 +145,7 @@ public class CardEventTests
     {
         try
         {
-            StartOnCard("Test Bridge",
-                State("开始", new FsmStateAction[] { new ChangeEvent { EventName = "Test Bridge", EventType = EventProcessingType.Processed },
-                    new EventDispacher { selects = new[] { new EventConditionTrigger { EventTrigger = "Closed" },
-                        new EventConditionTrigger { showCondition = "CS.FacadeMgr.gameData:GetEvent('Test Bridge') ~= nil", EventTrigger = "Open" } } } },
-                    ("Closed", "Wait"), ("Open", "Cross")),
-                State("Wait", new FsmStateAction[0]),
-                State("Cross", new FsmStateAction[0]));
+            StartEvent("Test Bridge");
             Assert.Equal("Cross", FacadeMgr.eventMgr.ActiveStateName);
             Assert.True(FacadeMgr.gameData.EventFinished("Test Bridge", EventProcessingType.Processed));
             Assert.Empty(errors);
@@ -213,11 +158,7 @@ public class CardEventTests
     {
         try
         {
-            var card = StartOnCard("Test Spring",
-                State("开始", new FsmStateAction[] { new SpringRecoveryCurrentMap() }, ("1", "Bathe"), ("2", "Dry")),
-                State("Bathe", new FsmStateAction[] { new RecoveryPlayersStatus { recoveryType = RecoveryPlayersStatus.RecoveryType.RecoveryStima, percent = 1 },
-                    new SpringSave() }),
-                State("Dry", new FsmStateAction[0]));
+            var card = StartEvent("Test Spring");
             var gd = FacadeMgr.gameData;
             Assert.Equal("Bathe", FacadeMgr.eventMgr.ActiveStateName);
             Assert.Equal(gd.MaxStima, gd.stima.Value);
@@ -229,11 +170,12 @@ public class CardEventTests
         finally { GameHost.Reset(); }
     }
 
-    // A game in progress on a one-card board of the InGame scene, standing on the event's card, then DoCardEvent.
-    internal static MCSCard StartOnCard(string eventId, params FsmState[] states) => StartOnCard(eventId, null, states);
+    // The quest tests' altar runs the states they give in place of its shipped template.
+    internal static MCSCard StartOnCard(string eventId, params FsmState[] states) => StartEvent(eventId, null, states);
 
+    // A game in progress on a one-card board of the InGame scene, standing on the event's card, then DoCardEvent.
     // gives: what the player carries when stepping on the card.
-    static MCSCard StartOnCard(string eventId, System.Action<GameDataMgr> gives, params FsmState[] states)
+    internal static MCSCard StartEvent(string eventId, System.Action<GameDataMgr> gives = null, FsmState[] states = null)
     {
         GameHost.BootToLogin();
         errors.Clear();
@@ -250,9 +192,8 @@ public class CardEventTests
         gd.CurrentDepth = 1;
 
         var config = EventConfig.GetEvent(eventId);
-        var machine = new List<FsmState> { new FsmState("State 1") };
-        machine.AddRange(states);
-        Resources.Load<FsmTemplate>(config.EventTemplatePath).fsm = new Fsm { States = machine.ToArray(), StartState = "State 1" };
+        if (states != null)
+            Resources.Load<FsmTemplate>(config.EventTemplatePath).fsm = new Fsm { States = states.Prepend(new FsmState("State 1")).ToArray() };
 
         var boardObject = new GameObject("MCS");
         boardObject.SetActive(false);
@@ -295,9 +236,6 @@ public class CardEventTests
     internal static readonly List<string> errors = new List<string>();
 
     static void Until(System.Func<bool> done, int frames) => Assert.True(EngineLoop.RunUntil(done, frames), string.Join("\n", errors));
-
-    static FsmState State(string name, FsmStateAction[] actions, params (string ev, string to)[] transitions) =>
-        new FsmState(name) { Actions = actions, Transitions = transitions.Select(t => new FsmTransition(t.ev, t.to)).ToArray() };
 
     // The first card of the screen once its deal animation lets it be clicked.
     static T WaitForCard<T>() where T : Component

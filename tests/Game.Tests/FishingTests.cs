@@ -16,16 +16,18 @@ public class FishingTests
     static readonly int FishingState = Animator.StringToHash("FishingState");
 
     // A game in progress entered into a search area scene with the objects the scene holds: the camera rig,
-    // the start point and the area's HUD (NormalSearchSystem), which spawns the player and its controllers.
-    static (List<string> errors, NormalSearchSystem area) EnterSearchArea()
+    // the start point and the area's HUD (NormalSearchSystem, dark or not), which spawns the player and its controllers;
+    // carrying: a prop the player owns on entering.
+    internal static (List<string> errors, NormalSearchSystem area) EnterSearchArea(bool dark = false, string carrying = null)
     {
         var errors = NewGameTests.StartNewGame(JobType.战士, "Tester");
+        if (carrying != null)
+        {
+            FacadeMgr.gameData.AddEquipByConfig(carrying, 1, true, false);
+        }
         FacadeMgr.gameData.AddSingleFightCharacter(FacadeMgr.gameData.mapCharacterInfos.Values.First());
         FacadeMgr.sceneMgr.LoadSceneAsync("SearchArea");
         Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "SearchArea", 1000));
-        // The options window's sliders, which the first scene leaves out; the camera rig reads them.
-        GameOptions.Instance.OutlineSlider = new GameObject("Outline").AddComponent<Slider>();
-        GameOptions.Instance.CameraRotationSlider = new GameObject("CameraRotation").AddComponent<Slider>();
         var rig = new GameObject("CameraRig");
         rig.SetActive(false);
         rig.AddComponent<FinshCameraFollow>();
@@ -44,6 +46,7 @@ public class FishingTests
         area.lv = new GameObject("Lv").AddComponent<Text>();
         area.expText = new GameObject("ExpText").AddComponent<Text>();
         area.leaveButton = new GameObject("Leave").AddComponent<Button>();
+        area.isDarkArea = dark;
         hud.SetActive(true);
         EngineLoop.Step();
         return (errors, area);
@@ -55,8 +58,9 @@ public class FishingTests
     }
 
     // One Animator state: enter, update once a frame until the FishingState parameter moves off the value it
-    // entered with (or the frames run out), exit. normalizedTime is what the clip's progress would be.
-    static void Play(Animator ani, StateMachineBehaviour state, int frames = 1, float normalizedTime = 0)
+    // entered with (or the frames run out), exit. normalizedTime is what the clip's progress would be; eachFrame
+    // runs before each frame (the player's input).
+    static void Play(Animator ani, StateMachineBehaviour state, int frames = 1, float normalizedTime = 0, System.Action eachFrame = null)
     {
         object info = new AnimatorStateInfo();
         typeof(AnimatorStateInfo).GetField("m_NormalizedTime", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(info, normalizedTime);
@@ -65,6 +69,7 @@ public class FishingTests
         int entered = ani.GetInteger(FishingState);
         for (int i = 0; i < frames && ani.GetInteger(FishingState) == entered; i++)
         {
+            eachFrame?.Invoke();
             EngineLoop.Step();
             state.OnStateUpdate(ani, stateInfo, 0);
         }
@@ -148,6 +153,89 @@ public class FishingTests
             FacadeMgr.uiMgr.alert.oneButton.onClick.Invoke();
             Assert.Equal(swords + 1, Amount("5102"));
             Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "InGame", 1000));
+            Assert.Empty(errors);
+        }
+        finally
+        {
+            GameHost.Reset();
+        }
+    }
+
+    // A finer (优秀) fish has to be pulled in: left alone the line slackens and the fish gets away (6); a click
+    // each frame raises the tension bar to its target (5), and the catch drops that finer fish.
+    [Fact]
+    public void A_better_fish_is_caught_only_by_pulling_the_line_taut_in_the_tension_game()
+    {
+        try
+        {
+            var (errors, area) = EnterSearchArea();
+            new GameObject("Shore").AddComponent<SetFishDropConfig>().fishSubGroup = "B";
+            EngineLoop.Step();
+            var ani = area.player.ani;
+            var bar = Lorsario.Scripts.OtherSystem.FishBiteEnergy.Instance;
+            int fish = Amount("5151");
+            FishPullAcc Pull() => State<FishPullAcc>(s =>
+            {
+                s.targetValueRange = new Vector2(100, 0);
+                s.tensionRange = new Vector2(40, 40);
+                s.decayRange = new Vector2(500, 500);
+            });
+
+            ani.SetInteger(FishingState, 3);
+            Play(ani, Pull(), 50);
+            Assert.Equal(6, ani.GetInteger(FishingState));
+            Assert.Equal(QualityType.优秀, area.currentDrop.config.quality);
+            EngineLoop.Run(20);
+
+            ani.SetInteger(FishingState, 3);
+            Play(ani, Pull(), 50, eachFrame: () => Input.QueueMouseButtonDown(0));
+            Assert.Equal(5, ani.GetInteger(FishingState));
+            Assert.Equal("100", bar.value.text);
+            Play(ani, State<FinshFishing>(s => s.addAward = true), 3, 0.95f);
+            EngineLoop.Run(300);
+            Assert.Equal(fish + 1, Amount("5151"));
+            Assert.False(bar.gameObject.activeSelf);
+            Assert.Empty(errors);
+        }
+        finally
+        {
+            GameHost.Reset();
+        }
+    }
+
+    // The bait the cast flings from the rod (a FishingBait, started as the cast spawns it) jumps onto what lies
+    // below its landing point: on water it floats (its FishState 1); on land the player can't fish there.
+    [Fact]
+    public void The_cast_bait_floats_on_water_and_on_land_the_player_cannot_fish()
+    {
+        try
+        {
+            var (errors, area) = EnterSearchArea();
+            var below = new GameObject("Shore") { layer = LayerMask.NameToLayer("Water") }.AddComponent<BoxCollider>();
+            below.transform.position = area.player.transform.TransformPoint(new Vector3(0, -1, 5));
+            below.size = new Vector3(20, 1, 20);
+            FishingBait Cast()
+            {
+                var go = new GameObject("Bait");
+                go.SetActive(false);
+                go.AddComponent<Animator>();
+                var bait = go.AddComponent<FishingBait>();
+                bait.distanceRange = new Vector2(4, 6);
+                bait.jumpTime = 0.5f;
+                go.SetActive(true);
+                EngineLoop.Run(40);
+                return bait;
+            }
+
+            var floating = Cast();
+            Assert.Equal(1, floating.ani.GetInteger("FishState"));
+            Assert.Equal(-0.5f, floating.transform.position.y, 3);
+
+            below.gameObject.layer = 0;
+            area.player.ani.SetInteger(FishingState, 1);
+            Assert.Equal(0, Cast().ani.GetInteger("FishState"));
+            Assert.True(area.player.ani.GetCurrentAnimatorStateInfo(0).IsName("CantFish"));
+            Assert.Equal(0, area.player.ani.GetInteger(FishingState));
             Assert.Empty(errors);
         }
         finally

@@ -194,13 +194,14 @@ public class QuestTests
         };
         FacadeMgr.gameData?.Dispose();
         FacadeMgr.Instance.LoadGameData();
+        FacadeMgr.gameData.InitAllHallows();
         QuestConfigInfo.LoadQuests();
         FacadeMgr.gameData.SimulatorData(new List<CharacterData> { new CharacterData { Cid = 1 } });
         FacadeMgr.gameData.stima = new ReactiveProperty<int>(9);
     }
 
     // Loads the machine onto the event FSM and enters "开始", as an event or a guide is started.
-    static void Run(params FsmState[] states)
+    internal static void Run(params FsmState[] states)
     {
         var template = new FsmTemplate { fsm = new Fsm { States = new[] { new FsmState("State 1") }.Concat(states).ToArray(), StartState = "State 1" } };
         FacadeMgr.eventMgr.SetFsmTemplate(template);
@@ -213,6 +214,6 @@ public class QuestTests
 
     static void Until(System.Func<bool> done, int frames) => Assert.True(EngineLoop.RunUntil(done, frames), string.Join("\n", errors));
 
-    static FsmState State(string name, FsmStateAction[] actions, params (string ev, string to)[] transitions) =>
+    internal static FsmState State(string name, FsmStateAction[] actions, params (string ev, string to)[] transitions) =>
         new FsmState(name) { Actions = actions, Transitions = transitions.Select(t => new FsmTransition(t.ev, t.to)).ToArray() };
 }

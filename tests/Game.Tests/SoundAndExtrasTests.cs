@@ -1,18 +1,26 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using BehaviorDesigner.Runtime;
 using BehaviorDesigner.Runtime.Tasks;
+using HutongGames.PlayMaker;
 using PonyTriad.Model;
 using UnityEngine;
+using UnityEngine.Audio;
+using UnityEngine.EventSystems;
+using UnityEngine.Playables;
 using UnityEngine.SceneManagement;
+using UnityEngine.Timeline;
 using UnityEngine.UI;
 using Xunit;
 using static GameTypes;
 using Object = UnityEngine.Object;
 
-// Sound, text-to-speech, the triad card duel and the trial wishlist. Engine callbacks (a timeline clip's
-// OnBehaviourPlay) are called as the engine would; the AI's behaviour tree, an editor asset, is built here.
+// Sound and music, text-to-speech, weather, the triad card duel, the trial wishlist and timeline actions. Engine
+// callbacks (a timeline clip's OnBehaviourPlay, a trigger's OnTriggerEnter) are called as the engine would; editor
+// assets (the AI's behaviour tree, a timeline's tracks) are built here. What the plain stand-ins keep but src never
+// reads back (a mixer's values, whether a director plays) is read off their fields.
 public class SoundAndExtrasTests
 {
     static readonly string[] Cards = { "5701", "5702", "5703", "5704", "5705", "5706" };
@@ -145,8 +153,7 @@ public class SoundAndExtrasTests
         try
         {
             GameHost.BootToLogin();
-            var errors = new List<string>();
-            Application.logMessageReceivedThreaded += (m, s, t) => { if (t == LogType.Exception || t == LogType.Error) errors.Add(m); };
+            var errors = Errors();
             new GameObject("TTSMgr").AddComponent<TTSMgr>();
             // The clip's behaviour as 语音合成功能.CreatePlayable makes it, then the timeline's play callback.
             var clip = new ShowText { data = new 文本信息 { content = "Hello" } };
@@ -180,6 +187,207 @@ public class SoundAndExtrasTests
             ((AddToFaviour)wish).closeBtn.onClick.Invoke();
             EngineLoop.Run(5);
             Assert.Equal("AddToFav", SceneManager.GetActiveScene().name);
+        }
+        finally
+        {
+            GameHost.Reset();
+        }
+    }
+
+    static List<string> Errors()
+    {
+        var errors = new List<string>();
+        Application.logMessageReceivedThreaded += (m, s, t) => { if (t == LogType.Exception || t == LogType.Error) errors.Add(m); };
+        return errors;
+    }
+
+    static T Field<T>(object target, string name) =>
+        (T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
+
+    // A new object holding the components, their fields set (as the inspector does) before Awake runs.
+    static T Create<T>(string name, System.Action<T> set, System.Action<GameObject> first = null) where T : Component
+    {
+        var go = new GameObject(name);
+        go.SetActive(false);
+        first?.Invoke(go);
+        var c = go.AddComponent<T>();
+        set(c);
+        go.SetActive(true);
+        return c;
+    }
+
+    // Volume controls (VolumeSlider, the options' audio items) write the options' mixer; SoundManager routes its
+    // sources to the groups of the MasterMixer asset: the first scene's mixer is that asset.
+    [Fact]
+    public void A_music_volume_slider_sets_the_volume_on_the_mixer_SoundManager_plays_through()
+    {
+        try
+        {
+            GameHost.BootToLogin();
+            var errors = Errors();
+            var volume = Create<VolumeSlider>("MusicVolume", v => v.type = VolumeType.Music);
+            volume.slider1.minValue = -80f;
+            volume.slider1.maxValue = 0f;
+            volume.slider1.value = -20f;
+
+            Assert.Same(GameOptions.Instance.mainMixer, SoundManager.Mixer);
+            Assert.Equal(-20f, Field<Dictionary<string, float>>(SoundManager.Mixer, "m_Floats")["musicVol"]);
+            Assert.Empty(errors);
+        }
+        finally
+        {
+            GameHost.Reset();
+        }
+    }
+
+    [Fact]
+    public void The_player_entering_a_zone_trigger_fades_the_music_over_to_that_zone_s_track()
+    {
+        try
+        {
+            GameHost.BootToLogin();
+            var errors = Errors();
+            var forest = Resources.Load<AudioClip>("Audios/BGM/Forest");
+            var music = Create<MusicManager>("MusicManager", m =>
+            {
+                m.currentMusic = m.gameObject.AddComponent<AudioSource>();
+                m.nextMusic = m.gameObject.AddComponent<AudioSource>();
+                m.combatMusic = m.gameObject.AddComponent<AudioSource>();
+                m.gameMusic = new List<ZoneMusic> { new ZoneMusic { zone = MusicZoneType.ZoneTown }, new ZoneMusic { zone = MusicZoneType.ZoneForest, music = forest } };
+            });
+            var zone = Create<ZoneMusicTrigger>("ForestZone", z => z.zoneType1 = MusicZoneType.ZoneForest, go => go.AddComponent<BoxCollider>());
+            var player = new GameObject("Player") { tag = "Player" };
+            var body = new GameObject("Body").AddComponent<CapsuleCollider>();
+            body.transform.SetParent(player.transform);
+            EngineLoop.Step();
+
+            typeof(ZoneMusicTrigger).GetMethod("OnTriggerEnter", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(zone, new object[] { body });
+            EngineLoop.Run(5);
+
+            Assert.Same(forest, music.nextMusic.clip);
+            Assert.Equal(1f, music.nextMusic.volume);
+            Assert.Equal(0f, music.currentMusic.volume);
+            Assert.True(music.isMusicPlaying);
+            Assert.Empty(errors);
+        }
+        finally
+        {
+            GameHost.Reset();
+        }
+    }
+
+    [Fact]
+    public void UI_sounds_play_on_enable_click_and_hover_and_a_sound_button_plays_its_clip_through_the_triad_audio_manager()
+    {
+        try
+        {
+            GameHost.BootToLogin();
+            var errors = Errors();
+            var clips = new[] { "UIOpen", "UIClick", "UIHover" }.Select(n => Resources.Load<AudioClip>("Audios/UI/" + n)).ToList();
+            GameOptions.Instance.UISE.configs.AddRange(clips.Select(c => new BGMConfig { LevelName = c.name, aus = c }));
+            var ui = Create<UIPlaySound>("Button", u => { u.OnEnableAudio = "UIOpen"; u.OnClickAudio = "UIClick"; u.OnEnterAudio = "UIHover"; }, go => go.AddComponent<Button>());
+            ui.GetComponent<Button>().onClick.Invoke();
+            ui.GetComponent<Button>().onClick.Invoke();
+            ((IPointerEnterHandler)ui.GetComponent<EventListener>()).OnPointerEnter(new PointerEventData(EventSystem.current));
+            // Each UI sound has one pooled source, played again on the second click.
+            var sources = Object.FindObjectsOfType<AudioSource>();
+            Assert.All(clips, c => Assert.Single(sources, s => s.clip == c));
+
+            var tap = Resources.Load<AudioClip>("Audios/Cards/Tap");
+            var effect = Create<ButtonSoundEffect>("CardButton", b => typeof(ButtonSoundEffect).GetField("source", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(b, tap));
+            EngineLoop.Step();
+            effect.GetComponent<Button>().onClick.Invoke();
+            Assert.Same(tap, Object.FindObjectOfType<PonyTriad.Audio.AudioManager>().GetComponent<AudioSource>().clip);
+            Assert.Empty(errors);
+        }
+        finally
+        {
+            GameHost.Reset();
+        }
+    }
+
+    [Fact]
+    public void Weather_the_clouds_follow_the_time_of_day_the_cloud_quality_option_reaches_the_sky_and_a_cloud_layer_drifts()
+    {
+        try
+        {
+            GameHost.BootToLogin();
+            var errors = Errors();
+            var sky = Create<EnviroSky>("Sky", s =>
+            {
+                s.GameTime.Hours = 18;
+                s.GameTime.Days = 1;
+                s.cloudsSettings.cloudsWindDirectionX = 1;
+                s.cloudsSettings.cloudsWindDirectionY = -1;
+            }, go => { go.AddComponent<EnviroSkyMgr>(); go.AddComponent<EnviroCloudsAnimateWithTime>(); });
+            var high = new EnviroVolumeCloudsQuality();
+            high.qualitySettings.raymarchSteps = 300;
+            GameOptions.Instance.cloudsHigh = high;
+            var quality = new GameObject("CloudQuality").AddComponent<OptionItem>();
+            quality.text1 = quality.gameObject.AddComponent<Text>();
+            quality.text1.text = "High";
+            GameOptions.Instance.SetGFXEnviroCloudQuality(quality);
+
+            var cloud = new GameObject("Cloud");
+            cloud.SetActive(false);
+            cloud.AddComponent<SpriteRenderer>().color = new Color(1, 1, 1, 0);
+            var layer = Create<CloudCreator>("Clouds", c => { c.clouds = new List<GameObject> { cloud }; c.CloudNum = 3; }, go => go.AddComponent<BoxCollider>().size = new Vector3(10, 4, 1));
+            EngineLoop.Run(60);
+
+            Assert.Equal(new Vector3(0.5f, -0.5f, -0.5f), sky.cloudAnim);
+            Assert.Equal(new Vector2(42, -42), sky.cloudAnimNonScaled);
+            Assert.Equal(300, EnviroSkyMgr.instance.CloudSettings.cloudsQualitySettings.raymarchSteps);
+            Assert.Equal(3, layer.temps.Count);
+            var bounds = layer.GetComponent<BoxCollider>().bounds;
+            Assert.All(layer.temps, c => Assert.InRange(c.transform.position.x, bounds.min.x, bounds.center.x + bounds.extents.x + 200));
+            Assert.All(layer.temps, c => Assert.Equal(1f, c.GetComponent<SpriteRenderer>().color.a));
+            Assert.Empty(errors);
+        }
+        finally
+        {
+            GameHost.Reset();
+        }
+    }
+
+    [Fact]
+    public void A_skill_state_plays_its_timeline_group_alone_until_its_stop_time_and_a_one_time_trap_plays_its_timeline_once()
+    {
+        try
+        {
+            GameHost.BootToLogin();
+            var errors = Errors();
+            // The skill object's timeline with one group track per skill move.
+            var timeline = new TimelineAsset();
+            var tracks = Field<List<TrackAsset>>(timeline, "m_Tracks");
+            tracks.Add(new GroupTrack { name = "Attack" });
+            tracks.Add(new GroupTrack { name = "Guard" });
+            var skill = Create<SkillMgr>("Skill", s => s.GetComponent<PlayableDirector>().playableAsset = timeline, go => go.AddComponent<PlayableDirector>());
+            var fsm = skill.gameObject.AddComponent<PlayMakerFSM>();
+            fsm.Fsm = new Fsm
+            {
+                StartState = "Attack",
+                States = new[]
+                {
+                    new FsmState("Attack") { Actions = new FsmStateAction[] { new MF_AnimationPlay { GroupName = "Attack", StopTime = 0.5f, returnStateName = "Idle" } } },
+                    new FsmState("Idle")
+                }
+            };
+            EngineLoop.Step();
+            Assert.Equal(new[] { false, true }, tracks.Select(t => t.muted));
+            Assert.True(Field<bool>(skill.pd, "m_Playing"));
+
+            Assert.True(EngineLoop.RunUntil(() => fsm.ActiveStateName == "Idle", 100));
+            Assert.All(tracks, t => Assert.True(t.muted));
+            Assert.False(Field<bool>(skill.pd, "m_Playing"));
+
+            var director = new GameObject("Door").AddComponent<PlayableDirector>();
+            var trap = Create<TrapActiveTimeLine>("Trap", t => { t.PlayableDirectors = new[] { director }; t.onetime = true; });
+            trap.OnTrapTriggerEnter(null);
+            Assert.True(Field<bool>(director, "m_Playing"));
+            director.Stop();
+            trap.OnTrapTriggerEnter(null);
+            Assert.False(Field<bool>(director, "m_Playing"));
+            Assert.Empty(errors);
         }
         finally
         {

@@ -1,7 +1,8 @@
 // Stand-in for Unity's Resources and the plain asset types (TextAsset, Sprite, Texture, Texture2D, Material, Shader,
 // AudioClip, AnimationCurve). Resources.Load reads Assets/Resources/<path>: a TextAsset from a text file, a GameObject
-// from a view file <path>.prefab (JSON, the plain form of a prefab; format in the shared contract), any other art
-// as a blank placeholder named after the path. Assets keep what is set. Holds only what src calls.
+// from a view file <path>.prefab (JSON, the plain form of a prefab; format in the shared contract), a ScriptableObject
+// with its members set from a data file <path>.asset (JSON member -> value, converted as a view's "fields"), any other
+// art as a blank placeholder named after the path. Assets keep what is set. Holds only what src calls.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -27,7 +28,12 @@ namespace UnityEngine
 
         public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation { isDone = true };
 
-        internal static void ResetState() => cache.Clear();
+        // A reset ends the loaded assets too, so statics that cached one load it again (as in a new session).
+        internal static void ResetState()
+        {
+            foreach (var o in cache.Values) if (!(o is GameObject) && !(o is Component)) o.m_Destroyed = true;
+            cache.Clear();
+        }
 
         internal static Object Load(string path, Type type)
         {
@@ -51,6 +57,9 @@ namespace UnityEngine
             {
                 result = (Object)Activator.CreateInstance(type, true);
                 result.name = path.Substring(path.LastIndexOf('/') + 1);
+                string asset = root + path + ".asset";
+                if (result is ScriptableObject && File.Exists(asset))
+                    foreach (var p in JObject.Parse(File.ReadAllText(asset)).Properties()) SetMember(result, p.Name, p.Value, null);
             }
             if (result != null) cache[(root + path, type)] = result;
             return result;
@@ -120,7 +129,7 @@ namespace UnityEngine
             return go;
         }
 
-        static void SetMember(object target, string name, JToken value, GameObject root)
+        internal static void SetMember(object target, string name, JToken value, GameObject root)
         {
             const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
             for (Type t = target.GetType(); t != null; t = t.BaseType)

@@ -1,6 +1,8 @@
 // Stand-in for Unity's 3D physics: Physics queries, Collider and its kinds, Rigidbody, RaycastHit, Ray,
 // Collision, ContactPoint and the physics enums. Holds only what src calls. Plain: there is no physics
-// world, so queries hit nothing, nothing collides, and bodies keep what is set without simulation.
+// world, so nothing collides and bodies keep what is set without simulation; the queries other than Raycast
+// hit nothing. Raycast meets the world boxes (Collider.bounds, rotation ignored) of the live, enabled colliders
+// on the mask's layers, triggers too as by Unity's default, and reports the nearest box it enters.
 using System;
 
 namespace UnityEngine
@@ -124,8 +126,50 @@ namespace UnityEngine
         static readonly Collider[] s_NoColliders = new Collider[0];
         static readonly RaycastHit[] s_NoHits = new RaycastHit[0];
 
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = -5) { hitInfo = default; return false; }
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = -5) { hitInfo = default; return false; }
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = -5) =>
+            Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask);
+
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = -5)
+        {
+            hitInfo = default;
+            Vector3 d = direction.normalized;
+            float nearest = maxDistance;
+            foreach (Collider c in Lifecycle.FindAll(typeof(Collider)))
+            {
+                if (!c.enabled || (layerMask & (1 << c.gameObject.layer)) == 0 || !Enters(origin, d, c.bounds, out float t, out Vector3 normal) || t > nearest) continue;
+                nearest = t;
+                hitInfo = new RaycastHit { collider = c, point = origin + d * t, normal = normal };
+            }
+            return hitInfo.collider != null;
+        }
+
+        // The slab test: where a ray from outside the box first enters it, and the normal of that face.
+        static bool Enters(Vector3 origin, Vector3 d, Bounds b, out float t, out Vector3 normal)
+        {
+            float[] o = { origin.x, origin.y, origin.z }, dir = { d.x, d.y, d.z }, lo = { b.min.x, b.min.y, b.min.z };
+            float[] hi = { lo[0] + b.size.x, lo[1] + b.size.y, lo[2] + b.size.z }, n = new float[3];
+            float enter = 0f, exit = float.PositiveInfinity;
+            int face = -1;
+            t = 0f;
+            normal = Vector3.zero;
+            for (int i = 0; i < 3; i++)
+            {
+                if (Math.Abs(dir[i]) < 1e-8f)
+                {
+                    if (o[i] < lo[i] || o[i] > hi[i]) return false;
+                    continue;
+                }
+                float near = ((dir[i] > 0 ? lo[i] : hi[i]) - o[i]) / dir[i], far = ((dir[i] > 0 ? hi[i] : lo[i]) - o[i]) / dir[i];
+                if (near > enter) { enter = near; face = i; }
+                exit = Math.Min(exit, far);
+                if (enter > exit) return false;
+            }
+            if (face < 0) return false;
+            n[face] = dir[face] > 0 ? -1f : 1f;
+            t = enter;
+            normal = new Vector3(n[0], n[1], n[2]);
+            return true;
+        }
         public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = -5) => s_NoHits;
         public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = -5) { hitInfo = default; return false; }
         public static RaycastHit[] SphereCastAll(Ray ray, float radius, float maxDistance = float.PositiveInfinity, int layerMask = -5) => s_NoHits;

@@ -1,4 +1,7 @@
 /*
+ * Stand-in for the Pony Triad card-duel asset (outside code, built into the game's assembly as
+ * asset scripts are); holds only what src calls.
+ *
  * A card of the card duel, in a hand or on the board: its side powers and the player who owns it
  * now. Placing it (Pus) is a move of the GameController's match.
  */

@@ -1,4 +1,7 @@
 /*
+ * Stand-in for the Pony Triad card-duel asset (outside code, built into the game's assembly as
+ * asset scripts are); holds only what src calls.
+ *
  * One cell of the card duel's board (row, column) and the card lying on it, if any.
  */
 using UnityEngine;

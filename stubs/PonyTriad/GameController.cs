@@ -1,4 +1,7 @@
 /*
+ * Stand-in for the Pony Triad card-duel asset (outside code, built into the game's assembly as
+ * asset scripts are); holds only what src calls.
+ *
  * The card duel (3x3 board, two hands). StartGame deals player one the card props in playerCards
  * and player two cards drawn from enemyDeck (or the same props without one), then player one
  * moves. A card placed next to an opponent's card takes it over when its touching side is higher.

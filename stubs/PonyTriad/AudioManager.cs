@@ -1,4 +1,7 @@
 /*
+ * Stand-in for the Pony Triad card-duel asset (outside code, built into the game's assembly as
+ * asset scripts are); holds only what src calls.
+ *
  * The card screens' sound player: one shared object with an audio source that plays the clips it
  * is given. Playing itself is the audio system's part.
  */
