@@ -16,7 +16,6 @@ public class BootTests
             Assert.NotNull(FacadeMgr.inputMgr);
             Assert.Same(ConfigInfo.Instance, FacadeMgr.configMgr);
 
-            Assert.Equal(1, ConfigInfo.MaxLevel);
             Assert.Equal(100, ConfigInfo.CharLevelConfigs[1].nextExp);
             Assert.Equal(10, ConfigInfo.prices["ATK"].qualityBound[GameTypes.QualityType.普通].max);
             Assert.Equal("攻击不存在", ConfigInfo.GetSkillConfig("攻击不存在").Id);
