@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
-using UnityEngine.Audio;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
@@ -171,7 +170,6 @@ public class SettingsTests
         var awaiting = new GameObject("AwaitingKey");
         awaiting.transform.SetParent(window);
         typeof(GameOptions).GetField("AwaitingWindow", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(options, awaiting);
-        options.mainMixer = new AudioMixer();
         brightness.callBack.AddPersistentListener(options, "SetGFXBrightness");
         volume.callBack.AddPersistentListener(options, "SetAudioGlobalVolume");
         WindowButton(window, "Apply", "ApplySaveAndHideWinow");
