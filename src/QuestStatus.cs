@@ -77,7 +77,7 @@ public class QuestStatus
 
     public QuestInfo GetStateConfig(int state)
     {
-        if (state >= QuestConfig.messages.Count)
+        if (state >= QuestConfig.messages.Count || state < 0)
         {
             return null;
         }

@@ -171,14 +171,14 @@ public class TaskSystem : MUIBase {
         }
         if (items.Count != 0)
         {
-            if (lastPick != null)
+            if (lastPick != null && showDir.ContainsKey(lastPick.name))
             {
                 if (items.ContainsKey(lastPick.name))
                     items[lastPick.name].GetComponent<Button>().onClick.Invoke();
             }
             else
-            if (items.Count>0){
-                items.First().Value.GetComponent<Button>().onClick.Invoke();
+            if (showDir.Count>0){
+                items[showDir.Keys.First()].GetComponent<Button>().onClick.Invoke();
             }
         }
         onfinishedTitle.text = string.Format(Localization.Get(90594), processed.Count);

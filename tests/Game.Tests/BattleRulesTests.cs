@@ -112,7 +112,7 @@ public class BattleRulesTests
     }
 
     [Fact]
-    public void Exp_past_the_next_level_levels_the_hero_up_with_a_full_heal_and_its_soul_and_coin_awards()
+    public void Exp_past_the_next_level_levels_the_hero_up_with_a_full_heal_and_its_soul_award()
     {
         try
         {
@@ -132,6 +132,56 @@ public class BattleRulesTests
             Assert.Equal(hero.MAXHP, hero.Hp.Value);
             Assert.Equal(hero.MAXAP, hero.AP.Value);
             Assert.True(EngineLoop.RunUntil(() => FacadeMgr.gameData.skillPoint.Value == souls + FacadeMgr.gameData.levelUpSkill, 100));
+            Assert.Empty(BattleTests.Exceptions);
+        }
+        finally { GameHost.Reset(); }
+    }
+
+    [Fact]
+    public void A_team_hallow_a_rune_line_and_a_behaviour_take_effect_when_the_battle_starts()
+    {
+        try
+        {
+            var battle = BattleTests.EnterBattle(prepare: hero =>
+            {
+                var game = FacadeMgr.gameData;
+                var runes = new[] { "5601", "5602", "5603" };
+                for (int i = 0; i < 3; i++) hero.ChangeRune(i, game.AddEquipByConfig(runes[i], 1, true, false)[0]);
+                hero.behaviours.Add(101);
+                game.InitAllHallows(); // as the character creator and the map screen (MCS) do
+                game.TryCreateNewMapHallowSave();
+                game.hallowMapSaves["Test Plains"].saves.Add(new HallowDepthNodeInfo { eventType = CardEventType.Moon }, new HallowDepthConfig("9204"));
+            });
+            var unit = battle.players[0];
+            var (atk, rdm) = (unit.ATK, unit.RDM);
+            BattleTests.StartBattle(battle);
+            Assert.Equal(atk + 10, unit.ATK);
+            Assert.True(unit.ContainBuff("Moon Relic"));
+            Assert.Equal(unit.MAXHP, unit.ShieldHp.Value);
+            Assert.Equal(rdm + 5, unit.RDM);
+            Assert.Empty(BattleTests.Exceptions);
+        }
+        finally { GameHost.Reset(); }
+    }
+
+    [Fact]
+    public void A_groups_allied_NPC_fights_on_the_team_side_with_ally_stats_but_does_not_keep_a_lost_battle_going()
+    {
+        try
+        {
+            var battle = BattleTests.EnterBattle(2601);
+            var ally = Assert.Single(Object.FindObjectsOfType<CharacterBattleCtrl>(), c => c.charData.tempId == 2002);
+            Assert.Equal(31, ally.gameObject.layer);
+            Assert.Equal(800, ally.MAXHP);
+            Assert.Equal(60, ally.ATK);
+            Assert.Equal(new[] { "Slash" }, ally.skills.ConvertAll(s => s.config.Name));
+            BattleTests.StartBattle(battle);
+            Assert.True(ally.fsm.enabled);
+
+            var hero = battle.players[0];
+            hero.ChangeHp(hero.MAXHP + 1, battle.enemys[0], hero);
+            Assert.True(battle.gameIsFinish);
+            Assert.False(ally.isDead);
             Assert.Empty(BattleTests.Exceptions);
         }
         finally { GameHost.Reset(); }

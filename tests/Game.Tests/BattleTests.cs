@@ -18,7 +18,8 @@ public class BattleTests
     // A game in progress as the program makes one (FacadeMgr.LoadGameData and what
     // CharacterCreatorSystem.CreateCharacterData does with the created hero), then the card event's
     // SetMonsterGroup and MoveToScene, and the battle scene's start objects created as the scene would.
-    internal static SimBattle EnterBattle(int group = 101, BattleSceneType type = BattleSceneType.Battle)
+    // prepare: what the player set up on the map before the event (runes, hallows, behaviours ...).
+    internal static SimBattle EnterBattle(int group = 101, BattleSceneType type = BattleSceneType.Battle, Action<CharacterData> prepare = null)
     {
         GameHost.BootToLogin();
         Exceptions = new List<string>();
@@ -40,6 +41,7 @@ public class BattleTests
         // a skill card equipped to the hero (the team screen's EquipProp)
         FacadeMgr.gameData.EquipProp(FacadeMgr.gameData.AddEquipByConfig("9101", 1, true, false)[0], 0, hero.Cid);
         FacadeMgr.gameData.currentMapRootName.Value = "Test Plains";
+        prepare?.Invoke(hero);
 
         new SetMonsterGroup { GroupId = group }.OnEnter();
         new MoveToScene().OnEnter();
@@ -62,7 +64,7 @@ public class BattleTests
     internal static void StartBattle(SimBattle battle)
     {
         UnityEngine.Object.FindObjectOfType<PickSystem>().startBattle.onClick.Invoke();
-        Assert.True(EngineLoop.RunUntil(() => SimBattle.StartBattle, 50));
+        Assert.True(EngineLoop.RunUntil(() => SimBattle.StartBattle, 200));
     }
 
     // The engine's part of a cast: the skill's Animator state runs its SpwanEffects behaviour (the

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -123,5 +124,193 @@ public class BattleTypesTests
             Assert.True(BattleTests.Exceptions.Count == 0, string.Join("\n", BattleTests.Exceptions));
         }
         finally { GameHost.Reset(); }
+    }
+    [Fact]
+    public void A_memory_battle_fights_level_1_enemies_and_its_win_gives_the_drops_once_and_returns_to_the_map()
+    {
+        try
+        {
+            var battle = BattleTests.EnterBattle(105, BattleSceneType.Memory);
+            BattleTests.StartBattle(battle);
+            var enemy = battle.enemys[0];
+            Assert.Equal(600, enemy.MAXHP);
+            var potions = FacadeMgr.gameData.GetPropAmount("5107");
+            enemy.Hp.Value = 1;
+            BattleTests.CastAndHit(battle.players[0], 0, enemy);
+            Assert.True(battle.gameIsFinish);
+            EngineLoop.Run(50);
+            Assert.Equal(potions + 3, FacadeMgr.gameData.GetPropAmount("5107"));
+
+            Confirm("LeftEvent");
+            Assert.Equal(potions + 3, FacadeMgr.gameData.GetPropAmount("5107"));
+            Assert.Equal(0, FacadeMgr.gameData.BattleResult);
+            Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "InGame", 1000));
+            Assert.True(BattleTests.Exceptions.Count == 0, string.Join("\n", BattleTests.Exceptions));
+        }
+        finally { GameHost.Reset(); }
+    }
+    [Fact]
+    public void A_memory_defend_battle_gives_no_kill_money_and_losing_stops_its_waves_and_leaves_with_result_1()
+    {
+        try
+        {
+            var battle = BattleTests.EnterBattle(104, BattleSceneType.MemoryDefend);
+            new GameObject("RoundPos") { tag = "RoundPos" };
+            BattleTests.StartBattle(battle);
+            var hero = battle.players[0];
+            var money = FacadeMgr.gameData.money.Value;
+            Assert.True(EngineLoop.RunUntil(() => battle.enemys.Count == 1, 200));
+            var enemy = battle.enemys[0];
+            Assert.Equal(600, enemy.MAXHP);
+            enemy.Hp.Value = 1;
+            BattleTests.CastAndHit(hero, 0, enemy);
+            Assert.Equal(1, battle.currentGroup.Value);
+
+            hero.ChangeHp(hero.MAXHP + 1, enemy, hero);
+            Assert.True(battle.gameIsFinish);
+            EngineLoop.Run(200);
+            Assert.Empty(battle.enemys);
+            Assert.Equal(money, FacadeMgr.gameData.money.Value);
+            Confirm("LeftEvent");
+            Assert.Equal(1, FacadeMgr.gameData.BattleResult);
+            Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "InGame", 1000));
+            Assert.True(BattleTests.Exceptions.Count == 0, string.Join("\n", BattleTests.Exceptions));
+        }
+        finally { GameHost.Reset(); }
+    }
+
+    [Fact]
+    public void A_guide_battle_strengthens_the_team_and_its_win_leaves_for_the_map()
+    {
+        try
+        {
+            var battle = BattleTests.EnterBattle(101, BattleSceneType.Guide);
+            BattleTests.StartBattle(battle);
+            var hero = battle.players[0];
+            Assert.Equal(3000, hero.MAXHP);
+            Assert.Equal(3000, hero.Hp.Value);
+            var enemy = battle.enemys[0];
+            Assert.Equal(600, enemy.MAXHP);
+            enemy.Hp.Value = 1;
+            BattleTests.CastAndHit(hero, 0, enemy);
+            Assert.True(battle.gameIsFinish);
+            Assert.Equal(1, enemy.isGod);
+
+            Confirm("LeftEvent");
+            Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "InGame", 1000));
+            Assert.True(BattleTests.Exceptions.Count == 0, string.Join("\n", BattleTests.Exceptions));
+        }
+        finally { GameHost.Reset(); }
+    }
+
+    // The dungeon has no enemies: a hero reaching its escape point wins it.
+    [Fact]
+    public void A_dungeon_is_won_when_a_hero_reaches_the_escape_point_and_gives_its_drops()
+    {
+        try
+        {
+            var battle = BattleTests.EnterBattle(105, BattleSceneType.Dungous);
+            var escape = new GameObject("EscapePos").AddComponent<EscapePos>();
+            BattleTests.StartBattle(battle);
+            Assert.Empty(battle.enemys);
+            var potions = FacadeMgr.gameData.GetPropAmount("5107");
+            Touch(escape, battle.players[0].cc);
+            Assert.True(battle.gameIsFinish);
+            EngineLoop.Run(50);
+            Assert.True(escape == null);
+            Assert.Equal(potions + 3, FacadeMgr.gameData.GetPropAmount("5107"));
+
+            Confirm("LeftEvent");
+            Assert.Equal(0, FacadeMgr.gameData.BattleResult);
+            Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "InGame", 1000));
+            Assert.True(BattleTests.Exceptions.Count == 0, string.Join("\n", BattleTests.Exceptions));
+        }
+        finally { GameHost.Reset(); }
+    }
+
+    // Two pressure plates, each waiting for its own block; the exit opens only when both hold theirs.
+    [Fact]
+    public void A_trap_room_ends_when_its_trigger_graph_reaches_the_end_point()
+    {
+        try
+        {
+            var battle = BattleTests.EnterBattle(101, BattleSceneType.Trap);
+            var blocks = new[] { Block("A"), Block("B") };
+            var plates = new[] { Plate(blocks[0]), Plate(blocks[1]) };
+            var condition = new GameObject("Exit").AddComponent<TrapConditionTrigger>();
+            condition.trapConditions = new List<TrapConditionTrigger.TrapConditionConfig>
+            {
+                new TrapConditionTrigger.TrapConditionConfig { Trigger = plates[0] },
+                new TrapConditionTrigger.TrapConditionConfig { Trigger = plates[1] },
+            };
+            condition.TrapCtrlBases = new List<TrapCtrlBase> { condition.gameObject.AddComponent<TrapEndPoint>() };
+            foreach (var plate in plates) plate.ctrls = new List<TrapCtrlBase> { condition };
+            BattleTests.StartBattle(battle);
+            Assert.Equal(new Vector3(0, 0, -10), battle.players[0].transform.position);
+
+            Touch(plates[0], blocks[1].GetComponent<Collider>());
+            Touch(plates[0], blocks[0].GetComponent<Collider>());
+            Assert.True(plates[0].isTrigger);
+            Assert.False(battle.gameIsFinish);
+            Touch(plates[1], blocks[1].GetComponent<Collider>());
+            Assert.True(battle.gameIsFinish);
+            Assert.False(battle.enemys[0].isDead);
+
+            Confirm("LeftEvent");
+            Assert.Equal(0, FacadeMgr.gameData.BattleResult);
+            Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "InGame", 1000));
+            Assert.True(BattleTests.Exceptions.Count == 0, string.Join("\n", BattleTests.Exceptions));
+        }
+        finally { GameHost.Reset(); }
+    }
+
+    [Fact]
+    public void A_trap_defend_battle_starts_the_team_at_the_create_area_and_is_survived_after_its_last_wave()
+    {
+        try
+        {
+            var battle = BattleTests.EnterBattle(104, BattleSceneType.TrapDefend);
+            new GameObject("RoundPos") { tag = "RoundPos" };
+            BattleTests.StartBattle(battle);
+            var hero = battle.players[0];
+            Assert.Equal(new Vector3(0, 0, -10), hero.transform.position);
+            for (var wave = 0; wave < 2; wave++)
+            {
+                Assert.True(EngineLoop.RunUntil(() => battle.enemys.Count == 1 && hero.skills[0].canActive, 1000));
+                EngineLoop.Run(100);
+                battle.enemys[0].Hp.Value = 1;
+                BattleTests.CastAndHit(hero, 0, battle.enemys[0]);
+            }
+            Assert.True(battle.gameIsFinish);
+
+            Confirm("LeftEvent");
+            Assert.Equal(0, FacadeMgr.gameData.BattleResult);
+            Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "InGame", 1000));
+            Assert.True(BattleTests.Exceptions.Count == 0, string.Join("\n", BattleTests.Exceptions));
+        }
+        finally { GameHost.Reset(); }
+    }
+
+    static TargetObjCtrl Block(string name)
+    {
+        var block = new GameObject(name);
+        block.AddComponent<BoxCollider>();
+        return block.AddComponent<PhotonTrigger>();
+    }
+
+    static TrapTrigger Plate(TargetObjCtrl block)
+    {
+        var plate = new GameObject("Plate").AddComponent<TrapTrigger>();
+        plate.trigger = block;
+        return plate;
+    }
+
+    // A physics contact as the engine reports it: the touched object's OnTriggerEnter.
+    static void Touch(Component touched, Collider other)
+    {
+        var type = touched.GetType();
+        while (type.GetMethod("OnTriggerEnter", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly) == null)
+            type = type.BaseType;
+        type.GetMethod("OnTriggerEnter", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).Invoke(touched, new object[] { other });
     }
 }

@@ -36,13 +36,17 @@ public class QuestTests
     }
 
     [Fact]
-    public void A_quest_whose_condition_an_event_flag_meets_starts_when_the_flag_is_added()
+    public void A_quest_whose_condition_an_event_flag_meets_starts_when_the_flag_is_added_and_stays_advanced_on_later_flags()
     {
         try
         {
             StartGame();
             Run(State("开始", new FsmStateAction[] { new AddEvent { EventName = "Test Rumour" } }));
             Assert.Equal(0, FacadeMgr.gameData.questStatus["Test Rumour"].currentState);
+            // A later flag, with the condition still met, leaves the advanced quest where it is.
+            FacadeMgr.gameData.AddOrChangeQuestStatus("Test Rumour", 1);
+            FacadeMgr.gameData.AddEvent("Test Other");
+            Assert.Equal(1, FacadeMgr.gameData.questStatus["Test Rumour"].currentState);
             Assert.Empty(errors);
         }
         finally { GameHost.Reset(); }
@@ -99,7 +103,9 @@ public class QuestTests
             FacadeMgr.eventMgr.SendEvent("Next");
             var guide = FacadeMgr.uiMgr.GetUI<GuideSystem>(SystemType.GuideSystem);
             Until(() => guide.message.text == DialogConfig.GetDialog(90700).Message, 200);
-            Assert.True(FacadeMgr.uiMgr.GetUI(SystemType.OpenSystem).gameObject.activeSelf);
+            var opened = FacadeMgr.uiMgr.GetUI<NewSystemOpen>(SystemType.OpenSystem);
+            Assert.True(opened.gameObject.activeSelf);
+            Assert.Equal("Quest Log", opened.name.text);
             Assert.Empty(errors);
         }
         finally { GameHost.Reset(); }
