@@ -1585,6 +1585,7 @@ public class GameDataMgr : ManagerBase
     {
         switch (currentType)
         {
+            case GameTypes.CurrencyType.Gold:
             case GameTypes.CurrencyType.Money:
                 if (money == null)
                 {

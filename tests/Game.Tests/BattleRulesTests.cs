@@ -93,19 +93,21 @@ public class BattleRulesTests
             var hero = battle.players[0];
             var enemy = battle.enemys[0];
             hero.PARALYSIS = 1;
-            for (int i = 0; i < 20; i++) RayHit(enemy, "Stunning Blow", hero);
-            Assert.True(hero.ContainBuff("Weakened"));
-
+            int Landed(int hits)
+            {
+                int landed = 0;
+                for (int i = 0; i < hits; i++)
+                {
+                    hero.RemoveBuff("Weakened");
+                    RayHit(enemy, "Stunning Blow", hero);
+                    if (hero.ContainBuff("Weakened")) landed++;
+                }
+                return landed;
+            }
+            Assert.Equal(20, Landed(20));
             enemy.HIT = 0;
             hero.ADV = 100;
-            int landed = 0;
-            for (int i = 0; i < 30; i++)
-            {
-                hero.RemoveBuff("Weakened");
-                RayHit(enemy, "Stunning Blow", hero);
-                if (hero.ContainBuff("Weakened")) landed++;
-            }
-            Assert.InRange(landed, 1, 29);
+            Assert.InRange(Landed(60), 1, 59);
             Assert.Empty(BattleTests.Exceptions);
         }
         finally { GameHost.Reset(); }
@@ -122,7 +124,6 @@ public class BattleRulesTests
             var enemy = battle.enemys[0];
             hero.info.exp = 90;
             Assert.Equal(1, hero.info.level);
-            EngineLoop.Run(10);
             var souls = FacadeMgr.gameData.skillPoint.Value;
             hero.ChangeHp(100, enemy, hero);
             hero.AP.Value = 0;
@@ -182,6 +183,32 @@ public class BattleRulesTests
             hero.ChangeHp(hero.MAXHP + 1, battle.enemys[0], hero);
             Assert.True(battle.gameIsFinish);
             Assert.False(ally.isDead);
+            Assert.Empty(BattleTests.Exceptions);
+        }
+        finally { GameHost.Reset(); }
+    }
+
+    [Fact]
+    public void An_enemy_AI_targets_the_most_hated_hero_and_casts_its_skill_at_it()
+    {
+        try
+        {
+            var battle = BattleTests.EnterBattle(2602);
+            var hero = battle.players[0];
+            var enemy = battle.enemys[0];
+            // where its navigation (no NavMesh on the stand-in) would bring it
+            enemy.transform.position = hero.transform.position + Vector3.forward * 2;
+            BattleTests.StartBattle(battle);
+            EngineLoop.Run(20);
+            Assert.False(enemy.PlayerSkilling);
+            // the hero's hit makes it the most hated
+            BattleTests.CastAndHit(hero, 0, enemy);
+            Assert.True(EngineLoop.RunUntil(() => enemy.PlayerSkilling, 100));
+            Assert.Equal(hero.gameObject, enemy.target);
+            BattleTests.SkillStateHits(enemy, "Slash", hero);
+            // ATKWithAtt: 1 x ATK 20 + 0.1 x HIT 50 + 10
+            Assert.Equal(500 - 35, hero.Hp.Value);
+            Assert.False(enemy.skills[0].canActive);
             Assert.Empty(BattleTests.Exceptions);
         }
         finally { GameHost.Reset(); }

@@ -40,6 +40,8 @@ public class BattleTests
         FacadeMgr.gameData.SetFightSlot();
         // a skill card equipped to the hero (the team screen's EquipProp)
         FacadeMgr.gameData.EquipProp(FacadeMgr.gameData.AddEquipByConfig("9101", 1, true, false)[0], 0, hero.Cid);
+        // the god weapon the prologue equips (SkipPrologue); the battle HUD's god button reads it
+        FacadeMgr.gameData.godBattleData.equipGodWeapon = FacadeMgr.gameData.AddEquipByConfig("1437", 1, true, false)[0];
         FacadeMgr.gameData.currentMapRootName.Value = "Test Plains";
         prepare?.Invoke(hero);
 
@@ -73,13 +75,19 @@ public class BattleTests
     {
         from.SetTarget(to.gameObject);
         from.DoTargetAttack(skill);
+        SkillStateHits(from, from.skills[skill].config.Name, to);
+    }
+
+    // The engine's part alone, for the skill state the caster's animator is playing.
+    internal static void SkillStateHits(CharacterBattleCtrl from, string skill, CharacterBattleCtrl to)
+    {
         var state = from.ani.GetCurrentAnimatorStateInfo(0);
-        Assert.True(state.IsName(from.skills[skill].config.Name));
+        Assert.True(state.IsName(skill));
         var behaviour = new SpwanEffects { infos = new List<BattleEffectInfo> { new BattleEffectInfo
-            { prefab = Resources.Load<GameObject>("Effects/Skills/Strike"), skillGroupId = from.skills[skill].config.Name, duration = 1 } } };
+            { prefab = Resources.Load<GameObject>("Effects/Skills/Strike"), skillGroupId = skill, duration = 1 } } };
         behaviour.OnStateEnter(from.ani, state, 0);
         behaviour.OnStateUpdate(from.ani, state, 0);
-        var hit = UnityEngine.Object.FindObjectOfType<HitDetect>();
+        var hit = UnityEngine.Object.FindObjectsOfType<BattleInfo>().Last(b => b.from == from.gameObject).GetComponent<HitDetect>();
         EngineLoop.Step();
         typeof(HitDetect).GetMethod("OnTriggerEnter", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(hit, new object[] { to.cc });
     }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -99,7 +100,7 @@ public class BattleTypesTests
     }
 
     [Fact]
-    public void The_pause_wheel_stops_time_lists_the_battle_potion_and_using_it_heals_and_records_it_for_refund()
+    public void The_pause_wheel_stops_time_until_closed_lists_the_battle_potion_and_using_it_heals_and_records_it_for_refund()
     {
         try
         {
@@ -121,6 +122,7 @@ public class BattleTypesTests
             var menu = UnityEngine.Object.FindObjectOfType<PropUseMenu>();
             GameObject.Find("PropUseMenu(Clone)/Close").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
             Assert.True(EngineLoop.RunUntil(() => !menu.gameObject.activeSelf, 200));
+            Assert.Equal(1, Time.timeScale);
             Assert.True(BattleTests.Exceptions.Count == 0, string.Join("\n", BattleTests.Exceptions));
         }
         finally { GameHost.Reset(); }
@@ -289,6 +291,73 @@ public class BattleTypesTests
             Assert.True(BattleTests.Exceptions.Count == 0, string.Join("\n", BattleTests.Exceptions));
         }
         finally { GameHost.Reset(); }
+    }
+
+    // The battle HUD's buttons: the controlled hero's skill slots and the god weapon's button
+    // (GodSkillItem; the god key sends the same ActiveGodSkill).
+    [Fact]
+    public void The_HUD_skill_buttons_cast_once_started_and_the_god_button_casts_through_its_Lua_command_unless_AP_is_short()
+    {
+        try
+        {
+            var battle = BattleTests.EnterBattle(prepare: hero => FacadeMgr.gameData.AddEquipByConfig("5140", 1, true, false));
+            var hero = battle.players[0];
+            var enemy = battle.enemys[0];
+            hero.SetTarget(enemy.gameObject);
+            var skill1 = GameObject.Find("BattleCtrlHUD(Clone)/Skills/S1").transform.GetChild(0).GetComponent<UnityEngine.UI.Button>();
+            skill1.onClick.Invoke();
+            Assert.Equal(100, hero.AP.Value);
+            BattleTests.StartBattle(battle);
+            skill1.onClick.Invoke();
+            Assert.Equal(70, hero.AP.Value);
+
+            var god = ChooseGodWeapon().skill.GetComponent<UnityEngine.UI.Button>();
+            god.onClick.Invoke();
+            Assert.Equal(20, hero.AP.Value);
+            Assert.Equal(300 - 70, enemy.Hp.Value);
+
+            Assert.True(EngineLoop.RunUntil(() => SimBattle.GetGodSkillTimers().Values.Single().canActive, 1000));
+            hero.AP.Value = 40;
+            god.onClick.Invoke();
+            Assert.Equal(40, hero.AP.Value);
+            Assert.Equal(300 - 70, enemy.Hp.Value);
+            Assert.True(BattleTests.Exceptions.Count == 0, string.Join("\n", BattleTests.Exceptions));
+        }
+        finally { GameHost.Reset(); }
+    }
+
+    // The voice panel's save (VoiceInCanvas.SaveAnClose) sends ReVoice: the battle then listens for the
+    // configured phrases (SpeakSave); the speech device hears what the test says.
+    [Fact]
+    public void Heard_voice_commands_send_the_team_to_attack_and_cast_the_god_skill()
+    {
+        try
+        {
+            var battle = BattleTests.EnterBattle(prepare: hero => FacadeMgr.gameData.AddEquipByConfig("5140", 1, true, false));
+            BattleTests.StartBattle(battle);
+            ChooseGodWeapon();
+            var hero = battle.players[0];
+            var enemy = battle.enemys[0];
+            hero.SetTarget(enemy.gameObject);
+            FacadeMgr.BoardMessage(Commands.ReVoice, null);
+            EngineLoop.Step();
+
+            UnityEngine.Windows.Speech.PhraseRecognizer.Hear("all attack");
+            Assert.False(hero.skills[0].canActive);
+            UnityEngine.Windows.Speech.PhraseRecognizer.Hear("god strike");
+            Assert.Equal(50, hero.AP.Value);
+            Assert.Equal(300 - 70, enemy.Hp.Value);
+            Assert.True(BattleTests.Exceptions.Count == 0, string.Join("\n", BattleTests.Exceptions));
+        }
+        finally { GameHost.Reset(); }
+    }
+
+    // The god weapon in the bag chosen on the pause wheel (PropUseGodItem's click); the HUD's god button follows.
+    static GodSkillItem ChooseGodWeapon()
+    {
+        FacadeMgr.gameData.godBattleData.equipGodWeapon = FacadeMgr.gameData.GetGodWeapons().Single();
+        FacadeMgr.BoardMessage(Commands.GodWeaponChanged, null);
+        return UnityEngine.Object.FindObjectOfType<GodSkillItem>();
     }
 
     static TargetObjCtrl Block(string name)

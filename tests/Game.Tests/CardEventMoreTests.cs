@@ -85,7 +85,7 @@ public class CardEventMoreTests
     }
 
     // The party leader, at full health.
-    static CharacterData Hero()
+    internal static CharacterData Hero()
     {
         var hero = CharacterData.GetCharacter(2001);
         hero.Cid = hero.tempId;

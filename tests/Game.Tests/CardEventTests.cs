@@ -238,12 +238,12 @@ public class CardEventTests
     static void Until(System.Func<bool> done, int frames) => Assert.True(EngineLoop.RunUntil(done, frames), string.Join("\n", errors));
 
     // The first card of the screen once its deal animation lets it be clicked.
-    static T WaitForCard<T>() where T : Component
+    internal static T WaitForCard<T>() where T : Component
     {
         T card = null;
         Until(() => (card = Object.FindObjectsOfType<T>().FirstOrDefault(c => c.GetComponent<CanvasGroup>().blocksRaycasts)) != null, 1000);
         return card;
     }
 
-    static void Click(Component c) => ((IPointerClickHandler)c).OnPointerClick(new PointerEventData(EventSystem.current));
+    internal static void Click(Component c) => ((IPointerClickHandler)c).OnPointerClick(new PointerEventData(EventSystem.current));
 }

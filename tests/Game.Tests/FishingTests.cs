@@ -203,8 +203,9 @@ public class FishingTests
         }
     }
 
-    // The bait the cast flings from the rod (a FishingBait, started as the cast spawns it) jumps onto what lies
-    // below its landing point: on water it floats (its FishState 1); on land the player can't fish there.
+    // The bait the cast flings from the rod (a FishingBait, started as the cast spawns it) jumps onto what its
+    // downward raycast meets (the shore's collider box): on water it floats (its FishState 1); on land the player
+    // can't fish there.
     [Fact]
     public void The_cast_bait_floats_on_water_and_on_land_the_player_cannot_fish()
     {

@@ -134,7 +134,7 @@ public class QuestMoreTests
             var books = Page(1);
             Assert.Equal(new[] { ("Old Diary", EffectMode.None) }, books.Select(b => (Name(b), b.effectMode)));
             Assert.Empty(Page(2));
-            Assert.Equal(2, Page(3).Length);
+            Assert.Equal(CharacterData.characters.Values.Count(c => c.camp != GameTypes.CharacterCamp.LawfulGood && !c.notshowInBook), Page(3).Length);
             var enemies = (EnemySystemPage)codex.systemPage[3];
             Assert.Equal("Hired Knight", enemies.named.text);
             var drop = enemies.Droplayout.GetComponentInChildren<ShowDropRateItem>();

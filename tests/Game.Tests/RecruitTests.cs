@@ -21,8 +21,8 @@ public class RecruitTests
             TeamTests.NewGame();
             var gd = FacadeMgr.gameData;
             var knight = gd.AddCharacter(2001);
-            var team = (TeamSystem)FacadeMgr.uiMgr.OpenUI(SystemType.Team);
             var errors = TeamTests.Errors();
+            var team = (TeamSystem)FacadeMgr.uiMgr.OpenUI(SystemType.Team);
 
             Pick(team.onfightSlots[2], knight);
             Assert.Equal(knight.Cid, gd.onfightDatas[2].Value);

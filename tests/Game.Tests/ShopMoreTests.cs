@@ -64,9 +64,12 @@ public class ShopMoreTests
     {
         try
         {
-            var battle = BattleTests.EnterBattle();
-            var spear = FacadeMgr.gameData.AddEquipByConfig("5140", 1, true, false).Single();
-            var bow = FacadeMgr.gameData.AddEquipByConfig("5141", 1, true, false).Single();
+            EquipData spear = null, bow = null;
+            var battle = BattleTests.EnterBattle(prepare: hero =>
+            {
+                spear = FacadeMgr.gameData.AddEquipByConfig("5140", 1, true, false).Single();
+                bow = FacadeMgr.gameData.AddEquipByConfig("5141", 1, true, false).Single();
+            });
             FacadeMgr.gameData.godBattleData.equipGodWeapon = spear;
             BattleTests.StartBattle(battle);
 

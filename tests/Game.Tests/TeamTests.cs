@@ -16,8 +16,8 @@ public class TeamTests
         try
         {
             NewGame();
-            var team = OpenFromHud();
             var errors = Errors();
+            var team = OpenFromHud();
 
             Assert.Same(Hero, team.currentSelect.Value);
             Assert.Equal("Tester", team.nameText.text);
@@ -40,8 +40,8 @@ public class TeamTests
             NewGame();
             var sword = Add("5612");
             var other = FacadeMgr.gameData.AddCharacter(2001);
-            var team = OpenFromHud();
             var errors = Errors();
+            var team = OpenFromHud();
             var slot = Slot(team.weaponSlots[0]);
             Click(slot);
             Click(Row("5612"));
@@ -77,13 +77,14 @@ public class TeamTests
             NewGame();
             Add("5612");
             Add("5610");
+            Add("5102");
             var skill = Add("5120");
             var card = Add("5630");
-            var team = OpenFromHud();
             var errors = Errors();
+            var team = OpenFromHud();
 
             Click(Slot(team.weaponSlots[0]));
-            Assert.Equal(new[] { "5612" }, Rows().Select(r => r.data.Value.propId));
+            Assert.Equal(new[] { "5102", "5612" }, Rows().Select(r => r.data.Value.propId));
 
             Click(Slot(team.skillSlot[2]));
             Click(Row("5120"));
@@ -109,8 +110,8 @@ public class TeamTests
         {
             NewGame();
             var runes = new[] { "5601", "5602", "5603" }.Select(id => Add(id)).ToArray();
-            var team = OpenFromHud();
             var errors = Errors();
+            var team = OpenFromHud();
             var bag = FacadeMgr.uiMgr.GetUI<BagEquipChangeSystem>(SystemType.BagEquipChangeSystem);
             for (int i = 0; i < 3; i++)
             {
@@ -142,8 +143,8 @@ public class TeamTests
         {
             NewGame();
             Add("5620", 2);
-            var team = OpenFromHud();
             var errors = Errors();
+            var team = OpenFromHud();
             Hero.ChangeHp(-250);
             team.useProp.onClick.Invoke();
             Click(Row("5620"));
@@ -212,8 +213,6 @@ public class TeamTests
         FacadeMgr.luaMgr.DoLuaString("function RecoverHp(value, target, prop) target:ChangeHp(value) end");
     }
 
-    // Gathered once the sheet is open: on its first opening the stand-in wakes the sheet before its slots, and the bag
-    // it opens from OnAwake makes it refresh slots not yet awake (a logged NullReferenceException in WeaponInteratorSlot).
     internal static List<string> Errors()
     {
         var errors = new List<string>();

@@ -162,6 +162,12 @@ namespace UnityEngine
             foreach (var ch in go.m_Transform.m_Children) Subtree(ch.m_GameObject, list);
         }
 
+        static void ChildrenFirst(GameObject go, List<GameObject> list)
+        {
+            foreach (var ch in go.m_Transform.m_Children) ChildrenFirst(ch.m_GameObject, list);
+            list.Add(go);
+        }
+
         internal static List<(GameObject, bool)> ActiveStates(GameObject root)
         {
             var list = new List<GameObject>();
@@ -339,11 +345,12 @@ namespace UnityEngine
             return go;
         }
 
-        // Awake/OnEnable for every active object of a new tree, parents first.
+        // Awake/OnEnable for every active object of a new tree, children before their parent: Unity leaves the order
+        // between objects open, and screens reach into their child slots from their own Awake (TeamSystem.OnAwake).
         internal static void StartTree(GameObject root)
         {
             var all = new List<GameObject>();
-            Subtree(root, all);
+            ChildrenFirst(root, all);
             foreach (var g in all)
                 foreach (var c in g.m_Components.ToArray())
                     if (c is MonoBehaviour mb && !mb.m_Destroyed && g.Live && g.activeInHierarchy) Activate(mb);
