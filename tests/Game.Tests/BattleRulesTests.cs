@@ -196,15 +196,22 @@ public class BattleRulesTests
             var battle = BattleTests.EnterBattle(2602);
             var hero = battle.players[0];
             var enemy = battle.enemys[0];
-            // where its navigation (no NavMesh on the stand-in) would bring it
-            enemy.transform.position = hero.transform.position + Vector3.forward * 2;
+            // with nobody hated, the nearest foe within its 200-unit search, none beyond it
+            enemy.transform.position = hero.transform.position + Vector3.forward * 150;
             BattleTests.StartBattle(battle);
             EngineLoop.Run(20);
-            Assert.False(enemy.PlayerSkilling);
-            // the hero's hit makes it the most hated
-            BattleTests.CastAndHit(hero, 0, enemy);
-            Assert.True(EngineLoop.RunUntil(() => enemy.PlayerSkilling, 100));
             Assert.Equal(hero.gameObject, enemy.target);
+            enemy.SetTarget(null);
+            enemy.transform.position = hero.transform.position + Vector3.forward * 250;
+            EngineLoop.Step();
+            Assert.Null(enemy.target);
+            // the hero's hit makes it the most hated, found at any distance
+            BattleTests.CastAndHit(hero, 0, enemy);
+            EngineLoop.Step();
+            Assert.Equal(hero.gameObject, enemy.target);
+            // where its navigation (no NavMesh on the stand-in) would bring it
+            enemy.transform.position = hero.transform.position + Vector3.forward * 2;
+            Assert.True(EngineLoop.RunUntil(() => enemy.PlayerSkilling, 100));
             BattleTests.SkillStateHits(enemy, "Slash", hero);
             // ATKWithAtt: 1 x ATK 20 + 0.1 x HIT 50 + 10
             Assert.Equal(500 - 35, hero.Hp.Value);

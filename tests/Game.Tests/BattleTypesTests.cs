@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using UniRx;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -13,6 +14,14 @@ public class BattleTypesTests
     {
         GameObject.Find(button + "(Clone)").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
         UnityEngine.Object.FindObjectOfType<MUIAlert>().oneButton.onClick.Invoke();
+    }
+
+    // The end screen's leave button, confirmed: back on the map, nothing thrown on the way.
+    static void LeaveToMap()
+    {
+        Confirm("LeftEvent");
+        Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "InGame", 1000));
+        Assert.True(BattleTests.Exceptions.Count == 0, string.Join("\n", BattleTests.Exceptions));
     }
 
     [Fact]
@@ -127,8 +136,9 @@ public class BattleTypesTests
         }
         finally { GameHost.Reset(); }
     }
+    // Both fight their enemies at level 1's strength (CharacterBattleCtrl.ResetAllAttribute).
     [Fact]
-    public void A_memory_battle_fights_level_1_enemies_and_its_win_gives_the_drops_once_and_returns_to_the_map()
+    public void Memory_and_guide_battles_fight_level_1_enemies_and_their_wins_leave_for_the_map()
     {
         try
         {
@@ -142,15 +152,26 @@ public class BattleTypesTests
             Assert.True(battle.gameIsFinish);
             EngineLoop.Run(50);
             Assert.Equal(potions + 3, FacadeMgr.gameData.GetPropAmount("5107"));
-
-            Confirm("LeftEvent");
+            LeaveToMap();
             Assert.Equal(potions + 3, FacadeMgr.gameData.GetPropAmount("5107"));
             Assert.Equal(0, FacadeMgr.gameData.BattleResult);
-            Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "InGame", 1000));
-            Assert.True(BattleTests.Exceptions.Count == 0, string.Join("\n", BattleTests.Exceptions));
+
+            battle = BattleTests.EnterBattle(101, BattleSceneType.Guide);
+            BattleTests.StartBattle(battle);
+            var hero = battle.players[0];
+            Assert.Equal(3000, hero.MAXHP);
+            Assert.Equal(3000, hero.Hp.Value);
+            enemy = battle.enemys[0];
+            Assert.Equal(600, enemy.MAXHP);
+            enemy.Hp.Value = 1;
+            BattleTests.CastAndHit(hero, 0, enemy);
+            Assert.True(battle.gameIsFinish);
+            Assert.Equal(1, enemy.isGod);
+            LeaveToMap();
         }
         finally { GameHost.Reset(); }
     }
+
     [Fact]
     public void A_memory_defend_battle_gives_no_kill_money_and_losing_stops_its_waves_and_leaves_with_result_1()
     {
@@ -173,34 +194,8 @@ public class BattleTypesTests
             EngineLoop.Run(200);
             Assert.Empty(battle.enemys);
             Assert.Equal(money, FacadeMgr.gameData.money.Value);
-            Confirm("LeftEvent");
+            LeaveToMap();
             Assert.Equal(1, FacadeMgr.gameData.BattleResult);
-            Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "InGame", 1000));
-            Assert.True(BattleTests.Exceptions.Count == 0, string.Join("\n", BattleTests.Exceptions));
-        }
-        finally { GameHost.Reset(); }
-    }
-
-    [Fact]
-    public void A_guide_battle_strengthens_the_team_and_its_win_leaves_for_the_map()
-    {
-        try
-        {
-            var battle = BattleTests.EnterBattle(101, BattleSceneType.Guide);
-            BattleTests.StartBattle(battle);
-            var hero = battle.players[0];
-            Assert.Equal(3000, hero.MAXHP);
-            Assert.Equal(3000, hero.Hp.Value);
-            var enemy = battle.enemys[0];
-            Assert.Equal(600, enemy.MAXHP);
-            enemy.Hp.Value = 1;
-            BattleTests.CastAndHit(hero, 0, enemy);
-            Assert.True(battle.gameIsFinish);
-            Assert.Equal(1, enemy.isGod);
-
-            Confirm("LeftEvent");
-            Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "InGame", 1000));
-            Assert.True(BattleTests.Exceptions.Count == 0, string.Join("\n", BattleTests.Exceptions));
         }
         finally { GameHost.Reset(); }
     }
@@ -222,10 +217,8 @@ public class BattleTypesTests
             Assert.True(escape == null);
             Assert.Equal(potions + 3, FacadeMgr.gameData.GetPropAmount("5107"));
 
-            Confirm("LeftEvent");
+            LeaveToMap();
             Assert.Equal(0, FacadeMgr.gameData.BattleResult);
-            Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "InGame", 1000));
-            Assert.True(BattleTests.Exceptions.Count == 0, string.Join("\n", BattleTests.Exceptions));
         }
         finally { GameHost.Reset(); }
     }
@@ -248,7 +241,9 @@ public class BattleTypesTests
             condition.TrapCtrlBases = new List<TrapCtrlBase> { condition.gameObject.AddComponent<TrapEndPoint>() };
             foreach (var plate in plates) plate.ctrls = new List<TrapCtrlBase> { condition };
             BattleTests.StartBattle(battle);
+            // the team starts at the room's entry with the trap skill instead of its skill cards
             Assert.Equal(new Vector3(0, 0, -10), battle.players[0].transform.position);
+            Assert.Equal(new[] { "Slash", "光子反射" }, battle.players[0].skills.Select(x => x.config.Name));
 
             Touch(plates[0], blocks[1].GetComponent<Collider>());
             Touch(plates[0], blocks[0].GetComponent<Collider>());
@@ -258,10 +253,8 @@ public class BattleTypesTests
             Assert.True(battle.gameIsFinish);
             Assert.False(battle.enemys[0].isDead);
 
-            Confirm("LeftEvent");
+            LeaveToMap();
             Assert.Equal(0, FacadeMgr.gameData.BattleResult);
-            Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "InGame", 1000));
-            Assert.True(BattleTests.Exceptions.Count == 0, string.Join("\n", BattleTests.Exceptions));
         }
         finally { GameHost.Reset(); }
     }
@@ -285,10 +278,8 @@ public class BattleTypesTests
             }
             Assert.True(battle.gameIsFinish);
 
-            Confirm("LeftEvent");
+            LeaveToMap();
             Assert.Equal(0, FacadeMgr.gameData.BattleResult);
-            Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "InGame", 1000));
-            Assert.True(BattleTests.Exceptions.Count == 0, string.Join("\n", BattleTests.Exceptions));
         }
         finally { GameHost.Reset(); }
     }
@@ -327,26 +318,107 @@ public class BattleTypesTests
     }
 
     // The voice panel's save (VoiceInCanvas.SaveAnClose) sends ReVoice: the battle then listens for the
-    // configured phrases (SpeakSave); the speech device hears what the test says.
+    // configured phrases (SpeakSave); the speech device hears what the test says. The team commands
+    // (SimBattle.FocusAttack, FreeAttack, Stop) are the phrases' Lua functions.
     [Fact]
-    public void Heard_voice_commands_send_the_team_to_attack_and_cast_the_god_skill()
+    public void Heard_voice_commands_lead_the_team_and_cast_the_god_skill()
     {
         try
         {
-            var battle = BattleTests.EnterBattle(prepare: hero => FacadeMgr.gameData.AddEquipByConfig("5140", 1, true, false));
+            var battle = BattleTests.EnterBattle(103, prepare: hero =>
+            {
+                FacadeMgr.gameData.AddEquipByConfig("5140", 1, true, false);
+                var second = new CharacterCreateModuleMgr(0, GameTypes.JobType.战士).Characters.characterData;
+                second.Cid = 1;
+                second.characterModelPath = hero.characterModelPath;
+                second.CurrentAp = new ReactiveProperty<double>();
+                second.CurrentHp = new ReactiveProperty<double>();
+                FacadeMgr.gameData.mapCharacterInfos.Add(second.Cid, second);
+                FacadeMgr.gameData.AddFightCharacter(1, second);
+            });
+            Assert.True(EngineLoop.RunUntil(() => battle.players.Count == 2, 100));
             BattleTests.StartBattle(battle);
             ChooseGodWeapon();
-            var hero = battle.players[0];
+            var (leader, other) = (battle.players[0], battle.players[1]);
             var enemy = battle.enemys[0];
-            hero.SetTarget(enemy.gameObject);
+            leader.SetTarget(enemy.gameObject);
+            other.SetTarget(battle.enemys[1].gameObject);
             FacadeMgr.BoardMessage(Commands.ReVoice, null);
             EngineLoop.Step();
 
             UnityEngine.Windows.Speech.PhraseRecognizer.Hear("all attack");
-            Assert.False(hero.skills[0].canActive);
+            Assert.False(leader.skills[0].canActive);
+            Assert.False(other.skills[0].canActive);
+            UnityEngine.Windows.Speech.PhraseRecognizer.Hear("focus");
+            Assert.Equal(enemy.gameObject, other.target);
+            UnityEngine.Windows.Speech.PhraseRecognizer.Hear("hold");
+            Assert.Equal(PlayerBehaviourType.StopDoDefend, other.behaviourType);
+            Assert.NotEqual(PlayerBehaviourType.StopDoDefend, leader.behaviourType);
             UnityEngine.Windows.Speech.PhraseRecognizer.Hear("god strike");
-            Assert.Equal(50, hero.AP.Value);
+            Assert.Equal(50, leader.AP.Value);
             Assert.Equal(300 - 70, enemy.Hp.Value);
+            Assert.True(BattleTests.Exceptions.Count == 0, string.Join("\n", BattleTests.Exceptions));
+        }
+        finally { GameHost.Reset(); }
+    }
+
+    [Fact]
+    public void A_food_spawned_between_defend_waves_heals_the_hero_who_picks_it_up()
+    {
+        try
+        {
+            var battle = BattleTests.EnterBattle(104, BattleSceneType.Defend);
+            new GameObject("RoundPos") { tag = "RoundPos" };
+            // the defend scene's food spawner, its point and food prefab as its inspector holds them
+            var spawner = new GameObject("FoodSpwanManager").AddComponent<FoodSpwanManager>();
+            spawner.points = new[] { new GameObject("FoodPoint").transform };
+            spawner.foods = new[] { Resources.Load<GameObject>("Prefabs/Food") };
+            BattleTests.StartBattle(battle);
+            var hero = battle.players[0];
+            Assert.True(EngineLoop.RunUntil(() => battle.enemys.Count == 1, 200));
+            battle.enemys[0].Hp.Value = 1;
+            BattleTests.CastAndHit(hero, 0, battle.enemys[0]);
+
+            var food = UnityEngine.Object.FindObjectOfType<FoodItem>();
+            hero.Hp.Value = 100;
+            Touch(food, hero.cc);
+            Assert.Equal(100 + 250, hero.Hp.Value);
+            EngineLoop.Step();
+            Assert.True(food == null);
+            Assert.True(BattleTests.Exceptions.Count == 0, string.Join("\n", BattleTests.Exceptions));
+        }
+        finally { GameHost.Reset(); }
+    }
+
+    // Goddess time (GodEyeSystem on the battle HUD), once unlocked and fully charged.
+    [Fact]
+    public void Goddess_time_strengthens_the_controlled_hero_until_it_runs_out()
+    {
+        try
+        {
+            var battle = BattleTests.EnterBattle(prepare: hero =>
+            {
+                FacadeMgr.gameData.AddEvent(MessageEnum.女神之刻激活.ToString());
+                FacadeMgr.gameData.godBattleData.ATKDamageFactor = 100; // a goddess-wheel skill's level
+            });
+            var eye = UnityEngine.Object.FindObjectOfType<GodEyeSystem>();
+            // the filters the battle scene's camera carries
+            eye.godeye = Camera.main.gameObject.AddComponent<CameraFilterPack_AAA_SuperComputer>();
+            eye.psy = Camera.main.gameObject.AddComponent<CameraFilterPack_Vision_Psycho>();
+            eye.eye = Camera.main.gameObject.AddComponent<CameraFilterPack_EyesVision_2>();
+            BattleTests.StartBattle(battle);
+            var hero = battle.players[0];
+            EngineLoop.Step();
+
+            eye.triggerButton.onClick.Invoke();
+            Assert.True(GodEyeSystem.GodEyeMode);
+            Assert.Equal(150, hero.ATK);
+            Assert.True(hero.OpenGodEye);
+            Assert.Equal(0, FacadeMgr.gameData.godBattleData.currentCharging.Value);
+
+            Assert.True(EngineLoop.RunUntil(() => !GodEyeSystem.GodEyeMode, 1000));
+            Assert.Equal(50, hero.ATK);
+            Assert.False(hero.OpenGodEye);
             Assert.True(BattleTests.Exceptions.Count == 0, string.Join("\n", BattleTests.Exceptions));
         }
         finally { GameHost.Reset(); }

@@ -1,8 +1,9 @@
 // Stand-in for Unity's 3D physics: Physics queries, Collider and its kinds, Rigidbody, RaycastHit, Ray,
 // Collision, ContactPoint and the physics enums. Holds only what src calls. Plain: there is no physics
 // world, so nothing collides and bodies keep what is set without simulation; the queries other than Raycast
-// hit nothing. Raycast meets the world boxes (Collider.bounds, rotation ignored) of the live, enabled colliders
-// on the mask's layers, triggers too as by Unity's default, and reports the nearest box it enters.
+// and OverlapSphere hit nothing. Those two meet the world boxes (Collider.bounds, rotation ignored) of the live,
+// enabled colliders on the mask's layers, triggers too as by Unity's default: Raycast reports the nearest box
+// it enters, OverlapSphere every box within radius of the center.
 using System;
 
 namespace UnityEngine
@@ -123,7 +124,6 @@ namespace UnityEngine
 
     public static class Physics
     {
-        static readonly Collider[] s_NoColliders = new Collider[0];
         static readonly RaycastHit[] s_NoHits = new RaycastHit[0];
 
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = -5) =>
@@ -136,12 +136,14 @@ namespace UnityEngine
             float nearest = maxDistance;
             foreach (Collider c in Lifecycle.FindAll(typeof(Collider)))
             {
-                if (!c.enabled || (layerMask & (1 << c.gameObject.layer)) == 0 || !Enters(origin, d, c.bounds, out float t, out Vector3 normal) || t > nearest) continue;
+                if (!Queried(c, layerMask) || !Enters(origin, d, c.bounds, out float t, out Vector3 normal) || t > nearest) continue;
                 nearest = t;
                 hitInfo = new RaycastHit { collider = c, point = origin + d * t, normal = normal };
             }
             return hitInfo.collider != null;
         }
+
+        static bool Queried(Collider c, int layerMask) => c.enabled && (layerMask & (1 << c.gameObject.layer)) != 0;
 
         // The slab test: where a ray from outside the box first enters it, and the normal of that face.
         static bool Enters(Vector3 origin, Vector3 d, Bounds b, out float t, out Vector3 normal)
@@ -173,7 +175,9 @@ namespace UnityEngine
         public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = -5) => s_NoHits;
         public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = -5) { hitInfo = default; return false; }
         public static RaycastHit[] SphereCastAll(Ray ray, float radius, float maxDistance = float.PositiveInfinity, int layerMask = -5) => s_NoHits;
-        public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = -1) => s_NoColliders;
+        public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = -1) =>
+            Lifecycle.FindAll(typeof(Collider)).ConvertAll(o => (Collider)o)
+                .FindAll(c => Queried(c, layerMask) && (Collider.Clamp(position, c.bounds) - position).sqrMagnitude <= radius * radius).ToArray();
 
         // The point of the collider's box, placed at position, nearest to point.
         public static Vector3 ClosestPoint(Vector3 point, Collider collider, Vector3 position, Quaternion rotation)
