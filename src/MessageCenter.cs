@@ -1,8 +1,9 @@
 /*
  * The game's message bus behind FacadeMgr.AddMessage/BoardMessage/RemoveMessage. A target holds
  * at most one handler per command (registering again replaces it). A broadcast calls every handler
- * of the command with the broadcast's parameters only (not the sender), in registration order, over
- * a snapshot: a handler removed during the broadcast is not called, one added is called next time.
+ * of the command with the broadcast's parameters only (not the sender), in registration order: a
+ * handler removed during the broadcast is not called, one added during it is called by it too (a
+ * manager created by one handler, like AttackBtnMgr under BattleCtrlHUD, hears the message it missed).
  * Handlers whose target is a destroyed engine object are dropped. Handlers registered "only for the
  * current scene" are dropped by SceneMgr when it loads the next scene. Dispose drops every handler
  * and leaves the bus usable (GameDataMgr.Dispose registers EffectMgr again right after).
@@ -36,12 +37,11 @@ public class MessageCenter : ManagerBase
         {
             return;
         }
-        foreach (var handler in list.ToArray())
+        var called = new HashSet<Handler>();
+        Handler handler;
+        while ((handler = list.Find(h => !called.Contains(h))) != null)
         {
-            if (!list.Contains(handler))
-            {
-                continue;
-            }
+            called.Add(handler);
             if (handler.target is UnityEngine.Object unityObject && unityObject == null)
             {
                 list.Remove(handler);
