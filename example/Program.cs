@@ -39,9 +39,9 @@ public static class Program
         return up && all && exceptions == 0 ? 0 : 1;
     }
 
-    // The first scene: the options menu (its window's camera-rotation and outline sliders, its mixer the MasterMixer
-    // asset SoundManager plays through), the splash with its logos and notice text, the canvas the scene transition
-    // view is parented to, and the facade with its inspector flags (the rest at their defaults).
+    // The first scene: the options menu (its window's camera-rotation and outline sliders and key bindings, its mixer
+    // the MasterMixer asset SoundManager plays through), the splash with its logos and notice text, the canvas the
+    // scene transition view is parented to, and the facade with its inspector flags (the rest at their defaults).
     public static void CreateFirstScene()
     {
         var options = Inactive("GameOptions").AddComponent<GameOptions>();
@@ -52,6 +52,27 @@ public static class Program
         options.UISE = new BGMController { configs = new List<BGMConfig>() };
         options.mainMixer = Resources.Load<AudioMixer>("AudioMixer/MasterMixer");
         Child<AudioSource>(options, "BGM");
+        // The window's key bindings, one per InputManager.InputEnum at InputManager's own defaults: an item
+        // whose key button is named after the binding and shows its key.
+        var keys = Child<Transform>(options.transform.Find("OptionsWindow"), "Keys");
+        foreach (var (name, key) in new (string, KeyCode)[]
+        {
+            ("Role1", KeyCode.Alpha1), ("Role2", KeyCode.Alpha2), ("Role3", KeyCode.Alpha3), ("Role4", KeyCode.Alpha4),
+            ("Role5", KeyCode.Alpha5), ("PlayerSW", KeyCode.BackQuote), ("EnemySW", KeyCode.Tab),
+            ("BattleLine", KeyCode.LeftAlt), ("NormalA", KeyCode.F), ("SKILL1", KeyCode.Q), ("SKILL2", KeyCode.W),
+            ("SKILL3", KeyCode.E), ("SKILL4", KeyCode.R), ("SKILL5", KeyCode.C), ("GODSKILL", KeyCode.V),
+            ("GODTrigger", KeyCode.C), ("RotationCamera", KeyCode.Z), ("UseProp", KeyCode.Space), ("Stop", KeyCode.S),
+            ("T1", KeyCode.F1), ("T2", KeyCode.F2), ("T3", KeyCode.F3), ("AutoBattle", KeyCode.B),
+            ("SwitchGod", KeyCode.X)
+        })
+        {
+            var item = Child<OptionItem>(keys, name);
+            item.type1 = OptionType.Input;
+            item.defaultValue = key.ToString();
+            item.inputKeyButton1 = item.gameObject.AddComponent<InputKeySet>();
+            item.inputKeyButton1.shownKey = Child<Text>(item, "Key");
+            item.inputKeyButton1.shownKey.text = item.defaultValue;
+        }
 
         var slash = Inactive("SlashController").AddComponent<SlashController>();
         slash.logo = Child<Image>(slash, "logo");

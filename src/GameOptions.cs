@@ -197,6 +197,7 @@ public class GameOptions : MonoBehaviour
 
             LoadOptions(true);
             ApplyOptions(true);
+            FacadeMgr.inputMgr.ResetInput();
 
             HideOptionForms();
             HideOptionsWindow();

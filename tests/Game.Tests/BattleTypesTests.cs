@@ -325,19 +325,7 @@ public class BattleTypesTests
     {
         try
         {
-            var battle = BattleTests.EnterBattle(103, prepare: hero =>
-            {
-                FacadeMgr.gameData.AddEquipByConfig("5140", 1, true, false);
-                var second = new CharacterCreateModuleMgr(0, GameTypes.JobType.战士).Characters.characterData;
-                second.Cid = 1;
-                second.characterModelPath = hero.characterModelPath;
-                second.CurrentAp = new ReactiveProperty<double>();
-                second.CurrentHp = new ReactiveProperty<double>();
-                FacadeMgr.gameData.mapCharacterInfos.Add(second.Cid, second);
-                FacadeMgr.gameData.AddFightCharacter(1, second);
-            });
-            Assert.True(EngineLoop.RunUntil(() => battle.players.Count == 2, 100));
-            BattleTests.StartBattle(battle);
+            var battle = EnterWithTwoHeroes(() => FacadeMgr.gameData.AddEquipByConfig("5140", 1, true, false));
             ChooseGodWeapon();
             var (leader, other) = (battle.players[0], battle.players[1]);
             var enemy = battle.enemys[0];
@@ -357,6 +345,33 @@ public class BattleTypesTests
             UnityEngine.Windows.Speech.PhraseRecognizer.Hear("god strike");
             Assert.Equal(50, leader.AP.Value);
             Assert.Equal(300 - 70, enemy.Hp.Value);
+            Assert.True(BattleTests.Exceptions.Count == 0, string.Join("\n", BattleTests.Exceptions));
+        }
+        finally { GameHost.Reset(); }
+    }
+
+    // The keyboard in battle (AttackBtnMgr) with the keys the options window binds by default, from the first
+    // controlled hero on: the normal attack key attacks with it, a hero key hands control to that hero.
+    [Fact]
+    public void The_default_keys_attack_with_the_controlled_hero_and_switch_heroes()
+    {
+        try
+        {
+            var battle = EnterWithTwoHeroes();
+            var (leader, other) = (battle.players[0], battle.players[1]);
+            Assert.Equal(leader, battle.CurCtrlPlayer.Value);
+            leader.SetTarget(battle.enemys[0].gameObject);
+            Assert.True(leader.skills[0].canActive);
+            Input.QueueKeyDown(KeyCode.F);
+            EngineLoop.Step();
+            Assert.False(leader.skills[0].canActive);
+            Assert.True(other.skills[0].canActive);
+
+            Input.QueueKeyDown(KeyCode.Alpha2);
+            EngineLoop.Step();
+            Assert.Equal(other, battle.CurCtrlPlayer.Value);
+            Assert.True(other.isCtrl.Value);
+            Assert.False(leader.isCtrl.Value);
             Assert.True(BattleTests.Exceptions.Count == 0, string.Join("\n", BattleTests.Exceptions));
         }
         finally { GameHost.Reset(); }
@@ -422,6 +437,25 @@ public class BattleTypesTests
             Assert.True(BattleTests.Exceptions.Count == 0, string.Join("\n", BattleTests.Exceptions));
         }
         finally { GameHost.Reset(); }
+    }
+
+    // A started battle (group 103, two enemies) with a second hero in the team.
+    static SimBattle EnterWithTwoHeroes(Action prepare = null)
+    {
+        var battle = BattleTests.EnterBattle(103, prepare: hero =>
+        {
+            prepare?.Invoke();
+            var second = new CharacterCreateModuleMgr(0, GameTypes.JobType.战士).Characters.characterData;
+            second.Cid = 1;
+            second.characterModelPath = hero.characterModelPath;
+            second.CurrentAp = new ReactiveProperty<double>();
+            second.CurrentHp = new ReactiveProperty<double>();
+            FacadeMgr.gameData.mapCharacterInfos.Add(second.Cid, second);
+            FacadeMgr.gameData.AddFightCharacter(1, second);
+        });
+        Assert.True(EngineLoop.RunUntil(() => battle.players.Count == 2, 100));
+        BattleTests.StartBattle(battle);
+        return battle;
     }
 
     // The god weapon in the bag chosen on the pause wheel (PropUseGodItem's click); the HUD's god button follows.

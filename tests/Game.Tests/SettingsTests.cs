@@ -25,6 +25,7 @@ public class SettingsTests
 
             Find<Slider>(window, "Brightness").value = 0.5f;
             Find<Slider>(window, "MasterVolume").value = -20f;
+            window.Find("Keys/NormalA/Key").GetComponent<Text>().text = "J";
             Find<Button>(window, "Apply").onClick.Invoke();
             Assert.False(window.gameObject.activeSelf);
             Assert.Single(changed);
@@ -37,6 +38,7 @@ public class SettingsTests
             window = BootWithOptionsWindow();
             Assert.Equal(0.5f, Screen.brightness);
             Assert.Equal(-20f, Find<Slider>(window, "MasterVolume").value);
+            Assert.Equal(KeyCode.J, FacadeMgr.inputMgr.skills[0]);
         }
         finally
         {
