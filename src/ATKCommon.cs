@@ -1,13 +1,17 @@
 /*
  * Instruction: physical damage from `from` to `to`, factor of the attack plus fixedCost, growing
- * with the skill level (preLevelIncreament). As for the other damage instructions the numbers are
- * worked out by the game's Lua function IATKCommon.
+ * with the skill level (preLevelIncreament). As for the other damage instructions, which derive from
+ * it, the numbers are worked out by the game's Lua function named by LuaFunction (IATKCommon).
  */
 public class ATKCommon : InstructionConfig
 {
     public double fixedCost;
     public double preLevelIncreament;
     public double factor;
+
+    protected virtual string LuaFunction => "IATKCommon";
+
+    protected virtual ATKCommon NewInstance() => new ATKCommon();
 
     public override string GetDescriptions(CharacterBattleCtrl owner = null)
     {
@@ -16,20 +20,19 @@ public class ATKCommon : InstructionConfig
 
     public override InstructionConfig GetCopy()
     {
-        return new ATKCommon()
-        {
-            InstructionType = InstructionType,
-            skillLevel = skillLevel,
-            levelFactor = levelFactor,
-            fixedCost = fixedCost,
-            preLevelIncreament = preLevelIncreament,
-            factor = factor,
-        };
+        var copy = NewInstance();
+        copy.InstructionType = InstructionType;
+        copy.skillLevel = skillLevel;
+        copy.levelFactor = levelFactor;
+        copy.fixedCost = fixedCost;
+        copy.preLevelIncreament = preLevelIncreament;
+        copy.factor = factor;
+        return copy;
     }
 
     public override void Enter()
     {
         base.Enter();
-        LuaSumlator.GetFunction("IATKCommon")?.Invoke(new object[] { this });
+        LuaSumlator.GetFunction(LuaFunction)?.Invoke(new object[] { this });
     }
 }

@@ -2,44 +2,9 @@
  * Instruction: scales the target's attribute FieldName by the multiplier value while the skill
  * lasts; Exit takes the change back.
  */
-public class EffectToAttPrecent : InstructionConfig
+public class EffectToAttPrecent : EffectFromAttPrecent
 {
-    public string FieldName;
-    public double value;
+    protected override CharacterBattleCtrl Holder => to;
 
-    public override string GetDescriptions(CharacterBattleCtrl owner = null)
-    {
-        return skillConfig == null ? Des : skillConfig.GetInstructionDescriptions(skillConfig, this, null, skillLevel, levelFactor);
-    }
-
-    public override InstructionConfig GetCopy()
-    {
-        return new EffectToAttPrecent()
-        {
-            InstructionType = InstructionType,
-            skillLevel = skillLevel,
-            levelFactor = levelFactor,
-            FieldName = FieldName,
-            value = value,
-        };
-    }
-
-    public override void Enter()
-    {
-        base.Enter();
-        if (to == null)
-        {
-            return;
-        }
-        // value is a multiplier (1.2 = +20%), for enchant skills the added fraction itself.
-        var rate = skillConfig != null && skillConfig.type == SkillType.EnchantSkill ? value : value - 1;
-        var current = InstrctionEffectUtility.GetAttribute(to, FieldName);
-        InstrctionEffectUtility.Apply(this, to, FieldName, current * rate * GetSkillLevelFactor());
-    }
-
-    public override void Exit()
-    {
-        base.Exit();
-        InstrctionEffectUtility.Undo(this, to, FieldName);
-    }
+    protected override EffectFromAtt NewInstance() => new EffectToAttPrecent();
 }

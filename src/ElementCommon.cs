@@ -3,37 +3,18 @@
  * is off, on the caster. The numbers are worked out by the game's Lua function
  * IElementCommon.
  */
-public class ElementCommon : InstructionConfig
+public class ElementCommon : ElementATKCom
 {
-    public string elementName;
     public bool addToTarget = true;
-    public double fixedCost;
-    public double preLevelIncreament;
-    public double factor;
 
-    public override string GetDescriptions(CharacterBattleCtrl owner = null)
-    {
-        return skillConfig == null ? Des : skillConfig.GetInstructionDescriptions(skillConfig, this, null, skillLevel, levelFactor);
-    }
+    protected override string LuaFunction => "IElementCommon";
+
+    protected override ATKCommon NewInstance() => new ElementCommon();
 
     public override InstructionConfig GetCopy()
     {
-        return new ElementCommon()
-        {
-            InstructionType = InstructionType,
-            skillLevel = skillLevel,
-            levelFactor = levelFactor,
-            elementName = elementName,
-            addToTarget = addToTarget,
-            fixedCost = fixedCost,
-            preLevelIncreament = preLevelIncreament,
-            factor = factor,
-        };
-    }
-
-    public override void Enter()
-    {
-        base.Enter();
-        LuaSumlator.GetFunction("IElementCommon")?.Invoke(new object[] { this });
+        var copy = (ElementCommon)base.GetCopy();
+        copy.addToTarget = addToTarget;
+        return copy;
     }
 }
