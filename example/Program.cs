@@ -52,18 +52,19 @@ public static class Program
         options.UISE = new BGMController { configs = new List<BGMConfig>() };
         options.mainMixer = Resources.Load<AudioMixer>("AudioMixer/MasterMixer");
         Child<AudioSource>(options, "BGM");
-        // The window's key bindings, one per InputManager.InputEnum at InputManager's own defaults: an item
-        // whose key button is named after the binding and shows its key.
+        // The window's key bindings, one per InputManager.InputEnum at the defaults InputManager's own fields hold:
+        // an item whose key button is named after the binding and shows its key.
         var keys = Child<Transform>(options.transform.Find("OptionsWindow"), "Keys");
+        var d = new InputManager();
         foreach (var (name, key) in new (string, KeyCode)[]
         {
-            ("Role1", KeyCode.Alpha1), ("Role2", KeyCode.Alpha2), ("Role3", KeyCode.Alpha3), ("Role4", KeyCode.Alpha4),
-            ("Role5", KeyCode.Alpha5), ("PlayerSW", KeyCode.BackQuote), ("EnemySW", KeyCode.Tab),
-            ("BattleLine", KeyCode.LeftAlt), ("NormalA", KeyCode.F), ("SKILL1", KeyCode.Q), ("SKILL2", KeyCode.W),
-            ("SKILL3", KeyCode.E), ("SKILL4", KeyCode.R), ("SKILL5", KeyCode.C), ("GODSKILL", KeyCode.V),
-            ("GODTrigger", KeyCode.C), ("RotationCamera", KeyCode.Z), ("UseProp", KeyCode.Space), ("Stop", KeyCode.S),
-            ("T1", KeyCode.F1), ("T2", KeyCode.F2), ("T3", KeyCode.F3), ("AutoBattle", KeyCode.B),
-            ("SwitchGod", KeyCode.X)
+            ("Role1", d.players[0]), ("Role2", d.players[1]), ("Role3", d.players[2]), ("Role4", d.players[3]),
+            ("Role5", d.players[4]), ("PlayerSW", d.changePlayer), ("EnemySW", d.changeTarget),
+            ("BattleLine", d.showAllBattleLine), ("NormalA", d.skills[0]), ("SKILL1", d.skills[1]),
+            ("SKILL2", d.skills[2]), ("SKILL3", d.skills[3]), ("SKILL4", d.skills[4]), ("SKILL5", d.skills[5]),
+            ("GODSKILL", d.godSkill), ("GODTrigger", d.godTime), ("RotationCamera", d.RotationCamera),
+            ("UseProp", d.OpenPropUseMenu), ("Stop", d.Stop), ("T1", d.teams[0]), ("T2", d.teams[1]),
+            ("T3", d.teams[2]), ("AutoBattle", d.AutoBattle), ("SwitchGod", d.SwitchGod)
         })
         {
             var item = Child<OptionItem>(keys, name);

@@ -189,7 +189,7 @@ public class BattleRulesTests
     }
 
     [Fact]
-    public void An_enemy_AI_targets_the_most_hated_hero_and_casts_its_skill_at_it()
+    public void An_enemy_AI_targets_the_most_hated_hero_walks_to_it_and_casts_its_skill_at_it()
     {
         try
         {
@@ -209,36 +209,17 @@ public class BattleRulesTests
             BattleTests.CastAndHit(hero, 0, enemy);
             EngineLoop.Step();
             Assert.Equal(hero.gameObject, enemy.target);
-            // where its navigation would bring it (the walk: the next test)
-            enemy.transform.position = hero.transform.position + Vector3.forward * 2;
-            Assert.True(EngineLoop.RunUntil(() => enemy.PlayerSkilling, 100));
-            BattleTests.SkillStateHits(enemy, "Slash", hero);
-            // ATKWithAtt: 1 x ATK 20 + 0.1 x HIT 50 + 10
-            Assert.Equal(500 - 35, hero.Hp.Value);
-            Assert.False(enemy.skills[0].canActive);
-            Assert.Empty(BattleTests.Exceptions);
-        }
-        finally { GameHost.Reset(); }
-    }
-
-    [Fact]
-    public void An_enemy_beyond_its_skill_range_walks_to_the_hero_by_navigation_and_hits_it()
-    {
-        try
-        {
-            var battle = BattleTests.EnterBattle(2602);
-            var hero = battle.players[0];
-            var enemy = battle.enemys[0];
-            // Slash reaches 3 units; the enemy searches 200
+            // beyond Slash's 3 units it walks to the hero by navigation, then casts
             enemy.transform.position = hero.transform.position + Vector3.forward * 12;
-            BattleTests.StartBattle(battle);
             EngineLoop.Run(20);
             Assert.False(enemy.PlayerSkilling);
             Assert.True(enemy.nav.velocity.magnitude > 0);
             Assert.True(EngineLoop.RunUntil(() => enemy.PlayerSkilling, 1000));
             Assert.InRange(Vector3.Distance(enemy.transform.position, hero.transform.position), 0, 3);
             BattleTests.SkillStateHits(enemy, "Slash", hero);
+            // ATKWithAtt: 1 x ATK 20 + 0.1 x HIT 50 + 10
             Assert.Equal(500 - 35, hero.Hp.Value);
+            Assert.False(enemy.skills[0].canActive);
             Assert.Empty(BattleTests.Exceptions);
         }
         finally { GameHost.Reset(); }

@@ -39,7 +39,7 @@ namespace UnityEngine.AI
         public float stoppingDistance { get; set; }
         public float baseOffset { get; set; }
         public bool isStopped { get; set; }
-        public Vector3 destination { get; set; }
+        Vector3 destination;
         public Vector3 velocity { get; set; }
         public bool isOnNavMesh => isActiveAndEnabled;
 
