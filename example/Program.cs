@@ -39,22 +39,60 @@ public static class Program
         return up && all && exceptions == 0 ? 0 : 1;
     }
 
-    // The first scene: the options menu (its window's camera-rotation and outline sliders and key bindings, its mixer
-    // the MasterMixer asset SoundManager plays through), the splash with its logos and notice text, the canvas the
-    // scene transition view is parented to, and the facade with its inspector flags (the rest at their defaults).
+    // The first scene: the options menu (its window with the graphics, screen, audio and key-binding items, each
+    // calling back the GameOptions setter set in the inspector, the awaiting-key box, the error line and the window's
+    // buttons; the camera-rotation and outline sliders; its mixer the MasterMixer asset SoundManager plays through, its
+    // music source sent to that mixer's music group; its UI-sound table), the splash with its logos and notice text,
+    // the canvas the scene transition view is parented to, and the facade with its inspector flags (the rest at their
+    // defaults).
     public static void CreateFirstScene()
     {
         var options = Inactive("GameOptions").AddComponent<GameOptions>();
-        Set(options, "optionsWindow", Child<Transform>(options, "OptionsWindow"));
-        Set(options, "WindowedToggle", Child<Toggle>(options, "Windowed"));
-        options.CameraRotationSlider = Child<Slider>(options.transform.Find("OptionsWindow"), "CameraRotation");
-        options.OutlineSlider = Child<Slider>(options.transform.Find("OptionsWindow"), "Outline");
-        options.UISE = new BGMController { configs = new List<BGMConfig>() };
+        var window = Child<Transform>(options, "OptionsWindow");
+        Set(options, "optionsWindow", window);
+        options.CameraRotationSlider = Child<Slider>(window, "CameraRotation");
+        options.OutlineSlider = Child<Slider>(window, "Outline");
+        options.UISE = Resources.Load<BGMController>("Audios/UISE");
         options.mainMixer = Resources.Load<AudioMixer>("AudioMixer/MasterMixer");
-        Child<AudioSource>(options, "BGM");
+        Child<AudioSource>(options, "BGM").outputAudioMixerGroup = options.mainMixer.FindMatchingGroups("Master/Music")[0];
+
+        var awaiting = Child<Transform>(window, "AwaitingKey");
+        Set(options, "AwaitingWindow", awaiting.gameObject);
+        Set(options, "WaitKeyMsg", Child<Text>(awaiting, "Message"));
+        Set(options, "errorMsg", Child<Text>(window, "Error"));
+        foreach (var (name, method) in new[]
+        {
+            ("Apply", "ApplySaveAndHideWinow"), ("Cancel", "CancelAndHide"), ("Reset", "ResetOptions"),
+            ("LeaveToMain", "LeaveToMain"), ("LoadGame", "LoadGameSave"), ("Quit", "QuitGame")
+        })
+            Child<Button>(window, name).onClick.AddPersistentListener(options, method);
+
+        var graphics = Child<Transform>(window, "Graphics");
+        Slider(Item(options, graphics, "Brightness", OptionType.Graphics, "1", "SetGFXBrightness"), 0f, 2f);
+        var quality = Item(options, graphics, "GlobalQuality", OptionType.Graphics, "High", "SetGFXProjectQuality");
+        quality.dropdown1 = quality.gameObject.AddComponent<Dropdown>();
+        quality.dropdown1.AddOptions(new List<string> { "Low", "Normal", "High", "Ultra" });
+        Set(options, "GlobalQualities", quality.dropdown1);
+        // The resolution list is filled from the screen at start (LoadMonitorsInfo); the screen items are applied by
+        // GameOptions itself (SetGFXMonitorSettings), so they have no callback.
+        var resolution = Item(options, graphics, "ScreenRes", OptionType.Graphics, "", null);
+        resolution.dropdown1 = resolution.gameObject.AddComponent<Dropdown>();
+        Set(options, "ResolutionsList", resolution.dropdown1);
+        var windowed = Item(options, graphics, "Windowed", OptionType.Graphics, "false", null);
+        windowed.toggle1 = windowed.gameObject.AddComponent<Toggle>();
+        Set(options, "WindowedToggle", windowed.toggle1);
+
+        var audio = Child<Transform>(window, "Audio");
+        foreach (var (name, method) in new[]
+        {
+            ("MasterVolume", "SetAudioGlobalVolume"), ("MusicVolume", "SetAudioMusicVolume"),
+            ("SFXVolume", "SetAudioSFXVolume"), ("VoiceVolume", "SetAudioVoiceVolume")
+        })
+            Slider(Item(options, audio, name, OptionType.Audio, "0", method), -80f, 0f);
+
         // The window's key bindings, one per InputManager.InputEnum at the defaults InputManager's own fields hold:
-        // an item whose key button is named after the binding and shows its key.
-        var keys = Child<Transform>(options.transform.Find("OptionsWindow"), "Keys");
+        // an item whose key button is named after the binding and shows its key next to the binding's description.
+        var keys = Child<Transform>(window, "Keys");
         var d = new InputManager();
         foreach (var (name, key) in new (string, KeyCode)[]
         {
@@ -67,12 +105,13 @@ public static class Program
             ("T3", d.teams[2]), ("AutoBattle", d.AutoBattle), ("SwitchGod", d.SwitchGod)
         })
         {
-            var item = Child<OptionItem>(keys, name);
-            item.type1 = OptionType.Input;
-            item.defaultValue = key.ToString();
+            var item = Item(options, keys, name, OptionType.Input, key.ToString(), null);
+            item.gameObject.AddComponent<Button>();
             item.inputKeyButton1 = item.gameObject.AddComponent<InputKeySet>();
             item.inputKeyButton1.shownKey = Child<Text>(item, "Key");
             item.inputKeyButton1.shownKey.text = item.defaultValue;
+            item.inputKeyButton1.description = Child<Text>(item, "Description");
+            item.inputKeyButton1.description.text = name;
         }
 
         var slash = Inactive("SlashController").AddComponent<SlashController>();
@@ -90,6 +129,23 @@ public static class Program
         options.gameObject.SetActive(true);
         slash.gameObject.SetActive(true);
         facade.gameObject.SetActive(true);
+    }
+
+    // An options item of the window: its type, default and the GameOptions setter its callback calls (none: no callback).
+    static OptionItem Item(GameOptions options, Transform group, string name, OptionType type, string defaultValue, string setter)
+    {
+        var item = Child<OptionItem>(group, name);
+        item.type1 = type;
+        item.defaultValue = defaultValue;
+        if (setter != null) item.callBack.AddPersistentListener(options, setter);
+        return item;
+    }
+
+    static void Slider(OptionItem item, float min, float max)
+    {
+        item.slider1 = item.gameObject.AddComponent<Slider>();
+        item.slider1.minValue = min;
+        item.slider1.maxValue = max;
     }
 
     static GameObject Inactive(string name)

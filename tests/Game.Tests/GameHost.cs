@@ -22,6 +22,8 @@ public static class GameHost
         // The game reads the save folder once per run (AppConst.realSavePath); each test has its own.
         typeof(AppConst).GetField("realSavePath", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, Persistent + "/saves/");
         ((IDictionary)typeof(SystemNames).GetField("systems", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
+        // The game keeps the music and UI-sound clips it looked up for the run (SoundManager.audios); a reset ends them.
+        ((IDictionary)typeof(SoundManager).GetField("audios", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
     }
 
     public static void BootToLogin()

@@ -221,10 +221,14 @@ public class SaveTests
         Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "Login", 1000));
     }
 
-    // The screen the options menu's load entry opens (GameOptions.LoadGameSave, which then toggles the options window).
+    // The screen the options window's load button opens (GameOptions.LoadGameSave, which then hides the window).
     static SaveMgrSystem OpenSaveList()
     {
-        return (SaveMgrSystem)FacadeMgr.uiMgr.OpenUI(SystemType.SaveMgrSystem);
+        GameOptions.Instance.ActiveOptions();
+        var window = GameOptions.Instance.transform.Find("OptionsWindow");
+        Find<Button>(window, "LoadGame").onClick.Invoke();
+        Assert.False(window.gameObject.activeSelf);
+        return (SaveMgrSystem)FacadeMgr.uiMgr.GetUI(SystemType.SaveMgrSystem);
     }
 
     static SaveItem[] ListedItems(Component screen)

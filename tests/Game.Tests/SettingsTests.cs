@@ -1,43 +1,51 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.Audio;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using Object = UnityEngine.Object;
 
 public class SettingsTests
 {
     [Fact]
-    public void An_option_changed_and_applied_in_the_options_window_is_applied_again_after_a_restart_through_options_ini()
+    public void Escape_opens_the_options_window_where_a_music_volume_and_a_rebound_key_are_applied_and_applied_again_after_a_restart()
     {
         try
         {
             File.Delete(Application.dataPath + "/options.ini");
             var window = BootWithOptionsWindow();
-            Assert.Equal(1f, Screen.brightness);
             var errors = Errors();
             var changed = new List<object>();
             FacadeMgr.AddMessage(Commands.OnSettingChange, changed, p => changed.Add(p));
-            OptionsButton().onClick.Invoke();
+            Input.QueueKeyDown(KeyCode.Escape);
+            EngineLoop.Step();
             Assert.True(window.gameObject.activeSelf);
 
-            Find<Slider>(window, "Brightness").value = 0.5f;
-            Find<Slider>(window, "MasterVolume").value = -20f;
-            window.Find("Keys/NormalA/Key").GetComponent<Text>().text = "J";
+            Find<Slider>(window, "MusicVolume").value = -20f;
+            Find<Button>(window, "NormalA").onClick.Invoke();
+            Input.QueueKeyDown(KeyCode.J);
+            EngineLoop.Step();
+            Assert.Equal("J", window.Find("Keys/NormalA/Key").GetComponent<Text>().text);
             Find<Button>(window, "Apply").onClick.Invoke();
+            EngineLoop.Step();
             Assert.False(window.gameObject.activeSelf);
             Assert.Single(changed);
-            Assert.Equal(0.5f, Screen.brightness);
-            var ini = File.ReadAllText(Application.dataPath + "/options.ini");
-            Assert.Contains("Brightness-Bar=0.5000", ini);
-            Assert.Contains("MasterVolume-Bar=-20.0000", ini);
-
+            Assert.Equal(KeyCode.J, FacadeMgr.inputMgr.skills[0]);
+            // The music plays through the mixer's music group, whose volume the item sets.
+            Assert.Same(SoundManager.GetMixerGroup(GameSoundType.BGM), Find<AudioSource>(GameOptions.Instance.transform, "BGM").outputAudioMixerGroup);
+            Assert.Equal(-20f, MixerFloat("musicVol"));
+            Assert.Contains("MusicVolume-Bar=-20.0000", File.ReadAllText(Application.dataPath + "/options.ini"));
             Assert.Empty(errors);
+
             window = BootWithOptionsWindow();
-            Assert.Equal(0.5f, Screen.brightness);
-            Assert.Equal(-20f, Find<Slider>(window, "MasterVolume").value);
+            EngineLoop.Step();
+            Assert.Equal(-20f, Find<Slider>(window, "MusicVolume").value);
+            Assert.Equal(-20f, MixerFloat("musicVol"));
             Assert.Equal(KeyCode.J, FacadeMgr.inputMgr.skills[0]);
         }
         finally
@@ -144,7 +152,7 @@ public class SettingsTests
             Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "CharacterCreator", 2000));
 
             GameOptions.Instance.ActiveOptions();
-            GameOptions.Instance.LeaveToMain();
+            Find<Button>(window, "LeaveToMain").onClick.Invoke();
             AlertButton("one").onClick.Invoke();
             Assert.Null(FacadeMgr.gameData);
             Assert.False(window.gameObject.activeSelf);
@@ -157,58 +165,33 @@ public class SettingsTests
         }
     }
 
-    // The first scene with its options window as the scene holds it: two option sliders and the window's
-    // buttons, each calling GameOptions back as set in the inspector; then the loop is run to Login.
+    [Fact]
+    public void A_UI_sound_the_game_names_plays_its_clip_from_the_first_scene_s_table_through_the_effects_group()
+    {
+        try
+        {
+            GameHost.BootToLogin();
+            SoundManager.Create2DAudio("SaveOk");
+            var source = Object.FindObjectsOfType<AudioSource>().Single(s => s.clip != null && s.clip.name == "SaveOk");
+            Assert.Same(SoundManager.GetMixerGroup(GameSoundType.SE), source.outputAudioMixerGroup);
+        }
+        finally
+        {
+            GameHost.Reset();
+        }
+    }
+
+    // The first scene booted to Login; its options window.
     static Transform BootWithOptionsWindow()
     {
-        GameHost.Reset();
-        var form = new GameObject("Form");
-        var brightness = Item(form, "Brightness", OptionType.Graphics, "1", 0f, 2f);
-        var volume = Item(form, "MasterVolume", OptionType.Audio, "0", -80f, 0f);
-        Program.CreateFirstScene();
-        var options = GameOptions.Instance;
-        var window = options.transform.Find("OptionsWindow");
-        form.transform.SetParent(window);
-        var awaiting = new GameObject("AwaitingKey");
-        awaiting.transform.SetParent(window);
-        typeof(GameOptions).GetField("AwaitingWindow", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(options, awaiting);
-        brightness.callBack.AddPersistentListener(options, "SetGFXBrightness");
-        volume.callBack.AddPersistentListener(options, "SetAudioGlobalVolume");
-        WindowButton(window, "Apply", "ApplySaveAndHideWinow");
-        WindowButton(window, "Cancel", "CancelAndHide");
-        WindowButton(window, "Reset", "ResetOptions");
-        Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "Login", 5000));
-        return window;
+        GameHost.BootToLogin();
+        return GameOptions.Instance.transform.Find("OptionsWindow");
     }
 
-    static OptionItem Item(GameObject form, string name, OptionType type, string defaultValue, float min, float max)
+    // A mixer value SoundManager's mixer holds (the plain mixer keeps what is set; src never reads it back).
+    static float MixerFloat(string name)
     {
-        var go = new GameObject(name);
-        go.transform.SetParent(form.transform);
-        var item = go.AddComponent<OptionItem>();
-        item.slider1 = go.AddComponent<Slider>();
-        item.slider1.minValue = min;
-        item.slider1.maxValue = max;
-        item.type1 = type;
-        item.defaultValue = defaultValue;
-        item.callBack = new OptionCallback();
-        return item;
-    }
-
-    static void WindowButton(Transform window, string name, string method)
-    {
-        var go = new GameObject(name);
-        go.transform.SetParent(window);
-        go.AddComponent<Button>().onClick.AddPersistentListener(GameOptions.Instance, method);
-    }
-
-    // The title's options button.
-    static Button OptionsButton()
-    {
-        var go = new GameObject("Options");
-        var button = go.AddComponent<Button>();
-        go.AddComponent<ActiveOptional>();
-        return button;
+        return ((Dictionary<string, float>)typeof(AudioMixer).GetField("m_Floats", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(SoundManager.Mixer))[name];
     }
 
     static List<string> Errors()
