@@ -51,6 +51,7 @@ public class SettingsTests
         finally
         {
             GameHost.Reset();
+            File.Delete(Application.dataPath + "/options.ini");
         }
     }
 
@@ -84,6 +85,7 @@ public class SettingsTests
         finally
         {
             GameHost.Reset();
+            File.Delete(Application.dataPath + "/options.ini");
         }
     }
 
