@@ -3,9 +3,10 @@
  * asset scripts are); holds only what src calls.
  *
  * The card duel (3x3 board, two hands). StartGame deals player one the card props in playerCards
- * and player two cards drawn from enemyDeck (or the same props without one), then player one
- * moves. A card placed next to an opponent's card takes it over when its touching side is higher.
+ * and player two as many cards drawn from enemyDeck, the pool of the card level the game chose
+ * (gameData.CardLevel, its CARDGROUPAI row and the opponent's saved cards), then player one moves. A card placed next to an opponent's card takes it over when its touching side is higher.
  * Turns alternate until the board is full; on player two's turn the AI is told (Commands.AI行动).
+ * At the end a win adds the card level's event and the card pick screen opens again.
  */
 using System;
 using System.Collections.Generic;
@@ -46,7 +47,7 @@ public class GameController : MonoBehaviour
     public static GameController Instance { get; private set; }
 
     public List<string> playerCards = new List<string>();
-    public CardLevelDefinition enemyDeck;
+    public CardLevelData enemyDeck;
     public HandView playerOneView = new HandView();
     public HandView playerTwoView = new HandView();
     private VerticalListableAreas[] areas = new VerticalListableAreas[0];
@@ -91,11 +92,10 @@ public class GameController : MonoBehaviour
                 areas[row].parts[column] = part;
             }
         }
-        Deal(playerOneView, playerCards, PlayerNumber.One);
-        var enemyCards = enemyDeck != null
-            ? enemyDeck.GetRandomCard(playerCards.Count).Select(card => card.propId)
-            : playerCards;
-        Deal(playerTwoView, enemyCards, PlayerNumber.Two);
+        Deal(playerOneView, playerCards.Select(CardConfig.GetCardDataByName), PlayerNumber.One);
+        enemyDeck = new CardLevelData();
+        enemyDeck.InitCardlevelData(ConfigInfo.GetCardGroupAIConfig(FacadeMgr.gameData.CardLevel));
+        Deal(playerTwoView, playerCards.Select(id => enemyDeck.GetRandomCard()).ToList(), PlayerNumber.Two);
     }
 
     /// <summary>
@@ -122,6 +122,7 @@ public class GameController : MonoBehaviour
             int one = Count(PlayerNumber.One);
             int two = Count(PlayerNumber.Two);
             game.Winner = one > two ? PlayerNumber.One : two > one ? PlayerNumber.Two : PlayerNumber.None;
+            EndGame();
         }
         else if (game.Turn == PlayerNumber.Two)
         {
@@ -130,14 +131,28 @@ public class GameController : MonoBehaviour
         return true;
     }
 
-    private void Deal(HandView hand, IEnumerable<string> propIds, PlayerNumber owner)
+    /// <summary>
+    /// The match's end: a win over the card level adds the level's OnWinAddEvent, and the card pick
+    /// screen opens again (its leave goes back to the board).
+    /// </summary>
+    private void EndGame()
+    {
+        var config = ConfigInfo.GetCardGroupAIConfig(FacadeMgr.gameData.CardLevel);
+        if (game.Winner == PlayerNumber.One && !string.IsNullOrEmpty(config.OnWinAddEvent))
+        {
+            FacadeMgr.gameData.AddEvent(config.OnWinAddEvent);
+        }
+        FacadeMgr.uiMgr.OpenUI(SystemType.PickedCardSystem);
+    }
+
+    private void Deal(HandView hand, IEnumerable<CardData> cards, PlayerNumber owner)
     {
         hand.cards.Clear();
-        foreach (var propId in propIds)
+        foreach (var data in cards)
         {
-            var card = new GameObject("Card" + propId).AddComponent<CardView>();
+            var card = new GameObject("Card" + data.propId).AddComponent<CardView>();
             card.transform.SetParent(transform, false);
-            card.data = CardConfig.GetCardDataByName(propId);
+            card.data = data;
             card.PlayerOwner = owner;
             hand.cards.Add(card);
         }

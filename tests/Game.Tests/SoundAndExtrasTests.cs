@@ -31,7 +31,7 @@ public class SoundAndExtrasTests
     {
         var errors = NewGameTests.StartNewGame(JobType.战士, "Tester");
         foreach (var id in Cards) FacadeMgr.gameData.AddEquipByConfig(id, 1, true, false);
-        FacadeMgr.gameData.PlayCardUseGroup("Group");
+        FacadeMgr.gameData.PlayCardUseGroup("Test Duel");
         Object.FindObjectOfType<MUIAlert>().oneButton.onClick.Invoke();
         Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "CardScene", 1000));
         new GameObject("GameController").AddComponent<GameController>();
@@ -97,49 +97,51 @@ public class SoundAndExtrasTests
         }
     }
 
-    // The tree asset's part: play the strongest upper card on the first free cell TTAIController found.
-    class PlayFirstFreeCell : Action
-    {
-        public override TaskStatus OnUpdate()
-        {
-            var ai = TTAIController.Instance;
-            if (ai.canPusCardViews == null || ai.canPusCardViews.Count == 0) return TaskStatus.Failure;
-            ai.currentSelectPusView = ai.canPusCardViews[0];
-            ai.currentSelectCard = ai.UpMax;
-            return TaskStatus.Success;
-        }
-    }
-
+    // A new game on the town board steps onto the duel node, agrees to play (card button, alert), and in the
+    // CardScene (its controller, music, the AI with its tree asset's task, the pick screen, made as the scene would) picks
+    // five cards and plays the strongest on a cell next to an opponent's card; the AI moves on its own.
     [Fact]
-    public void On_its_turn_the_AI_plays_its_last_card_on_the_one_free_cell()
+    public void A_duel_met_on_the_board_is_played_out_against_the_card_levels_deck_and_a_win_adds_its_event_and_leads_back()
     {
         try
         {
-            EnterCardScene();
-            var gc = GameController.Instance;
-            gc.playerCards = Cards.Take(5).ToList();
-            gc.StartGame();
-            gc.GetGameData().Turn = PlayerNumber.Two;
-            var cells = gc.GetAreaList().SelectMany(r => r.parts).ToList();
-            for (int i = 0; i < 7; i++)
-            {
-                var hand = (i % 2 == 0 ? gc.playerTwoView : gc.playerOneView).GetCardHand();
-                Assert.True(gc.PlayCard(hand[0], cells[i]));
-            }
-            var aiObject = new GameObject("TTAIController");
-            var ai = aiObject.AddComponent<TTAIController>();
-            ai.bt = aiObject.AddComponent<BehaviorTree>();
-            ai.bt.GetBehaviorSource().RootTask = new PlayFirstFreeCell();
+            World.NewGame(World.City, World.City);
+            foreach (var id in Cards) FacadeMgr.gameData.AddEquipByConfig(id, 1, true, false);
+            World.Click(World.EnterBoard().allcards[1]);
+            FacadeMgr.uiMgr.GetUI<ContentEventPanel>(SystemType.ContentEvent).selects[0].GetComponent<Button>().onClick.Invoke();
+            Object.FindObjectOfType<DoCardLogin>().cardBtn.onClick.Invoke();
+            World.ConfirmAlert();
+            Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "CardScene", 1000));
+            var gc = new GameObject("GameController").AddComponent<GameController>();
+            PlayBgm();
+            var ai = new GameObject("TTAIController").AddComponent<TTAIController>();
+            ai.bt = ai.gameObject.AddComponent<BehaviorTree>();
+            ai.bt.GetBehaviorSource().RootTask = new PickCard_BT();
+            var pick = (CardPickSystem)FacadeMgr.uiMgr.OpenUI(SystemType.PickedCardSystem);
+            Assert.True(EngineLoop.RunUntil(() => pick.cards.Count == Cards.Length, 100));
+            foreach (var item in pick.cards.Select(c => c.GetComponent<CardPickItem>()))
+                if (item.cardData.Value.propId != Cards[0]) item.btn.onClick.Invoke();
+            pick.start.onClick.Invoke();
             EngineLoop.Step();
-            var last = gc.playerTwoView.GetCardHand().Single();
+            Assert.All(gc.playerTwoView.GetCardHand(), c => Assert.Contains(c.data.propId, new[] { "5701", "5702" }));
 
-            Assert.True(gc.PlayCard(gc.playerOneView.GetCardHand()[0], cells[7]));
-            EngineLoop.Run(3);
+            var cells = gc.GetAreaList().SelectMany(r => r.parts).ToList();
+            while (!gc.GetGameData().IsOver)
+            {
+                var free = cells.Where(p => p.Card == null).ToList();
+                var cell = free.FirstOrDefault(p => cells.Any(o => o.Card != null && o.Card.PlayerOwner == PlayerNumber.Two
+                    && System.Math.Abs(o.row - p.row) + System.Math.Abs(o.column - p.column) == 1)) ?? free[0];
+                gc.playerOneView.GetCardHand().OrderByDescending(c => c.GetValue(0)).First().Pus(cell);
+                Assert.True(EngineLoop.RunUntil(() => gc.GetGameData().Turn == PlayerNumber.One || gc.GetGameData().IsOver, 10));
+            }
 
-            Assert.Same(cells[8], ai.canPusCardViews.Single());
-            Assert.Same(last, cells[8].Card);
-            Assert.True(gc.GetGameData().IsOver);
-            Assert.Empty(gc.playerTwoView.GetCardHand());
+            Assert.Single(gc.playerTwoView.GetCardHand());
+            Assert.Equal(PlayerNumber.One, gc.GetGameData().Winner);
+            Assert.NotNull(FacadeMgr.gameData.GetEvent("Test Duel Won"));
+            Assert.True(pick.gameObject.activeSelf);
+            pick.leaveButton.onClick.Invoke();
+            Assert.Equal(World.City, World.WaitBoard().currentMapConfig.MapName);
+            Assert.Empty(World.Exceptions);
         }
         finally
         {
