@@ -6,7 +6,8 @@
  * and player two as many cards drawn from enemyDeck, the pool of the card level the game chose
  * (gameData.CardLevel, its CARDGROUPAI row and the opponent's saved cards), then player one moves. A card placed next to an opponent's card takes it over when its touching side is higher.
  * Turns alternate until the board is full; on player two's turn the AI is told (Commands.AI行动).
- * At the end a win adds the card level's event and the card pick screen opens again.
+ * At the end a win adds the card level's event, the winner may take one of the loser's cards and
+ * the card pick screen opens again.
  */
 using System;
 using System.Collections.Generic;
@@ -52,14 +53,20 @@ public class GameController : MonoBehaviour
     public HandView playerTwoView = new HandView();
     private VerticalListableAreas[] areas = new VerticalListableAreas[0];
     private Game game;
+    private List<CardData> enemyCards = new List<CardData>();
+    private List<GameObject> pickCards = new List<GameObject>();
 
     private void Awake()
     {
         Instance = this;
+        FacadeMgr.AddMessage(Commands.PickCard, this, OnPickCard);
+        FacadeMgr.AddMessage(Commands.NPCPickCard, this, OnNpcPickCard);
     }
 
     private void OnDestroy()
     {
+        FacadeMgr.RemoveMessage(Commands.PickCard, this);
+        FacadeMgr.RemoveMessage(Commands.NPCPickCard, this);
         if (Instance == this)
         {
             Instance = null;
@@ -95,7 +102,8 @@ public class GameController : MonoBehaviour
         Deal(playerOneView, playerCards.Select(CardConfig.GetCardDataByName), PlayerNumber.One);
         enemyDeck = new CardLevelData();
         enemyDeck.InitCardlevelData(ConfigInfo.GetCardGroupAIConfig(FacadeMgr.gameData.CardLevel));
-        Deal(playerTwoView, playerCards.Select(id => enemyDeck.GetRandomCard()).ToList(), PlayerNumber.Two);
+        enemyCards = playerCards.Select(id => enemyDeck.GetRandomCard()).ToList();
+        Deal(playerTwoView, enemyCards, PlayerNumber.Two);
     }
 
     /// <summary>
@@ -132,16 +140,76 @@ public class GameController : MonoBehaviour
     }
 
     /// <summary>
-    /// The match's end: a win over the card level adds the level's OnWinAddEvent, and the card pick
-    /// screen opens again (its leave goes back to the board).
+    /// The match's end: a win over the card level adds the level's OnWinAddEvent. Against an
+    /// opponent whose cards may be taken (gameData.GetCardCharacterSave), the winner takes one card:
+    /// the player picks one of the opponent's cards (PickEnemyCard, Commands.PickCard), the opponent
+    /// picks one of the player's equipped cards at random (PickMyCard, Commands.NPCPickCard). Then the
+    /// card pick screen opens again (its leave goes back to the board).
     /// </summary>
     private void EndGame()
     {
-        var config = ConfigInfo.GetCardGroupAIConfig(FacadeMgr.gameData.CardLevel);
+        var gameData = FacadeMgr.gameData;
+        var config = ConfigInfo.GetCardGroupAIConfig(gameData.CardLevel);
         if (game.Winner == PlayerNumber.One && !string.IsNullOrEmpty(config.OnWinAddEvent))
         {
-            FacadeMgr.gameData.AddEvent(config.OnWinAddEvent);
+            gameData.AddEvent(config.OnWinAddEvent);
         }
+        if (game.Winner == PlayerNumber.None || !gameData.GetCardCharacterSave(gameData.CardLevel))
+        {
+            OpenPick();
+        }
+        else if (game.Winner == PlayerNumber.One)
+        {
+            foreach (var data in enemyCards)
+            {
+                ShowPickCard<PickEnemyCard>().SetData(data);
+            }
+        }
+        else
+        {
+            var mine = gameData.EquipedCards.Select(gameData.GetEquip).Where(equip => equip != null).ToList();
+            var picks = mine.Select(equip =>
+            {
+                var item = ShowPickCard<PickMyCard>();
+                item.SetData(equip);
+                return item;
+            }).ToList();
+            picks[Utility.RollIndex(0, picks.Count)].SelectThisCard();
+        }
+    }
+
+    private T ShowPickCard<T>() where T : Component
+    {
+        var item = ResourceMgr.CreateUIPrefab("CardPickSystem/" + typeof(T).Name, transform).GetComponent<T>();
+        pickCards.Add(item.gameObject);
+        return item;
+    }
+
+    /// <summary>
+    /// The player took an opponent's card: it joins the player's cards and leaves the opponent's.
+    /// </summary>
+    private void OnPickCard(params object[] parms)
+    {
+        var card = (CardData)parms[0];
+        FacadeMgr.gameData.AddEquipByConfig(card.propId);
+        FacadeMgr.gameData.RemoveCardSave(FacadeMgr.gameData.CardLevel, card.propId);
+        OpenPick();
+    }
+
+    /// <summary>
+    /// The opponent took one of the player's cards: it leaves the player's cards and joins the opponent's.
+    /// </summary>
+    private void OnNpcPickCard(params object[] parms)
+    {
+        var equip = (EquipData)parms[0];
+        FacadeMgr.gameData.RemoveEquip(equip.id);
+        FacadeMgr.gameData.AddCardSave(FacadeMgr.gameData.CardLevel, equip.propId);
+        OpenPick();
+    }
+
+    private void OpenPick()
+    {
+        Utility.ResetCache(pickCards);
         FacadeMgr.uiMgr.OpenUI(SystemType.PickedCardSystem);
     }
 

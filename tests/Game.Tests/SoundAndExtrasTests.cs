@@ -138,10 +138,49 @@ public class SoundAndExtrasTests
             Assert.Single(gc.playerTwoView.GetCardHand());
             Assert.Equal(PlayerNumber.One, gc.GetGameData().Winner);
             Assert.NotNull(FacadeMgr.gameData.GetEvent("Test Duel Won"));
+            var taken = gc.GetComponentsInChildren<PickEnemyCard>().Last();
+            var won = taken.cardData.Value.propId;
+            Assert.False(pick.gameObject.activeSelf);
+            taken.GetComponent<Button>().onClick.Invoke();
+            Assert.Equal(2, Owned(won));
+            Assert.Equal(won == "5702" ? 0 : 1, FacadeMgr.gameData.NpcCardSave["Test Duel"].ownerCard.Count);
             Assert.True(pick.gameObject.activeSelf);
             pick.leaveButton.onClick.Invoke();
             Assert.Equal(World.City, World.WaitBoard().currentMapConfig.MapName);
             Assert.Empty(World.Exceptions);
+        }
+        finally
+        {
+            GameHost.Reset();
+        }
+    }
+
+    static int Owned(string propId) => FacadeMgr.gameData.props.Values.Where(p => p.propId == propId).Sum(p => p.num);
+
+    // The opponent's hand made unbeatable: it wins, and as its cards may be taken it takes one of the player's.
+    [Fact]
+    public void An_opponent_that_wins_takes_one_of_the_players_equipped_cards_into_its_save()
+    {
+        try
+        {
+            EnterCardScene();
+            FacadeMgr.gameData.ChangeCardCharacterSave("Test Duel", true);
+            var gc = GameController.Instance;
+            var pick = (CardPickSystem)FacadeMgr.uiMgr.OpenUI(SystemType.PickedCardSystem);
+            Assert.True(EngineLoop.RunUntil(() => pick.cards.Count == Cards.Length, 100));
+            foreach (var item in pick.cards.Take(5)) item.GetComponent<CardPickItem>().btn.onClick.Invoke();
+            pick.start.onClick.Invoke();
+            gc.playerTwoView.GetCardHand().ForEach(c => c.data = CardConfig.GetCardDataByName("5706"));
+            gc.GetGameData().Turn = PlayerNumber.Two;
+            var cells = gc.GetAreaList().SelectMany(r => r.parts).ToList();
+            for (int i = 0; i < 9; i++)
+                Assert.True(gc.PlayCard((i % 2 == 0 ? gc.playerTwoView : gc.playerOneView).GetCardHand()[0], cells[i]));
+
+            Assert.Equal(PlayerNumber.Two, gc.GetGameData().Winner);
+            var taken = Cards.Single(c => Owned(c) == 0);
+            Assert.Equal(taken == "5702" ? 2 : 1, FacadeMgr.gameData.NpcCardSave["Test Duel"].ownerCard[taken]);
+            Assert.Null(FacadeMgr.gameData.GetEvent("Test Duel Won"));
+            Assert.True(pick.gameObject.activeSelf);
         }
         finally
         {
