@@ -3,8 +3,10 @@
  * asset scripts are); holds only what src calls.
  *
  * The card duel (3x3 board, two hands). StartGame deals player one the card props in playerCards
- * and player two as many cards drawn from enemyDeck, the pool of the card level the game chose
- * (gameData.CardLevel, its CARDGROUPAI row and the opponent's saved cards), then player one moves. A card placed next to an opponent's card takes it over when its touching side is higher.
+ * and player two as many cards drawn from the pool of the card level the game chose
+ * (gameData.CardLevel: its CARDGROUPAI row and the opponent's saved cards, as CardLevelData builds
+ * it), then player one moves. A card placed next to an opponent's card takes it over when its
+ * touching side is higher.
  * Turns alternate until the board is full; on player two's turn the AI is told (Commands.AI行动).
  * At the end a win adds the card level's event, the winner may take one of the loser's cards and
  * the card pick screen opens again.
@@ -48,7 +50,6 @@ public class GameController : MonoBehaviour
     public static GameController Instance { get; private set; }
 
     public List<string> playerCards = new List<string>();
-    public CardLevelData enemyDeck;
     public HandView playerOneView = new HandView();
     public HandView playerTwoView = new HandView();
     private VerticalListableAreas[] areas = new VerticalListableAreas[0];
@@ -100,7 +101,7 @@ public class GameController : MonoBehaviour
             }
         }
         Deal(playerOneView, playerCards.Select(CardConfig.GetCardDataByName), PlayerNumber.One);
-        enemyDeck = new CardLevelData();
+        var enemyDeck = new CardLevelData();
         enemyDeck.InitCardlevelData(ConfigInfo.GetCardGroupAIConfig(FacadeMgr.gameData.CardLevel));
         enemyCards = playerCards.Select(id => enemyDeck.GetRandomCard()).ToList();
         Deal(playerTwoView, enemyCards, PlayerNumber.Two);
