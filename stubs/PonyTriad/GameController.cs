@@ -3,9 +3,13 @@
  * asset scripts are); holds only what src calls.
  *
  * The card duel (3x3 board, two hands). StartGame deals player one the card props in playerCards
- * and player two cards drawn from enemyDeck (or the same props without one), then player one
- * moves. A card placed next to an opponent's card takes it over when its touching side is higher.
+ * and player two as many cards drawn from the pool of the card level the game chose
+ * (gameData.CardLevel: its CARDGROUPAI row and the opponent's saved cards, as CardLevelData builds
+ * it), then player one moves. A card placed next to an opponent's card takes it over when its
+ * touching side is higher.
  * Turns alternate until the board is full; on player two's turn the AI is told (Commands.AI行动).
+ * At the end a win adds the card level's event, the winner may take one of the loser's cards and
+ * the card pick screen opens again.
  */
 using System;
 using System.Collections.Generic;
@@ -46,19 +50,24 @@ public class GameController : MonoBehaviour
     public static GameController Instance { get; private set; }
 
     public List<string> playerCards = new List<string>();
-    public CardLevelDefinition enemyDeck;
     public HandView playerOneView = new HandView();
     public HandView playerTwoView = new HandView();
     private VerticalListableAreas[] areas = new VerticalListableAreas[0];
     private Game game;
+    private List<CardData> enemyCards = new List<CardData>();
+    private List<GameObject> pickCards = new List<GameObject>();
 
     private void Awake()
     {
         Instance = this;
+        FacadeMgr.AddMessage(Commands.PickCard, this, OnPickCard);
+        FacadeMgr.AddMessage(Commands.NPCPickCard, this, OnNpcPickCard);
     }
 
     private void OnDestroy()
     {
+        FacadeMgr.RemoveMessage(Commands.PickCard, this);
+        FacadeMgr.RemoveMessage(Commands.NPCPickCard, this);
         if (Instance == this)
         {
             Instance = null;
@@ -91,10 +100,10 @@ public class GameController : MonoBehaviour
                 areas[row].parts[column] = part;
             }
         }
-        Deal(playerOneView, playerCards, PlayerNumber.One);
-        var enemyCards = enemyDeck != null
-            ? enemyDeck.GetRandomCard(playerCards.Count).Select(card => card.propId)
-            : playerCards;
+        Deal(playerOneView, playerCards.Select(CardConfig.GetCardDataByName), PlayerNumber.One);
+        var enemyDeck = new CardLevelData();
+        enemyDeck.InitCardlevelData(ConfigInfo.GetCardGroupAIConfig(FacadeMgr.gameData.CardLevel));
+        enemyCards = playerCards.Select(id => enemyDeck.GetRandomCard()).ToList();
         Deal(playerTwoView, enemyCards, PlayerNumber.Two);
     }
 
@@ -122,6 +131,7 @@ public class GameController : MonoBehaviour
             int one = Count(PlayerNumber.One);
             int two = Count(PlayerNumber.Two);
             game.Winner = one > two ? PlayerNumber.One : two > one ? PlayerNumber.Two : PlayerNumber.None;
+            EndGame();
         }
         else if (game.Turn == PlayerNumber.Two)
         {
@@ -130,14 +140,88 @@ public class GameController : MonoBehaviour
         return true;
     }
 
-    private void Deal(HandView hand, IEnumerable<string> propIds, PlayerNumber owner)
+    /// <summary>
+    /// The match's end: a win over the card level adds the level's OnWinAddEvent. Against an
+    /// opponent whose cards may be taken (gameData.GetCardCharacterSave), the winner takes one card:
+    /// the player picks one of the opponent's cards (PickEnemyCard, Commands.PickCard), the opponent
+    /// picks one of the player's equipped cards at random (PickMyCard, Commands.NPCPickCard). Then the
+    /// card pick screen opens again (its leave goes back to the board).
+    /// </summary>
+    private void EndGame()
+    {
+        var gameData = FacadeMgr.gameData;
+        var config = ConfigInfo.GetCardGroupAIConfig(gameData.CardLevel);
+        if (game.Winner == PlayerNumber.One && !string.IsNullOrEmpty(config.OnWinAddEvent))
+        {
+            gameData.AddEvent(config.OnWinAddEvent);
+        }
+        if (game.Winner == PlayerNumber.None || !gameData.GetCardCharacterSave(gameData.CardLevel))
+        {
+            OpenPick();
+        }
+        else if (game.Winner == PlayerNumber.One)
+        {
+            foreach (var data in enemyCards)
+            {
+                ShowPickCard<PickEnemyCard>().SetData(data);
+            }
+        }
+        else
+        {
+            var mine = gameData.EquipedCards.Select(gameData.GetEquip).Where(equip => equip != null).ToList();
+            var picks = mine.Select(equip =>
+            {
+                var item = ShowPickCard<PickMyCard>();
+                item.SetData(equip);
+                return item;
+            }).ToList();
+            picks[Utility.RollIndex(0, picks.Count)].SelectThisCard();
+        }
+    }
+
+    private T ShowPickCard<T>() where T : Component
+    {
+        var item = ResourceMgr.CreateUIPrefab("CardPickSystem/" + typeof(T).Name, transform).GetComponent<T>();
+        pickCards.Add(item.gameObject);
+        return item;
+    }
+
+    /// <summary>
+    /// The player took an opponent's card: it joins the player's cards and leaves the opponent's.
+    /// </summary>
+    private void OnPickCard(params object[] parms)
+    {
+        var card = (CardData)parms[0];
+        FacadeMgr.gameData.AddEquipByConfig(card.propId);
+        FacadeMgr.gameData.RemoveCardSave(FacadeMgr.gameData.CardLevel, card.propId);
+        OpenPick();
+    }
+
+    /// <summary>
+    /// The opponent took one of the player's cards: it leaves the player's cards and joins the opponent's.
+    /// </summary>
+    private void OnNpcPickCard(params object[] parms)
+    {
+        var equip = (EquipData)parms[0];
+        FacadeMgr.gameData.RemoveEquip(equip.id);
+        FacadeMgr.gameData.AddCardSave(FacadeMgr.gameData.CardLevel, equip.propId);
+        OpenPick();
+    }
+
+    private void OpenPick()
+    {
+        Utility.ResetCache(pickCards);
+        FacadeMgr.uiMgr.OpenUI(SystemType.PickedCardSystem);
+    }
+
+    private void Deal(HandView hand, IEnumerable<CardData> cards, PlayerNumber owner)
     {
         hand.cards.Clear();
-        foreach (var propId in propIds)
+        foreach (var data in cards)
         {
-            var card = new GameObject("Card" + propId).AddComponent<CardView>();
+            var card = new GameObject("Card" + data.propId).AddComponent<CardView>();
             card.transform.SetParent(transform, false);
-            card.data = CardConfig.GetCardDataByName(propId);
+            card.data = data;
             card.PlayerOwner = owner;
             hand.cards.Add(card);
         }

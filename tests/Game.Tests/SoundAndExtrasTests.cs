@@ -31,7 +31,7 @@ public class SoundAndExtrasTests
     {
         var errors = NewGameTests.StartNewGame(JobType.战士, "Tester");
         foreach (var id in Cards) FacadeMgr.gameData.AddEquipByConfig(id, 1, true, false);
-        FacadeMgr.gameData.PlayCardUseGroup("Group");
+        FacadeMgr.gameData.PlayCardUseGroup("Test Duel");
         Object.FindObjectOfType<MUIAlert>().oneButton.onClick.Invoke();
         Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "CardScene", 1000));
         new GameObject("GameController").AddComponent<GameController>();
@@ -97,49 +97,90 @@ public class SoundAndExtrasTests
         }
     }
 
-    // The tree asset's part: play the strongest upper card on the first free cell TTAIController found.
-    class PlayFirstFreeCell : Action
+    // A new game on the town board steps onto the duel node, agrees to play (card button, alert), and in the
+    // CardScene (its controller, music, the AI with its tree asset's task, the pick screen, made as the scene would) picks
+    // five cards and plays the strongest on a cell next to an opponent's card; the AI moves on its own.
+    [Fact]
+    public void A_duel_met_on_the_board_is_played_out_against_the_card_levels_deck_and_a_win_adds_its_event_and_leads_back()
     {
-        public override TaskStatus OnUpdate()
+        try
         {
-            var ai = TTAIController.Instance;
-            if (ai.canPusCardViews == null || ai.canPusCardViews.Count == 0) return TaskStatus.Failure;
-            ai.currentSelectPusView = ai.canPusCardViews[0];
-            ai.currentSelectCard = ai.UpMax;
-            return TaskStatus.Success;
+            World.NewGame(World.City, World.City);
+            foreach (var id in Cards) FacadeMgr.gameData.AddEquipByConfig(id, 1, true, false);
+            World.Click(World.EnterBoard().allcards[1]);
+            FacadeMgr.uiMgr.GetUI<ContentEventPanel>(SystemType.ContentEvent).selects[0].GetComponent<Button>().onClick.Invoke();
+            Object.FindObjectOfType<DoCardLogin>().cardBtn.onClick.Invoke();
+            World.ConfirmAlert();
+            Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "CardScene", 1000));
+            var gc = new GameObject("GameController").AddComponent<GameController>();
+            PlayBgm();
+            var ai = new GameObject("TTAIController").AddComponent<TTAIController>();
+            ai.bt = ai.gameObject.AddComponent<BehaviorTree>();
+            ai.bt.GetBehaviorSource().RootTask = new PickCard_BT();
+            var pick = (CardPickSystem)FacadeMgr.uiMgr.OpenUI(SystemType.PickedCardSystem);
+            Assert.True(EngineLoop.RunUntil(() => pick.cards.Count == Cards.Length, 100));
+            foreach (var item in pick.cards.Select(c => c.GetComponent<CardPickItem>()))
+                if (item.cardData.Value.propId != Cards[0]) item.btn.onClick.Invoke();
+            pick.start.onClick.Invoke();
+            EngineLoop.Step();
+            Assert.All(gc.playerTwoView.GetCardHand(), c => Assert.Contains(c.data.propId, new[] { "5701", "5702" }));
+
+            var cells = gc.GetAreaList().SelectMany(r => r.parts).ToList();
+            while (!gc.GetGameData().IsOver)
+            {
+                var free = cells.Where(p => p.Card == null).ToList();
+                var cell = free.FirstOrDefault(p => cells.Any(o => o.Card != null && o.Card.PlayerOwner == PlayerNumber.Two
+                    && System.Math.Abs(o.row - p.row) + System.Math.Abs(o.column - p.column) == 1)) ?? free[0];
+                gc.playerOneView.GetCardHand().OrderByDescending(c => c.GetValue(0)).First().Pus(cell);
+                Assert.True(EngineLoop.RunUntil(() => gc.GetGameData().Turn == PlayerNumber.One || gc.GetGameData().IsOver, 10));
+            }
+
+            Assert.Single(gc.playerTwoView.GetCardHand());
+            Assert.Equal(PlayerNumber.One, gc.GetGameData().Winner);
+            Assert.NotNull(FacadeMgr.gameData.GetEvent("Test Duel Won"));
+            var taken = gc.GetComponentsInChildren<PickEnemyCard>().Last();
+            var won = taken.cardData.Value.propId;
+            Assert.False(pick.gameObject.activeSelf);
+            taken.GetComponent<Button>().onClick.Invoke();
+            Assert.Equal(2, Owned(won));
+            Assert.Equal(won == "5702" ? 0 : 1, FacadeMgr.gameData.NpcCardSave["Test Duel"].ownerCard.Count);
+            Assert.True(pick.gameObject.activeSelf);
+            pick.leaveButton.onClick.Invoke();
+            Assert.Equal(World.City, World.WaitBoard().currentMapConfig.MapName);
+            Assert.Empty(World.Exceptions);
+        }
+        finally
+        {
+            GameHost.Reset();
         }
     }
 
+    static int Owned(string propId) => FacadeMgr.gameData.props.Values.Where(p => p.propId == propId).Sum(p => p.num);
+
+    // The opponent's hand made unbeatable: it wins, and as its cards may be taken it takes one of the player's.
     [Fact]
-    public void On_its_turn_the_AI_plays_its_last_card_on_the_one_free_cell()
+    public void An_opponent_that_wins_takes_one_of_the_players_equipped_cards_into_its_save()
     {
         try
         {
             EnterCardScene();
+            FacadeMgr.gameData.ChangeCardCharacterSave("Test Duel", true);
             var gc = GameController.Instance;
-            gc.playerCards = Cards.Take(5).ToList();
-            gc.StartGame();
+            var pick = (CardPickSystem)FacadeMgr.uiMgr.OpenUI(SystemType.PickedCardSystem);
+            Assert.True(EngineLoop.RunUntil(() => pick.cards.Count == Cards.Length, 100));
+            foreach (var item in pick.cards.Take(5)) item.GetComponent<CardPickItem>().btn.onClick.Invoke();
+            pick.start.onClick.Invoke();
+            gc.playerTwoView.GetCardHand().ForEach(c => c.data = CardConfig.GetCardDataByName("5706"));
             gc.GetGameData().Turn = PlayerNumber.Two;
             var cells = gc.GetAreaList().SelectMany(r => r.parts).ToList();
-            for (int i = 0; i < 7; i++)
-            {
-                var hand = (i % 2 == 0 ? gc.playerTwoView : gc.playerOneView).GetCardHand();
-                Assert.True(gc.PlayCard(hand[0], cells[i]));
-            }
-            var aiObject = new GameObject("TTAIController");
-            var ai = aiObject.AddComponent<TTAIController>();
-            ai.bt = aiObject.AddComponent<BehaviorTree>();
-            ai.bt.GetBehaviorSource().RootTask = new PlayFirstFreeCell();
-            EngineLoop.Step();
-            var last = gc.playerTwoView.GetCardHand().Single();
+            for (int i = 0; i < 9; i++)
+                Assert.True(gc.PlayCard((i % 2 == 0 ? gc.playerTwoView : gc.playerOneView).GetCardHand()[0], cells[i]));
 
-            Assert.True(gc.PlayCard(gc.playerOneView.GetCardHand()[0], cells[7]));
-            EngineLoop.Run(3);
-
-            Assert.Same(cells[8], ai.canPusCardViews.Single());
-            Assert.Same(last, cells[8].Card);
-            Assert.True(gc.GetGameData().IsOver);
-            Assert.Empty(gc.playerTwoView.GetCardHand());
+            Assert.Equal(PlayerNumber.Two, gc.GetGameData().Winner);
+            var taken = Cards.Single(c => Owned(c) == 0);
+            Assert.Equal(taken == "5702" ? 2 : 1, FacadeMgr.gameData.NpcCardSave["Test Duel"].ownerCard[taken]);
+            Assert.Null(FacadeMgr.gameData.GetEvent("Test Duel Won"));
+            Assert.True(pick.gameObject.activeSelf);
         }
         finally
         {
