@@ -139,7 +139,7 @@ public class BattleRulesTests
     }
 
     [Fact]
-    public void A_team_hallow_a_rune_line_and_a_behaviour_take_effect_when_the_battle_starts()
+    public void The_team_and_enemy_hallows_a_rune_line_and_a_behaviour_take_effect_when_the_battle_starts()
     {
         try
         {
@@ -152,12 +152,16 @@ public class BattleRulesTests
                 game.InitAllHallows(); // as the character creator and the map screen (MCS) do
                 game.TryCreateNewMapHallowSave();
                 game.hallowMapSaves["Test Plains"].saves.Add(new HallowDepthNodeInfo { eventType = CardEventType.Moon }, new HallowDepthConfig("9204"));
+                game.hallowMapSaves["Test Plains"].saves.Add(new HallowDepthNodeInfo { node = 1, eventType = CardEventType.Sun }, new HallowDepthConfig("9201"));
             });
             var unit = battle.players[0];
             var (atk, rdm) = (unit.ATK, unit.RDM);
             BattleTests.StartBattle(battle);
             Assert.Equal(atk + 10, unit.ATK);
             Assert.True(unit.ContainBuff("Moon Relic"));
+            // the sun hallow weakens each enemy
+            Assert.Equal(20 - 5, battle.enemys[0].ATK);
+            Assert.True(battle.enemys[0].ContainBuff("Sun Relic"));
             Assert.Equal(unit.MAXHP, unit.ShieldHp.Value);
             Assert.Equal(rdm + 5, unit.RDM);
             Assert.Empty(BattleTests.Exceptions);

@@ -285,13 +285,13 @@ public class BattleTypesTests
     }
 
     // The battle HUD's buttons: the controlled hero's skill slots and the god weapon's button
-    // (GodSkillItem; the god key sends the same ActiveGodSkill).
+    // (GodSkillItem, for the prologue's god weapon 1437; the god key sends the same ActiveGodSkill).
     [Fact]
     public void The_HUD_skill_buttons_cast_once_started_and_the_god_button_casts_through_its_Lua_command_unless_AP_is_short()
     {
         try
         {
-            var battle = BattleTests.EnterBattle(prepare: hero => FacadeMgr.gameData.AddEquipByConfig("5140", 1, true, false));
+            var battle = BattleTests.EnterBattle();
             var hero = battle.players[0];
             var enemy = battle.enemys[0];
             hero.SetTarget(enemy.gameObject);
@@ -302,7 +302,7 @@ public class BattleTypesTests
             skill1.onClick.Invoke();
             Assert.Equal(70, hero.AP.Value);
 
-            var god = ChooseGodWeapon().skill.GetComponent<UnityEngine.UI.Button>();
+            var god = UnityEngine.Object.FindObjectOfType<GodSkillItem>().skill.GetComponent<UnityEngine.UI.Button>();
             god.onClick.Invoke();
             Assert.Equal(20, hero.AP.Value);
             Assert.Equal(300 - 70, enemy.Hp.Value);
@@ -325,8 +325,7 @@ public class BattleTypesTests
     {
         try
         {
-            var battle = EnterWithTwoHeroes(() => FacadeMgr.gameData.AddEquipByConfig("5140", 1, true, false));
-            ChooseGodWeapon();
+            var battle = EnterWithTwoHeroes();
             var (leader, other) = (battle.players[0], battle.players[1]);
             var enemy = battle.enemys[0];
             leader.SetTarget(enemy.gameObject);
@@ -456,14 +455,6 @@ public class BattleTypesTests
         Assert.True(EngineLoop.RunUntil(() => battle.players.Count == 2, 100));
         BattleTests.StartBattle(battle);
         return battle;
-    }
-
-    // The god weapon in the bag chosen on the pause wheel (PropUseGodItem's click); the HUD's god button follows.
-    static GodSkillItem ChooseGodWeapon()
-    {
-        FacadeMgr.gameData.godBattleData.equipGodWeapon = FacadeMgr.gameData.GetGodWeapons().Single();
-        FacadeMgr.BoardMessage(Commands.GodWeaponChanged, null);
-        return UnityEngine.Object.FindObjectOfType<GodSkillItem>();
     }
 
     static TargetObjCtrl Block(string name)

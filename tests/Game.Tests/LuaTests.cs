@@ -33,11 +33,6 @@ public class LuaTests
         {
             var errors = Boot();
             var gd = FacadeMgr.gameData;
-            FacadeMgr.luaMgr.DoLuaString(@"
-                function UseCoinPouch() CS.FacadeMgr.gameData:ChangeCurrency(CS.GameTypes.CurrencyType.Money, 25, false) end
-                function GainMoney(v, target, prop)
-                    if prop.Id == '5402' then CS.FacadeMgr.gameData:ChangeCurrency(CS.GameTypes.CurrencyType.Money, v, false) end
-                end");
             var pouch = new EquipData { id = gd.GetPropId(), propId = "5401", num = 2 };
             var purse = new EquipData { id = gd.GetPropId(), propId = "5402", num = 1 };
             gd.AddEquip(pouch);

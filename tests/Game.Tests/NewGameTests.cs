@@ -70,7 +70,6 @@ public class NewGameTests
         try
         {
             var errors = Boot();
-            FacadeMgr.luaMgr.DoLuaString("function NewGameAward() CS.FacadeMgr.gameData.skillPoint.Value = 42 end");
             var creator = OpenCreator();
             var award = creator.grid.GetComponentsInChildren<EventListener>().Single();
             award.onClick(null);
@@ -78,7 +77,7 @@ public class NewGameTests
 
             Assert.Null(Object.FindObjectOfType<MUIAlert>());
             Assert.Contains(100, Assert.Single(FacadeMgr.gameData.mapCharacterInfos).Value.behaviours);
-            Assert.Equal(42, FacadeMgr.gameData.skillPoint.Value);
+            Assert.Equal(100, FacadeMgr.gameData.money.Value);
             Assert.Empty(errors);
         }
         finally

@@ -45,8 +45,6 @@ public class QuestMoreTests
         try
         {
             QuestTests.StartGame();
-            // The game's Lua that defines the command the prop names is not shipped, so one is defined here.
-            FacadeMgr.luaMgr.DoLuaString("function OpenBook(id, target, prop) CS.FacadeMgr.uiMgr:OpenUI(CS.SystemType.BookSystem, id) end");
             var book = new EquipData { id = FacadeMgr.gameData.GetPropId(), propId = "9203", num = 1 };
             FacadeMgr.gameData.AddEquip(book);
             BagItemInterator.TriggerButtonLogical(book);

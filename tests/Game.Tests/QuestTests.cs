@@ -129,20 +129,26 @@ public class QuestTests
     }
 
     [Fact]
-    public void The_system_wheel_lists_only_entries_whose_condition_holds_and_runs_the_picked_ones_lua()
+    public void The_system_wheel_lists_only_entries_whose_condition_holds_and_opens_the_picked_system()
     {
         try
         {
             StartGame();
-            // The game's Lua defines the commands the SYSTEMS rows name; that Lua is not shipped, so one is defined here.
-            FacadeMgr.luaMgr.DoLuaString("function OpenQuestLog() picked = 'Quest Log' end function OpenForge() picked = 'Forge' end");
+            FacadeMgr.gameData.AddOrChangeQuestStatus("Test Rumour", 0); // a new game starts with its first quest
             var wheel = (SystemWheelPicker)FacadeMgr.uiMgr.OpenUI(SystemType.SystemWheelPicker);
             Assert.Equal(new[] { "Quest Log" }, wheel.buttonText.Select(c => c.name));
 
             EngineLoop.Run(50);
             wheel.create[0].GetComponentInChildren<Button>().onClick.Invoke();
-            Assert.Equal("Quest Log", LuaSumlator.MyLuaEnv.Global.Get<string>("picked"));
+            Assert.True(FacadeMgr.uiMgr.GetUI(SystemType.TaskSystem).gameObject.activeSelf);
             Until(() => !wheel.gameObject.activeSelf, 200);
+
+            FacadeMgr.gameData.GoodDegree = 5;
+            wheel = (SystemWheelPicker)FacadeMgr.uiMgr.OpenUI(SystemType.SystemWheelPicker);
+            Assert.Equal(new[] { "Quest Log", "Forge" }, wheel.buttonText.Select(c => c.name));
+            EngineLoop.Run(50);
+            wheel.create[1].GetComponentInChildren<Button>().onClick.Invoke();
+            Assert.True(FacadeMgr.uiMgr.GetUI(SystemType.ForgeSystem).gameObject.activeSelf);
             Assert.Empty(errors);
         }
         finally { GameHost.Reset(); }

@@ -64,12 +64,9 @@ public class ShopMoreTests
     {
         try
         {
-            EquipData spear = null, bow = null;
-            var battle = BattleTests.EnterBattle(prepare: hero =>
-            {
-                spear = FacadeMgr.gameData.AddEquipByConfig("5140", 1, true, false).Single();
-                bow = FacadeMgr.gameData.AddEquipByConfig("5141", 1, true, false).Single();
-            });
+            EquipData spear = null;
+            var battle = BattleTests.EnterBattle(prepare: hero => spear = FacadeMgr.gameData.AddEquipByConfig("5140", 1, true, false).Single());
+            var relic = FacadeMgr.gameData.godBattleData.equipGodWeapon; // the prologue's god weapon
             FacadeMgr.gameData.godBattleData.equipGodWeapon = spear;
             BattleTests.StartBattle(battle);
 
@@ -78,9 +75,9 @@ public class ShopMoreTests
             var items = UnityEngine.Object.FindObjectOfType<PropUseMenu>().GetComponentsInChildren<PropUseGodItem>();
             Assert.Equal(2, items.Length);
             Assert.True(items.Single(i => i.data.Value == spear).selected.activeSelf);
-            ShopTests.Click(items.Single(i => i.data.Value == bow));
+            ShopTests.Click(items.Single(i => i.data.Value == relic));
 
-            Assert.Same(bow, FacadeMgr.gameData.GetGodWeapon());
+            Assert.Same(relic, FacadeMgr.gameData.GetGodWeapon());
             Assert.True(BattleTests.Exceptions.Count == 0, string.Join("\n", BattleTests.Exceptions));
         }
         finally

@@ -187,8 +187,7 @@ public class TeamTests
 
     internal static CharacterData Hero => FacadeMgr.gameData.mapCharacterInfos.Values.Single(c => c.Name == "Tester");
 
-    // A game in progress made as the character creator makes one (CharacterCreatorSystem.CreateCharacterData),
-    // with the food's Lua command (the prop's skillname) defined.
+    // A game in progress made as the character creator makes one (CharacterCreatorSystem.CreateCharacterData).
     internal static void NewGame()
     {
         GameHost.BootToLogin();
@@ -210,7 +209,6 @@ public class TeamTests
         hero.battleInfo.growthAdd = hero.battleInfo.att - GameDataMgr.GetJobTemplate(hero.battleInfo.job);
         hero.battleInfo.att = GameDataMgr.GetJobTemplate(hero.battleInfo.job);
         new AttributeMgr(hero).GetAttributes();
-        FacadeMgr.luaMgr.DoLuaString("function RecoverHp(value, target, prop) target:ChangeHp(value) end");
     }
 
     internal static List<string> Errors()
