@@ -169,6 +169,35 @@ public class BattleRulesTests
         finally { GameHost.Reset(); }
     }
 
+    // The damage and heal formulas of the game's Lua, each through the skill of "Formula Skills" that uses it:
+    // 1 x the caster's ATK (or MAG) + 10.
+    [Fact]
+    public void Each_formula_skill_hits_or_heals_by_its_formula()
+    {
+        try
+        {
+            var battle = BattleTests.EnterBattle();
+            BattleTests.StartBattle(battle);
+            var hero = battle.players[0];
+            var enemy = battle.enemys[0];
+            double atk = hero.ATK + 10, mag = hero.MAG + 10;
+            var hits = new[] { atk, atk, mag, mag, atk, mag };
+            for (int i = 0; i < hits.Length; i++)
+            {
+                enemy.Hp.Value = enemy.MAXHP;
+                enemy.BeHit(hero.gameObject, "Formula Skills", i);
+                Assert.Equal(enemy.MAXHP - hits[i], enemy.Hp.Value);
+            }
+            hero.Hp.Value = 100;
+            hero.BeHit(hero.gameObject, "Formula Skills", 6);
+            Assert.Equal(100 + mag, hero.Hp.Value);
+            hero.BeHit(hero.gameObject, "Formula Skills", 7);
+            Assert.Equal(mag, hero.ShieldHp.Value);
+            Assert.Empty(BattleTests.Exceptions);
+        }
+        finally { GameHost.Reset(); }
+    }
+
     [Fact]
     public void A_groups_allied_NPC_fights_on_the_team_side_with_ally_stats_but_does_not_keep_a_lost_battle_going()
     {
@@ -182,6 +211,12 @@ public class BattleRulesTests
             Assert.Equal(new[] { "Slash" }, ally.skills.ConvertAll(s => s.config.Name));
             BattleTests.StartBattle(battle);
             Assert.True(ally.fsm.enabled);
+            // its AI (AI/NPCAI) takes the nearest enemy, goes to it and casts: 1 x ATK 60 + 0.1 x HIT 400 + 10
+            var enemy = battle.enemys[0];
+            Assert.True(EngineLoop.RunUntil(() => ally.PlayerSkilling, 1000));
+            Assert.Equal(enemy.gameObject, ally.target);
+            BattleTests.SkillStateHits(ally, "Slash", enemy);
+            Assert.Equal(300 - 110, enemy.Hp.Value);
 
             var hero = battle.players[0];
             hero.ChangeHp(hero.MAXHP + 1, battle.enemys[0], hero);
