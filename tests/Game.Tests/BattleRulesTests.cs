@@ -139,7 +139,7 @@ public class BattleRulesTests
     }
 
     [Fact]
-    public void A_team_hallow_a_rune_line_and_a_behaviour_take_effect_when_the_battle_starts()
+    public void The_team_and_enemy_hallows_a_rune_line_and_a_behaviour_take_effect_when_the_battle_starts()
     {
         try
         {
@@ -152,14 +152,47 @@ public class BattleRulesTests
                 game.InitAllHallows(); // as the character creator and the map screen (MCS) do
                 game.TryCreateNewMapHallowSave();
                 game.hallowMapSaves["Test Plains"].saves.Add(new HallowDepthNodeInfo { eventType = CardEventType.Moon }, new HallowDepthConfig("9204"));
+                game.hallowMapSaves["Test Plains"].saves.Add(new HallowDepthNodeInfo { node = 1, eventType = CardEventType.Sun }, new HallowDepthConfig("9201"));
             });
             var unit = battle.players[0];
             var (atk, rdm) = (unit.ATK, unit.RDM);
             BattleTests.StartBattle(battle);
             Assert.Equal(atk + 10, unit.ATK);
             Assert.True(unit.ContainBuff("Moon Relic"));
+            // the sun hallow weakens each enemy
+            Assert.Equal(20 - 5, battle.enemys[0].ATK);
+            Assert.True(battle.enemys[0].ContainBuff("Sun Relic"));
             Assert.Equal(unit.MAXHP, unit.ShieldHp.Value);
             Assert.Equal(rdm + 5, unit.RDM);
+            Assert.Empty(BattleTests.Exceptions);
+        }
+        finally { GameHost.Reset(); }
+    }
+
+    // The damage and heal formulas of the game's Lua, each through the skill of "Formula Skills" that uses it:
+    // 1 x the caster's ATK (or MAG) + 10.
+    [Fact]
+    public void Each_formula_skill_hits_or_heals_by_its_formula()
+    {
+        try
+        {
+            var battle = BattleTests.EnterBattle();
+            BattleTests.StartBattle(battle);
+            var hero = battle.players[0];
+            var enemy = battle.enemys[0];
+            double atk = hero.ATK + 10, mag = hero.MAG + 10;
+            var hits = new[] { atk, atk, mag, mag, atk, mag };
+            for (int i = 0; i < hits.Length; i++)
+            {
+                enemy.Hp.Value = enemy.MAXHP;
+                enemy.BeHit(hero.gameObject, "Formula Skills", i);
+                Assert.Equal(enemy.MAXHP - hits[i], enemy.Hp.Value);
+            }
+            hero.Hp.Value = 100;
+            hero.BeHit(hero.gameObject, "Formula Skills", 6);
+            Assert.Equal(100 + mag, hero.Hp.Value);
+            hero.BeHit(hero.gameObject, "Formula Skills", 7);
+            Assert.Equal(mag, hero.ShieldHp.Value);
             Assert.Empty(BattleTests.Exceptions);
         }
         finally { GameHost.Reset(); }
@@ -178,6 +211,12 @@ public class BattleRulesTests
             Assert.Equal(new[] { "Slash" }, ally.skills.ConvertAll(s => s.config.Name));
             BattleTests.StartBattle(battle);
             Assert.True(ally.fsm.enabled);
+            // its AI (AI/NPCAI) takes the nearest enemy, goes to it and casts: 1 x ATK 60 + 0.1 x HIT 400 + 10
+            var enemy = battle.enemys[0];
+            Assert.True(EngineLoop.RunUntil(() => ally.PlayerSkilling, 1000));
+            Assert.Equal(enemy.gameObject, ally.target);
+            BattleTests.SkillStateHits(ally, "Slash", enemy);
+            Assert.Equal(300 - 110, enemy.Hp.Value);
 
             var hero = battle.players[0];
             hero.ChangeHp(hero.MAXHP + 1, battle.enemys[0], hero);
