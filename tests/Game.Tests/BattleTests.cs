@@ -30,7 +30,9 @@ public class BattleTests
         FacadeMgr.Instance.LoadGameData();
         var hero = new CharacterCreateModuleMgr(0, GameTypes.JobType.战士).Characters.characterData;
         hero.cnName = "Hero";
-        hero.characterModelPath = "Players/Male/M1"; // the creator's first male face
+        // a face the creator may pick (it picks one by the random name's hash)
+        int face = new System.Random().Next(28);
+        hero.characterModelPath = face < 19 ? "Players/Female/F" + (face + 1) : "Players/Male/M" + (face - 18);
         hero.useBehaivourTree = true;
         hero.CurrentAp = new ReactiveProperty<double>();
         hero.CurrentHp = new ReactiveProperty<double>();

@@ -2,7 +2,8 @@
 // AudioClip, AnimationCurve). Resources.Load reads Assets/Resources/<path>: a TextAsset from a text file, a GameObject
 // from a view file <path>.prefab (JSON, the plain form of a prefab; format in the shared contract), a ScriptableObject
 // with its members set from a data file <path>.asset (JSON member -> value, converted as a view's "fields"), any other
-// art as a blank placeholder named after the path. Assets keep what is set. Holds only what src calls.
+// art as a blank placeholder named after the path. An event member written as {"persistent": [{"target": ref,
+// "method": name, "argument": constant?}]} gets those persistent listeners, as the inspector sets them. Assets keep what is set. Holds only what src calls.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -134,6 +135,20 @@ namespace UnityEngine
             const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
             for (Type t = target.GetType(); t != null; t = t.BaseType)
             {
+                if (value is JObject ev && ev["persistent"] is JArray calls)
+                {
+                    var f0 = t.GetField(name, flags);
+                    var p0 = f0 == null ? t.GetProperty(name, flags) : null;
+                    if (f0 == null && p0 == null) continue;
+                    var e = (Events.UnityEventBase)(f0 != null ? f0.GetValue(target) : p0.GetValue(target));
+                    foreach (JObject call in calls)
+                    {
+                        var argument = call["argument"] == null ? null : ((JValue)call["argument"]).Value;
+                        if (argument is long) argument = (int)(long)argument;
+                        e.AddPersistentListener((Object)Convert(call["target"], typeof(Object), root), (string)call["method"], argument);
+                    }
+                    return;
+                }
                 var f = t.GetField(name, flags);
                 if (f != null) { f.SetValue(target, Convert(value, f.FieldType, root)); return; }
                 var p = t.GetProperty(name, flags);

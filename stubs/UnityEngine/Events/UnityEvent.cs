@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.Events: UnityAction delegates and UnityEvent with runtime listeners.
 // Holds only what src calls. Persistent (inspector-set) listeners are added by the host as a scene or view
-// would hold them (AddPersistentListener: target and method name); Invoke calls them first, then the runtime ones.
+// would hold them (AddPersistentListener: target, method name and, as the inspector may set, one constant
+// argument); Invoke calls them first, then the runtime ones.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -18,23 +19,31 @@ namespace UnityEngine.Events
         internal void Add(Delegate d) { if (d != null) m_Calls.Add(d); }
         internal void Remove(Delegate d) { int i = m_Calls.LastIndexOf(d); if (i >= 0) m_Calls.RemoveAt(i); }
         public void RemoveAllListeners() => m_Calls.Clear();
-        readonly List<KeyValuePair<Object, string>> m_Persistent = new List<KeyValuePair<Object, string>>();
+        readonly List<(Object target, string method, object argument)> m_Persistent = new List<(Object, string, object)>();
 
-        public void AddPersistentListener(Object target, string methodName) =>
-            m_Persistent.Add(new KeyValuePair<Object, string>(target, methodName));
+        public void AddPersistentListener(Object target, string methodName) => m_Persistent.Add((target, methodName, null));
+        public void AddPersistentListener(Object target, string methodName, object argument) =>
+            m_Persistent.Add((target, methodName, argument));
         public int GetPersistentEventCount() => m_Persistent.Count;
-        public string GetPersistentMethodName(int index) => m_Persistent[index].Value;
+        public string GetPersistentMethodName(int index) => m_Persistent[index].method;
 
-        // A persistent call takes the event's arguments when its method has them, else none.
+        // A persistent call with a constant argument takes it; else the event's arguments when its method has
+        // them, else none.
         internal void InvokePersistent(object[] args, Type[] types)
         {
             const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
             foreach (var p in m_Persistent.ToArray())
             {
-                if (p.Key == null) continue;
-                var m = p.Key.GetType().GetMethod(p.Value, flags, null, types, null);
-                if (m != null) m.Invoke(p.Key, args);
-                else p.Key.GetType().GetMethod(p.Value, flags, null, Type.EmptyTypes, null)?.Invoke(p.Key, null);
+                if (p.target == null) continue;
+                Type t = p.target.GetType();
+                if (p.argument != null)
+                {
+                    t.GetMethod(p.method, flags, null, new[] { p.argument.GetType() }, null)?.Invoke(p.target, new[] { p.argument });
+                    continue;
+                }
+                var m = t.GetMethod(p.method, flags, null, types, null);
+                if (m != null) m.Invoke(p.target, args);
+                else t.GetMethod(p.method, flags, null, Type.EmptyTypes, null)?.Invoke(p.target, null);
             }
         }
     }
