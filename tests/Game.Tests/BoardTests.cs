@@ -226,4 +226,82 @@ public class BoardTests
             GameHost.Reset();
         }
     }
+
+    // A new game with its hero come to the Forest from the start city's board (which made the city's hallow save),
+    // standing at the start of the given depth as its map save holds it.
+    static MCS ForestDepth(int depth)
+    {
+        World.NewGame(World.Forest, World.City, World.Forest);
+        CardEventMoreTests.Hero();
+        FacadeMgr.gameData.hallowMapSaves.Add(World.City, new HallowMapSave(World.City));
+        FacadeMgr.gameData.GetMapSave(World.Forest);
+        FacadeMgr.gameData.AddMapSave(new MapSaveData { MapName = World.Forest, currentDepth = depth });
+        var board = World.EnterBoard();
+        Assert.Equal(depth, FacadeMgr.gameData.CurrentDepth);
+        return board;
+    }
+
+    // Steps onto each card after the start, in order, and returns the events the steps ran.
+    static string[] Walk(MCS board, int count)
+    {
+        return board.cardsCache.Skip(1).Take(count).Select(card =>
+        {
+            FacadeMgr.gameData.stima.Value = 30;
+            World.Click(card);
+            return FacadeMgr.gameData.currentPassEvent.EventName;
+        }).ToArray();
+    }
+
+    [Fact]
+    public void The_test_events_lie_on_the_forests_deeper_depths_and_each_runs_when_its_card_is_stepped_on()
+    {
+        try
+        {
+            Assert.Equal(new[] { "Test Gift", "Test Way", "Test Chest", "Test Courier", "Test Hoard" }, Walk(ForestDepth(3), 5));
+            GameHost.Reset();
+            Assert.Equal(new[] { "Test Camp", "Test Shrine", "Test Cache", "Test Fork", "Test Bridge" }, Walk(ForestDepth(4), 5));
+            Assert.Empty(World.Exceptions);
+        }
+        finally
+        {
+            GameHost.Reset();
+        }
+    }
+
+    // The last depth: the toll is paid once, its battle won returns to the board at the toll's result, the portal
+    // leaves for the world map, and the last card ends the Forest.
+    [Fact]
+    public void On_the_forests_last_depth_the_tolls_battle_returns_to_the_board_once_charged_and_the_last_card_ends_the_map()
+    {
+        try
+        {
+            var board = ForestDepth(5);
+            var data = FacadeMgr.gameData;
+            Assert.Equal(new[] { "Test Spring", "Test Altar", "Test Ambush" }, Walk(board, 3));
+            data.money.Value = 500;
+            World.Click(board.cardsCache[4]);
+            Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "Battle1", 2000));
+            Assert.Equal(400, data.money.Value);
+
+            data.BattleResult = 0;
+            var back = World.EnterBoard();
+            Assert.Equal("Won", FacadeMgr.eventMgr.ActiveStateName);
+            Assert.Equal(400, data.money.Value);
+            Assert.Equal("InGame", SceneManager.GetActiveScene().name);
+
+            World.Click(back.cardsCache[5]);
+            Assert.Equal("Test Portal", data.currentPassEvent.EventName);
+            Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "Main", 2000));
+            back = World.EnterBoard();
+            World.Click(back.cardsCache[4]);
+            World.Click(back.cardsCache[6]);
+            Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "Main", 2000));
+            Assert.Contains(World.Forest, data.overedMapsCaches);
+            Assert.Empty(World.Exceptions);
+        }
+        finally
+        {
+            GameHost.Reset();
+        }
+    }
 }
