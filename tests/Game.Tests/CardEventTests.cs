@@ -93,17 +93,17 @@ public class CardEventTests
             Assert.Equal("Pay", FacadeMgr.eventMgr.ActiveStateName);
             Assert.Equal(400, gd.money.Value);
             Assert.Equal(2, gd.stima.Value);
+            Until(() => SceneManager.GetActiveScene().name == "Battle1", 500);
             Assert.Equal(7, gd.LevelGroupId);
             Assert.True(gd.isFlipingEventCard);
-            Assert.Equal("Pay", gd.lastActiveState);
-            Until(() => SceneManager.GetActiveScene().name == "Battle1", 500);
+            Assert.Equal("Fight", gd.lastActiveState);
             Assert.Empty(errors);
         }
         finally { GameHost.Reset(); }
     }
 
     [Fact]
-    public void The_enemy_preview_rolls_the_groups_monsters_and_a_key_after_the_deal_goes_on()
+    public void The_enemy_preview_rolls_the_groups_monsters_and_a_key_after_the_deal_closes_it_for_the_battle()
     {
         try
         {
@@ -115,6 +115,8 @@ public class CardEventTests
 
             Input.QueueKeyDown(KeyCode.Space);
             Until(() => FacadeMgr.eventMgr.ActiveStateName == "Fight", 10);
+            Until(() => SceneManager.GetActiveScene().name == "Battle1", 500);
+            Assert.False(preview != null && preview.gameObject.activeSelf);
             Assert.Empty(errors);
         }
         finally { GameHost.Reset(); }
