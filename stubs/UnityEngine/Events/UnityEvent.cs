@@ -19,11 +19,20 @@ namespace UnityEngine.Events
         internal void Add(Delegate d) { if (d != null) m_Calls.Add(d); }
         internal void Remove(Delegate d) { int i = m_Calls.LastIndexOf(d); if (i >= 0) m_Calls.RemoveAt(i); }
         public void RemoveAllListeners() => m_Calls.Clear();
-        readonly List<(Object target, string method, object argument)> m_Persistent = new List<(Object, string, object)>();
+        // A class, not a tuple, so that Instantiate maps its target into the copy (as Unity does).
+        [Serializable]
+        class PersistentCall
+        {
+            public Object target;
+            public string method;
+            public object argument;
+        }
 
-        public void AddPersistentListener(Object target, string methodName) => m_Persistent.Add((target, methodName, null));
+        readonly List<PersistentCall> m_Persistent = new List<PersistentCall>();
+
+        public void AddPersistentListener(Object target, string methodName) => AddPersistentListener(target, methodName, null);
         public void AddPersistentListener(Object target, string methodName, object argument) =>
-            m_Persistent.Add((target, methodName, argument));
+            m_Persistent.Add(new PersistentCall { target = target, method = methodName, argument = argument });
         public int GetPersistentEventCount() => m_Persistent.Count;
         public string GetPersistentMethodName(int index) => m_Persistent[index].method;
 
