@@ -232,6 +232,46 @@ public class BattleTests
         finally { GameHost.Reset(); }
     }
 
+    // The battle menu's buttons (OtherButtonMgr's LeftGame and ResetGame, as the view wires them), clicked and confirmed.
+    static void ClickBattleMenu(string button)
+    {
+        GameObject.Find("OtherCtrlButtonMgr(Clone)").transform.Find(button).GetComponent<UnityEngine.UI.Button>()
+            .OnPointerClick(new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current));
+        UnityEngine.Object.FindObjectOfType<MUIAlert>().oneButton.onClick.Invoke();
+    }
+
+    [Fact]
+    public void The_battle_menus_leave_button_gives_up_the_battle_with_result_1()
+    {
+        try
+        {
+            StartBattle(EnterBattle());
+            ClickBattleMenu("Leave");
+            Assert.Equal(1, FacadeMgr.gameData.BattleResult);
+            Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "InGame", 1000));
+            Assert.Empty(Exceptions);
+        }
+        finally { GameHost.Reset(); }
+    }
+
+    [Fact]
+    public void The_battle_menus_restart_button_loads_the_battle_again()
+    {
+        try
+        {
+            var battle = EnterBattle();
+            StartBattle(battle);
+            int loads = 0;
+            SceneManager.sceneLoaded += (scene, mode) => loads++;
+            ClickBattleMenu("Restart");
+            Assert.True(EngineLoop.RunUntil(() => loads == 1, 1000));
+            Assert.Equal("Battle1", SceneManager.GetActiveScene().name);
+            Assert.True(battle == null);
+            Assert.Empty(Exceptions);
+        }
+        finally { GameHost.Reset(); }
+    }
+
     [Fact]
     public void A_timed_battle_is_lost_when_its_countdown_runs_out()
     {
