@@ -131,6 +131,7 @@ public class BattleTests
             var hero = battle.players[0];
             var enemy = battle.enemys[0];
             CastAndHit(hero, 1, enemy);
+            Assert.Equal("Attack", hero.fsm.ActiveStateName); // the controlled hero's template
             // ATKWithAtt: factor 1 x ATK 50 + fieldFactor 0.1 x HIT 100 + fixedCost 10, skill level 0
             Assert.Equal(300 - 70, enemy.Hp.Value);
             Assert.Equal(70, hero.totalDamage);
@@ -222,6 +223,7 @@ public class BattleTests
             var hero = battle.players[0];
             hero.ChangeHp(hero.MAXHP + 1, battle.enemys[0], hero);
             Assert.True(hero.isDead);
+            Assert.Equal("Dead", hero.fsm.ActiveStateName);
 
             GameObject.Find("LeftEvent(Clone)").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
             UnityEngine.Object.FindObjectOfType<MUIAlert>().oneButton.onClick.Invoke();
