@@ -122,6 +122,7 @@ public class BattleTypesTests
             FacadeMgr.uiMgr.OpenUI(SystemType.PropUseMenu); // KeyOpenSystem.Active, on the wheel key
             EngineLoop.Run(5);
             Assert.Equal(0, Time.timeScale);
+            Assert.NotNull(hero.transform.Find("PauseEffect(Clone)"));
             var item = Assert.Single(UnityEngine.Object.FindObjectsOfType<PropUseItem>());
             item.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
             Assert.Equal(hero.MAXHP, hero.Hp.Value);

@@ -24,6 +24,7 @@ public class CombineTests
             Assert.Equal(1, ForgeTests.Amount("5120"));
 
             ring.upgrateBtn.isOn = true;
+            Assert.False(ring.extractBtn.isOn); // the tabs share one group
             ring.Interators.First(x => x.data.Value == books[1]).extract.onClick.Invoke();
             for (int i = 0; i < 4; i++) ForgeTests.Click(ring, "Charge");
             Assert.Equal(6, Souls);

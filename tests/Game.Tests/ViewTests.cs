@@ -1,0 +1,38 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using static GameTypes;
+
+// Views that a job opens and looks into: the hero sheet's weapons, buttons and guide pointers.
+public class ViewTests
+{
+    // A knight's sheet shows the created hero's shield and sword; the all-props button opens the bag; the guide's
+    // ShowPointer points at the sheet's weapon slot.
+    [Fact]
+    public void The_hero_sheet_shows_the_jobs_weapons_opens_the_bag_and_takes_the_guides_pointer()
+    {
+        try
+        {
+            TeamTests.NewGame();
+            var errors = TeamTests.Errors();
+            TeamTests.Hero.battleInfo.job = JobType.骑士;
+            TeamTests.Hero.useCreated = true;
+            var team = (TeamSystem)FacadeMgr.uiMgr.OpenUI(SystemType.Team);
+            EngineLoop.Run(2);
+            Assert.NotNull(GameObject.Find("SM_Prop_Shield_Decor_03(Clone)"));
+            Assert.NotNull(GameObject.Find("SM_Wep_Shortsword_01(Clone)"));
+
+            team.allProps.onClick.Invoke();
+            Assert.True(FacadeMgr.uiMgr.GetUI(SystemType.BagInteratorSystem).gameObject.activeSelf);
+
+            ShopTests.RunAction(new ShowPointer { PointerTipType = PointerTipType.EquipWeapon });
+            EngineLoop.Run(3);
+            Assert.NotNull(team.transform.Find("Weapons/1201/Pointer(Clone)"));
+            Assert.Empty(errors);
+        }
+        finally
+        {
+            GameHost.Reset();
+        }
+    }
+}
