@@ -167,6 +167,31 @@ public class ShopTests
         }
     }
 
+    // The quality toggles mark every shown item of the picked qualities for removal, and only those.
+    [Fact]
+    public void Remove_by_quality_marks_the_items_of_the_ticked_quality()
+    {
+        try
+        {
+            NewGame(money: 0);
+            FacadeMgr.gameData.AddEquipByConfig("5304", 1, true, false);
+            FacadeMgr.gameData.AddEquipByConfig("5301", 1, true, false);
+            var errors = Errors();
+            RunAction(new OpenWithDrawUI { withdrawtype = WithDrawShowType.EquipDecomSystem });
+            var decompose = FacadeMgr.uiMgr.GetUI<WithDrawSystem>(SystemType.WithDrawSystem);
+
+            Click(decompose.selected[(int)GameTypes.QualityType.普通]);
+            decompose.removeGroup.onClick.Invoke();
+            Assert.True(Row(decompose, "5301").delete.Value);
+            Assert.False(Row(decompose, "5304").delete.Value);
+            Assert.Empty(errors);
+        }
+        finally
+        {
+            GameHost.Reset();
+        }
+    }
+
     [Fact]
     public void In_the_skill_tree_unlocking_spends_job_coins_buying_spends_skill_points_and_a_row_waits_for_the_row_before_and_its_level()
     {
