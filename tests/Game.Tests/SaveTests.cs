@@ -119,7 +119,7 @@ public class SaveTests
     }
 
     [Fact]
-    public void The_title_quick_load_list_loads_the_save_picked_there()
+    public void The_title_quick_load_list_loads_the_save_picked_there_and_the_options_open_the_full_list()
     {
         try
         {
@@ -135,6 +135,8 @@ public class SaveTests
             // The Login scene's quick-load list (a scene object with no screen type of its own), opened.
             var quick = Object.Instantiate(view, FacadeMgr.uiMgr.Canvas).GetComponent<QuickSaveMgrSystem>();
             quick.Open();
+            // beside it, the options' load entry opens the full list
+            Assert.IsType<SaveMgrSystem>(OpenSaveList());
             Click(ListedItems(quick).Single(i => i.saveName.text.Contains("Tester_")).gameObject);
             Find<Button>(quick.transform, "loginSave").onClick.Invoke();
             Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "Main", 1000));

@@ -35,4 +35,28 @@ public class ViewTests
             GameHost.Reset();
         }
     }
+
+    // The options' speak menu lists each voice command; the words typed for one are kept when it is saved and closed.
+    [Fact]
+    public void The_speak_menu_lists_the_commands_and_saving_keeps_the_typed_words()
+    {
+        try
+        {
+            GameHost.BootToLogin();
+            GameOptions.Instance.OpenSpeakMenu();
+            var menu = VoiceInCanvas.Instance;
+            var items = menu.GetComponentsInChildren<VoiceItem>().Where(i => i.gameObject.activeSelf).ToArray();
+            Assert.Equal(ConfigInfo.Speaks.Count, items.Length);
+            items[0].instruction.text = "strike+smite";
+            ShopTests.Click(menu.transform.Find("Save").GetComponent<UnityEngine.UI.Button>());
+            Assert.False(menu.gameObject.activeSelf);
+
+            var saved = ES3.Load<System.Collections.Generic.Dictionary<int, VoiceInCanvas.CustomerIns>>(AppConst.speakSaveDic, AppConst.speakPath + "/speak.es3");
+            Assert.Equal(new[] { "strike", "smite" }, saved[items[0].currentSpeechInfo.id].ins);
+        }
+        finally
+        {
+            GameHost.Reset();
+        }
+    }
 }
