@@ -30,7 +30,9 @@ public class BattleTests
         FacadeMgr.Instance.LoadGameData();
         var hero = new CharacterCreateModuleMgr(0, GameTypes.JobType.战士).Characters.characterData;
         hero.cnName = "Hero";
-        hero.characterModelPath = "Players/Male/M1"; // the creator's first male face
+        // a face the creator may pick (it picks one by the random name's hash)
+        int face = new System.Random().Next(28);
+        hero.characterModelPath = face < 19 ? "Players/Female/F" + (face + 1) : "Players/Male/M" + (face - 18);
         hero.useBehaivourTree = true;
         hero.CurrentAp = new ReactiveProperty<double>();
         hero.CurrentHp = new ReactiveProperty<double>();
@@ -129,6 +131,7 @@ public class BattleTests
             var hero = battle.players[0];
             var enemy = battle.enemys[0];
             CastAndHit(hero, 1, enemy);
+            Assert.Equal("Attack", hero.fsm.ActiveStateName); // the controlled hero's template
             // ATKWithAtt: factor 1 x ATK 50 + fieldFactor 0.1 x HIT 100 + fixedCost 10, skill level 0
             Assert.Equal(300 - 70, enemy.Hp.Value);
             Assert.Equal(70, hero.totalDamage);
@@ -220,11 +223,52 @@ public class BattleTests
             var hero = battle.players[0];
             hero.ChangeHp(hero.MAXHP + 1, battle.enemys[0], hero);
             Assert.True(hero.isDead);
+            Assert.Equal("Dead", hero.fsm.ActiveStateName);
 
             GameObject.Find("LeftEvent(Clone)").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
             UnityEngine.Object.FindObjectOfType<MUIAlert>().oneButton.onClick.Invoke();
             Assert.Equal(1, FacadeMgr.gameData.BattleResult);
             Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "InGame", 1000));
+            Assert.Empty(Exceptions);
+        }
+        finally { GameHost.Reset(); }
+    }
+
+    // The battle menu's buttons (OtherButtonMgr's LeftGame and ResetGame, as the view wires them), clicked and confirmed.
+    static void ClickBattleMenu(string button)
+    {
+        GameObject.Find("OtherCtrlButtonMgr(Clone)").transform.Find(button).GetComponent<UnityEngine.UI.Button>()
+            .OnPointerClick(new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current));
+        UnityEngine.Object.FindObjectOfType<MUIAlert>().oneButton.onClick.Invoke();
+    }
+
+    [Fact]
+    public void The_battle_menus_leave_button_gives_up_the_battle_with_result_1()
+    {
+        try
+        {
+            StartBattle(EnterBattle());
+            ClickBattleMenu("Leave");
+            Assert.Equal(1, FacadeMgr.gameData.BattleResult);
+            Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "InGame", 1000));
+            Assert.Empty(Exceptions);
+        }
+        finally { GameHost.Reset(); }
+    }
+
+    [Fact]
+    public void The_battle_menus_restart_button_loads_the_battle_again()
+    {
+        try
+        {
+            var battle = EnterBattle();
+            StartBattle(battle);
+            int loads = 0;
+            SceneManager.sceneLoaded += (scene, mode) => loads++;
+            ClickBattleMenu("Restart");
+            Assert.True(EngineLoop.RunUntil(() => loads == 1, 1000));
+            Assert.Equal("Battle1", SceneManager.GetActiveScene().name);
+            Assert.True(battle == null);
             Assert.Empty(Exceptions);
         }
         finally { GameHost.Reset(); }
