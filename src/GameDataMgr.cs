@@ -1585,7 +1585,6 @@ public class GameDataMgr : ManagerBase
     {
         switch (currentType)
         {
-            case GameTypes.CurrencyType.Gold:
             case GameTypes.CurrencyType.Money:
                 if (money == null)
                 {

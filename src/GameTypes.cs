@@ -65,13 +65,14 @@ public class GameTypes
         稀有 = 卓越
     }
 
+    // Gold is the older name of Money (Event_ChangeCurrencyByPercent still compares with it).
     public enum CurrencyType
     {
         Money,
         SkillPoint,
         StarCoin,
         LuckyCoin,
-        Gold
+        Gold = Money
     }
 
     public enum HitTipType
@@ -156,8 +157,12 @@ public class GameTypes
     {
         get
         {
-            return attributeFields ??= typeof(Attribtues).GetFields(BindingFlags.Public | BindingFlags.Instance)
-                .Where(f => f.FieldType == typeof(double)).ToArray();
+            if (attributeFields == null)
+            {
+                attributeFields = typeof(Attribtues).GetFields(BindingFlags.Public | BindingFlags.Instance)
+                    .Where(f => f.FieldType == typeof(double)).ToArray();
+            }
+            return attributeFields;
         }
     }
 

@@ -10,11 +10,12 @@ public class HallowDepthNodeInfo
 
     public override bool Equals(object obj)
     {
-        return obj is HallowDepthNodeInfo other && node == other.node && depth == other.depth;
+        var other = obj as HallowDepthNodeInfo;
+        return other != null && node == other.node && depth == other.depth;
     }
 
     public override int GetHashCode()
     {
-        return System.HashCode.Combine(node, depth);
+        return node.GetHashCode() + depth.GetHashCode();
     }
 }

@@ -49,7 +49,8 @@ public static class InstrctionEffectUtility
         if (field != null)
         {
             var value = field.GetValue(unit);
-            return value is ReactiveProperty<double> reactive ? reactive.Value : value is double d ? d : 0;
+            var reactive = value as ReactiveProperty<double>;
+            return reactive != null ? reactive.Value : value is double ? (double)value : 0;
         }
         var property = unit.GetType().GetProperty(name, BindingFlags.Public | BindingFlags.Instance);
         return property != null && property.PropertyType == typeof(double) ? (double)property.GetValue(unit) : 0;
@@ -61,13 +62,14 @@ public static class InstrctionEffectUtility
         if (field != null)
         {
             var value = field.GetValue(unit);
-            if (value is ReactiveProperty<double> reactive)
+            var reactive = value as ReactiveProperty<double>;
+            if (reactive != null)
             {
                 reactive.Value += delta;
             }
-            else if (value is double d)
+            else if (value is double)
             {
-                field.SetValue(unit, d + delta);
+                field.SetValue(unit, (double)value + delta);
             }
             return;
         }

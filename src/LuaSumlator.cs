@@ -86,7 +86,8 @@ public class LuaSumlator : MonoManagerBase
         {
             return null;
         }
-        return luaEnv.Global.Get<object>(name) is LuaFunction func ? func.Cast<ScriptFunc>() : null;
+        var func = luaEnv.Global.Get<object>(name) as LuaFunction;
+        return func != null ? func.Cast<ScriptFunc>() : null;
     }
 
     public static CondtionFunc GetConditinoFunction(string name)

@@ -204,9 +204,9 @@ public class Utility : MonoManagerBase
 
     internal static void DestroyObjectOf(Object item)
     {
-        if (item is Component component)
+        if (item is Component)
         {
-            item = component != null ? component.gameObject : null;
+            item = item != null ? ((Component)item).gameObject : null;
         }
         if (item != null)
         {
