@@ -161,10 +161,13 @@ public class MedicalSystem : MUIBase {
     {
             foreach (var item in result.CheckPropResults)
             {
-                for (int i = 0; i < item.wantRemove.Count && i < item.needAmount; i++)
+                int left = item.needAmount * num;
+                for (int i = 0; i < item.wantRemove.Count && left > 0; i++)
                 {
                     long equipId = item.wantRemove[i];
-                    FacadeMgr.gameData.RemoveEquip(equipId, item.needAmount * num, true);
+                    int take = Mathf.Min(left, FacadeMgr.gameData.GetEquip(equipId).num);
+                    FacadeMgr.gameData.RemoveEquip(equipId, take, true);
+                    left -= take;
                 }
             }
             FacadeMgr.gameData.AddEquipByConfig(ForgeConfig.GetGonfig(result.forgeId).combinedProp, num, true);

@@ -57,6 +57,8 @@ public class RandomStoreSystem : MUIBase
             }
         }
         int showCount = Utility.CTInt(parms[2]);
+        realDrops.Clear();
+        randList.Clear();
         foreach (var d in dg.dropList)
         {
             realDrops.Add(d);

@@ -117,18 +117,19 @@ public class ForgeTests
         }
     }
 
-    // Unstacked materials are one bag entry each: the brew takes as many entries as the recipe needs.
+    // Unstacked materials are one bag entry each: brewing two takes two entries, no more.
     [Fact]
-    public void Brewing_with_two_unstacked_horns_in_the_bag_uses_the_one_the_recipe_needs()
+    public void Brewing_two_with_three_unstacked_horns_in_the_bag_uses_the_two_the_recipe_needs()
     {
         try
         {
-            var errors = NewGame(("5110", 2));
+            var errors = NewGame(("5110", 3));
             var medical = (MedicalSystem)FacadeMgr.uiMgr.OpenUI(SystemType.MedicalSystem);
             PickRecipe(medical.Interators, "5111");
+            medical.NumberPicker.InputField.text = "2";
             Click(medical, "Brew");
             Assert.Equal(1, Amount("5110"));
-            Assert.Equal(1, Amount("5111"));
+            Assert.Equal(2, Amount("5111"));
             Assert.Empty(errors);
         }
         finally

@@ -96,6 +96,8 @@ public class ShopTests
             Find<Button>(FacadeMgr.uiMgr.GetUI(SystemType.AmountSelection).transform, "confirm").onClick.Invoke();
             Assert.Equal(90, FacadeMgr.gameData.money.Value);
             Assert.Equal(1, FacadeMgr.gameData.GetPropAmount("5302"));
+            RunAction(new RandomStore { storeName = "RandomStall", groupName = "N1", showNum = 4 });
+            Assert.Equal(new[] { "5301", "5304" }, Shown(shop));
             Assert.Empty(errors);
         }
         finally
