@@ -636,7 +636,7 @@ public class SimBattle : MonoSingleton<SimBattle>
         SwapDefendMonsterByGroup();
     }
 
-    public Vector3 GetPos(long id, Vector3 pos, bool wantChange = false)
+    public Vector3 GetPos(long id, Vector3 pos, bool wantChange = true)
     {
         if (cachesPos.ContainsKey(id))
         {
