@@ -47,6 +47,7 @@ public class ShowMonsterInfoSystem : MUIBase
         }
 
         canExit = false;
+        passed = false;
         var showview = monsteramonuts.ToList();
         Utility.Instance.CreateFrameDo(num, 0.6f, (i) =>
         {

@@ -107,12 +107,18 @@ public class CardEventTests
     {
         try
         {
-            StartEvent("Test Ambush");
+            var card = StartEvent("Test Ambush");
             Assert.Equal(new[] { 1001 }, FacadeMgr.gameData.confirmedMonster);
             var preview = FacadeMgr.uiMgr.GetUI<ShowMonsterInfoSystem>(SystemType.ShowMonsterInfoSystem);
             Until(() => preview.canExit, 500);
             Assert.Equal("X2", Object.FindObjectOfType<MonsterCard>().amountText.text);
 
+            Input.QueueKeyDown(KeyCode.Space);
+            Until(() => FacadeMgr.eventMgr.ActiveStateName == "Fight", 10);
+            // a second preview in the same scene takes its key too
+            card.cardEvent.DoCardEvent(InGameMgr.Board, card);
+            Assert.Equal("开始", FacadeMgr.eventMgr.ActiveStateName);
+            Until(() => preview.canExit, 500);
             Input.QueueKeyDown(KeyCode.Space);
             Until(() => FacadeMgr.eventMgr.ActiveStateName == "Fight", 10);
             Assert.Empty(errors);
