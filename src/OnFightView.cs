@@ -24,9 +24,9 @@ public class OnFightView : MUIBase
             int index = i;
             data.Subscribe(Value =>
             {
+                NGUITools.DestroyChildren(blocks[index]);
                 if (Value == -1)
                 {
-                    NGUITools.DestroyChildren(blocks[index]);
                     return;
                 }
                 Debug.Log(index);

@@ -35,6 +35,9 @@ public class RecruitTests
             var view = FacadeMgr.uiMgr.OpenUI(SystemType.OnFight);
             Assert.Equal(TeamTests.Hero, Utility.FindChild<Transform>(view.transform, "3").GetComponentInChildren<TeamItem>().data);
             Assert.Null(Utility.FindChild<Transform>(view.transform, "0").GetComponentInChildren<TeamItem>());
+            Pick(team.onfightSlots[3], knight);
+            EngineLoop.Step();
+            Assert.Equal(knight, Assert.Single(Utility.FindChild<Transform>(view.transform, "3").GetComponentsInChildren<TeamItem>()).data);
 
             Pick(Utility.FindChild<Transform>(team.transform, "single"), knight);
             Assert.Equal(knight.Cid, gd.sigleFight.Value);
