@@ -63,6 +63,7 @@ public class SoulSystem : MUIBase
         try
         {
             base.Open(parms);
+            soulData = null;
         if ((bool)parms[1] == true) //判断是抽到的
             {
                 soulData = FacadeMgr.gameData.AddCharacterByDrop((int)parms[0]);

@@ -90,7 +90,13 @@ public class RecruitTests
             Assert.Equal("Hired Knight", Utility.FindChild<Text>(soul.transform, "Name").text);
             var souls = gd.skillPoint.Value;
             Utility.FindChild<Button>(soul.transform, "next").onClick.Invoke();
-            Assert.Equal(souls + gd.levelUpSkill * gd.GetCharacterData(2001).battleInfo.level, gd.skillPoint.Value);
+            souls += gd.levelUpSkill * gd.GetCharacterData(2001).battleInfo.level;
+            Assert.Equal(souls, gd.skillPoint.Value);
+            // the knight's own shrine, now that the knight is owned: nothing shown, nothing paid again
+            ShopTests.RunAction(new DropSoulCharacter { soulId = 2001 });
+            ShopTests.RunAction(new OpenCharacterUIAndId { uiName = SystemType.SoulSystem });
+            Assert.False(soul.gameObject.activeSelf);
+            Assert.Equal(souls, gd.skillPoint.Value);
             Assert.Empty(errors);
         }
         finally
