@@ -1892,10 +1892,10 @@ public class GameDataMgr : ManagerBase
 
     public void RemoveQuestId(string questId)
     {
-        FacadeMgr.BoardMessage(Commands.QuestChanged, this, new object[] { });
         var quest = QuestConfigInfo.GetQuest(questId);
         FacadeMgr.uiMgr.ShowTaskAlert(Localization.Get(90025), quest.GetQuestName() + Localization.Get(90026), 1, null);
         questStatus.Remove(questId);
+        FacadeMgr.BoardMessage(Commands.QuestChanged, this, new object[] { });
     }
     #endregion
 

@@ -34,6 +34,8 @@ public class QuestMoreTests
             Assert.False(gd.GetTaskTraceState("Test Errand"));
             Assert.Equal(3, Shown(tracker).Count);
             Assert.DoesNotContain(Shown(tracker), t => t.Contains("Iron Ore"));
+            ShopTests.RunAction(new RemoveEventQuest { questId = "Test Chore A" });
+            Assert.Equal(2, Shown(tracker).Count);
             Assert.Empty(QuestTests.errors);
         }
         finally { GameHost.Reset(); }
