@@ -318,7 +318,7 @@ public class Utility : MonoManagerBase
         return StartCoroutine(Spread(count, 0f, onIndex));
     }
 
-    // Calls onIndex(0..count-1), the first at once and then one every interval seconds.
+    // Calls onIndex(0..count-1), the first at once and then one every interval seconds of real time.
     public Coroutine CreateFrameDo(int count, float interval, Action<int> onIndex)
     {
         return StartCoroutine(Spread(count, interval, onIndex));
@@ -351,7 +351,7 @@ public class Utility : MonoManagerBase
         for (int i = 0; i < count; i++)
         {
             onIndex(i);
-            yield return interval > 0f ? new WaitForSeconds(interval) : null;
+            yield return interval > 0f ? new WaitForSecondsRealtime(interval) : null;
         }
     }
 

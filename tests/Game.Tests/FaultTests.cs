@@ -21,4 +21,25 @@ public class FaultTests
         }
         finally { GameHost.Reset(); }
     }
+
+    // The pause wheel stops time; its list still fills one entry a tick.
+    [Fact]
+    public void The_pause_wheel_lists_every_potion_and_using_one_refreshes_it()
+    {
+        try
+        {
+            var battle = BattleTests.EnterBattle();
+            BattleTests.StartBattle(battle);
+            FacadeMgr.gameData.AddEquipByConfig("5751", 2, true, false);
+            FacadeMgr.uiMgr.OpenUI(SystemType.PropUseMenu);
+            EngineLoop.Run(5);
+            var items = UnityEngine.Object.FindObjectsOfType<PropUseItem>();
+            Assert.Equal(2, items.Length);
+            items[0].GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            GameObject.Find("PropUseMenu(Clone)/Close").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            EngineLoop.Run(100);
+            Assert.True(BattleTests.Exceptions.Count == 0, string.Join("\n", BattleTests.Exceptions));
+        }
+        finally { GameHost.Reset(); }
+    }
 }
