@@ -22,6 +22,23 @@ public class FaultTests
         finally { GameHost.Reset(); }
     }
 
+    // An effect that moves along its curve (MMove, as an effect prefab's inspector sets it): linear from 0 to 1.
+    [Fact]
+    public void An_effect_moves_along_its_curve()
+    {
+        try
+        {
+            GameHost.Reset();
+            var move = new GameObject("Effect").AddComponent<MMove>();
+            move.Distance = 10;
+            move.duration = 1;
+            move.ac = new AnimationCurve { keys = new[] { new Keyframe { value = 0, outTangent = 1 }, new Keyframe { time = 1, value = 1, inTangent = 1 } } };
+            EngineLoop.Run(200);
+            Assert.Equal(10, move.transform.position.z, 3);
+        }
+        finally { GameHost.Reset(); }
+    }
+
     // The pause wheel stops time; its list still fills one entry a tick.
     [Fact]
     public void The_pause_wheel_lists_every_potion_and_using_one_refreshes_it()

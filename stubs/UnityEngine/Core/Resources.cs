@@ -282,9 +282,35 @@ namespace UnityEngine
         public float length { get; internal set; }
     }
 
+    // A curve's keys as an inspector or a data file sets them; Evaluate holds the ends (clamp) and runs a cubic
+    // Hermite between two keys with their tangents, as Unity does.
     [Serializable]
     public class AnimationCurve
     {
-        public float Evaluate(float time) => 0f;
+        public Keyframe[] keys = new Keyframe[0];
+
+        public float Evaluate(float time)
+        {
+            if (keys == null || keys.Length == 0) return 0f;
+            if (time <= keys[0].time) return keys[0].value;
+            for (int i = 1; i < keys.Length; i++)
+            {
+                Keyframe a = keys[i - 1], b = keys[i];
+                if (time > b.time) continue;
+                float dt = b.time - a.time, s = dt > 0 ? (time - a.time) / dt : 1f, s2 = s * s, s3 = s2 * s;
+                return (2 * s3 - 3 * s2 + 1) * a.value + (s3 - 2 * s2 + s) * dt * a.outTangent
+                     + (-2 * s3 + 3 * s2) * b.value + (s3 - s2) * dt * b.inTangent;
+            }
+            return keys[keys.Length - 1].value;
+        }
+    }
+
+    [Serializable]
+    public struct Keyframe
+    {
+        public float time;
+        public float value;
+        public float inTangent;
+        public float outTangent;
     }
 }
