@@ -5,7 +5,8 @@
  * scene, loads the scene through the engine's SceneManager, closes the transition view, records the
  * scene as SceneName and as the save's current level (what "continue" loads) and broadcasts
  * EndSceneLoaded. The old scene's handlers go before the load because the new scene's objects
- * register theirs in Awake, while it loads. A new request replaces one still waiting.
+ * register theirs in Awake, while it loads. A request made while a load is under way is not taken: the
+ * callers set the game up for their load before asking (results, saved states, disposed data).
  */
 using System;
 using System.Collections;
@@ -28,7 +29,7 @@ public class SceneMgr : MonoSingleton<SceneMgr>
     {
         if (loading != null)
         {
-            StopCoroutine(loading);
+            return;
         }
         loading = StartCoroutine(Load(scene, mode, delay));
     }

@@ -54,7 +54,9 @@ public class CoreRulesTests
             FacadeMgr.sceneMgr.LoadSceneAsync("Start", LoadSceneMode.Single, 0.5f);
             EngineLoop.Run(5);
             Assert.Equal("Login", SceneManager.GetActiveScene().name);
+            new MoveToSceneByGiven { mapId = "InGame" }.OnEnter(); // while the first is under way: not taken
             Assert.True(EngineLoop.RunUntil(() => FacadeMgr.sceneMgr.SceneName == "Start", 500));
+            EngineLoop.Run(100);
 
             Assert.Equal("Start", SceneManager.GetActiveScene().name);
             Assert.Equal("Start", ended);
