@@ -126,7 +126,7 @@ public class GodSkillItem : MonoBehaviour
 				skillcd.fillAmount = 1f - value / bst.cd;
 				int num = (int)Mathf.Max(0f, Mathf.Ceil(bst.cd - value));
 				skillcdText.text = ((num == 0) ? "" : num.ToString());
-				btn.interactable = MonoSingleton<SimBattle>.Instance.CurCtrlPlayer.Value.CanFireSkill(bst);
+				btn.interactable = MonoSingleton<SimBattle>.Instance.CurCtrlPlayer.Value != null && MonoSingleton<SimBattle>.Instance.CurCtrlPlayer.Value.CanFireSkill(bst);
 				if (num == 0 && !bst.showed)
 				{
 					ShowSkillOK(bst);

@@ -22,6 +22,22 @@ public class FaultTests
         finally { GameHost.Reset(); }
     }
 
+    // The HUD's god skill item starts before the first hero comes (one every 0.2 s).
+    [Fact]
+    public void The_god_skill_item_shows_its_key_and_cost_and_follows_an_options_save()
+    {
+        try
+        {
+            BattleTests.EnterBattle(prepare: hero => FacadeMgr.gameData.godBattleData.equipGodWeapon = FacadeMgr.gameData.AddEquipByConfig("5140", 1, true, false)[0]);
+            var item = UnityEngine.Object.FindObjectOfType<GodSkillItem>();
+            Assert.Equal(FacadeMgr.inputMgr.godSkill.ToString(), item.transform.Find("ButtonTrigger(Clone)").GetComponentInChildren<UnityEngine.UI.Text>().text);
+            Assert.NotEqual("", item.manaCost.GetComponentInChildren<UnityEngine.UI.Text>().text);
+            FacadeMgr.BoardMessage(Commands.OnSettingChange, this);
+            Assert.True(BattleTests.Exceptions.Count == 0, string.Join("\n", BattleTests.Exceptions));
+        }
+        finally { GameHost.Reset(); }
+    }
+
     // An effect that moves along its curve (MMove, as an effect prefab's inspector sets it): linear from 0 to 1.
     [Fact]
     public void An_effect_moves_along_its_curve()
