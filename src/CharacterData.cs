@@ -795,7 +795,13 @@ public class CharacterData
     {
         InitSkillStates();
         //可能删除的
-        var toDedele = (newEquip.slot == slot && newEquip.ownerId > 0);
+        var toDedele = (newEquip.slot == slot && newEquip.ownerId == Cid);
+        var pastOwner = newEquip.ownerId > 0 && newEquip.ownerId != Cid ? FacadeMgr.gameData.GetCharacterData(newEquip.ownerId) : null;
+        if (pastOwner != null)
+        {
+            pastOwner.RemoveSkillState(newEquip.slot);
+            pastOwner.ResetAllSkills();
+        }
         for (int i = 0; i < skills.Length; i++)
         {
             if (skills[i] != 0)

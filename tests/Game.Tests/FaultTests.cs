@@ -22,6 +22,27 @@ public class FaultTests
         finally { GameHost.Reset(); }
     }
 
+    // A skill book moved from one hero to the same slot of another (the team screen's ChangeSkillSlot).
+    [Fact]
+    public void A_skill_book_moved_to_another_hero_leaves_the_first_heros_skills()
+    {
+        try
+        {
+            TeamTests.NewGame();
+            var gd = FacadeMgr.gameData;
+            var hero = TeamTests.Hero;
+            var knight = gd.AddCharacter(2001);
+            var book = gd.AddEquipByConfig("5120", 1, true, false)[0];
+            gd.ChangeSkillSlot(book, 2, hero);
+            var skills = hero.battleInfo.EquipsSkills.Count;
+            gd.ChangeSkillSlot(book, 2, knight);
+            Assert.Equal(book.id, knight.skills[2]);
+            Assert.Equal(0, hero.skills[2]);
+            Assert.Equal(skills - 1, hero.battleInfo.EquipsSkills.Count);
+        }
+        finally { GameHost.Reset(); }
+    }
+
     // The HUD's god skill item starts before the first hero comes (one every 0.2 s).
     [Fact]
     public void The_god_skill_item_shows_its_key_and_cost_and_follows_an_options_save()
