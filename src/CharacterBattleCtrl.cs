@@ -1957,6 +1957,7 @@ public class CharacterBattleCtrl : TargetObjCtrl, IBeHit, IFreezen, ITimeScale, 
             {
                 var ec = info.EquipsSkills[i];
                 var lv = 0;
+                var slot = i - 1;
                 foreach (var prop in FacadeMgr.gameData.props)
                 {
                     var equip = prop.Value;
@@ -1965,6 +1966,7 @@ public class CharacterBattleCtrl : TargetObjCtrl, IBeHit, IFreezen, ITimeScale, 
                         && equip.ownerId == charData.Cid && configure.skillname.Equals(ec.skillName))
                     {
                         lv = equip.Lv;
+                        slot = equip.slot;
                         equipSkills.Add(prop.Value);
                     }
                 }
@@ -1986,7 +1988,7 @@ public class CharacterBattleCtrl : TargetObjCtrl, IBeHit, IFreezen, ITimeScale, 
                 BattleSkillTimer bst = new BattleSkillTimer(ec.skillName, lv, this);
                 if (isPlayer.Value && i >= 1)
                 {
-                    bst.CanDo = !charData.GetLockTrigger(i - 1);
+                    bst.CanDo = !charData.GetLockTrigger(slot);
                 }
 
                 skills.Add(bst);

@@ -43,6 +43,27 @@ public class FaultTests
         finally { GameHost.Reset(); }
     }
 
+    // The battle lists the job's attack, then the books by slot (SimBattle.SetBattleSkills); with slot 1 empty,
+    // slot 2's AI lock guards slot 2's book.
+    [Fact]
+    public void An_AI_lock_guards_its_own_slots_skill_past_an_empty_slot()
+    {
+        try
+        {
+            string skill = null;
+            var battle = BattleTests.EnterBattle(prepare: hero =>
+            {
+                var book = FacadeMgr.gameData.AddEquipByConfig("5120", 1, true, false)[0];
+                FacadeMgr.gameData.ChangeSkillSlot(book, 2, hero);
+                hero.SetLockTrigger(2, true);
+                skill = book.GetProp().skillname;
+            });
+            Assert.Equal(new[] { true, true, false }, battle.players[0].skills.Select(t => t.CanDo));
+            Assert.Equal(skill, battle.players[0].skills[2].config.Name);
+        }
+        finally { GameHost.Reset(); }
+    }
+
     // The HUD's god skill item starts before the first hero comes (one every 0.2 s).
     [Fact]
     public void The_god_skill_item_shows_its_key_and_cost_and_follows_an_options_save()
