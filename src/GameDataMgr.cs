@@ -2305,7 +2305,7 @@ public class GameDataMgr : ManagerBase
         return overedMapsCaches.Contains(mapName);
     }
 
-    private void OnNewMapFind(object[] parms)
+    public void OnNewMapFind(object[] parms)
     {
         if (parms[0] == null)
         {

@@ -94,6 +94,7 @@ public class GameSaveMgr
 
         FacadeMgr.AddMessage(Commands.ItemClick, FacadeMgr.gameData,
             new DoSomething(FacadeMgr.gameData.OnItemChanged));
+        FacadeMgr.AddMessage(Commands.开启新的地图, FacadeMgr.gameData, new DoSomething(FacadeMgr.gameData.OnNewMapFind));
         FacadeMgr.gameData.ResetCharacterDataByConfig();
         FacadeMgr.gameData.InitAllBasePointByBehaviours();
         FacadeMgr.gameData.ResetGodData();

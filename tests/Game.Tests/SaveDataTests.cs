@@ -42,6 +42,11 @@ public class SaveDataTests
             Assert.Equal(gd.GetPropId(), loaded.GetPropId());
             Assert.Equal("H1", loaded.hallowMapSaves["Test Cave"].GetCurrentNodeHallow());   // a node-and-depth key read back   // the id counter goes on where it was
             Assert.Empty(errors);
+            // a map marker that opens after the load is recorded as found
+            var forest = new GameObject("Test Forest");
+            new GameObject("Sphere").AddComponent<MeshRenderer>().transform.SetParent(forest.transform);
+            forest.AddComponent<MapRootPoint>().isOpen.Value = true;
+            Assert.Contains("Test Forest", loaded.movedMapsCahce);
         }
         finally
         {
