@@ -183,6 +183,13 @@ public class MCSCard : UnityEngine.MonoBehaviour, UnityEngine.EventSystems.IPoin
             core.ShowCore();
         }
         eventConfig = EventConfig.GetEvent(data.eventId);
+        foreach (GameEvent groupEvent in nodeInfo.events)
+        {
+            if (groupEvent.UseGroupEvent && string.IsNullOrEmpty(groupEvent.sepcaleventId))
+            {
+                groupEvent.sepcaleventId = data.eventId;
+            }
+        }
         RefreshFinishEvent();
     }
 

@@ -226,4 +226,27 @@ public class BoardTests
             GameHost.Reset();
         }
     }
+
+    // A new process reads the map table afresh: the group events' ids are empty again (generation fills them).
+    [Fact]
+    public void A_random_depth_with_group_events_comes_back_from_the_save_in_a_new_process()
+    {
+        try
+        {
+            var board = Forest();
+            World.Click(board.allcards[4]);
+            World.Click(board.allcards[5]);
+            World.ConfirmAlert();
+            var before = Snapshot(World.WaitBoard());
+            foreach (var e in ConfigInfo.GetMapConfig(World.Forest).depths[1].infos.SelectMany(n => n.events).Where(e => e.UseGroupEvent))
+                e.sepcaleventId = "";
+
+            Assert.Equal(before, Snapshot(World.EnterBoard()));
+            Assert.Empty(World.Exceptions);
+        }
+        finally
+        {
+            GameHost.Reset();
+        }
+    }
 }
