@@ -1385,7 +1385,7 @@ public class SimBattle : MonoSingleton<SimBattle>
             maxMonsterGroup = monsterConfig.MonsterDatas.Max(x => x.GroupId);
         }
 
-        if ((int) BattleSceneType == (int) BattleSceneType.Battle)
+        if (BattleSceneType == BattleSceneType.Battle || BattleSceneType == BattleSceneType.Training)
         {
             CreateEnemyObjs();
             CreatePlayerObjs();

@@ -43,6 +43,36 @@ public class FaultTests
         finally { GameHost.Reset(); }
     }
 
+    // The system wheel's training entry (SYSTEMS row 903, its Lua in Core) asks, then loads the training battle.
+    [Fact]
+    public void The_wheels_training_entry_loads_the_training_battle_of_group_16()
+    {
+        try
+        {
+            QuestTests.StartGame();
+            var wheel = (SystemWheelPicker)FacadeMgr.uiMgr.OpenUI(SystemType.SystemWheelPicker);
+            EngineLoop.Run(50);
+            wheel.create[1].GetComponentInChildren<UnityEngine.UI.Button>().onClick.Invoke();
+            World.ConfirmAlert();
+            Assert.True(EngineLoop.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "BattleTraining", 1000));
+            Assert.Equal(16, FacadeMgr.gameData.LevelGroupId);
+            Assert.Empty(QuestTests.errors);
+        }
+        finally { GameHost.Reset(); }
+    }
+
+    [Fact]
+    public void A_training_battle_spawns_its_groups_enemies()
+    {
+        try
+        {
+            var battle = BattleTests.EnterBattle(16, BattleSceneType.Training);
+            Assert.Equal(1001, Assert.Single(battle.enemys).charData.tempId);
+            Assert.Empty(BattleTests.Exceptions);
+        }
+        finally { GameHost.Reset(); }
+    }
+
     // The battle lists the job's attack, then the books by slot (SimBattle.SetBattleSkills); with slot 1 empty,
     // slot 2's AI lock guards slot 2's book.
     [Fact]

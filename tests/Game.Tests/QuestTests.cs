@@ -137,7 +137,7 @@ public class QuestTests
             // The game's Lua defines the commands the SYSTEMS rows name; that Lua is not shipped, so one is defined here.
             FacadeMgr.luaMgr.DoLuaString("function OpenQuestLog() picked = 'Quest Log' end function OpenForge() picked = 'Forge' end");
             var wheel = (SystemWheelPicker)FacadeMgr.uiMgr.OpenUI(SystemType.SystemWheelPicker);
-            Assert.Equal(new[] { "Quest Log" }, wheel.buttonText.Select(c => c.name));
+            Assert.Equal(new[] { "Quest Log", "Training" }, wheel.buttonText.Select(c => c.name));
 
             EngineLoop.Run(50);
             wheel.create[0].GetComponentInChildren<Button>().onClick.Invoke();
