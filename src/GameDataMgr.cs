@@ -1585,7 +1585,6 @@ public class GameDataMgr : ManagerBase
     {
         switch (currentType)
         {
-            case GameTypes.CurrencyType.Gold:
             case GameTypes.CurrencyType.Money:
                 if (money == null)
                 {
@@ -1893,10 +1892,10 @@ public class GameDataMgr : ManagerBase
 
     public void RemoveQuestId(string questId)
     {
-        FacadeMgr.BoardMessage(Commands.QuestChanged, this, new object[] { });
         var quest = QuestConfigInfo.GetQuest(questId);
         FacadeMgr.uiMgr.ShowTaskAlert(Localization.Get(90025), quest.GetQuestName() + Localization.Get(90026), 1, null);
         questStatus.Remove(questId);
+        FacadeMgr.BoardMessage(Commands.QuestChanged, this, new object[] { });
     }
     #endregion
 
@@ -2306,7 +2305,7 @@ public class GameDataMgr : ManagerBase
         return overedMapsCaches.Contains(mapName);
     }
 
-    private void OnNewMapFind(object[] parms)
+    public void OnNewMapFind(object[] parms)
     {
         if (parms[0] == null)
         {

@@ -636,7 +636,7 @@ public class SimBattle : MonoSingleton<SimBattle>
         SwapDefendMonsterByGroup();
     }
 
-    public Vector3 GetPos(long id, Vector3 pos, bool wantChange = false)
+    public Vector3 GetPos(long id, Vector3 pos, bool wantChange = true)
     {
         if (cachesPos.ContainsKey(id))
         {
@@ -1385,7 +1385,7 @@ public class SimBattle : MonoSingleton<SimBattle>
             maxMonsterGroup = monsterConfig.MonsterDatas.Max(x => x.GroupId);
         }
 
-        if ((int) BattleSceneType == (int) BattleSceneType.Battle)
+        if (BattleSceneType == BattleSceneType.Battle || BattleSceneType == BattleSceneType.Training)
         {
             CreateEnemyObjs();
             CreatePlayerObjs();

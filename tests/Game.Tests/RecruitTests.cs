@@ -35,6 +35,9 @@ public class RecruitTests
             var view = FacadeMgr.uiMgr.OpenUI(SystemType.OnFight);
             Assert.Equal(TeamTests.Hero, Utility.FindChild<Transform>(view.transform, "3").GetComponentInChildren<TeamItem>().data);
             Assert.Null(Utility.FindChild<Transform>(view.transform, "0").GetComponentInChildren<TeamItem>());
+            Pick(team.onfightSlots[3], knight);
+            EngineLoop.Step();
+            Assert.Equal(knight, Assert.Single(Utility.FindChild<Transform>(view.transform, "3").GetComponentsInChildren<TeamItem>()).data);
 
             Pick(Utility.FindChild<Transform>(team.transform, "single"), knight);
             Assert.Equal(knight.Cid, gd.sigleFight.Value);
@@ -87,7 +90,13 @@ public class RecruitTests
             Assert.Equal("Hired Knight", Utility.FindChild<Text>(soul.transform, "Name").text);
             var souls = gd.skillPoint.Value;
             Utility.FindChild<Button>(soul.transform, "next").onClick.Invoke();
-            Assert.Equal(souls + gd.levelUpSkill * gd.GetCharacterData(2001).battleInfo.level, gd.skillPoint.Value);
+            souls += gd.levelUpSkill * gd.GetCharacterData(2001).battleInfo.level;
+            Assert.Equal(souls, gd.skillPoint.Value);
+            // the knight's own shrine, now that the knight is owned: nothing shown, nothing paid again
+            ShopTests.RunAction(new DropSoulCharacter { soulId = 2001 });
+            ShopTests.RunAction(new OpenCharacterUIAndId { uiName = SystemType.SoulSystem });
+            Assert.False(soul.gameObject.activeSelf);
+            Assert.Equal(souls, gd.skillPoint.Value);
             Assert.Empty(errors);
         }
         finally
