@@ -48,7 +48,7 @@ public class ForgeTests
 
             Assert.Equal(2, Amount("5102"));
             var alert = UnityEngine.Object.FindObjectOfType<MUIAlert>();
-            Assert.Contains("- Iron Sword", alert.content.text);
+            Assert.Contains("Iron Sword</color>", alert.content.text);
             alert.oneButton.onClick.Invoke();
             EngineLoop.Step();
 

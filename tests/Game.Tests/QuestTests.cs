@@ -121,7 +121,7 @@ public class QuestTests
             var codex = FacadeMgr.uiMgr.GetUI<GuideBookSystem>(SystemType.GuideBookSystem);
             var page = (GuideSystemPage)codex.systemPage[0];
             Assert.Equal(2, page.layoutbtns.Count);
-            Assert.Equal(new[] { Localization.Get(9903), Localization.Get(9904) },
+            Assert.Equal(new[] { "Hallows", "Altars hold hallows." },
                 page.caches.Where(c => c != null).Select(c => c.GetComponent<Text>().text));
             Assert.Empty(errors);
         }
