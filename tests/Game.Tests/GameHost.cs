@@ -21,6 +21,8 @@ public static class GameHost
         // The game fills this static table once per process (SystemNames.cs:10); an earlier boot in this run may have.
         // The game reads the save folder once per run (AppConst.realSavePath); each test has its own.
         typeof(AppConst).GetField("realSavePath", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, Persistent + "/saves/");
+        // The name lists are read once per process and language (CharacterData.GetStrings); a language picked earlier may have.
+        CharacterData.names = null;
         ((IDictionary)typeof(SystemNames).GetField("systems", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
     }
 

@@ -87,12 +87,15 @@ public class NewGameTests
         }
     }
 
-    [Fact]
-    public void The_prologue_plays_through_and_opens_its_scene_on_its_map_with_full_stamina()
+    [Theory]
+    [InlineData(Language.en, "A long time ago, the old gods fell silent.")]
+    [InlineData(Language.cn, "很久以前，古老的神明陷入了沉默。")]
+    public void The_prologue_types_its_lines_then_opens_its_scene_on_its_map_with_full_stamina(Language language, string firstLine)
     {
         try
         {
             var errors = Boot();
+            UseLanguage(language);
             Create(OpenCreator(), JobType.游侠, "Tester", 0);
             var prologue = new GameObject("StartMessage");
             prologue.SetActive(false);
@@ -105,6 +108,7 @@ public class NewGameTests
             FacadeMgr.gameData.stima.Value = 1;
             prologue.SetActive(true);
 
+            Assert.True(EngineLoop.RunUntil(() => message.des.text == firstLine, 500));
             Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "Main", 3000));
             Assert.Equal(FacadeMgr.gameData.MaxStima, FacadeMgr.gameData.stima.Value);
             Assert.Equal("梅特拉蒂", FacadeMgr.gameData.currentMapRootName.Value);
@@ -116,10 +120,58 @@ public class NewGameTests
         }
     }
 
+    // The creator offers a name from the picked language's list and labels in that language; the skipped
+    // prologue starts the main quest, named as the quest alert and log name it.
+    [Theory]
+    [InlineData(Language.en, "Anna", "AP left: ", "Main Quest")]
+    [InlineData(Language.cn, "安娜", "剩余AP：", "主要任务")]
+    public void A_new_game_shows_its_names_labels_and_main_quest_in_the_picked_language(Language language, string name, string apLabel, string quest)
+    {
+        try
+        {
+            var errors = Boot();
+            UseLanguage(language);
+            var creator = OpenCreator();
+            Assert.Equal(name, creator.nameInput.text);
+            Assert.StartsWith(apLabel, creator.ApCost.text);
+            Create(creator, JobType.战士, "", 0);
+            SkipPrologue();
+
+            Assert.Equal(name, FacadeMgr.gameData.GetPlayerData().Name);
+            Assert.Contains(quest, QuestConfigInfo.GetQuest(FacadeMgr.gameData.questStatus.Keys.Single()).GetQuestName());
+            Assert.Empty(errors);
+        }
+        finally
+        {
+            GameHost.Reset();
+        }
+    }
+
+    [Theory]
+    [InlineData(Language.en, "Not enough gold.")]
+    [InlineData(Language.cn, "金币不足。")]
+    public void Buying_without_the_gold_is_refused_with_a_message_in_the_picked_language(Language language, string refusal)
+    {
+        try
+        {
+            var errors = StartNewGame(JobType.战士, "Tester", language);
+            FacadeMgr.gameData.money.Value = 0;
+
+            Assert.False(FacadeMgr.gameData.BuyProp("5302"));
+            Assert.True(EngineLoop.RunUntil(() => PopShown(refusal), 1000));
+            Assert.Empty(errors);
+        }
+        finally
+        {
+            GameHost.Reset();
+        }
+    }
+
     // A game in progress on the first map, made through the menus as a player makes one.
-    internal static List<string> StartNewGame(JobType job, string name)
+    internal static List<string> StartNewGame(JobType job, string name, Language language = Language.en)
     {
         var errors = Boot();
+        UseLanguage(language);
         Create(OpenCreator(), job, name, 0);
         SkipPrologue();
         return errors;
@@ -134,6 +186,22 @@ public class NewGameTests
             if (type == LogType.Exception || type == LogType.Error) errors.Add(message);
         };
         return errors;
+    }
+
+    // The title's language dropdown (LocalizationLanague) set to the language.
+    static void UseLanguage(Language language)
+    {
+        var dropdown = new GameObject("Language").AddComponent<Dropdown>();
+        dropdown.AddOptions(new List<string> { "English", "简体中文" });
+        dropdown.gameObject.AddComponent<LocalizationLanague>();
+        EngineLoop.Step();
+        dropdown.value = (int)language;
+    }
+
+    // A pop message (MUIMgr.ShowPopMessage) on the screen now.
+    internal static bool PopShown(string text)
+    {
+        return FacadeMgr.uiMgr.DynamiCanvas.GetComponentsInChildren<Text>().Any(t => t.text == text);
     }
 
     // The Login scene's menu, then its startGame button, then the CharacterCreator scene's screen.

@@ -72,6 +72,29 @@ public class SaveTests
         }
     }
 
+    // The autosave's file name comes from the language's text 90130: it replaces that character's autosave alone.
+    [Theory]
+    [InlineData(Language.en, "Autosaved")]
+    [InlineData(Language.cn, "已自动保存")]
+    public void An_autosave_keeps_the_other_saves_and_says_so_in_the_picked_language(Language language, string shown)
+    {
+        try
+        {
+            var errors = NewGameTests.StartNewGame(JobType.战士, "Tester", language);
+            SaveAtSavePoint();
+            AutoSave();
+
+            Assert.Equal(2, SaveFiles().Length);
+            Assert.Single(SaveFiles(), f => f.Name.Contains("(autosave)"));
+            Assert.True(EngineLoop.RunUntil(() => NewGameTests.PopShown(shown), 1000));
+            Assert.Empty(errors);
+        }
+        finally
+        {
+            GameHost.Reset();
+        }
+    }
+
     [Fact]
     public void Saving_over_the_picked_save_replaces_it()
     {
