@@ -44,11 +44,24 @@ public class BattleTests
         FacadeMgr.gameData.godBattleData.equipGodWeapon = FacadeMgr.gameData.AddEquipByConfig("1437", 1, true, false)[0];
         FacadeMgr.gameData.currentMapRootName.Value = "Test Plains";
         prepare?.Invoke(hero);
+        return OpenBattle(group, type);
+    }
 
+    // The card event's SetMonsterGroup and MoveToScene, then the battle scene.
+    internal static SimBattle OpenBattle(int group, BattleSceneType type = BattleSceneType.Battle)
+    {
         new SetMonsterGroup { GroupId = group }.OnEnter();
         new MoveToScene().OnEnter();
         Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "Battle1", 2000));
+        var battle = BattleScene(type);
+        // the players come one every 0.2 s
+        Assert.True(EngineLoop.RunUntil(() => battle.players != null && battle.players.Count == 1, 200));
+        return battle;
+    }
 
+    // The battle scene's start objects, created as the scene would.
+    internal static SimBattle BattleScene(BattleSceneType type = BattleSceneType.Battle)
+    {
         new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
         Area("createArea", new Vector3(0, 0, -10));
         Area("enemyArea", new Vector3(0, 0, 10));
@@ -57,8 +70,6 @@ public class BattleTests
         var battle = sceneObject.AddComponent<SimBattle>();
         battle.BattleSceneType = type;
         sceneObject.SetActive(true);
-        // the players come one every 0.2 s
-        Assert.True(EngineLoop.RunUntil(() => battle.players != null && battle.players.Count == 1, 200));
         return battle;
     }
 
