@@ -198,7 +198,7 @@ public class CombineTests
     }
 
     // Picks the slot with a click, then a bag item of that prop not sitting in another slot.
-    static void Put(CombineSystem box, int slot, string propId)
+    internal static void Put(CombineSystem box, int slot, string propId)
     {
         ((IPointerClickHandler)box.combineSlots[slot]).OnPointerClick(new PointerEventData(EventSystem.current));
         box.transform.Find("Bag").GetComponentsInChildren<CombineItemInterator>()
