@@ -50,6 +50,22 @@ public class NewGameJobsTests
         finally { GameHost.Reset(); }
     }
 
+    // The group the shipped Test Toll event sets, entered by the new hero.
+    [Fact]
+    public void Test_Tolls_battle_spawns_its_enemy()
+    {
+        try
+        {
+            var errors = NewGameTests.StartNewGame(JobType.战士, "Tester");
+            var toll = Resources.Load<FsmTemplate>("FSMTemplate/Events/Test Toll").fsm.States
+                .SelectMany(s => s.Actions).OfType<SetMonsterGroup>().Single();
+            var battle = Battle(toll.GroupId);
+            Assert.Equal(1001, Assert.Single(battle.enemys).charData.tempId);
+            Assert.Empty(errors);
+        }
+        finally { GameHost.Reset(); }
+    }
+
     // The prologue's dodge guide gives the trap skill.
     [Fact]
     public void A_trap_room_spawns_the_new_hero_with_the_trap_skills()
@@ -69,5 +85,34 @@ public class NewGameJobsTests
     {
         FacadeMgr.gameData.currentMapRootName.Value = "Test Plains";
         return BattleTests.OpenBattle(group, type);
+    }
+
+    // The new hero levelled to 5 buys the skill tree's level-5 row after the row before it.
+    [Fact]
+    public void At_level_5_the_skill_trees_level_5_row_is_bought()
+    {
+        try
+        {
+            var errors = NewGameTests.StartNewGame(JobType.战士, "Tester");
+            var gd = FacadeMgr.gameData;
+            gd.GetSingleFight().battleInfo.ChangeExp(360);
+            Assert.Equal(5, gd.MaxLevel());
+            gd.ChangeCoin(JobType.战士, 10);
+            ShopTests.RunAction(new OpenSkillStore());
+            var tree = FacadeMgr.uiMgr.GetUI<SkillStore>(SystemType.SkillStore);
+            foreach (var row in tree.database[0].SkillItemLists)
+            {
+                var item = row.SkillItems[0];
+                for (int i = 0; i < 2; i++)
+                {
+                    ShopTests.Click(item);
+                    Utility.FindChild<UnityEngine.UI.Button>(FacadeMgr.uiMgr.alert.transform, "one").onClick.Invoke();
+                }
+            }
+            Assert.Equal(5, tree.database[0].SkillItemLists[1].SkillItems[0].levelRequire);
+            Assert.Equal(1, gd.GetPropAmount("5312"));
+            Assert.Empty(errors);
+        }
+        finally { GameHost.Reset(); }
     }
 }
