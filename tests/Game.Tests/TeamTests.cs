@@ -221,7 +221,7 @@ public class TeamTests
         return errors;
     }
 
-    static EquipData Add(string propId)
+    internal static EquipData Add(string propId)
     {
         return Add(propId, 1);
     }
@@ -265,7 +265,7 @@ public class TeamTests
         return bag.baglayout.GetComponentsInChildren<BagItemInterator>().Where(r => r.gameObject.activeSelf).ToArray();
     }
 
-    static BagItemInterator Row(string propId)
+    internal static BagItemInterator Row(string propId)
     {
         return Rows().Single(r => r.data.Value.propId == propId);
     }

@@ -36,6 +36,34 @@ public class ViewTests
         }
     }
 
+    // In the all-props bag, clicking a sword opens the sheet's weapon slot's bag; picking the sword there equips it.
+    [Fact]
+    public void Clicking_a_sword_in_the_all_props_bag_opens_its_slot_and_it_can_be_equipped()
+    {
+        try
+        {
+            TeamTests.NewGame();
+            var sword = TeamTests.Add("5612");
+            var errors = TeamTests.Errors();
+            var team = (TeamSystem)FacadeMgr.uiMgr.OpenUI(SystemType.Team);
+            EngineLoop.Run(2);
+            ShopTests.Click(team.allProps);
+            var bag = FacadeMgr.uiMgr.GetUI<BagInteratorSystem>(SystemType.BagInteratorSystem);
+            ShopTests.Click(bag.btnLayout.Find("1201").GetComponent<UnityEngine.UI.Button>());
+            ShopTests.Click(bag.baglayout.GetComponentsInChildren<BagItemBase>().Single(r => r.data.Value == sword));
+            EngineLoop.Run(2);
+
+            Assert.True(FacadeMgr.uiMgr.GetUI(SystemType.BagEquipChangeSystem).gameObject.activeSelf);
+            ShopTests.Click(TeamTests.Row("5612"));
+            Assert.Equal(sword.id, TeamTests.Hero.weapons[0]);
+            Assert.Empty(errors);
+        }
+        finally
+        {
+            GameHost.Reset();
+        }
+    }
+
     // The options' speak menu lists each voice command; the words typed for one are kept when it is saved and closed.
     [Fact]
     public void The_speak_menu_lists_the_commands_and_saving_keeps_the_typed_words()
