@@ -16,7 +16,7 @@ public class NewGameJobsTests
     {
         try
         {
-            NewGameTests.StartNewGame(job, "Tester");
+            var errors = NewGameTests.StartNewGame(job, "Tester");
             var battle = Battle(2602);
             BattleTests.StartBattle(battle);
             var hero = battle.players[0];
@@ -26,6 +26,7 @@ public class NewGameJobsTests
             BattleTests.CastAndHit(hero, 1, brute);
             Assert.True(brute.Hp.Value < brute.MAXHP);
             Assert.True(brute.mybuffs.ContainsKey("Weakened"));
+            Assert.Empty(errors);
         }
         finally { GameHost.Reset(); }
     }
@@ -36,7 +37,8 @@ public class NewGameJobsTests
     {
         try
         {
-            var battle = BattleTests.EnterBattle(2602, prepare: h => h.battleInfo.ChangeExp(200));
+            var errors = NewGameTests.StartNewGame(JobType.战士, "Tester");
+            var battle = Battle(2602);
             BattleTests.StartBattle(battle);
             var hero = battle.players[0];
             Assert.Equal(2, hero.info.level);
@@ -45,7 +47,7 @@ public class NewGameJobsTests
             Assert.True(battle.enemys[0].isDead);
             Assert.True(hero.isGod > 0);
             Assert.Equal(3, hero.info.level);
-            Assert.Empty(BattleTests.Exceptions);
+            Assert.Empty(errors);
         }
         finally { GameHost.Reset(); }
     }
