@@ -40,21 +40,22 @@ public class WorkshopRowsTests
         finally { GameHost.Reset(); }
     }
 
-    // A plain dagger gives 1 scrap (level 1 of 10 on the plain weapon bound), the armour 2 (its bound's top).
+    // A plain dagger gives 1 scrap (level 1 of 10 on the plain weapon bound); the armour, the ration (an item)
+    // and the skill book 2 each (their bounds' top).
     [Fact]
-    public void A_plain_dagger_and_an_armour_decompose_into_scrap()
+    public void A_plain_dagger_an_armour_an_item_and_a_skill_book_decompose_into_scrap()
     {
         try
         {
-            var errors = ForgeTests.NewGame(("5301", 1), ("5611", 1));
+            var errors = ForgeTests.NewGame(("5301", 1), ("5611", 1), ("5302", 1), ("5313", 1));
             ShopTests.RunAction(new OpenWithDrawUI { withdrawtype = WithDrawShowType.EquipDecomSystem });
             var screen = FacadeMgr.uiMgr.GetUI<WithDrawSystem>(SystemType.WithDrawSystem);
             foreach (var item in screen.GetComponentsInChildren<SellItemInterator>().Where(i => i.data.Value != null).ToList())
                 ShopTests.Click(item);
             screen.recycleBtn.onClick.Invoke();
             Utility.FindChild<Button>(FacadeMgr.uiMgr.alert.transform, "one").onClick.Invoke();
-            Assert.Equal(0, ForgeTests.Amount("5301") + ForgeTests.Amount("5611"));
-            Assert.Equal(3, ForgeTests.Amount("5306"));
+            Assert.Equal(0, new[] { "5301", "5611", "5302", "5313" }.Sum(ForgeTests.Amount));
+            Assert.Equal(7, ForgeTests.Amount("5306"));
             Assert.Empty(errors);
         }
         finally { GameHost.Reset(); }
