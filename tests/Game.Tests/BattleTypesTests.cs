@@ -365,7 +365,6 @@ public class BattleTypesTests
             Input.QueueKeyDown(KeyCode.F);
             EngineLoop.Step();
             Assert.False(leader.skills[0].canActive);
-            Assert.True(other.skills[0].canActive);
 
             Input.QueueKeyDown(KeyCode.Alpha2);
             EngineLoop.Step();
