@@ -1,0 +1,90 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using static GameTypes;
+
+// A new game's hero in its first battle (the Brute), steered by the mouse or left to its own AI.
+public class HeroControlTests
+{
+    // The steered hero (PlayerCtl): a click on the Brute sends it there and it attacks; once the skill has
+    // played (the animator's part, emulated), a click on the ground sends it to that point.
+    [Fact]
+    public void The_steered_hero_attacks_a_clicked_foe_then_walks_to_a_clicked_point()
+    {
+        try
+        {
+            var errors = NewGameTests.StartNewGame(JobType.战士, "Tester");
+            var battle = Battle();
+            var (hero, brute) = (battle.players[0], battle.enemys[0]);
+            Assert.True(hero.isCtrl.Value);
+            brute.transform.position = hero.transform.position + Vector3.forward * 12;
+            Click(brute.transform.position + Vector3.up * 0.5f);
+            Assert.Equal(PlayerBehaviourType.MoveToEnemy, hero.behaviourType);
+            EngineLoop.Run(5);
+            Assert.True(hero.nav.velocity.magnitude > 0);
+            Assert.True(EngineLoop.RunUntil(() => hero.PlayerSkilling, 1000));
+            Assert.Equal(brute.gameObject, hero.target);
+            Assert.Equal("Attack", hero.fsm.ActiveStateName);
+
+            var played = new SkillingChange { percent = 0 };
+            played.OnStateEnter(hero.ani, default, 0);
+            played.OnStateUpdate(hero.ani, default, 0);
+            // the battle scene's ground (layer 10)
+            var ground = new GameObject("Ground") { layer = 10 }.AddComponent<BoxCollider>();
+            ground.size = new Vector3(100, 0.1f, 100);
+            ground.transform.position = Vector3.down * 0.05f;
+            var point = hero.transform.position + Vector3.right * 6;
+            Click(point);
+            Assert.Equal(PlayerBehaviourType.MoveToPoint, hero.behaviourType);
+            Assert.True(EngineLoop.RunUntil(() => Vector3.Distance(hero.transform.position, point) < 1, 1000));
+            Assert.Empty(errors);
+        }
+        finally { GameHost.Reset(); }
+    }
+
+    // The battle menu's Auto toggle hands a created hero to its job's AI (AI/DefendAI for the knight and the
+    // warrior, MageAI, ArcherAI, HealAI), which finds the Brute, walks to it and casts at it.
+    [Theory]
+    [InlineData(JobType.骑士)]
+    [InlineData(JobType.法师)]
+    [InlineData(JobType.游侠)]
+    [InlineData(JobType.牧师)]
+    public void Auto_hands_a_created_hero_of_each_job_to_its_AI_which_walks_to_the_foe_and_casts(JobType job)
+    {
+        try
+        {
+            var errors = NewGameTests.StartNewGame(job, "Tester");
+            var battle = Battle();
+            var (hero, brute) = (battle.players[0], battle.enemys[0]);
+            brute.transform.position = hero.transform.position + Vector3.forward * 12;
+            GameObject.Find("OtherCtrlButtonMgr(Clone)").transform.Find("Auto").GetComponent<Toggle>().isOn = true;
+            EngineLoop.Run(5);
+            Assert.Equal(brute.gameObject, hero.target);
+            Assert.True(hero.nav.velocity.magnitude > 0);
+            Assert.True(EngineLoop.RunUntil(() => hero.PlayerSkilling, 1000));
+            Assert.InRange(Vector3.Distance(hero.transform.position, brute.transform.position), 0, 3);
+            Assert.Empty(errors);
+        }
+        finally { GameHost.Reset(); }
+    }
+
+    static SimBattle Battle()
+    {
+        FacadeMgr.gameData.currentMapRootName.Value = "Test Plains";
+        var battle = BattleTests.OpenBattle(2602);
+        BattleTests.StartBattle(battle);
+        return battle;
+    }
+
+    // A right click (InputManager.ClickMove) with the mouse over a point of the world.
+    static void Click(Vector3 at)
+    {
+        var cam = Camera.main;
+        cam.transform.position = at + new Vector3(0, 10, -10);
+        cam.transform.LookAt(at);
+        Input.mousePosition = cam.WorldToScreenPoint(at);
+        Input.QueueMouseButtonDown(InputManager.ClickMove);
+        EngineLoop.Step();
+    }
+}
