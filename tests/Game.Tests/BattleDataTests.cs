@@ -1,0 +1,43 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using static GameTypes;
+
+// What a battle reads from the data for a game made through the menus.
+public class BattleDataTests
+{
+    // The knight recruited at a shrine (SoulSystem), put in a fight slot on the team screen, fights beside the hero.
+    [Fact]
+    public void A_recruited_knight_spawns_in_the_team_and_its_AI_casts_at_the_Brute()
+    {
+        try
+        {
+            var errors = NewGameTests.StartNewGame(JobType.战士, "Tester");
+            ShopTests.RunAction(new OpenCharacterUIAndId { uiName = SystemType.SoulSystem, DropGroupId = 1, useDropGroup = true });
+            Utility.FindChild<Button>(FacadeMgr.uiMgr.GetUI(SystemType.SoulSystem).transform, "next").onClick.Invoke();
+            var team = (TeamSystem)FacadeMgr.uiMgr.OpenUI(SystemType.Team);
+            team.onfightSlots[1].GetComponent<Button>().onClick.Invoke();
+            FacadeMgr.uiMgr.GetUI<CharacterSelector>(SystemType.CharacterSelector).cards[2001].btn.onClick.Invoke();
+
+            var battle = Battle(2602);
+            Assert.True(EngineLoop.RunUntil(() => battle.players.Count == 2, 100));
+            var knight = battle.players.Single(p => p.charData.tempId == 2001);
+            var brute = battle.enemys[0];
+            BattleTests.StartBattle(battle);
+            Assert.True(EngineLoop.RunUntil(() => knight.PlayerSkilling, 1000));
+            Assert.Equal(brute.gameObject, knight.target);
+            BattleTests.SkillStateHits(knight, "Slash", brute);
+            Assert.True(brute.Hp.Value < brute.MAXHP);
+            Assert.Empty(errors);
+        }
+        finally { GameHost.Reset(); }
+    }
+
+    // The new game out on an adventure map, entering a group's battle there.
+    static SimBattle Battle(int group)
+    {
+        FacadeMgr.gameData.currentMapRootName.Value = "Test Plains";
+        return BattleTests.OpenBattle(group);
+    }
+}
