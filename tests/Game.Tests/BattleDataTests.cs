@@ -34,6 +34,37 @@ public class BattleDataTests
         finally { GameHost.Reset(); }
     }
 
+    // A new hero of each other job, named as the creator offers, has the AP for the prologue's starting skill
+    // (Power Strike, 30 AP), and a heal on it heals.
+    [Theory]
+    [InlineData(JobType.骑士)]
+    [InlineData(JobType.法师)]
+    [InlineData(JobType.游侠)]
+    [InlineData(JobType.牧师)]
+    public void A_new_hero_affords_its_starting_skill_and_is_healed(JobType job)
+    {
+        try
+        {
+            var errors = NewGameTests.StartNewGame(job, "");
+            var battle = Battle(2602);
+            BattleTests.StartBattle(battle);
+            var hero = battle.players[0];
+            var brute = battle.enemys[0];
+            hero.transform.position = brute.transform.position + Vector3.forward * -2;
+            var ap = hero.AP.Value;
+            hero.SetTarget(brute.gameObject);
+            hero.DoTargetAttack(1);
+            Assert.Equal(ap - 30, hero.AP.Value);
+
+            hero.ChangeHp(100, brute, hero);
+            var hurt = hero.Hp.Value;
+            hero.ChangeHp(-50, HitTipType.Heal);
+            Assert.True(hero.Hp.Value > hurt);
+            Assert.Empty(errors);
+        }
+        finally { GameHost.Reset(); }
+    }
+
     // The new game out on an adventure map, entering a group's battle there.
     static SimBattle Battle(int group)
     {
