@@ -4,7 +4,8 @@ using UnityEngine.UI;
 using Xunit;
 using static GameTypes;
 
-// What a battle reads from the data for a game made through the menus.
+// What a battle reads from the data for a game made through the menus: the recruit's model, each job's
+// attributes row and the difficulty's level row.
 public class BattleDataTests
 {
     // The knight recruited at a shrine (SoulSystem), put in a fight slot on the team screen, fights beside the hero.
@@ -60,6 +61,21 @@ public class BattleDataTests
             var hurt = hero.Hp.Value;
             hero.ChangeHp(-50, HitTipType.Heal);
             Assert.True(hero.Hp.Value > hurt);
+            Assert.Empty(errors);
+        }
+        finally { GameHost.Reset(); }
+    }
+
+    // The third difficulty button's level row scales each enemy's attributes (GameLevelSave row 2).
+    [Fact]
+    public void On_the_third_difficulty_the_Brute_spawns_with_that_levels_factors()
+    {
+        try
+        {
+            var errors = NewGameTests.StartNewGame(JobType.战士, "Tester", difficulty: 2);
+            Assert.Equal(2, FacadeMgr.gameData.levelSelect);
+            var brute = Assert.Single(Battle(2602).enemys);
+            Assert.Equal(300 * 3, brute.MAXHP);
             Assert.Empty(errors);
         }
         finally { GameHost.Reset(); }

@@ -167,11 +167,11 @@ public class NewGameTests
     }
 
     // A game in progress on the first map, made through the menus as a player makes one.
-    internal static List<string> StartNewGame(JobType job, string name, Language language = Language.en)
+    internal static List<string> StartNewGame(JobType job, string name, Language language = Language.en, int difficulty = 0)
     {
         var errors = Boot();
         UseLanguage(language);
-        Create(OpenCreator(), job, name, 0);
+        Create(OpenCreator(), job, name, difficulty);
         SkipPrologue();
         return errors;
     }
