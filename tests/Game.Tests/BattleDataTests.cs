@@ -8,7 +8,8 @@ using static GameTypes;
 // attributes row and the difficulty's level row.
 public class BattleDataTests
 {
-    // The knight recruited at a shrine (SoulSystem), put in a fight slot on the team screen, fights beside the hero.
+    // The knight recruited at a shrine (SoulSystem), put in a fight slot on the team screen, fights beside the hero,
+    // and can be steered and handed back to its AI.
     [Fact]
     public void A_recruited_knight_spawns_in_the_team_and_its_AI_casts_at_the_Brute()
     {
@@ -30,6 +31,13 @@ public class BattleDataTests
             Assert.Equal(brute.gameObject, knight.target);
             BattleTests.SkillStateHits(knight, "Slash", brute);
             Assert.True(brute.Hp.Value < brute.MAXHP);
+            // steered by its key, then handed back to its AI by the battle menu's Auto toggle
+            Input.QueueKeyDown(KeyCode.Alpha2);
+            EngineLoop.Step();
+            Assert.True(knight.isCtrl.Value);
+            GameObject.Find("OtherCtrlButtonMgr(Clone)").transform.Find("Auto").GetComponent<Toggle>().isOn = true;
+            EngineLoop.Step();
+            Assert.Equal("Seek", knight.fsm.ActiveStateName);
             Assert.Empty(errors);
         }
         finally { GameHost.Reset(); }
