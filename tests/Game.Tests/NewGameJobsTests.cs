@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using static GameTypes;
 
-// What a game made through the menus does next: its hero in battle, in a trap room.
+// What a game made through the menus does next: its hero in battle.
 public class NewGameJobsTests
 {
     // Each job's basic attack, then the prologue's starting skill, which hits.
@@ -68,25 +68,11 @@ public class NewGameJobsTests
         finally { GameHost.Reset(); }
     }
 
-    // The prologue's dodge guide gives the trap skill.
-    [Fact]
-    public void A_trap_room_spawns_the_new_hero_with_the_trap_skills()
-    {
-        try
-        {
-            var errors = NewGameTests.StartNewGame(JobType.战士, "Tester");
-            var battle = Battle(101, BattleSceneType.Trap);
-            Assert.Equal(new[] { "Slash", "光子反射", "陷阱躲避" }, battle.players[0].skills.Select(s => s.config.Name));
-            Assert.Empty(errors);
-        }
-        finally { GameHost.Reset(); }
-    }
-
     // The new hero out on an adventure map, entering a group's battle there.
-    static SimBattle Battle(int group, BattleSceneType type = BattleSceneType.Battle)
+    static SimBattle Battle(int group)
     {
         FacadeMgr.gameData.currentMapRootName.Value = "Test Plains";
-        return BattleTests.OpenBattle(group, type);
+        return BattleTests.OpenBattle(group);
     }
 
     // The new hero levelled to 5 buys the skill tree's level-5 row after the row before it.

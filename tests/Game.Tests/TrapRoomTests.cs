@@ -19,8 +19,7 @@ public class TrapRoomTests
     static MCS TownBoard()
     {
         errors = NewGameTests.StartNewGame(JobType.战士, "Tester");
-        var build = typeof(World).GetMethod("BuildInGame", BindingFlags.Static | BindingFlags.NonPublic);
-        SceneManager.sceneLoaded += (scene, mode) => { if (scene.name == "InGame") build.Invoke(null, null); };
+        SceneManager.sceneLoaded += (scene, mode) => { if (scene.name == "InGame") World.BuildInGame(); };
         return World.EnterBoard();
     }
 

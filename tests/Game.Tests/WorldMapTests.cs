@@ -107,7 +107,7 @@ static class World
 
     // The InGame scene: its canvas with the board (MCS over a 3x3 grid of cards "1".."9", neighbours wired as the
     // editor's FindNeibourd left them), the seeker/position markers, the card and UI cameras and the stamina watcher.
-    static void BuildInGame()
+    internal static void BuildInGame()
     {
         var canvas = SceneCanvas();
         Named("Seeker");
