@@ -22,7 +22,7 @@ public class BattleDataTests
             team.onfightSlots[1].GetComponent<Button>().onClick.Invoke();
             FacadeMgr.uiMgr.GetUI<CharacterSelector>(SystemType.CharacterSelector).cards[2001].btn.onClick.Invoke();
 
-            var battle = Battle(2602);
+            var battle = NewGameJobsTests.Battle(2602);
             Assert.True(EngineLoop.RunUntil(() => battle.players.Count == 2, 100));
             var knight = battle.players.Single(p => p.charData.tempId == 2001);
             var brute = battle.enemys[0];
@@ -55,7 +55,7 @@ public class BattleDataTests
         try
         {
             var errors = NewGameTests.StartNewGame(job, "");
-            var battle = Battle(2602);
+            var battle = NewGameJobsTests.Battle(2602);
             BattleTests.StartBattle(battle);
             var hero = battle.players[0];
             var brute = battle.enemys[0];
@@ -82,17 +82,10 @@ public class BattleDataTests
         {
             var errors = NewGameTests.StartNewGame(JobType.战士, "Tester", difficulty: 2);
             Assert.Equal(2, FacadeMgr.gameData.levelSelect);
-            var brute = Assert.Single(Battle(2602).enemys);
+            var brute = Assert.Single(NewGameJobsTests.Battle(2602).enemys);
             Assert.Equal(300 * 3, brute.MAXHP);
             Assert.Empty(errors);
         }
         finally { GameHost.Reset(); }
-    }
-
-    // The new game out on an adventure map, entering a group's battle there.
-    static SimBattle Battle(int group)
-    {
-        FacadeMgr.gameData.currentMapRootName.Value = "Test Plains";
-        return BattleTests.OpenBattle(group);
     }
 }

@@ -71,8 +71,7 @@ public class HeroControlTests
 
     static SimBattle Battle()
     {
-        FacadeMgr.gameData.currentMapRootName.Value = "Test Plains";
-        var battle = BattleTests.OpenBattle(2602);
+        var battle = NewGameJobsTests.Battle(2602);
         BattleTests.StartBattle(battle);
         return battle;
     }

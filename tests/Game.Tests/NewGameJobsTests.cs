@@ -69,7 +69,7 @@ public class NewGameJobsTests
     }
 
     // The new hero out on an adventure map, entering a group's battle there.
-    static SimBattle Battle(int group)
+    internal static SimBattle Battle(int group)
     {
         FacadeMgr.gameData.currentMapRootName.Value = "Test Plains";
         return BattleTests.OpenBattle(group);
