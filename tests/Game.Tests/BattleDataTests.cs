@@ -35,7 +35,7 @@ public class BattleDataTests
             Input.QueueKeyDown(KeyCode.Alpha2);
             EngineLoop.Step();
             Assert.True(knight.isCtrl.Value);
-            GameObject.Find("OtherCtrlButtonMgr(Clone)").transform.Find("Auto").GetComponent<Toggle>().isOn = true;
+            HeroControlTests.Auto();
             EngineLoop.Step();
             Assert.Equal("Seek", knight.fsm.ActiveStateName);
             Assert.Empty(errors);

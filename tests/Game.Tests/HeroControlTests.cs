@@ -58,7 +58,7 @@ public class HeroControlTests
             var battle = Battle();
             var (hero, brute) = (battle.players[0], battle.enemys[0]);
             brute.transform.position = hero.transform.position + Vector3.forward * 12;
-            GameObject.Find("OtherCtrlButtonMgr(Clone)").transform.Find("Auto").GetComponent<Toggle>().isOn = true;
+            Auto();
             EngineLoop.Run(5);
             Assert.Equal(brute.gameObject, hero.target);
             Assert.True(hero.nav.velocity.magnitude > 0);
@@ -74,6 +74,12 @@ public class HeroControlTests
         var battle = NewGameJobsTests.Battle(2602);
         BattleTests.StartBattle(battle);
         return battle;
+    }
+
+    // The battle menu's Auto toggle, switched on.
+    internal static void Auto()
+    {
+        GameObject.Find("OtherCtrlButtonMgr(Clone)").transform.Find("Auto").GetComponent<Toggle>().isOn = true;
     }
 
     // A right click (InputManager.ClickMove) with the mouse over a point of the world.
