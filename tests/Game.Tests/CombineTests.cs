@@ -206,7 +206,7 @@ public class CombineTests
             .First(x => x.data.Value.propId == propId && box.combineSlots.All(s => s.GetData() != x.data.Value)).onClick();
     }
 
-    static double Rate(CombineSystem box) =>
+    internal static double Rate(CombineSystem box) =>
         (double)typeof(CombineSystem).GetField("dropRate", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(box);
 
     static long Souls => FacadeMgr.gameData.skillPoint.Value;

@@ -81,18 +81,40 @@ public class WorkshopRowsTests
         finally { GameHost.Reset(); }
     }
 
+    // A legendary weapon levels as the god weapons do.
+    [Fact]
+    public void The_upgrade_smith_charges_a_legendary_weapon()
+    {
+        try
+        {
+            var errors = ForgeTests.NewGame(("5304", 1));
+            FacadeMgr.gameData.ChangeCurrency(GameTypes.CurrencyType.SkillPoint, 10, false);
+            var blade = FacadeMgr.gameData.props.Values.First(x => x.propId == "5304");
+            var bramst = (BramstSystem)FacadeMgr.uiMgr.OpenUI(SystemType.BramstSystem);
+            EngineLoop.Step();
+            ForgeTests.Click(bramst, "Tabs/1201");
+            bramst.Interators.First(x => x.data.Value == blade).extract.onClick.Invoke();
+            ForgeTests.Click(bramst, "Charge");
+            ForgeTests.Click(bramst, "Upgrade");
+            Assert.Equal(1, blade.Exp);
+            Assert.Empty(errors);
+        }
+        finally { GameHost.Reset(); }
+    }
+
     // The materials reach the box's top material level, so the combine is sure.
     [Fact]
     public void The_box_combines_five_materials_into_an_ingot()
     {
         try
         {
-            var materials = new[] { "5101", "5105", "5108", "5150", "5113" };
-            var errors = ForgeTests.NewGame(materials.Select(m => (m, 1)).Append(("972", 1)).ToArray());
+            var materials = new[] { "5105", "5108", "5110", "5306", "5307" };
+            var errors = ForgeTests.NewGame(materials.Select(m => (m, 1)).ToArray());
             var box = (CombineSystem)FacadeMgr.uiMgr.OpenUI(SystemType.CombineSystem);
             EngineLoop.Step();
             ForgeTests.Click(box, "Tabs/5");
             for (int i = 0; i < 5; i++) CombineTests.Put(box, i, materials[i]);
+            Assert.Equal(1, CombineTests.Rate(box));
             ForgeTests.Click(box, "Combine");
             box.Comined();
             Assert.Equal(0, materials.Sum(ForgeTests.Amount));
