@@ -3482,6 +3482,7 @@ public class GameDataMgr : ManagerBase
                 {
                     remove.Add(data.id);
                 }
+                num = -data.num; // what this entry lacked is left to take from the next ones
                 if (num <= 0)
                     break;
             }
