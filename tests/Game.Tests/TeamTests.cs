@@ -240,7 +240,7 @@ public class TeamTests
         return Object.FindObjectsOfType<PlayerHudItem>().Single(h => h.data.Value == Hero);
     }
 
-    static TeamSystem OpenFromHud()
+    internal static TeamSystem OpenFromHud()
     {
         var hud = Hud();
         Utility.FindChild<Button>(hud.transform, "Icon").onClick.Invoke();
