@@ -68,4 +68,75 @@ public class ViewSlotsTests
             GameHost.Reset();
         }
     }
+
+    [Fact]
+    public void The_codexs_Books_tab_opens_the_Books_page()
+    {
+        try
+        {
+            QuestTests.StartGame();
+            FacadeMgr.gameData.AddEquipByConfig("9203", 1);
+            var codex = (GuideBookSystem)FacadeMgr.uiMgr.OpenUI(SystemType.GuideBookSystem);
+            ForgeTests.Click(codex, "Tabs/1");
+            EngineLoop.Run(3);
+
+            Assert.True(codex.systemPage[1].gameObject.activeSelf);
+            Assert.False(codex.systemPage[0].gameObject.activeSelf);
+            Assert.Equal("Old Diary", codex.systemPage[1].GetComponentInChildren<Button>().transform.Find("Name").GetComponent<Text>().text);
+            Assert.Empty(QuestTests.errors);
+        }
+        finally
+        {
+            GameHost.Reset();
+        }
+    }
+
+    // The sheet's fight slot opens the picker; its knight button leaves only the knight.
+    [Fact]
+    public void The_pickers_job_button_narrows_the_list_to_that_job()
+    {
+        try
+        {
+            TeamTests.NewGame();
+            var knight = FacadeMgr.gameData.AddCharacter(2001);
+            var errors = TeamTests.Errors();
+            var team = TeamTests.OpenFromHud();
+            team.onfightSlots[1].GetComponent<Button>().onClick.Invoke();
+            var picker = FacadeMgr.uiMgr.GetUI<CharacterSelector>(SystemType.CharacterSelector);
+            Assert.Equal(2, picker.cards.Values.Count(c => c.gameObject.activeSelf));
+
+            ForgeTests.Click(picker, "Types/" + (int)CharacterSelector.CharacterPickType.Knight);
+            Assert.Equal(knight, picker.cards.Values.Single(c => c.gameObject.activeSelf).data);
+            Assert.Empty(errors);
+        }
+        finally
+        {
+            GameHost.Reset();
+        }
+    }
+
+    // The smith opens on its first tab's type: the sword is listed, the ore is not, and charging the sword works.
+    [Fact]
+    public void The_smith_lists_equipment_and_charges_one()
+    {
+        try
+        {
+            var errors = ForgeTests.NewGame(("5102", 1), ("5101", 1));
+            FacadeMgr.gameData.ChangeCurrency(CurrencyType.SkillPoint, 10, false);
+            var bramst = (BramstSystem)FacadeMgr.uiMgr.OpenUI(SystemType.BramstSystem);
+            EngineLoop.Step();
+            var listed = bramst.Interators.Where(x => x.gameObject.activeSelf).ToArray();
+            Assert.Equal("5102", listed.Single().data.Value.propId);
+
+            listed[0].extract.onClick.Invoke();
+            ForgeTests.Click(bramst, "Charge");
+            Assert.Equal(9, FacadeMgr.gameData.skillPoint.Value);
+            Assert.Equal(1, BramstSystem.UpgradeGoldAmount.Value);
+            Assert.Empty(errors);
+        }
+        finally
+        {
+            GameHost.Reset();
+        }
+    }
 }
