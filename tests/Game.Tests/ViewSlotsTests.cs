@@ -1,0 +1,142 @@
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+using static GameTypes;
+
+// The hero sheet's potion and god slots with their pointer tips, and the buttons of the codex, the hero picker and the smith.
+public class ViewSlotsTests
+{
+    // Food clicked in the sheet's bag goes to the potion slot through its tip (EquipPotion), which opens the bag in
+    // potion mode; every stat text left on the sheet is filled.
+    [Fact]
+    public void Food_in_the_sheets_bag_clicks_the_potion_slot_which_opens_the_potion_bag()
+    {
+        try
+        {
+            TeamTests.NewGame();
+            TeamTests.Add("5103");
+            var errors = TeamTests.Errors();
+            var team = TeamTests.OpenFromHud();
+            EngineLoop.Run(5);
+            Assert.All(team.transform.Find("Info").GetComponentsInChildren<Text>().Where(t => t.name.EndsWith("des")), t => Assert.NotEmpty(t.text));
+
+            team.allProps.onClick.Invoke();
+            var bag = FacadeMgr.uiMgr.GetUI<BagInteratorSystem>(SystemType.BagInteratorSystem);
+            ShopTests.Click(bag.btnLayout.Find("7").GetComponent<Button>());
+            ShopTests.Click(bag.baglayout.GetComponentsInChildren<BagItemBase>().Single(r => r.data.Value.propId == "5103"));
+            EngineLoop.Run(2);
+
+            var potions = FacadeMgr.uiMgr.GetUI<BagEquipChangeSystem>(SystemType.BagEquipChangeSystem);
+            Assert.True(potions.gameObject.activeSelf);
+            Assert.Equal(PropFuc.道具, potions.currentType.Value);
+            Assert.Equal(InteratorShowType.EquipByPoition, typeof(GameDataMgr).GetField("BagShowType", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(FacadeMgr.gameData));
+            Assert.Empty(errors);
+        }
+        finally
+        {
+            GameHost.Reset();
+        }
+    }
+
+    // The guide's pointer for the god weapon points at the sheet's god slot; the slot opens the god bag.
+    [Fact]
+    public void The_sheets_god_slot_takes_its_pointer_and_opens_the_god_bag()
+    {
+        try
+        {
+            TeamTests.NewGame();
+            TeamTests.Add("5140");
+            var errors = TeamTests.Errors();
+            var team = TeamTests.OpenFromHud();
+            var slot = team.transform.Find("God/0");
+            ShopTests.RunAction(new ShowPointer { PointerTipType = PointerTipType.EquipGodWeapon });
+            EngineLoop.Run(2);
+            Assert.NotNull(slot.Find("Pointer(Clone)"));
+
+            ShopTests.Click(slot.GetComponent<GodInteratorSlot>());
+            var godBag = FacadeMgr.uiMgr.GetUI(SystemType.GodInteratorSystem);
+            EngineLoop.Run(5);
+            Assert.True(godBag.gameObject.activeSelf);
+            Assert.Equal("5140", godBag.GetComponentsInChildren<GodItemInterator>().Single().data.Value.propId);
+            Assert.Empty(errors);
+        }
+        finally
+        {
+            GameHost.Reset();
+        }
+    }
+
+    [Fact]
+    public void The_codexs_Books_tab_opens_the_Books_page()
+    {
+        try
+        {
+            QuestTests.StartGame();
+            FacadeMgr.gameData.AddEquipByConfig("9203", 1);
+            var codex = (GuideBookSystem)FacadeMgr.uiMgr.OpenUI(SystemType.GuideBookSystem);
+            ForgeTests.Click(codex, "Tabs/1");
+            EngineLoop.Run(3);
+
+            Assert.True(codex.systemPage[1].gameObject.activeSelf);
+            Assert.False(codex.systemPage[0].gameObject.activeSelf);
+            Assert.Equal("Old Diary", codex.systemPage[1].GetComponentInChildren<Button>().transform.Find("Name").GetComponent<Text>().text);
+            Assert.Empty(QuestTests.errors);
+        }
+        finally
+        {
+            GameHost.Reset();
+        }
+    }
+
+    // The sheet's fight slot opens the picker; its knight button leaves only the knight.
+    [Fact]
+    public void The_pickers_job_button_narrows_the_list_to_that_job()
+    {
+        try
+        {
+            TeamTests.NewGame();
+            var knight = FacadeMgr.gameData.AddCharacter(2001);
+            var errors = TeamTests.Errors();
+            var team = TeamTests.OpenFromHud();
+            team.onfightSlots[1].GetComponent<Button>().onClick.Invoke();
+            var picker = FacadeMgr.uiMgr.GetUI<CharacterSelector>(SystemType.CharacterSelector);
+            Assert.Equal(2, picker.cards.Values.Count(c => c.gameObject.activeSelf));
+
+            ForgeTests.Click(picker, "Types/" + (int)CharacterSelector.CharacterPickType.Knight);
+            Assert.Equal(knight, picker.cards.Values.Single(c => c.gameObject.activeSelf).data);
+            Assert.Empty(errors);
+        }
+        finally
+        {
+            GameHost.Reset();
+        }
+    }
+
+    // The smith opens on its first tab's type: the sword is listed, the ore is not, and charging the sword works.
+    [Fact]
+    public void The_smith_lists_equipment_and_charges_one()
+    {
+        try
+        {
+            var errors = ForgeTests.NewGame(("5102", 1), ("5101", 1));
+            FacadeMgr.gameData.ChangeCurrency(CurrencyType.SkillPoint, 10, false);
+            var bramst = (BramstSystem)FacadeMgr.uiMgr.OpenUI(SystemType.BramstSystem);
+            EngineLoop.Step();
+            var listed = bramst.Interators.Where(x => x.gameObject.activeSelf).ToArray();
+            Assert.Equal("5102", listed.Single().data.Value.propId);
+
+            listed[0].extract.onClick.Invoke();
+            ForgeTests.Click(bramst, "Charge");
+            Assert.Equal(9, FacadeMgr.gameData.skillPoint.Value);
+            Assert.Equal(1, BramstSystem.UpgradeGoldAmount.Value);
+            Assert.Empty(errors);
+        }
+        finally
+        {
+            GameHost.Reset();
+        }
+    }
+}
