@@ -176,28 +176,6 @@ public class CombineTests
         }
     }
 
-    [Fact]
-    public void The_god_slot_opens_the_god_bag_and_a_click_makes_that_weapon_the_active_one()
-    {
-        try
-        {
-            var errors = ForgeTests.NewGame(("5140", 1), ("5141", 1));
-            var bow = FacadeMgr.gameData.props.Values.First(x => x.propId == "5141");
-            var slot = new GameObject("GodSlot");
-            new GameObject("Icon").AddComponent<Image>().transform.SetParent(slot.transform);
-            ((IPointerClickHandler)slot.AddComponent<GodInteratorSlot>()).OnPointerClick(new PointerEventData(EventSystem.current));
-            var bag = FacadeMgr.uiMgr.GetUI(SystemType.GodInteratorSystem);
-            EngineLoop.Run(5);
-            bag.GetComponentsInChildren<GodItemInterator>().First(x => x.data.Value == bow).onClick();
-            Assert.Same(bow, FacadeMgr.gameData.godBattleData.equipGodWeapon);
-            Assert.Empty(errors);
-        }
-        finally
-        {
-            GameHost.Reset();
-        }
-    }
-
     // Picks the slot with a click, then a bag item of that prop not sitting in another slot.
     internal static void Put(CombineSystem box, int slot, string propId)
     {

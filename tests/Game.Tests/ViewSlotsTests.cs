@@ -6,7 +6,7 @@ using UnityEngine.UI;
 using Xunit;
 using static GameTypes;
 
-// The hero sheet's potion and god slots with their pointer tips, and the buttons of the codex, the hero picker and the smith.
+// The hero sheet's potion and god slots with their pointer tips, and the buttons of the codex and the hero picker.
 public class ViewSlotsTests
 {
     // Food clicked in the sheet's bag goes to the potion slot through its tip (EquipPotion), which opens the bag in
@@ -41,14 +41,16 @@ public class ViewSlotsTests
         }
     }
 
-    // The guide's pointer for the god weapon points at the sheet's god slot; the slot opens the god bag.
+    // The guide's pointer for the god weapon points at the sheet's god slot; the slot opens the god bag, where a click
+    // makes that weapon the active one.
     [Fact]
-    public void The_sheets_god_slot_takes_its_pointer_and_opens_the_god_bag()
+    public void The_sheets_god_slot_takes_its_pointer_and_its_bag_picks_the_active_god_weapon()
     {
         try
         {
             TeamTests.NewGame();
             TeamTests.Add("5140");
+            TeamTests.Add("5141");
             var errors = TeamTests.Errors();
             var team = TeamTests.OpenFromHud();
             var slot = team.transform.Find("God/0");
@@ -60,7 +62,9 @@ public class ViewSlotsTests
             var godBag = FacadeMgr.uiMgr.GetUI(SystemType.GodInteratorSystem);
             EngineLoop.Run(5);
             Assert.True(godBag.gameObject.activeSelf);
-            Assert.Equal("5140", godBag.GetComponentsInChildren<GodItemInterator>().Single().data.Value.propId);
+            var bow = godBag.GetComponentsInChildren<GodItemInterator>().Single(x => x.data.Value.propId == "5141");
+            bow.onClick();
+            Assert.Same(bow.data.Value, FacadeMgr.gameData.godBattleData.equipGodWeapon);
             Assert.Empty(errors);
         }
         finally
@@ -107,31 +111,6 @@ public class ViewSlotsTests
 
             ForgeTests.Click(picker, "Types/" + (int)CharacterSelector.CharacterPickType.Knight);
             Assert.Equal(knight, picker.cards.Values.Single(c => c.gameObject.activeSelf).data);
-            Assert.Empty(errors);
-        }
-        finally
-        {
-            GameHost.Reset();
-        }
-    }
-
-    // The smith opens on its first tab's type: the sword is listed, the ore is not, and charging the sword works.
-    [Fact]
-    public void The_smith_lists_equipment_and_charges_one()
-    {
-        try
-        {
-            var errors = ForgeTests.NewGame(("5102", 1), ("5101", 1));
-            FacadeMgr.gameData.ChangeCurrency(CurrencyType.SkillPoint, 10, false);
-            var bramst = (BramstSystem)FacadeMgr.uiMgr.OpenUI(SystemType.BramstSystem);
-            EngineLoop.Step();
-            var listed = bramst.Interators.Where(x => x.gameObject.activeSelf).ToArray();
-            Assert.Equal("5102", listed.Single().data.Value.propId);
-
-            listed[0].extract.onClick.Invoke();
-            ForgeTests.Click(bramst, "Charge");
-            Assert.Equal(9, FacadeMgr.gameData.skillPoint.Value);
-            Assert.Equal(1, BramstSystem.UpgradeGoldAmount.Value);
             Assert.Empty(errors);
         }
         finally

@@ -81,18 +81,18 @@ public class WorkshopRowsTests
         finally { GameHost.Reset(); }
     }
 
-    // A legendary weapon levels as the god weapons do.
+    // The smith opens on its first tab's type (the ore is not listed), and a legendary weapon levels as the god weapons do.
     [Fact]
     public void The_upgrade_smith_charges_a_legendary_weapon()
     {
         try
         {
-            var errors = ForgeTests.NewGame(("5304", 1));
+            var errors = ForgeTests.NewGame(("5304", 1), ("5101", 1));
             FacadeMgr.gameData.ChangeCurrency(GameTypes.CurrencyType.SkillPoint, 10, false);
             var blade = FacadeMgr.gameData.props.Values.First(x => x.propId == "5304");
             var bramst = (BramstSystem)FacadeMgr.uiMgr.OpenUI(SystemType.BramstSystem);
             EngineLoop.Step();
-            ForgeTests.Click(bramst, "Tabs/1201");
+            Assert.DoesNotContain(bramst.Interators, x => x.gameObject.activeSelf && x.data.Value.propId == "5101");
             bramst.Interators.First(x => x.data.Value == blade).extract.onClick.Invoke();
             ForgeTests.Click(bramst, "Charge");
             ForgeTests.Click(bramst, "Upgrade");
