@@ -102,6 +102,11 @@ public abstract class BattleFinish
 
         if (SimBattle.Instance.monsterConfig != null)
         {
+            if (SimBattle.Instance.monsterConfig.ContainSpecialAwards)
+            {
+                SimBattle.Instance.CreateDrops(FacadeMgr.uiMgr.GetUI<AwardAddtive>(SystemType.AwardAddtive).GetSpecailAwards(), lastdeadEnemy);
+            }
+
             if (!string.IsNullOrEmpty(SimBattle.Instance.monsterConfig.WinLuaCommand))
             {
                 ConditionMgr.CheckCondition(SimBattle.Instance.monsterConfig.WinLuaCommand);

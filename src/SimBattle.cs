@@ -263,6 +263,10 @@ public class SimBattle : MonoSingleton<SimBattle>
         }).AddTo(this);
 
         simulation.SimulationBattleField();
+        if (monsterConfig != null && monsterConfig.ContainSpecialAwards)
+        {
+            FacadeMgr.uiMgr.OpenUI(SystemType.AwardAddtive, monsterConfig);
+        }
         AddBuffLayout();
     }
 
