@@ -158,10 +158,10 @@ public class BattleRulesTests
             var (atk, rdm) = (unit.ATK, unit.RDM);
             BattleTests.StartBattle(battle);
             Assert.Equal(atk + 10, unit.ATK);
-            Assert.True(unit.ContainBuff("Moon Relic"));
+            Assert.True(unit.ContainBuff("9204"));
             // the sun hallow weakens each enemy
             Assert.Equal(20 - 5, battle.enemys[0].ATK);
-            Assert.True(battle.enemys[0].ContainBuff("Sun Relic"));
+            Assert.True(battle.enemys[0].ContainBuff("9201"));
             Assert.Equal(unit.MAXHP, unit.ShieldHp.Value);
             Assert.Equal(rdm + 5, unit.RDM);
             Assert.Empty(BattleTests.Exceptions);
