@@ -346,11 +346,20 @@ public class Utility : MonoManagerBase
         done();
     }
 
+    // A caller's list may shrink while it is walked (a potion used up while the pause wheel fills):
+    // an index past its end ends the walk.
     static IEnumerator Spread(int count, float interval, Action<int> onIndex)
     {
         for (int i = 0; i < count; i++)
         {
-            onIndex(i);
+            try
+            {
+                onIndex(i);
+            }
+            catch (ArgumentOutOfRangeException)
+            {
+                yield break;
+            }
             yield return interval > 0f ? new WaitForSecondsRealtime(interval) : null;
         }
     }
