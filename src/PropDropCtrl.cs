@@ -149,6 +149,7 @@ public class PropDropCtrl : MonoSingleton<PropDropCtrl>
                 // label and chest are destroyed only when it finishes.
                 FacadeMgr.gameData.AddEquipByConfig(drops[p].config.Id, drops[p].num, false, true);
                 button.interactable = true;
+                buttons.Remove(button);
 
                 t.AddOnFinished(() =>
                 {
@@ -174,7 +175,7 @@ public class PropDropCtrl : MonoSingleton<PropDropCtrl>
     /// </summary>
     public void Finish()
     {
-        for (int i = 0; i < buttons.Count; i++)
+        for (int i = buttons.Count - 1; i >= 0; i--)
         {
             var button = buttons[i];
             if (button != null)
