@@ -28,4 +28,24 @@ public class TextsAndWheelTests
         }
         finally { GameHost.Reset(); }
     }
+
+    // The enchanter's list and its pick name the enchant (SKILLS Keen Edge, its nameId).
+    [Fact]
+    public void The_enchanter_names_the_enchant_in_its_list_and_when_picked()
+    {
+        try
+        {
+            var errors = ForgeTests.NewGame(("5108", 2), ("5102", 1));
+            var enchant = (EnchantSystem)FacadeMgr.uiMgr.OpenUI(SystemType.EnchantSystem);
+            EngineLoop.Step();
+            ForgeTests.Click(enchant, "Tabs/1201");
+            enchant.transform.Find("Equips").GetComponentsInChildren<EnchantPropInterator>().First(x => x.data.Value.propId == "5102").onClick();
+            var keenEdge = enchant.transform.Find("Enchants").GetComponentsInChildren<EnchantInterator>().First(x => x.currentForge.id == 5105);
+            keenEdge.onClick();
+            Assert.Equal("Keen Edge", keenEdge.nameText.text);
+            Assert.StartsWith("Keen Edge [", enchant.enchantText.text);
+            Assert.Empty(errors);
+        }
+        finally { GameHost.Reset(); }
+    }
 }
