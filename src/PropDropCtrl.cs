@@ -149,7 +149,7 @@ public class PropDropCtrl : MonoSingleton<PropDropCtrl>
                 // label and chest are destroyed only when it finishes.
                 FacadeMgr.gameData.AddEquipByConfig(drops[p].config.Id, drops[p].num, false, true);
                 button.interactable = true;
-                buttons.Remove(button);
+                button.onClick.RemoveAllListeners();
 
                 t.AddOnFinished(() =>
                 {
@@ -175,7 +175,7 @@ public class PropDropCtrl : MonoSingleton<PropDropCtrl>
     /// </summary>
     public void Finish()
     {
-        for (int i = buttons.Count - 1; i >= 0; i--)
+        for (int i = 0; i < buttons.Count; i++)
         {
             var button = buttons[i];
             if (button != null)
