@@ -42,7 +42,7 @@ public static class Program
     // The first scene: the options menu (its window with the graphics, screen, audio and key-binding items, each
     // calling back the GameOptions setter set in the inspector, the awaiting-key box, the error line and the window's
     // buttons; the camera-rotation and outline sliders; its mixer the MasterMixer asset SoundManager plays through, its
-    // music source sent to that mixer's music group; its UI-sound table), the splash with its logos and notice text,
+    // looping music source sent to that mixer's music group; its UI-sound table), the splash with its logos and notice text,
     // the canvas the scene transition view is parented to, and the facade with its inspector flags (the rest at their
     // defaults).
     public static void CreateFirstScene()
@@ -54,7 +54,9 @@ public static class Program
         options.OutlineSlider = Child<Slider>(window, "Outline");
         options.UISE = Resources.Load<BGMController>("Audios/UISE");
         options.mainMixer = Resources.Load<AudioMixer>("AudioMixer/MasterMixer");
-        Child<AudioSource>(options, "BGM").outputAudioMixerGroup = options.mainMixer.FindMatchingGroups("Master/Music")[0];
+        var bgm = Child<AudioSource>(options, "BGM");
+        bgm.outputAudioMixerGroup = options.mainMixer.FindMatchingGroups("Master/Music")[0];
+        bgm.loop = true;
 
         var awaiting = Child<Transform>(window, "AwaitingKey");
         Set(options, "AwaitingWindow", awaiting.gameObject);

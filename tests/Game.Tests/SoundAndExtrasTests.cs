@@ -48,7 +48,7 @@ public class SoundAndExtrasTests
     }
 
     [Fact]
-    public void The_PlayBGM_action_plays_its_music_on_the_options_BGM_source_fading_in_over_its_duration()
+    public void The_PlayBGM_action_plays_its_music_on_the_options_looping_BGM_source_fading_in_over_its_duration()
     {
         try
         {
@@ -60,6 +60,9 @@ public class SoundAndExtrasTests
             Assert.InRange(bgm.volume, 0.01f, 0.99f);
             EngineLoop.Run(60);
             Assert.Equal(1f, bgm.volume);
+            // The scene's music source loops: the music goes on past its clip's length.
+            EngineLoop.Run((int)(bgm.clip.length / Time.deltaTime));
+            Assert.True(bgm.isPlaying);
         }
         finally
         {
@@ -281,8 +284,10 @@ public class SoundAndExtrasTests
         }
     }
 
+    // The fade steps by twice fadeOutSpeed a frame; with 0.3 it overshoots and the volume stops at 1 and 0. The track
+    // is not started again while it plays.
     [Fact]
-    public void The_player_entering_a_zone_trigger_fades_the_music_over_to_that_zone_s_track()
+    public void The_player_entering_a_zone_trigger_fades_the_music_over_to_that_zone_s_track_which_plays_on()
     {
         try
         {
@@ -295,6 +300,7 @@ public class SoundAndExtrasTests
                 m.nextMusic = m.gameObject.AddComponent<AudioSource>();
                 m.combatMusic = m.gameObject.AddComponent<AudioSource>();
                 m.gameMusic = new List<ZoneMusic> { new ZoneMusic { zone = MusicZoneType.ZoneTown }, new ZoneMusic { zone = MusicZoneType.ZoneForest, music = forest } };
+                m.fadeOutSpeed = 0.3f;
             });
             var zone = Create<ZoneMusicTrigger>("ForestZone", z => z.zoneType1 = MusicZoneType.ZoneForest, go => go.AddComponent<BoxCollider>());
             var player = new GameObject("Player") { tag = "Player" };
@@ -309,6 +315,8 @@ public class SoundAndExtrasTests
             Assert.Equal(1f, music.nextMusic.volume);
             Assert.Equal(0f, music.currentMusic.volume);
             Assert.True(music.isMusicPlaying);
+            EngineLoop.Run(300);
+            Assert.True(music.nextMusic.isPlaying);
             Assert.Empty(errors);
         }
         finally

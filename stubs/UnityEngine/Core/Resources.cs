@@ -2,8 +2,8 @@
 // AudioClip, AnimationCurve). Resources.Load reads Assets/Resources/<path>: a TextAsset from a text file, a GameObject
 // from a view file <path>.prefab (JSON, the plain form of a prefab; format in the shared contract), a ScriptableObject
 // with its members set from a data file <path>.asset (JSON member -> value, converted as a view's "fields"), any other
-// art as a blank placeholder named after the path. An event member written as {"persistent": [{"target": ref,
-// "method": name, "argument": constant?}]} gets those persistent listeners, as the inspector sets them. Assets keep what is set. Holds only what src calls.
+// art as a blank placeholder named after the path (a blank clip lasts 10 s). An event member written as
+// {"persistent": [{"target": ref, "method": name, "argument": constant?}]} gets those persistent listeners, as the inspector sets them. Assets keep what is set. Holds only what src calls.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -294,7 +294,7 @@ namespace UnityEngine
     public class AudioClip : Object
     {
         internal AudioClip() { }
-        public float length { get; internal set; }
+        public float length { get; internal set; } = 10f;
     }
 
     // A curve's keys as an inspector or a data file sets them; Evaluate holds the ends (clamp) and runs a cubic

@@ -1,7 +1,8 @@
 // Stand-in for Unity's audio: AudioSource, AudioListener, AudioSettings, Microphone, the audio enums and
 // UnityEngine.Audio (AudioMixer, AudioMixerGroup). Holds only what src calls. Plain: nothing is heard; sources
-// keep what is set and play for their clip's length (looping ones until stopped), there is no microphone,
-// and a mixer keeps the values set on it and has a group for every path asked of it.
+// keep what is set (the volume held within 0-1, as Unity's) and play for their clip's length on the player loop
+// (looping ones until stopped), there is no microphone, and a mixer keeps the values set on it and has a group
+// for every path asked of it.
 using System.Collections.Generic;
 using UnityEngine.Audio;
 
@@ -14,11 +15,11 @@ namespace UnityEngine
     public sealed class AudioSource : Behaviour
     {
         bool m_Playing, m_Paused;
-        float m_Start, m_PausedAt;
+        float m_Start, m_PausedAt, m_Volume = 1f;
 
         public AudioClip clip { get; set; }
         public AudioMixerGroup outputAudioMixerGroup { get; set; }
-        public float volume { get; set; } = 1f;
+        public float volume { get => m_Volume; set => m_Volume = Mathf.Clamp01(value); }
         public float pitch { get; set; } = 1f;
         public bool loop { get; set; }
         public bool playOnAwake { get; set; } = true;
