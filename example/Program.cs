@@ -65,7 +65,7 @@ public static class Program
         foreach (var (name, method) in new[]
         {
             ("Apply", "ApplySaveAndHideWinow"), ("Cancel", "CancelAndHide"), ("Reset", "ResetOptions"),
-            ("LeaveToMain", "LeaveToMain"), ("LoadGame", "LoadGameSave"), ("Quit", "QuitGame")
+            ("LeaveToMain", "LeaveToMain"), ("LoadGame", "LoadGameSave"), ("Quit", "QuitGame"), ("Speak", "OpenSpeakMenu")
         })
             Child<Button>(window, name).onClick.AddPersistentListener(options, method);
 

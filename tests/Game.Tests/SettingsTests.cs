@@ -90,6 +90,22 @@ public class SettingsTests
     }
 
     [Fact]
+    public void The_options_window_s_speak_button_opens_the_speak_menu()
+    {
+        try
+        {
+            var window = BootWithOptionsWindow();
+            GameOptions.Instance.ActiveOptions();
+            Find<Button>(window, "Speak").onClick.Invoke();
+            Assert.True(VoiceInCanvas.Instance.gameObject.activeSelf);
+        }
+        finally
+        {
+            GameHost.Reset();
+        }
+    }
+
+    [Fact]
     public void Picking_a_language_in_the_title_dropdown_changes_the_shown_texts_and_is_kept_for_the_next_launch()
     {
         try
