@@ -41,8 +41,9 @@ public static class Program
 
     // The first scene: the options menu (its window with the graphics, screen, audio and key-binding items, each
     // calling back the GameOptions setter set in the inspector, the awaiting-key box, the error line and the window's
-    // buttons; the camera-rotation and outline sliders; its mixer the MasterMixer asset SoundManager plays through, its
-    // looping music source sent to that mixer's music group; its UI-sound table), the splash with its logos and notice text,
+    // buttons; the camera-rotation and outline sliders; its cloud-quality assets; its mixer the MasterMixer asset
+    // SoundManager plays through, with the ambience parameter the ambience sliders write, its looping music source
+    // sent to that mixer's music group; its UI-sound table), the splash with its logos and notice text,
     // the canvas the scene transition view is parented to, and the facade with its inspector flags (the rest at their
     // defaults).
     public static void CreateFirstScene()
@@ -53,7 +54,12 @@ public static class Program
         options.CameraRotationSlider = Child<Slider>(window, "CameraRotation");
         options.OutlineSlider = Child<Slider>(window, "Outline");
         options.UISE = Resources.Load<BGMController>("Audios/UISE");
+        options.cloudsLow = Resources.Load<EnviroVolumeCloudsQuality>("Enviro/CloudsLow");
+        options.cloudsNormal = Resources.Load<EnviroVolumeCloudsQuality>("Enviro/CloudsNormal");
+        options.cloudsHigh = Resources.Load<EnviroVolumeCloudsQuality>("Enviro/CloudsHigh");
+        options.cloudsUltra = Resources.Load<EnviroVolumeCloudsQuality>("Enviro/CloudsUltra");
         options.mainMixer = Resources.Load<AudioMixer>("AudioMixer/MasterMixer");
+        options.ambientVolMixerParam = "ambianceVol";
         var bgm = Child<AudioSource>(options, "BGM");
         bgm.outputAudioMixerGroup = options.mainMixer.FindMatchingGroups("Master/Music")[0];
         bgm.loop = true;
@@ -75,6 +81,9 @@ public static class Program
         quality.dropdown1 = quality.gameObject.AddComponent<Dropdown>();
         quality.dropdown1.AddOptions(new List<string> { "Low", "Normal", "High", "Ultra" });
         Set(options, "GlobalQualities", quality.dropdown1);
+        var clouds = Item(options, graphics, "CloudQuality", OptionType.Graphics, "High", "SetGFXEnviroCloudQuality");
+        clouds.dropdown1 = clouds.gameObject.AddComponent<Dropdown>();
+        clouds.dropdown1.AddOptions(new List<string> { "Low", "Normal", "High", "Ultra" });
         // The resolution list is filled from the screen at start (LoadMonitorsInfo); the screen items are applied by
         // GameOptions itself (SetGFXMonitorSettings), so they have no callback.
         var resolution = Item(options, graphics, "ScreenRes", OptionType.Graphics, "", null);

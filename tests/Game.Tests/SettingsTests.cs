@@ -106,6 +106,24 @@ public class SettingsTests
     }
 
     [Fact]
+    public void Normal_picked_as_the_global_quality_and_applied_sets_the_project_s_Normal_quality_level()
+    {
+        try
+        {
+            var window = BootWithOptionsWindow();
+            GameOptions.Instance.ActiveOptions();
+            Find<Dropdown>(window, "GlobalQuality").value = 1;
+            Find<Button>(window, "Apply").onClick.Invoke();
+            Assert.Equal("Normal", QualitySettings.names[QualitySettings.GetQualityLevel()]);
+        }
+        finally
+        {
+            GameHost.Reset();
+            File.Delete(Application.dataPath + "/options.ini");
+        }
+    }
+
+    [Fact]
     public void Picking_a_language_in_the_title_dropdown_changes_the_shown_texts_and_is_kept_for_the_next_launch()
     {
         try

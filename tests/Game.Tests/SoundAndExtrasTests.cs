@@ -263,7 +263,7 @@ public class SoundAndExtrasTests
     // Volume controls (VolumeSlider, the options' audio items) write the options' mixer; SoundManager routes its
     // sources to the groups of the MasterMixer asset: the first scene's mixer is that asset.
     [Fact]
-    public void A_music_volume_slider_sets_the_volume_on_the_mixer_SoundManager_plays_through()
+    public void A_music_volume_slider_sets_the_volume_on_the_mixer_SoundManager_plays_through_and_an_ambience_slider_the_options_ambience()
     {
         try
         {
@@ -276,6 +276,11 @@ public class SoundAndExtrasTests
 
             Assert.Same(GameOptions.Instance.mainMixer, SoundManager.Mixer);
             Assert.Equal(-20f, Field<Dictionary<string, float>>(SoundManager.Mixer, "m_Floats")["musicVol"]);
+            // The ambience slider writes the parameter the options' ambience volume writes.
+            var ambience = Create<VolumeSlider>("AmbienceVolume", v => v.type = VolumeType.Ambience);
+            ambience.slider1.minValue = -80f;
+            ambience.slider1.value = -30f;
+            Assert.Equal(-30f, Field<Dictionary<string, float>>(SoundManager.Mixer, "m_Floats")[GameOptions.Instance.ambientVolMixerParam]);
             Assert.Empty(errors);
         }
         finally
@@ -356,7 +361,7 @@ public class SoundAndExtrasTests
     }
 
     [Fact]
-    public void Weather_the_clouds_follow_the_time_of_day_the_cloud_quality_option_reaches_the_sky_and_a_cloud_layer_drifts()
+    public void Weather_the_clouds_follow_the_time_of_day_the_options_cloud_quality_item_reaches_the_sky_and_a_cloud_layer_drifts()
     {
         try
         {
@@ -369,13 +374,10 @@ public class SoundAndExtrasTests
                 s.cloudsSettings.cloudsWindDirectionX = 1;
                 s.cloudsSettings.cloudsWindDirectionY = -1;
             }, go => { go.AddComponent<EnviroSkyMgr>(); go.AddComponent<EnviroCloudsAnimateWithTime>(); });
-            var high = new EnviroVolumeCloudsQuality();
-            high.qualitySettings.raymarchSteps = 300;
-            GameOptions.Instance.cloudsHigh = high;
-            var quality = new GameObject("CloudQuality").AddComponent<OptionItem>();
-            quality.text1 = quality.gameObject.AddComponent<Text>();
-            quality.text1.text = "High";
-            GameOptions.Instance.SetGFXEnviroCloudQuality(quality);
+            var window = GameOptions.Instance.transform.Find("OptionsWindow");
+            GameOptions.Instance.ActiveOptions();
+            Utility.FindChild<Dropdown>(window, "CloudQuality").value = 3;
+            Utility.FindChild<Button>(window, "Apply").onClick.Invoke();
 
             var cloud = new GameObject("Cloud");
             cloud.SetActive(false);
@@ -385,7 +387,7 @@ public class SoundAndExtrasTests
 
             Assert.Equal(new Vector3(0.5f, -0.5f, -0.5f), sky.cloudAnim);
             Assert.Equal(new Vector2(42, -42), sky.cloudAnimNonScaled);
-            Assert.Equal(300, EnviroSkyMgr.instance.CloudSettings.cloudsQualitySettings.raymarchSteps);
+            Assert.Equal(200, EnviroSkyMgr.instance.CloudSettings.cloudsQualitySettings.raymarchSteps);
             Assert.Equal(3, layer.temps.Count);
             var bounds = layer.GetComponent<BoxCollider>().bounds;
             Assert.All(layer.temps, c => Assert.InRange(c.transform.position.x, bounds.min.x, bounds.center.x + bounds.extents.x + 200));
@@ -395,6 +397,7 @@ public class SoundAndExtrasTests
         finally
         {
             GameHost.Reset();
+            File.Delete(Application.dataPath + "/options.ini");
         }
     }
 

@@ -231,10 +231,11 @@ namespace UnityEngine
 
     public static class QualitySettings
     {
-        static int level = 3;
-        public static string[] names => new[] { "Very Low", "Low", "Medium", "High", "Very High", "Ultra" };
+        // The project's quality levels, named as GameOptions names them (globalQuality*Name).
+        static int level = 2;
+        public static string[] names => new[] { "Low", "Normal", "High", "Ultra" };
         public static int GetQualityLevel() => level;
-        public static void SetQualityLevel(int index) => level = Mathf.Clamp(index, 0, 5);
+        public static void SetQualityLevel(int index) => level = Mathf.Clamp(index, 0, 3);
         public static AnisotropicFiltering anisotropicFiltering { get; set; } = AnisotropicFiltering.Enable;
         public static float lodBias { get; set; } = 1f;
         public static int masterTextureLimit { get; set; }
