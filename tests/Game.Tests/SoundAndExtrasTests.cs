@@ -48,7 +48,7 @@ public class SoundAndExtrasTests
     }
 
     [Fact]
-    public void The_PlayBGM_action_plays_its_music_on_the_options_BGM_source_fading_in_over_its_duration()
+    public void The_PlayBGM_action_plays_its_music_on_the_options_looping_BGM_source_fading_in_over_its_duration()
     {
         try
         {
@@ -60,6 +60,9 @@ public class SoundAndExtrasTests
             Assert.InRange(bgm.volume, 0.01f, 0.99f);
             EngineLoop.Run(60);
             Assert.Equal(1f, bgm.volume);
+            // The scene's music source loops: the music goes on past its clip's length.
+            EngineLoop.Run((int)(bgm.clip.length / Time.deltaTime));
+            Assert.True(bgm.isPlaying);
         }
         finally
         {
@@ -260,7 +263,7 @@ public class SoundAndExtrasTests
     // Volume controls (VolumeSlider, the options' audio items) write the options' mixer; SoundManager routes its
     // sources to the groups of the MasterMixer asset: the first scene's mixer is that asset.
     [Fact]
-    public void A_music_volume_slider_sets_the_volume_on_the_mixer_SoundManager_plays_through()
+    public void A_music_volume_slider_sets_the_volume_on_the_mixer_SoundManager_plays_through_and_an_ambience_slider_the_options_ambience()
     {
         try
         {
@@ -273,6 +276,11 @@ public class SoundAndExtrasTests
 
             Assert.Same(GameOptions.Instance.mainMixer, SoundManager.Mixer);
             Assert.Equal(-20f, Field<Dictionary<string, float>>(SoundManager.Mixer, "m_Floats")["musicVol"]);
+            // The ambience slider writes the parameter the options' ambience volume writes.
+            var ambience = Create<VolumeSlider>("AmbienceVolume", v => v.type = VolumeType.Ambience);
+            ambience.slider1.minValue = -80f;
+            ambience.slider1.value = -30f;
+            Assert.Equal(-30f, Field<Dictionary<string, float>>(SoundManager.Mixer, "m_Floats")[GameOptions.Instance.ambientVolMixerParam]);
             Assert.Empty(errors);
         }
         finally
@@ -281,8 +289,10 @@ public class SoundAndExtrasTests
         }
     }
 
+    // The fade steps by twice fadeOutSpeed a frame; with 0.3 it overshoots and the volume stops at 1 and 0. The track
+    // is not started again while it plays.
     [Fact]
-    public void The_player_entering_a_zone_trigger_fades_the_music_over_to_that_zone_s_track()
+    public void The_player_entering_a_zone_trigger_fades_the_music_over_to_that_zone_s_track_which_plays_on()
     {
         try
         {
@@ -295,6 +305,7 @@ public class SoundAndExtrasTests
                 m.nextMusic = m.gameObject.AddComponent<AudioSource>();
                 m.combatMusic = m.gameObject.AddComponent<AudioSource>();
                 m.gameMusic = new List<ZoneMusic> { new ZoneMusic { zone = MusicZoneType.ZoneTown }, new ZoneMusic { zone = MusicZoneType.ZoneForest, music = forest } };
+                m.fadeOutSpeed = 0.3f;
             });
             var zone = Create<ZoneMusicTrigger>("ForestZone", z => z.zoneType1 = MusicZoneType.ZoneForest, go => go.AddComponent<BoxCollider>());
             var player = new GameObject("Player") { tag = "Player" };
@@ -309,6 +320,8 @@ public class SoundAndExtrasTests
             Assert.Equal(1f, music.nextMusic.volume);
             Assert.Equal(0f, music.currentMusic.volume);
             Assert.True(music.isMusicPlaying);
+            EngineLoop.Run(300);
+            Assert.True(music.nextMusic.isPlaying);
             Assert.Empty(errors);
         }
         finally
@@ -348,7 +361,7 @@ public class SoundAndExtrasTests
     }
 
     [Fact]
-    public void Weather_the_clouds_follow_the_time_of_day_the_cloud_quality_option_reaches_the_sky_and_a_cloud_layer_drifts()
+    public void Weather_the_clouds_follow_the_time_of_day_the_options_cloud_quality_item_reaches_the_sky_and_a_cloud_layer_drifts()
     {
         try
         {
@@ -361,13 +374,10 @@ public class SoundAndExtrasTests
                 s.cloudsSettings.cloudsWindDirectionX = 1;
                 s.cloudsSettings.cloudsWindDirectionY = -1;
             }, go => { go.AddComponent<EnviroSkyMgr>(); go.AddComponent<EnviroCloudsAnimateWithTime>(); });
-            var high = new EnviroVolumeCloudsQuality();
-            high.qualitySettings.raymarchSteps = 300;
-            GameOptions.Instance.cloudsHigh = high;
-            var quality = new GameObject("CloudQuality").AddComponent<OptionItem>();
-            quality.text1 = quality.gameObject.AddComponent<Text>();
-            quality.text1.text = "High";
-            GameOptions.Instance.SetGFXEnviroCloudQuality(quality);
+            var window = GameOptions.Instance.transform.Find("OptionsWindow");
+            GameOptions.Instance.ActiveOptions();
+            Utility.FindChild<Dropdown>(window, "CloudQuality").value = 3;
+            Utility.FindChild<Button>(window, "Apply").onClick.Invoke();
 
             var cloud = new GameObject("Cloud");
             cloud.SetActive(false);
@@ -377,7 +387,7 @@ public class SoundAndExtrasTests
 
             Assert.Equal(new Vector3(0.5f, -0.5f, -0.5f), sky.cloudAnim);
             Assert.Equal(new Vector2(42, -42), sky.cloudAnimNonScaled);
-            Assert.Equal(300, EnviroSkyMgr.instance.CloudSettings.cloudsQualitySettings.raymarchSteps);
+            Assert.Equal(200, EnviroSkyMgr.instance.CloudSettings.cloudsQualitySettings.raymarchSteps);
             Assert.Equal(3, layer.temps.Count);
             var bounds = layer.GetComponent<BoxCollider>().bounds;
             Assert.All(layer.temps, c => Assert.InRange(c.transform.position.x, bounds.min.x, bounds.center.x + bounds.extents.x + 200));
@@ -387,6 +397,7 @@ public class SoundAndExtrasTests
         finally
         {
             GameHost.Reset();
+            File.Delete(Application.dataPath + "/options.ini");
         }
     }
 
