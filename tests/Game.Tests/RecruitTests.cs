@@ -50,27 +50,6 @@ public class RecruitTests
     }
 
     [Fact]
-    public void The_selectors_job_filter_shows_only_heroes_of_that_job()
-    {
-        try
-        {
-            TeamTests.NewGame();
-            var knight = FacadeMgr.gameData.AddCharacter(2001);
-            FacadeMgr.uiMgr.OpenUI(SystemType.CharacterSelector, ShowFightType.TeamFightType, 1);
-            var selector = FacadeMgr.uiMgr.GetUI<CharacterSelector>(SystemType.CharacterSelector);
-            selector.PickType((int)CharacterSelector.CharacterPickType.Knight);
-
-            Assert.Equal(new[] { knight }, Shown(selector));
-            selector.PickType((int)CharacterSelector.CharacterPickType.All);
-            Assert.Equal(2, Shown(selector).Length);
-        }
-        finally
-        {
-            GameHost.Reset();
-        }
-    }
-
-    [Fact]
     public void Recruiting_by_drop_adds_one_character_and_closing_gives_its_reward()
     {
         try
@@ -160,11 +139,6 @@ public class RecruitTests
         var selector = FacadeMgr.uiMgr.GetUI<CharacterSelector>(SystemType.CharacterSelector);
         selector.cards[hero.Cid].btn.onClick.Invoke();
         Assert.False(selector.gameObject.activeSelf);
-    }
-
-    static CharacterData[] Shown(CharacterSelector selector)
-    {
-        return selector.cards.Values.Where(c => c.gameObject.activeSelf).Select(c => c.data).ToArray();
     }
 
     // The CharacterCreator scene's screen.

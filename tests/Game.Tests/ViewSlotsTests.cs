@@ -95,7 +95,7 @@ public class ViewSlotsTests
         }
     }
 
-    // The sheet's fight slot opens the picker; its knight button leaves only the knight.
+    // The sheet's fight slot opens the picker; its knight button leaves only the knight, its All button shows both again.
     [Fact]
     public void The_pickers_job_button_narrows_the_list_to_that_job()
     {
@@ -111,6 +111,8 @@ public class ViewSlotsTests
 
             ForgeTests.Click(picker, "Types/" + (int)CharacterSelector.CharacterPickType.Knight);
             Assert.Equal(knight, picker.cards.Values.Single(c => c.gameObject.activeSelf).data);
+            ForgeTests.Click(picker, "Types/" + (int)CharacterSelector.CharacterPickType.All);
+            Assert.Equal(2, picker.cards.Values.Count(c => c.gameObject.activeSelf));
             Assert.Empty(errors);
         }
         finally
