@@ -27,10 +27,11 @@ public class HallowAndSourcesTests
         return World.EnterBoard();
     }
 
-    // The hallows the hallow bag lists.
+    // The hallows the hallow bag lists, opened by its system entry (the pause wheel's Hallows).
     static string[] HallowBag()
     {
-        var bag = (BagEquipHallowSystem)FacadeMgr.uiMgr.OpenUI(SystemType.BagEquipHallowSystem);
+        ConfigInfo.SystemConfigInfo[904].Do();
+        var bag = FacadeMgr.uiMgr.GetUI<BagEquipHallowSystem>(SystemType.BagEquipHallowSystem);
         EngineLoop.Run(20);
         var shown = bag.baglayout.GetComponentsInChildren<HallowBagInterator>().Select(i => i.data.Value.propId).ToArray();
         bag.transform.Find("Close").GetComponent<Button>().onClick.Invoke();

@@ -136,7 +136,7 @@ public class QuestTests
             StartGame();
             FacadeMgr.gameData.AddOrChangeQuestStatus("Test Rumour", 0); // a new game starts with its first quest
             var wheel = (SystemWheelPicker)FacadeMgr.uiMgr.OpenUI(SystemType.SystemWheelPicker);
-            Assert.Equal(new[] { "Quest Log", "Training" }, wheel.buttonText.Select(c => c.name));
+            Assert.Equal(new[] { "Quest Log", "Training", "Hallows" }, wheel.buttonText.Select(c => c.name));
 
             EngineLoop.Run(50);
             wheel.create[0].GetComponentInChildren<Button>().onClick.Invoke();
@@ -145,7 +145,7 @@ public class QuestTests
 
             FacadeMgr.gameData.GoodDegree = 5;
             wheel = (SystemWheelPicker)FacadeMgr.uiMgr.OpenUI(SystemType.SystemWheelPicker);
-            Assert.Equal(new[] { "Quest Log", "Forge", "Training" }, wheel.buttonText.Select(c => c.name));
+            Assert.Equal(new[] { "Quest Log", "Forge", "Training", "Hallows" }, wheel.buttonText.Select(c => c.name));
             EngineLoop.Run(50);
             wheel.create[1].GetComponentInChildren<Button>().onClick.Invoke();
             Assert.True(FacadeMgr.uiMgr.GetUI(SystemType.ForgeSystem).gameObject.activeSelf);
