@@ -188,14 +188,15 @@ public class GameTypes
         return type.ToString();
     }
 
+    // An item kind's name is text 951000 + its number, a quality's 950000 + its number.
     public static string GetPropFucLocalization(PropFuc fuc)
     {
-        return Enum.GetName(typeof(PropFuc), fuc);
+        return Localization.Get(951000 + (int)fuc);
     }
 
     public static string GetQualityLocalization(QualityType quality)
     {
-        return Enum.GetName(typeof(QualityType), quality);
+        return Localization.Get(950000 + (int)quality);
     }
 
     // Sets the currency's icon on the image given, or on the child image named after the currency.

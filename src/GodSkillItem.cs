@@ -43,7 +43,7 @@ public class GodSkillItem : MonoBehaviour
 		FacadeMgr.AddMessage(Commands.OnSettingChange, this, OnSettingChanged);
 		_transform = ((Component)this).transform;
 		Refresh(null);
-		triggerName = ResourceMgr.CreateUIPrefab("BattleCtrlSystem/ButtonTrigger", _transform, false).GetComponentInChildren<Text>();
+		triggerName = ResourceMgr.CreateUIPrefab("BattleCtrlSystem/ButtonTrigger", _transform, false).GetComponentInChildren<Text>(true);
 		triggerName.text = FacadeMgr.inputMgr.godSkill.ToString();
 	}
 

@@ -96,16 +96,8 @@ public class NewGameTests
             var errors = Boot();
             UseLanguage(language);
             Create(OpenCreator(), JobType.游侠, "Tester", 0);
-            var prologue = new GameObject("StartMessage");
-            prologue.SetActive(false);
-            var message = prologue.AddComponent<StartMessage>();
-            message.des = prologue.AddComponent<Text>();
-            message.skip = new GameObject("skip").AddComponent<Button>();
-            message.skip.gameObject.SetActive(false);
-            message.moveScene = "Main";
-            message.mapName = "梅特拉蒂";
             FacadeMgr.gameData.stima.Value = 1;
-            prologue.SetActive(true);
+            var message = PlayPrologue();
 
             Assert.True(EngineLoop.RunUntil(() => message.des.text == firstLine, 500));
             Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "Main", 3000));
@@ -120,11 +112,11 @@ public class NewGameTests
     }
 
     // The creator offers a name from the picked language's list and labels in that language; the skipped
-    // prologue starts the main quest, named as the quest alert and log name it.
+    // prologue starts the main quest, named as the quest alert and log name it, and tells of its kit by kind.
     [Theory]
-    [InlineData(Language.en, "Anna", "AP left: ", "Main Quest")]
-    [InlineData(Language.cn, "安娜", "剩余AP：", "主要任务")]
-    public void A_new_game_shows_its_names_labels_and_main_quest_in_the_picked_language(Language language, string name, string apLabel, string quest)
+    [InlineData(Language.en, "Anna", "AP left: ", "Main Quest", "Got <color=#FFFFFF>Weapon Iron Sword</color> x1")]
+    [InlineData(Language.cn, "安娜", "剩余AP：", "主要任务", "获得 <color=#FFFFFF>武器 铁剑</color> x1")]
+    public void A_new_game_shows_its_names_labels_and_main_quest_in_the_picked_language(Language language, string name, string apLabel, string quest, string kit)
     {
         try
         {
@@ -138,6 +130,7 @@ public class NewGameTests
 
             Assert.Equal(name, FacadeMgr.gameData.GetPlayerData().Name);
             Assert.Contains(quest, QuestConfigInfo.GetQuest(FacadeMgr.gameData.questStatus.Keys.Single()).GetQuestName());
+            Assert.True(EngineLoop.RunUntil(() => PopShown(kit), 1000));
             Assert.Empty(errors);
         }
         finally
@@ -236,6 +229,68 @@ public class NewGameTests
         difficulties.StartBttn.onClick.Invoke();
         Object.FindObjectOfType<MUIAlert>()?.oneButton.onClick.Invoke();
         Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "Start", 1000));
+    }
+
+    // The "Start" scene's prologue (StartMessage), which types its lines, then opens Main on the start town.
+    static StartMessage PlayPrologue()
+    {
+        var prologue = new GameObject("StartMessage");
+        prologue.SetActive(false);
+        var message = prologue.AddComponent<StartMessage>();
+        message.des = prologue.AddComponent<Text>();
+        message.skip = new GameObject("skip").AddComponent<Button>();
+        message.skip.gameObject.SetActive(false);
+        message.moveScene = "Main";
+        message.mapName = "梅特拉蒂";
+        prologue.SetActive(true);
+        return message;
+    }
+
+    // A game whose prologue was played has no god weapon: its battle HUD's god button stays hidden, and both a battle's
+    // start and the options' Apply (which relabels the button's key) go through.
+    [Fact]
+    public void Without_a_god_weapon_a_battle_starts_and_the_options_apply()
+    {
+        try
+        {
+            var errors = Boot();
+            UseLanguage(Language.en);
+            Create(OpenCreator(), JobType.战士, "Tester", 0);
+            PlayPrologue();
+            Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "Main", 3000));
+            Assert.Null(FacadeMgr.gameData.godBattleData.equipGodWeapon);
+
+            var battle = NewGameJobsTests.Battle(101);
+            BattleTests.StartBattle(battle);
+            GameOptions.Instance.ActiveOptions();
+            Find<Button>(GameOptions.Instance.transform, "Apply").onClick.Invoke();
+            EngineLoop.Run(5);
+            Assert.Empty(errors);
+        }
+        finally
+        {
+            GameHost.Reset();
+        }
+    }
+
+    // The creator's name field keeps 10 letters, the ten the creator measures a name in: a longer name is cut, and a
+    // female priest of that name is made.
+    [Fact]
+    public void A_name_longer_than_the_field_is_cut_to_its_ten_letters()
+    {
+        try
+        {
+            var errors = Boot();
+            var creator = OpenCreator();
+            Find<Toggle>(creator.transform, "Female").isOn = true;
+            Create(creator, JobType.牧师, "Ysolde Crane", 0);
+            Assert.Equal("Ysolde Cra", Assert.Single(FacadeMgr.gameData.mapCharacterInfos).Value.Name);
+            Assert.Empty(errors);
+        }
+        finally
+        {
+            GameHost.Reset();
+        }
     }
 
     // The "Start" scene's state machine taking its skip-prologue state.

@@ -175,6 +175,8 @@ namespace UnityEngine.UI
         string m_Text = "";
         internal bool m_Focused;
         public OnChangeEvent onValueChanged { get; set; } = new OnChangeEvent();
+        // Set by a view; the text, typed or set, keeps no more letters than this (0: no limit).
+        public int characterLimit { get; set; }
 
         public string text
         {
@@ -182,6 +184,7 @@ namespace UnityEngine.UI
             set
             {
                 value ??= "";
+                if (characterLimit > 0 && value.Length > characterLimit) value = value.Substring(0, characterLimit);
                 if (value == m_Text) return;
                 m_Text = value;
                 onValueChanged.Invoke(value);
