@@ -84,6 +84,7 @@ public static class Program
         var clouds = Item(options, graphics, "CloudQuality", OptionType.Graphics, "High", "SetGFXEnviroCloudQuality");
         clouds.dropdown1 = clouds.gameObject.AddComponent<Dropdown>();
         clouds.dropdown1.AddOptions(new List<string> { "Low", "Normal", "High", "Ultra" });
+        clouds.ReApplyOnSceneChange = true;
         // The resolution list is filled from the screen at start (LoadMonitorsInfo); the screen items are applied by
         // GameOptions itself (SetGFXMonitorSettings), so they have no callback.
         var resolution = Item(options, graphics, "ScreenRes", OptionType.Graphics, "", null);

@@ -20,6 +20,8 @@ public class GodInteratorSlot : InteratorSlot,IPointerEnterHandler,IPointerExitH
         if (this.data == null)
             this.data = new ReactiveProperty<object>();
         data.Subscribe(value => { RefreshItem(); }).AddTo(this);
+        SetView(FacadeMgr.gameData.godBattleData.equipGodWeapon);
+        FacadeMgr.AddMessage(Commands.GodWeaponChanged, this, parms => SetView(FacadeMgr.gameData.godBattleData.equipGodWeapon));
     }
 
     public override void SetView(object objdata)

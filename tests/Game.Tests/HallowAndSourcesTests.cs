@@ -38,10 +38,11 @@ public class HallowAndSourcesTests
         return shown;
     }
 
-    // The altar (beside the glove card) gives the hallow lying on its node; the hallow list names it, and once
-    // released it shows in the hallow bag.
+    // The altar (beside the glove card) tells of and gives the hallow lying on its node; on its own map the hallow
+    // bag lists it; the hallow list names it and releases it for its cost; the town's trap room, a battle on the
+    // town's board, carries the relic's buff.
     [Fact]
-    public void The_towns_moon_altar_gives_its_hallow_which_once_released_shows_in_the_hallow_bag()
+    public void The_towns_moon_altar_gives_its_hallow_which_the_bag_lists_the_list_releases_and_the_towns_battles_carry()
     {
         try
         {
@@ -51,9 +52,11 @@ public class HallowAndSourcesTests
             World.Click(board.allcards[6]);
             var altar = FacadeMgr.uiMgr.GetUI<MoonHallowSystem>(SystemType.MoonHallowSystem);
             Assert.True(altar.gameObject.activeSelf);
+            Assert.True(EngineLoop.RunUntil(() => NewGameTests.PopShown("Found: Raises each hero's attack by 10 in the battles of its map."), 1000));
             Assert.True(gd.ContainProp("9204", 1));
-            Assert.Empty(HallowBag());
+            Assert.Equal(new[] { "9204" }, HallowBag());
 
+            long souls = gd.skillPoint.Value;
             altar.hallowSlot.GetComponent<Button>().onClick.Invoke();
             EngineLoop.Run(5);
             var card = FacadeMgr.uiMgr.GetUI<HallowSystem>(SystemType.HallowSystem).GetComponentsInChildren<HallowCard>().Single();
@@ -61,7 +64,16 @@ public class HallowAndSourcesTests
             card.mark.GetComponent<Button>().onClick.Invoke();
             World.ConfirmAlert();
             Assert.True(gd.IsReleaseHallow("9204"));
-            Assert.Equal(new[] { "9204" }, HallowBag());
+            Assert.Equal(souls - 3, gd.skillPoint.Value);
+
+            FacadeMgr.uiMgr.CloseUI(SystemType.HallowSystem);
+            altar.Close();
+            World.Click(board.allcards[3]);
+            Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "Trap1", 2000));
+            var room = BattleTests.BattleScene(BattleSceneType.Trap);
+            Assert.True(EngineLoop.RunUntil(() => room.players != null && room.players.Count == 1, 200));
+            BattleTests.StartBattle(room);
+            Assert.True(room.players[0].ContainBuff("9204"));
             Assert.Empty(errors);
         }
         finally { GameHost.Reset(); }

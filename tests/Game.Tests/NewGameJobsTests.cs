@@ -68,6 +68,34 @@ public class NewGameJobsTests
         finally { GameHost.Reset(); }
     }
 
+    // Each learned skill's key is a skill group: the soul ring describes each, and the hero carrying them spawns with
+    // them (the worn book and the heavy cut are the starting skill's Power Strike, which each takes the place of).
+    [Fact]
+    public void The_learned_skills_are_described_by_the_soul_ring_and_carried_into_battle()
+    {
+        try
+        {
+            var errors = NewGameTests.StartNewGame(JobType.战士, "Tester");
+            var gd = FacadeMgr.gameData;
+            var books = new[] { "5311", "5312", "5313" }.Select(id => gd.AddEquipByConfig(id, 1, true, false).Single()).ToList();
+            var ring = (MagicalRingSystem)FacadeMgr.uiMgr.OpenUI(SystemType.MagicalRingSystem);
+            ring.upgrateBtn.isOn = true;
+            foreach (var book in books)
+            {
+                ring.Interators.First(x => x.data.Value == book).extract.onClick.Invoke();
+                Assert.Same(book, MagicalRingSystem.currentSelectUngradeSkill.Value);
+                Assert.NotEmpty(ring.skillLevelUpDes.text.Trim());
+            }
+            ring.Close();
+            gd.GetSingleFight().ChangeSkillState(1, books[0]);
+            gd.GetSingleFight().ChangeSkillState(2, books[2]);
+            var battle = Battle(101);
+            Assert.Equal(new[] { "Slash", "Stunning Blow", "Power Strike" }, battle.players[0].skills.Select(s => s.config.Name));
+            Assert.Empty(errors);
+        }
+        finally { GameHost.Reset(); }
+    }
+
     // The new hero out on an adventure map, entering a group's battle there.
     internal static SimBattle Battle(int group)
     {

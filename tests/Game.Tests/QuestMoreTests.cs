@@ -141,7 +141,8 @@ public class QuestMoreTests
             Assert.Equal("5101", drop.data.Value.Id);
             Assert.Contains("40%", drop.showrate.text);
             Assert.Equal(EffectMode.None, Assert.Single(Page(4)).effectMode);
-            Assert.Equal(new[] { (ConfigInfo.GetProp("5501").ShowName, EffectMode.Grayscale), (ConfigInfo.GetProp("9201").ShowName, EffectMode.None) },
+            Assert.Equal(new[] { (ConfigInfo.GetProp("5501").ShowName, EffectMode.Grayscale), (ConfigInfo.GetProp("9201").ShowName, EffectMode.None),
+                (ConfigInfo.GetProp("9204").ShowName, EffectMode.Grayscale) },
                 Page(5).Select(h => (Name(h), h.effectMode)));
             Assert.Empty(QuestTests.errors);
         }

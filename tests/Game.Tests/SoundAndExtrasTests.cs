@@ -8,6 +8,7 @@ using HutongGames.PlayMaker;
 using PonyTriad.Model;
 using UnityEngine;
 using UnityEngine.Audio;
+using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using UnityEngine.Playables;
 using UnityEngine.SceneManagement;
@@ -361,7 +362,7 @@ public class SoundAndExtrasTests
     }
 
     [Fact]
-    public void Weather_the_clouds_follow_the_time_of_day_the_options_cloud_quality_item_reaches_the_sky_and_a_cloud_layer_drifts()
+    public void Weather_the_clouds_follow_the_time_of_day_the_options_cloud_quality_item_reaches_the_sky_and_a_later_scenes_sky_and_a_cloud_layer_drifts()
     {
         try
         {
@@ -392,6 +393,14 @@ public class SoundAndExtrasTests
             var bounds = layer.GetComponent<BoxCollider>().bounds;
             Assert.All(layer.temps, c => Assert.InRange(c.transform.position.x, bounds.min.x, bounds.center.x + bounds.extents.x + 200));
             Assert.All(layer.temps, c => Assert.Equal(1f, c.GetComponent<SpriteRenderer>().color.a));
+
+            // A later scene's own sky (the scene's objects are up before its load is announced) takes the saved quality.
+            var loaded = typeof(SceneManager).GetField("sceneLoaded", BindingFlags.Static | BindingFlags.NonPublic);
+            UnityAction<Scene, LoadSceneMode> scene = (s, m) => new GameObject("Sky").AddComponent<EnviroSkyMgr>();
+            loaded.SetValue(null, System.Delegate.Combine(scene, (System.Delegate)loaded.GetValue(null)));
+            FacadeMgr.sceneMgr.LoadSceneAsync("Main");
+            Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "Main", 2000));
+            Assert.Equal(200, EnviroSkyMgr.instance.CloudSettings.cloudsQualitySettings.raymarchSteps);
             Assert.Empty(errors);
         }
         finally

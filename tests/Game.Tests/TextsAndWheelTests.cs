@@ -29,13 +29,18 @@ public class TextsAndWheelTests
         finally { GameHost.Reset(); }
     }
 
-    // The enchanter's list and its pick name the enchant (SKILLS Keen Edge, its nameId).
+    // The enchanter's list and its pick name and describe the enchant (SKILLS Keen Edge); enchanting the new hero's
+    // sword adds the enchant's attack to the hero.
     [Fact]
-    public void The_enchanter_names_the_enchant_in_its_list_and_when_picked()
+    public void The_enchanter_names_and_describes_the_enchant_and_an_enchanted_sword_adds_its_attack()
     {
         try
         {
-            var errors = ForgeTests.NewGame(("5108", 2), ("5102", 1));
+            var errors = NewGameTests.StartNewGame(GameTypes.JobType.战士, "Tester");
+            var gd = FacadeMgr.gameData;
+            gd.AddEquipByConfig("5108", 2, true, false);
+            var hero = gd.GetSingleFight();
+            double atk = new AttributeMgr(hero).GetAttributes().ATK;
             var enchant = (EnchantSystem)FacadeMgr.uiMgr.OpenUI(SystemType.EnchantSystem);
             EngineLoop.Step();
             ForgeTests.Click(enchant, "Tabs/1201");
@@ -43,7 +48,11 @@ public class TextsAndWheelTests
             var keenEdge = enchant.transform.Find("Enchants").GetComponentsInChildren<EnchantInterator>().First(x => x.currentForge.id == 5105);
             keenEdge.onClick();
             Assert.Equal("Keen Edge", keenEdge.nameText.text);
-            Assert.StartsWith("Keen Edge [", enchant.enchantText.text);
+            Assert.Equal("Keen Edge [Common]", enchant.enchantText.text);
+            Assert.Contains("10", enchant.enchantSkillDes.text);
+            enchant.forgeBtn.onClick.Invoke();
+            Assert.Equal(5105, gd.props.Values.Single(p => p.propId == "5102").enchantId);
+            Assert.Equal(atk + 10, new AttributeMgr(hero).GetAttributes().ATK);
             Assert.Empty(errors);
         }
         finally { GameHost.Reset(); }

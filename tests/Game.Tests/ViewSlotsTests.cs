@@ -42,7 +42,7 @@ public class ViewSlotsTests
     }
 
     // The guide's pointer for the god weapon points at the sheet's god slot; the slot opens the god bag, where a click
-    // makes that weapon the active one.
+    // makes that weapon the active one, which the slot then shows, and the goddess quest takes its step.
     [Fact]
     public void The_sheets_god_slot_takes_its_pointer_and_its_bag_picks_the_active_god_weapon()
     {
@@ -63,8 +63,11 @@ public class ViewSlotsTests
             EngineLoop.Run(5);
             Assert.True(godBag.gameObject.activeSelf);
             var bow = godBag.GetComponentsInChildren<GodItemInterator>().Single(x => x.data.Value.propId == "5141");
+            Assert.Null(slot.GetComponent<GodInteratorSlot>().GetEquipData());
             bow.onClick();
             Assert.Same(bow.data.Value, FacadeMgr.gameData.godBattleData.equipGodWeapon);
+            Assert.Same(bow.data.Value, slot.GetComponent<GodInteratorSlot>().GetEquipData());
+            Assert.Equal(1, FacadeMgr.gameData.questStatus[MessageEnum.女神之力.ToString()].currentState);
             Assert.Empty(errors);
         }
         finally
