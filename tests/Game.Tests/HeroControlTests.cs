@@ -1,5 +1,6 @@
 using System.Linq;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 using static GameTypes;
@@ -67,6 +68,46 @@ public class HeroControlTests
             Assert.Empty(errors);
         }
         finally { GameHost.Reset(); }
+    }
+
+    // Escape on the town's board, right clicks (moves) and Escape in a battle, and Escape on the world map leave
+    // their HUDs open; in the battle a hit then adds its aggro entry.
+    [Fact]
+    public void Escape_and_right_clicks_leave_the_HUDs_open_and_a_hit_adds_its_aggro_entry()
+    {
+        try
+        {
+            var errors = NewGameTests.StartNewGame(JobType.战士, "Tester");
+            SceneManager.sceneLoaded += (scene, mode) => { if (scene.name == "InGame") World.BuildInGame(); if (scene.name == "Main") World.BuildMain(); };
+            World.EnterBoard();
+            Escape(SystemType.QuestSystem);
+            var battle = Battle();
+            var (hero, brute) = (battle.players[0], battle.enemys[0]);
+            Click(hero.transform.position + Vector3.right * 2);
+            Click(hero.transform.position + Vector3.left * 2);
+            Escape(SystemType.BattleHUDSystem, SystemType.HatredSystem, SystemType.HPGrid);
+            BattleTests.CastAndHit(hero, 0, brute);
+            EngineLoop.Run(5);
+            Assert.NotEmpty(FacadeMgr.uiMgr.GetUI<HatredViewSystem>(SystemType.HatredSystem).items);
+            new MoveToMain().OnEnter();
+            Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "Main", 2000));
+            EngineLoop.Run(60);
+            Escape(SystemType.QuestSystem, SystemType.Charpter, SystemType.ShowCurrentPosView);
+            Assert.Empty(errors);
+        }
+        finally { GameHost.Reset(); }
+    }
+
+    // Escape pressed twice as often as there are HUDs (every other press opens or shuts the options window,
+    // GameOptions.Update), which stay open.
+    static void Escape(params SystemType[] huds)
+    {
+        for (int i = 0; i < 2 * huds.Length; i++)
+        {
+            Input.QueueKeyDown(KeyCode.Escape);
+            EngineLoop.Step();
+        }
+        Assert.All(huds, hud => Assert.True(FacadeMgr.uiMgr.GetUI(hud).gameObject.activeSelf));
     }
 
     static SimBattle Battle()

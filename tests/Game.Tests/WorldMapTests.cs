@@ -148,7 +148,7 @@ static class World
 
     // The Main scene: the map markers (each with its "Sphere" and its editor-found neighbours), the MapManager
     // holding them, the camera rig, the world-map screen, the marker labels and the "MainMapController" FSM.
-    static void BuildMain()
+    internal static void BuildMain()
     {
         var canvas = SceneCanvas();
         var cam = Named("Main Camera");
