@@ -218,10 +218,9 @@ public class GameTypes
         return Mathf.Max(0.1f, (float)value);
     }
 
-    // Reach of a normal attack: melee jobs fight close, the others from range.
+    // Reach of a normal attack: the job's basic attack's (its first skill group's) prepareDistance, as the AI reads it.
     public static void GetAttackArea(CharacterBattleCtrl cbc)
     {
-        var job = cbc.info.job;
-        cbc.NormalAttackArea = job == JobType.战士 || job == JobType.骑士 ? 2f : 8f;
+        cbc.NormalAttackArea = SkillGroupConfig.GetConfig(OccupationConfig.GetAllSkills(cbc.info.job)[0]).prepareDistance;
     }
 }

@@ -70,6 +70,29 @@ public class HeroControlTests
         finally { GameHost.Reset(); }
     }
 
+    // A steered hero of a ranged job goes up to a clicked foe until its basic attack (Slash) reaches, and it hits.
+    [Theory]
+    [InlineData(JobType.法师)]
+    [InlineData(JobType.游侠)]
+    [InlineData(JobType.牧师)]
+    public void A_steered_ranged_hero_closes_to_its_basic_attacks_reach_and_its_Slash_hits(JobType job)
+    {
+        try
+        {
+            var errors = NewGameTests.StartNewGame(job, "Tester");
+            var battle = Battle();
+            var (hero, brute) = (battle.players[0], battle.enemys[0]);
+            brute.transform.position = hero.transform.position + Vector3.forward * 12;
+            Click(brute.transform.position + Vector3.up * 0.5f);
+            Assert.True(EngineLoop.RunUntil(() => hero.PlayerSkilling, 1000));
+            Assert.InRange(hero.GetDistanceFromTargetBound(), 0, hero.skills[0].config.prepareDistance);
+            BattleTests.SkillStateHits(hero, "Slash", brute);
+            Assert.True(brute.Hp.Value < brute.MAXHP);
+            Assert.Empty(errors);
+        }
+        finally { GameHost.Reset(); }
+    }
+
     // Escape on the town's board, right clicks (moves) and Escape in a battle, and Escape on the world map leave
     // their HUDs open; in the battle a hit then adds its aggro entry.
     [Fact]
