@@ -19,6 +19,7 @@ public class CardEventActionsTests
                 gd.money.Value = 1000;
                 maxStima = gd.MaxStima;
             });
+            EngineLoop.Run(30); // the cache opens after a moment
             var data = FacadeMgr.gameData;
             Assert.Equal(new[] { "5101", "5150" }, data.props.Values.Select(p => p.propId).OrderBy(id => id));
             Assert.True(data.ContainProp("5101", 3));

@@ -67,21 +67,33 @@ public class HallowAndSourcesTests
         finally { GameHost.Reset(); }
     }
 
-    // The parcel card gives the courier's letter, the book and the six duel cards; each card face shows its event's name.
+    // The glove card is done once taken: entered again, nothing happens. The parcel card gives the courier's letter,
+    // the book and the six duel cards, once. Each card face shows its name.
     [Fact]
-    public void The_towns_parcel_gives_the_letter_the_diary_and_the_duel_cards_and_the_card_faces_show_their_names()
+    public void The_towns_glove_and_parcel_are_taken_once_and_the_card_faces_show_their_names()
     {
         try
         {
             var board = Board();
             World.Click(board.allcards[7]);
+            Enter();
+            Assert.True(EngineLoop.RunUntil(() => NewGameTests.PopShown(Localization.Get(90013)), 1000));
             World.Click(board.allcards[8]);
-            foreach (var id in new[] { "9202", "9203", "5701", "5702", "5703", "5704", "5705", "5706" })
-                Assert.True(FacadeMgr.gameData.ContainProp(id, 1), id);
+            var set = new[] { "9202", "9203", "5701", "5702", "5703", "5704", "5705", "5706" };
+            Assert.All(set, id => Assert.Equal(1, FacadeMgr.gameData.GetPropAmount(id)));
+            Enter();
+            Assert.All(set, id => Assert.Equal(1, FacadeMgr.gameData.GetPropAmount(id)));
             Assert.Equal(new[] { "Square", "Test Glove", "Test Parcel" }, new[] { 4, 7, 8 }.Select(i => board.allcards[i].core.text.text));
             Assert.Empty(errors);
         }
         finally { GameHost.Reset(); }
+    }
+
+    // The card's enter button (the E key's), which runs the current card's event again.
+    internal static void Enter()
+    {
+        Object.FindObjectOfType<DoCardLogin>().loginBtn.onClick.Invoke();
+        EngineLoop.Run(60);
     }
 
     // Armed (an Iron Sword), tired and with a hero in the party, the fork (past the bridge beside the start) takes

@@ -31,9 +31,9 @@ public class RowsAndRemoveTests
     }
 
     // Test Cache lies on the Forest's depth 4, the third card from its start; a new game wears one Iron Sword
-    // and carries a second.
+    // and carries a second. Entered again (the card's enter button), the cache is done and takes nothing more.
     [Fact]
-    public void Test_Cache_on_the_forest_board_takes_one_iron_sword()
+    public void Test_Cache_on_the_forest_board_takes_one_iron_sword_once()
     {
         try
         {
@@ -52,6 +52,8 @@ public class RowsAndRemoveTests
             }
 
             Assert.Equal("Test Cache", data.currentPassEvent.EventName);
+            Assert.Equal(1, ForgeTests.Amount("5102"));
+            HallowAndSourcesTests.Enter();
             Assert.Equal(1, ForgeTests.Amount("5102"));
             Assert.Empty(errors);
         }
