@@ -143,6 +143,25 @@ public class CombineTests
         }
     }
 
+    // Five god weapons (level 1, as the other weapons) combine at a real rate, 0.8, and the box shows it.
+    [Fact]
+    public void Five_god_weapons_show_a_real_rate()
+    {
+        try
+        {
+            ForgeTests.NewGame(("5140", 3), ("5141", 2));
+            var box = (CombineSystem)FacadeMgr.uiMgr.OpenUI(SystemType.CombineSystem);
+            EngineLoop.Step();
+            for (int i = 0; i < 5; i++) Put(box, i, i < 3 ? "5140" : "5141");
+            Assert.Equal(0.8, Rate(box), 6);
+            Assert.Contains("80%", box.combineRate.text);
+        }
+        finally
+        {
+            GameHost.Reset();
+        }
+    }
+
     [Fact]
     public void The_goddess_wheel_levels_a_skill_and_a_god_weapon_with_souls_and_reset_returns_the_skill_souls()
     {

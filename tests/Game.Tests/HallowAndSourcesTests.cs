@@ -7,7 +7,8 @@ using Xunit;
 using static GameTypes;
 
 // Reached by play from a new game made through the menus: the start town's Moon altar and its hallow, the town's
-// parcel card (the letter, the diary and the duel cards), the Forest's fork, and the names on the card faces.
+// parcel card (the letter, the diary, the duel cards, a battle potion and a second god weapon), the Forest's fork,
+// and the names on the card faces.
 public class HallowAndSourcesTests
 {
     static List<string> errors;
@@ -68,7 +69,7 @@ public class HallowAndSourcesTests
     }
 
     // The glove card is done once taken: entered again, nothing happens. The parcel card gives the courier's letter,
-    // the book and the six duel cards, once. Each card face shows its name.
+    // the book, the six duel cards, a battle potion and the Goddess Spear, once. Each card face shows its name.
     [Fact]
     public void The_towns_glove_and_parcel_are_taken_once_and_the_card_faces_show_their_names()
     {
@@ -79,11 +80,37 @@ public class HallowAndSourcesTests
             Enter();
             Assert.True(EngineLoop.RunUntil(() => NewGameTests.PopShown(Localization.Get(90013)), 1000));
             World.Click(board.allcards[8]);
-            var set = new[] { "9202", "9203", "5701", "5702", "5703", "5704", "5705", "5706" };
+            var set = new[] { "9202", "9203", "5701", "5702", "5703", "5704", "5705", "5706", "5751", "5140" };
             Assert.All(set, id => Assert.Equal(1, FacadeMgr.gameData.GetPropAmount(id)));
             Enter();
             Assert.All(set, id => Assert.Equal(1, FacadeMgr.gameData.GetPropAmount(id)));
             Assert.Equal(new[] { "Square", "Test Glove", "Test Parcel" }, new[] { 4, 7, 8 }.Select(i => board.allcards[i].core.text.text));
+            Assert.Empty(errors);
+        }
+        finally { GameHost.Reset(); }
+    }
+
+    // The parcel's spear is a second god weapon: the hero sheet's god slot (the party HUD's icon) opens the god bag
+    // offering it beside the prologue's charm, and a click makes it the active one.
+    [Fact]
+    public void The_parcels_spear_is_offered_in_the_god_bag_beside_the_charm()
+    {
+        try
+        {
+            var board = Board();
+            World.Click(board.allcards[7]);
+            World.Click(board.allcards[8]);
+            ResourceMgr.CreateUIPrefab("PlayerHuds/PlayerHud", FacadeMgr.uiMgr.Canvas);
+            EngineLoop.Step();
+            Utility.FindChild<Button>(Object.FindObjectOfType<PlayerHudItem>().transform, "Icon").onClick.Invoke();
+            EngineLoop.Run(2);
+            ShopTests.Click(FacadeMgr.uiMgr.GetUI(SystemType.Team).transform.Find("God/0").GetComponent<GodInteratorSlot>());
+            EngineLoop.Run(5);
+            var offered = FacadeMgr.uiMgr.GetUI(SystemType.GodInteratorSystem).GetComponentsInChildren<GodItemInterator>();
+            Assert.Equal(new[] { "1437", "5140" }, offered.Select(x => x.data.Value.propId).OrderBy(id => id));
+            var spear = offered.Single(x => x.data.Value.propId == "5140");
+            spear.onClick();
+            Assert.Same(spear.data.Value, FacadeMgr.gameData.godBattleData.equipGodWeapon);
             Assert.Empty(errors);
         }
         finally { GameHost.Reset(); }
