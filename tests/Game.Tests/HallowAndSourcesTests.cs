@@ -7,8 +7,8 @@ using Xunit;
 using static GameTypes;
 
 // Reached by play from a new game made through the menus: the start town's Moon altar and its hallow, the town's
-// parcel card (the letter, the diary, the duel cards, a battle potion and a second god weapon), the Forest's fork,
-// and the names on the card faces.
+// parcel card (the letter, the diary, the duel cards, a battle potion and a second god weapon), its recruit card,
+// the Forest's fork, and the names on the card faces.
 public class HallowAndSourcesTests
 {
     static List<string> errors;
@@ -116,11 +116,42 @@ public class HallowAndSourcesTests
         finally { GameHost.Reset(); }
     }
 
+    // The recruit card (past the duel card above the start) opens the recruit screen with its drop group's knight;
+    // its next button recruits him.
+    [Fact]
+    public void The_towns_recruit_card_opens_the_recruit_screen_and_the_knight_is_recruited()
+    {
+        try
+        {
+            var board = PastTheDuel();
+            var gd = FacadeMgr.gameData;
+            World.Click(board.allcards[0]);
+            var screen = FacadeMgr.uiMgr.GetUI<SoulSystem>(SystemType.SoulSystem);
+            Assert.True(screen.gameObject.activeSelf);
+            Assert.Equal("Hired Knight", Utility.FindChild<Text>(screen.transform, "Name").text);
+            Utility.FindChild<Button>(screen.transform, "next").onClick.Invoke();
+            Assert.False(screen.gameObject.activeSelf);
+            Assert.Equal("Hired Knight", gd.GetCharacterData(2001).cnName);
+            Assert.Equal(2, gd.mapCharacterInfos.Count);
+            Assert.Empty(errors);
+        }
+        finally { GameHost.Reset(); }
+    }
+
     // The card's enter button (the E key's), which runs the current card's event again.
     internal static void Enter()
     {
         Object.FindObjectOfType<DoCardLogin>().loginBtn.onClick.Invoke();
         EngineLoop.Run(60);
+    }
+
+    // A new game on the town's board, stepped onto the duel card above the start and its offer taken.
+    static MCS PastTheDuel(MCS board = null)
+    {
+        board ??= Board();
+        World.Click(board.allcards[1]);
+        FacadeMgr.uiMgr.GetUI<ContentEventPanel>(SystemType.ContentEvent).selects[0].GetComponent<Button>().onClick.Invoke();
+        return board;
     }
 
     // Armed (an Iron Sword), tired and with a hero in the party, the fork (past the bridge beside the start) takes
