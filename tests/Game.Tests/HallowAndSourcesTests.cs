@@ -7,8 +7,8 @@ using Xunit;
 using static GameTypes;
 
 // Reached by play from a new game made through the menus: the start town's Moon altar and its hallow, the town's
-// parcel card (the letter, the diary, the duel cards, a battle potion and a second god weapon), its recruit card,
-// the Forest's fork, and the names on the card faces.
+// parcel card (the letter, the diary, the duel cards, a battle potion and a second god weapon), its recruit card and
+// its Brute, the Forest's fork, and the names on the card faces.
 public class HallowAndSourcesTests
 {
     static List<string> errors;
@@ -138,6 +138,62 @@ public class HallowAndSourcesTests
         finally { GameHost.Reset(); }
     }
 
+    // The Brute's card (past the duel card) leads into its battle. Its Slash fells the unsteered hero: the battle is
+    // lost and, left, the card stands lost; entered again, the hero's Slash fells the Brute and the card stands won.
+    [Fact]
+    public void The_brutes_battle_is_lost_when_it_fells_the_hero_and_won_when_entered_again()
+    {
+        try
+        {
+            var board = PastTheDuel();
+            World.Click(board.allcards[2]);
+            var battle = Battle();
+            var (hero, brute) = (battle.players[0], battle.enemys[0]);
+            while (!hero.isDead) BruteHits(brute, hero);
+            Assert.True(battle.gameIsFinish);
+            Assert.Equal("Lost", Leave());
+
+            Enter();
+            battle = Battle();
+            (hero, brute) = (battle.players[0], battle.enemys[0]);
+            while (!brute.isDead)
+            {
+                Assert.True(EngineLoop.RunUntil(() => hero.skills[0].canActive && !hero.PlayerSkilling, 500));
+                BattleTests.CastAndHit(hero, 0, brute);
+                Played(hero);
+            }
+            Assert.Equal("Won", Leave());
+            Assert.Empty(errors);
+        }
+        finally { GameHost.Reset(); }
+    }
+
+    // The parcel's potion, used from the battle's pause wheel (PropUseMenu) after the Brute's Slash, heals the hero.
+    [Fact]
+    public void The_parcels_potion_heals_the_hero_in_the_brutes_battle()
+    {
+        try
+        {
+            var board = Board();
+            foreach (var i in new[] { 7, 8, 7, 4 }) World.Click(board.allcards[i]);
+            PastTheDuel(board);
+            World.Click(board.allcards[2]);
+            var battle = Battle();
+            var hero = battle.players[0];
+            BruteHits(battle.enemys[0], hero);
+            Assert.True(hero.Hp.Value < hero.MAXHP);
+            FacadeMgr.uiMgr.OpenUI(SystemType.PropUseMenu); // KeyOpenSystem.Active, on the wheel key
+            EngineLoop.Run(5);
+            var potion = Assert.Single(Object.FindObjectsOfType<PropUseItem>());
+            Assert.Equal("5751", potion.data.Value.propId);
+            potion.GetComponent<Button>().onClick.Invoke();
+            Assert.Equal(hero.MAXHP, hero.Hp.Value);
+            Assert.Equal(0, FacadeMgr.gameData.GetPropAmount("5751"));
+            Assert.Empty(errors);
+        }
+        finally { GameHost.Reset(); }
+    }
+
     // The card's enter button (the E key's), which runs the current card's event again.
     internal static void Enter()
     {
@@ -152,6 +208,41 @@ public class HallowAndSourcesTests
         World.Click(board.allcards[1]);
         FacadeMgr.uiMgr.GetUI<ContentEventPanel>(SystemType.ContentEvent).selects[0].GetComponent<Button>().onClick.Invoke();
         return board;
+    }
+
+    // The battle scene a card's event loads, with its start objects, started from the placement screen.
+    static SimBattle Battle()
+    {
+        Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "Battle1", 2000));
+        var battle = BattleTests.BattleScene();
+        Assert.True(EngineLoop.RunUntil(() => battle.players != null && battle.players.Count == 1, 200));
+        BattleTests.StartBattle(battle);
+        return battle;
+    }
+
+    // The Brute's AI walks to the hero and casts Slash; the engine plays the skill's state (its hit, then its end).
+    static void BruteHits(CharacterBattleCtrl brute, CharacterBattleCtrl hero)
+    {
+        Assert.True(EngineLoop.RunUntil(() => brute.PlayerSkilling, 500));
+        BattleTests.SkillStateHits(brute, "Slash", hero);
+        Played(brute);
+    }
+
+    static void Played(CharacterBattleCtrl caster)
+    {
+        var end = new SkillingChange { percent = 0 };
+        end.OnStateEnter(caster.ani, default, 0);
+        end.OnStateUpdate(caster.ani, default, 0);
+    }
+
+    // The finished battle's leave button, confirmed; back on the board, the card's state.
+    static string Leave()
+    {
+        EngineLoop.Run(50);
+        GameObject.Find("LeftEvent(Clone)").GetComponent<Button>().onClick.Invoke();
+        World.ConfirmAlert();
+        World.WaitBoard();
+        return FacadeMgr.eventMgr.ActiveStateName;
     }
 
     // Armed (an Iron Sword), tired and with a hero in the party, the fork (past the bridge beside the start) takes
