@@ -54,6 +54,12 @@ public class BattleTests
     {
         new SetMonsterGroup { GroupId = group }.OnEnter();
         new MoveToScene().OnEnter();
+        return LoadedBattle(type);
+    }
+
+    // The battle scene being loaded, with its start objects, once its team has come.
+    internal static SimBattle LoadedBattle(BattleSceneType type = BattleSceneType.Battle)
+    {
         Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "Battle1", 2000));
         var battle = BattleScene(type);
         // the players come one every 0.2 s

@@ -210,12 +210,10 @@ public class HallowAndSourcesTests
         return board;
     }
 
-    // The battle scene a card's event loads, with its start objects, started from the placement screen.
+    // The battle scene a card's event loads, started from the placement screen.
     static SimBattle Battle()
     {
-        Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "Battle1", 2000));
-        var battle = BattleTests.BattleScene();
-        Assert.True(EngineLoop.RunUntil(() => battle.players != null && battle.players.Count == 1, 200));
+        var battle = BattleTests.LoadedBattle();
         BattleTests.StartBattle(battle);
         return battle;
     }
