@@ -7,7 +7,8 @@ using Xunit;
 using static GameTypes;
 
 // Reached by play from a new game made through the menus: the start town's Moon altar and its hallow, the town's
-// parcel card (the letter, the diary and the duel cards), the Forest's fork, and the names on the card faces.
+// parcel card (the letter, the diary, the duel cards, a battle potion and a second god weapon), its recruit card and
+// its Brute, the Forest's fork, and the names on the card faces.
 public class HallowAndSourcesTests
 {
     static List<string> errors;
@@ -79,21 +80,179 @@ public class HallowAndSourcesTests
         finally { GameHost.Reset(); }
     }
 
-    // The parcel card gives the courier's letter, the book and the six duel cards; each card face shows its event's name.
+    // The glove card is done once taken: entered again, nothing happens. The parcel card gives the courier's letter,
+    // the book, the six duel cards, a battle potion and the Goddess Spear, once. Each card face shows its name.
     [Fact]
-    public void The_towns_parcel_gives_the_letter_the_diary_and_the_duel_cards_and_the_card_faces_show_their_names()
+    public void The_towns_glove_and_parcel_are_taken_once_and_the_card_faces_show_their_names()
+    {
+        try
+        {
+            var board = Board();
+            World.Click(board.allcards[7]);
+            Enter();
+            Assert.True(EngineLoop.RunUntil(() => NewGameTests.PopShown(Localization.Get(90013)), 1000));
+            World.Click(board.allcards[8]);
+            var set = new[] { "9202", "9203", "5701", "5702", "5703", "5704", "5705", "5706", "5751", "5140" };
+            Assert.All(set, id => Assert.Equal(1, FacadeMgr.gameData.GetPropAmount(id)));
+            Enter();
+            Assert.All(set, id => Assert.Equal(1, FacadeMgr.gameData.GetPropAmount(id)));
+            Assert.Equal(new[] { "Square", "Test Glove", "Test Parcel" }, new[] { 4, 7, 8 }.Select(i => board.allcards[i].core.text.text));
+            Assert.Empty(errors);
+        }
+        finally { GameHost.Reset(); }
+    }
+
+    // The parcel's spear is a second god weapon: the hero sheet's god slot (the party HUD's icon) opens the god bag
+    // offering it beside the prologue's charm, and a click makes it the active one.
+    [Fact]
+    public void The_parcels_spear_is_offered_in_the_god_bag_beside_the_charm()
     {
         try
         {
             var board = Board();
             World.Click(board.allcards[7]);
             World.Click(board.allcards[8]);
-            foreach (var id in new[] { "9202", "9203", "5701", "5702", "5703", "5704", "5705", "5706" })
-                Assert.True(FacadeMgr.gameData.ContainProp(id, 1), id);
-            Assert.Equal(new[] { "Square", "Test Glove", "Test Parcel" }, new[] { 4, 7, 8 }.Select(i => board.allcards[i].core.text.text));
+            ResourceMgr.CreateUIPrefab("PlayerHuds/PlayerHud", FacadeMgr.uiMgr.Canvas);
+            EngineLoop.Step();
+            Utility.FindChild<Button>(Object.FindObjectOfType<PlayerHudItem>().transform, "Icon").onClick.Invoke();
+            EngineLoop.Run(2);
+            ShopTests.Click(FacadeMgr.uiMgr.GetUI(SystemType.Team).transform.Find("God/0").GetComponent<GodInteratorSlot>());
+            EngineLoop.Run(5);
+            var offered = FacadeMgr.uiMgr.GetUI(SystemType.GodInteratorSystem).GetComponentsInChildren<GodItemInterator>();
+            Assert.Equal(new[] { "1437", "5140" }, offered.Select(x => x.data.Value.propId).OrderBy(id => id));
+            var spear = offered.Single(x => x.data.Value.propId == "5140");
+            spear.onClick();
+            Assert.Same(spear.data.Value, FacadeMgr.gameData.godBattleData.equipGodWeapon);
             Assert.Empty(errors);
         }
         finally { GameHost.Reset(); }
+    }
+
+    // The recruit card (past the duel card above the start) opens the recruit screen with its drop group's knight;
+    // its next button recruits him.
+    [Fact]
+    public void The_towns_recruit_card_opens_the_recruit_screen_and_the_knight_is_recruited()
+    {
+        try
+        {
+            var board = PastTheDuel();
+            var gd = FacadeMgr.gameData;
+            World.Click(board.allcards[0]);
+            var screen = FacadeMgr.uiMgr.GetUI<SoulSystem>(SystemType.SoulSystem);
+            Assert.True(screen.gameObject.activeSelf);
+            Assert.Equal("Hired Knight", Utility.FindChild<Text>(screen.transform, "Name").text);
+            Utility.FindChild<Button>(screen.transform, "next").onClick.Invoke();
+            Assert.False(screen.gameObject.activeSelf);
+            Assert.Equal("Hired Knight", gd.GetCharacterData(2001).cnName);
+            Assert.Equal(2, gd.mapCharacterInfos.Count);
+            Assert.Empty(errors);
+        }
+        finally { GameHost.Reset(); }
+    }
+
+    // The Brute's card (past the duel card) leads into its battle. Its Slash fells the unsteered hero: the battle is
+    // lost and, left, the card stands lost; entered again, the hero's Slash fells the Brute and the card stands won.
+    [Fact]
+    public void The_brutes_battle_is_lost_when_it_fells_the_hero_and_won_when_entered_again()
+    {
+        try
+        {
+            var board = PastTheDuel();
+            World.Click(board.allcards[2]);
+            var battle = Battle();
+            var (hero, brute) = (battle.players[0], battle.enemys[0]);
+            while (!hero.isDead) BruteHits(brute, hero);
+            Assert.True(battle.gameIsFinish);
+            Assert.Equal("Lost", Leave());
+
+            Enter();
+            battle = Battle();
+            (hero, brute) = (battle.players[0], battle.enemys[0]);
+            while (!brute.isDead)
+            {
+                Assert.True(EngineLoop.RunUntil(() => hero.skills[0].canActive && !hero.PlayerSkilling, 500));
+                BattleTests.CastAndHit(hero, 0, brute);
+                Played(hero);
+            }
+            Assert.Equal("Won", Leave());
+            Assert.Empty(errors);
+        }
+        finally { GameHost.Reset(); }
+    }
+
+    // The parcel's potion, used from the battle's pause wheel (PropUseMenu) after the Brute's Slash, heals the hero.
+    [Fact]
+    public void The_parcels_potion_heals_the_hero_in_the_brutes_battle()
+    {
+        try
+        {
+            var board = Board();
+            foreach (var i in new[] { 7, 8, 7, 4 }) World.Click(board.allcards[i]);
+            PastTheDuel(board);
+            World.Click(board.allcards[2]);
+            var battle = Battle();
+            var hero = battle.players[0];
+            BruteHits(battle.enemys[0], hero);
+            Assert.True(hero.Hp.Value < hero.MAXHP);
+            FacadeMgr.uiMgr.OpenUI(SystemType.PropUseMenu); // KeyOpenSystem.Active, on the wheel key
+            EngineLoop.Run(5);
+            var potion = Assert.Single(Object.FindObjectsOfType<PropUseItem>());
+            Assert.Equal("5751", potion.data.Value.propId);
+            potion.GetComponent<Button>().onClick.Invoke();
+            Assert.Equal(hero.MAXHP, hero.Hp.Value);
+            Assert.Equal(0, FacadeMgr.gameData.GetPropAmount("5751"));
+            Assert.Empty(errors);
+        }
+        finally { GameHost.Reset(); }
+    }
+
+    // The card's enter button (the E key's), which runs the current card's event again.
+    internal static void Enter()
+    {
+        Object.FindObjectOfType<DoCardLogin>().loginBtn.onClick.Invoke();
+        EngineLoop.Run(60);
+    }
+
+    // A new game on the town's board, stepped onto the duel card above the start and its offer taken.
+    static MCS PastTheDuel(MCS board = null)
+    {
+        board ??= Board();
+        World.Click(board.allcards[1]);
+        FacadeMgr.uiMgr.GetUI<ContentEventPanel>(SystemType.ContentEvent).selects[0].GetComponent<Button>().onClick.Invoke();
+        return board;
+    }
+
+    // The battle scene a card's event loads, started from the placement screen.
+    static SimBattle Battle()
+    {
+        var battle = BattleTests.LoadedBattle();
+        BattleTests.StartBattle(battle);
+        return battle;
+    }
+
+    // The Brute's AI walks to the hero and casts Slash; the engine plays the skill's state (its hit, then its end).
+    static void BruteHits(CharacterBattleCtrl brute, CharacterBattleCtrl hero)
+    {
+        Assert.True(EngineLoop.RunUntil(() => brute.PlayerSkilling, 500));
+        BattleTests.SkillStateHits(brute, "Slash", hero);
+        Played(brute);
+    }
+
+    static void Played(CharacterBattleCtrl caster)
+    {
+        var end = new SkillingChange { percent = 0 };
+        end.OnStateEnter(caster.ani, default, 0);
+        end.OnStateUpdate(caster.ani, default, 0);
+    }
+
+    // The finished battle's leave button, confirmed; back on the board, the card's state.
+    static string Leave()
+    {
+        EngineLoop.Run(50);
+        GameObject.Find("LeftEvent(Clone)").GetComponent<Button>().onClick.Invoke();
+        World.ConfirmAlert();
+        World.WaitBoard();
+        return FacadeMgr.eventMgr.ActiveStateName;
     }
 
     // Armed (an Iron Sword), tired and with a hero in the party, the fork (past the bridge beside the start) takes
