@@ -180,7 +180,8 @@ public class HallowAndSourcesTests
         finally { GameHost.Reset(); }
     }
 
-    // The parcel's potion, used from the battle's pause wheel (PropUseMenu) after the Brute's Slash, heals the hero.
+    // The parcel's potion, used from the battle's pause wheel (PropUseMenu, opened by the HUD's wheel key, which
+    // the HUD labels) after the Brute's Slash, heals the hero.
     [Fact]
     public void The_parcels_potion_heals_the_hero_in_the_brutes_battle()
     {
@@ -194,7 +195,8 @@ public class HallowAndSourcesTests
             var hero = battle.players[0];
             BruteHits(battle.enemys[0], hero);
             Assert.True(hero.Hp.Value < hero.MAXHP);
-            FacadeMgr.uiMgr.OpenUI(SystemType.PropUseMenu); // KeyOpenSystem.Active, on the wheel key
+            Assert.Equal("Space", GameObject.Find("BattleCtrlHUD(Clone)/UseProp/Text").GetComponent<Text>().text);
+            Input.QueueKeyDown(KeyCode.Space);
             EngineLoop.Run(5);
             var potion = Assert.Single(Object.FindObjectsOfType<PropUseItem>());
             Assert.Equal("5751", potion.data.Value.propId);
