@@ -69,12 +69,7 @@ public class HallowAndSourcesTests
 
             FacadeMgr.uiMgr.CloseUI(SystemType.HallowSystem);
             altar.Close();
-            World.Click(board.allcards[3]);
-            Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "Trap1", 2000));
-            var room = BattleTests.BattleScene(BattleSceneType.Trap);
-            Assert.True(EngineLoop.RunUntil(() => room.players != null && room.players.Count == 1, 200));
-            BattleTests.StartBattle(room);
-            Assert.True(room.players[0].ContainBuff("9204"));
+            Assert.True(TrapRoomTests.EnterTrapRoom(board).players[0].ContainBuff("9204"));
             Assert.Empty(errors);
         }
         finally { GameHost.Reset(); }

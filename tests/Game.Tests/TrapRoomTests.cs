@@ -24,7 +24,7 @@ public class TrapRoomTests
     }
 
     // Steps onto the trap room's card; in the room the placement screen's start button is pressed.
-    static SimBattle EnterTrapRoom(MCS board)
+    internal static SimBattle EnterTrapRoom(MCS board)
     {
         World.Click(board.allcards[3]);
         Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "Trap1", 2000));
