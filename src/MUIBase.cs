@@ -2,7 +2,8 @@
  * Base of every screen. UiName (the screen's SystemType), HideBack, StaticWindow and NoDispose are
  * set on the screen's view. Awake runs OnAwake, whose base registers the screen with the UI manager
  * under UiName and moves it to its canvas; Start and Update run OnStart and OnUpdate. Open shows the
- * screen on top, pushes it on the manager's stack and makes it the top UI; Close hides it. The
+ * screen on top, pushes it on the manager's stack (a StaticWindow HUD stays off it, so Escape never
+ * pops one and it never counts as an open screen) and makes it the top UI; Close hides it. The
  * command helper's registrations and the manager's entry are removed when the screen is destroyed.
  */
 using UnityEngine;
@@ -56,7 +57,10 @@ public class MUIBase : MonoBehaviour
         transform.SetAsLastSibling();
         if (FacadeMgr.uiMgr != null)
         {
-            FacadeMgr.uiMgr.PushUI(this);
+            if (!StaticWindow)
+            {
+                FacadeMgr.uiMgr.PushUI(this);
+            }
             FacadeMgr.uiMgr.CavansTopUI = this;
         }
     }

@@ -146,7 +146,8 @@ public class HallowAndSourcesTests
     }
 
     // The Brute's card (past the duel card) leads into its battle. Its Slash fells the unsteered hero: the battle is
-    // lost and, left, the card stands lost; entered again, the hero's Slash fells the Brute and the card stands won.
+    // lost and, left, the card stands lost; entered again by E (after a battle and two more board builds, whose quest
+    // trackers stay off the screen stack), the hero's Slash fells the Brute and the card stands won.
     [Fact]
     public void The_brutes_battle_is_lost_when_it_fells_the_hero_and_won_when_entered_again()
     {
@@ -160,6 +161,8 @@ public class HallowAndSourcesTests
             Assert.True(battle.gameIsFinish);
             Assert.Equal("Lost", Leave());
 
+            World.EnterBoard();
+            World.EnterBoard();
             Enter();
             battle = Battle();
             (hero, brute) = (battle.players[0], battle.enemys[0]);
@@ -203,10 +206,10 @@ public class HallowAndSourcesTests
         finally { GameHost.Reset(); }
     }
 
-    // The card's enter button (the E key's), which runs the current card's event again.
+    // The E key, which runs the current card's event again (the card's enter button) when no screen is open.
     internal static void Enter()
     {
-        Object.FindObjectOfType<DoCardLogin>().loginBtn.onClick.Invoke();
+        Input.QueueKeyDown(KeyCode.E);
         EngineLoop.Run(60);
     }
 
