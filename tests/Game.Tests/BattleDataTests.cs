@@ -21,6 +21,7 @@ public class BattleDataTests
             var team = (TeamSystem)FacadeMgr.uiMgr.OpenUI(SystemType.Team);
             team.onfightSlots[1].GetComponent<Button>().onClick.Invoke();
             FacadeMgr.uiMgr.GetUI<CharacterSelector>(SystemType.CharacterSelector).cards[2001].btn.onClick.Invoke();
+            EngineLoop.Run(10); // the team screen fills its red dots over the next frames, before the player leaves it
 
             var battle = NewGameJobsTests.Battle(2602);
             Assert.True(EngineLoop.RunUntil(() => battle.players.Count == 2, 100));

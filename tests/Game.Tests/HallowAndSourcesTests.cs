@@ -123,7 +123,7 @@ public class HallowAndSourcesTests
         finally { GameHost.Reset(); }
     }
 
-    // The recruit card (past the duel card above the start) opens the recruit screen with its drop group's knight;
+    // The recruit card (past the duel card above the start) opens the recruit screen with its drop group's knight and his words;
     // its next button recruits him.
     [Fact]
     public void The_towns_recruit_card_opens_the_recruit_screen_and_the_knight_is_recruited()
@@ -136,6 +136,7 @@ public class HallowAndSourcesTests
             var screen = FacadeMgr.uiMgr.GetUI<SoulSystem>(SystemType.SoulSystem);
             Assert.True(screen.gameObject.activeSelf);
             Assert.Equal("Hired Knight", Utility.FindChild<Text>(screen.transform, "Name").text);
+            Assert.Equal(Localization.Get(922001), Utility.FindChild<Text>(screen.transform, "Content").text);
             Utility.FindChild<Button>(screen.transform, "next").onClick.Invoke();
             Assert.False(screen.gameObject.activeSelf);
             Assert.Equal("Hired Knight", gd.GetCharacterData(2001).cnName);

@@ -68,7 +68,7 @@ public class NewGameJobsTests
         finally { GameHost.Reset(); }
     }
 
-    // Each learned skill's key is a skill group: the soul ring describes each, and the hero carrying them spawns with
+    // Each learned skill's key is a skill group: the soul ring describes each, its buffs by name, and the hero carrying them spawns with
     // them (the worn book and the heavy cut are the starting skill's Power Strike, which each takes the place of).
     [Fact]
     public void The_learned_skills_are_described_by_the_soul_ring_and_carried_into_battle()
@@ -80,12 +80,16 @@ public class NewGameJobsTests
             var books = new[] { "5311", "5312", "5313" }.Select(id => gd.AddEquipByConfig(id, 1, true, false).Single()).ToList();
             var ring = (MagicalRingSystem)FacadeMgr.uiMgr.OpenUI(SystemType.MagicalRingSystem);
             ring.upgrateBtn.isOn = true;
+            var described = "";
             foreach (var book in books)
             {
                 ring.Interators.First(x => x.data.Value == book).extract.onClick.Invoke();
                 Assert.Same(book, MagicalRingSystem.currentSelectUngradeSkill.Value);
                 Assert.NotEmpty(ring.skillLevelUpDes.text.Trim());
+                described += ring.skillLevelUpDes.text;
             }
+            Assert.Contains("Stunned: lasts 1 s", described);
+            Assert.Contains("Weakened: lasts 1 s", described);
             ring.Close();
             gd.GetSingleFight().ChangeSkillState(1, books[0]);
             gd.GetSingleFight().ChangeSkillState(2, books[2]);
