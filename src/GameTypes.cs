@@ -178,9 +178,10 @@ public class GameTypes
         return Enum.GetValues(enumType).Cast<object>().Select(Convert.ToInt64).Distinct().Count();
     }
 
+    // A job's name is text 953000 + its number.
     public static string GetJobName(JobType job)
     {
-        return Enum.GetName(typeof(JobType), job);
+        return Localization.Get(953000 + (int)job);
     }
 
     public static string GetCurrencyName(CurrencyType type)

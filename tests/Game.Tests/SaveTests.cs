@@ -109,7 +109,7 @@ public class SaveTests
             Find<Button>(screen.transform, "createSave").onClick.Invoke();
             Object.FindObjectOfType<MUIAlert>().oneButton.onClick.Invoke();
 
-            Assert.StartsWith("Second_", Assert.Single(SaveFiles()).Name);
+            Assert.StartsWith("Second_Warrior_Lv", Assert.Single(SaveFiles()).Name);
             Assert.Empty(errors);
         }
         finally

@@ -86,6 +86,7 @@ public class ShopTests
             var shop = FacadeMgr.uiMgr.GetUI<RandomStoreSystem>(SystemType.RandomStoreSystem);
             var tabs = shop.vlayout.GetComponentsInChildren<Button>();
             Assert.Equal(6, tabs.Length);
+            Assert.Equal(new[] { "Warrior", "Knight", "Mage", "Ranger", "Priest" }, tabs.Take(5).Select(t => t.GetComponentInChildren<Text>().text));
             Assert.Equal(new[] { "5301", "5304" }, Shown(shop));
             tabs[(int)GameTypes.JobType.战士].onClick.Invoke();
             Assert.Equal(new[] { "5301", "5304", "5305" }, Shown(shop));
