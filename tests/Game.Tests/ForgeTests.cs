@@ -62,12 +62,13 @@ public class ForgeTests
         }
     }
 
+    // The fish are the town parcel's three.
     [Fact]
     public void The_kitchen_cooks_fish_and_salvages_a_fish_and_refuses_either_when_the_fish_is_short()
     {
         try
         {
-            var errors = NewGame(("5103", 3));
+            var errors = HallowAndSourcesTests.TakeParcel();
             var cooking = (CookingSystem)FacadeMgr.uiMgr.OpenUI(SystemType.CookingSystem);
             EngineLoop.Step();
             Click(cooking, "Tabs/71");
@@ -138,12 +139,13 @@ public class ForgeTests
         }
     }
 
+    // The dust is the town parcel's three, the sword the new game's.
     [Fact]
     public void The_enchanter_enchants_a_sword_with_dust_and_leaves_it_plain_when_dust_is_short()
     {
         try
         {
-            var errors = NewGame(("5108", 3), ("5102", 1));
+            var errors = HallowAndSourcesTests.TakeParcel();
             var sword = FacadeMgr.gameData.props.Values.First(x => x.propId == "5102");
             var enchant = (EnchantSystem)FacadeMgr.uiMgr.OpenUI(SystemType.EnchantSystem);
             EngineLoop.Step();

@@ -28,6 +28,15 @@ public class HallowAndSourcesTests
         return World.EnterBoard();
     }
 
+    // A new game on the start town's board whose parcel card, past the glove card, has been taken.
+    internal static List<string> TakeParcel()
+    {
+        var board = Board();
+        World.Click(board.allcards[7]);
+        World.Click(board.allcards[8]);
+        return errors;
+    }
+
     // The hallows the hallow bag lists, opened by its system entry (the pause wheel's Hallows).
     static string[] HallowBag()
     {
@@ -148,7 +157,7 @@ public class HallowAndSourcesTests
 
     // The Brute's card (past the duel card) leads into its battle. Its Slash fells the unsteered hero: the battle is
     // lost and, left, the card stands lost; entered again by E (after a battle and two more board builds, whose quest
-    // trackers stay off the screen stack), the hero's Slash fells the Brute and the card stands won.
+    // trackers stay off the screen stack), the hero's Slash fells the Brute, who drops his horn, and the card stands won.
     [Fact]
     public void The_brutes_battle_is_lost_when_it_fells_the_hero_and_won_when_entered_again()
     {
@@ -174,6 +183,7 @@ public class HallowAndSourcesTests
                 Played(hero);
             }
             Assert.Equal("Won", Leave());
+            Assert.Equal(1, FacadeMgr.gameData.GetPropAmount("5110"));
             Assert.Empty(errors);
         }
         finally { GameHost.Reset(); }

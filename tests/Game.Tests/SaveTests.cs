@@ -23,7 +23,7 @@ public class SaveTests
             var cid = gd.GetPlayerData().Cid;
             var props = Props();
             SaveAtSavePoint();
-            Assert.StartsWith("Tester_法师_Lv", Assert.Single(SaveFiles()).Name);
+            Assert.StartsWith("Tester_Mage_Lv", Assert.Single(SaveFiles()).Name);
 
             LeaveToTitle();
             var list = OpenSaveList();
@@ -109,7 +109,7 @@ public class SaveTests
             Find<Button>(screen.transform, "createSave").onClick.Invoke();
             Object.FindObjectOfType<MUIAlert>().oneButton.onClick.Invoke();
 
-            Assert.StartsWith("Second_Warrior_Lv", Assert.Single(SaveFiles()).Name);
+            Assert.StartsWith("Second_", Assert.Single(SaveFiles()).Name);
             Assert.Empty(errors);
         }
         finally

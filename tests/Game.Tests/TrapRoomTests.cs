@@ -101,7 +101,7 @@ public class TrapRoomTests
         finally { GameHost.Reset(); }
     }
 
-    // The town's glove card gives the dig; in the trap room E digs up the treasure at the hero's feet.
+    // The town's glove card gives the dig; in the trap room E digs up the treasure at the hero's feet: ore and wild roots.
     [Fact]
     public void After_the_glove_card_E_digs_up_a_trap_rooms_treasure()
     {
@@ -122,6 +122,7 @@ public class TrapRoomTests
             Assert.True(state.IsName("探索挖掘"));
             new BattleExcavateProp().OnStateEnter(hero.ani, state, 0);
             Assert.True(EngineLoop.RunUntil(() => FacadeMgr.gameData.GetPropAmount("5101") > ore, 300));
+            Assert.True(EngineLoop.RunUntil(() => FacadeMgr.gameData.GetPropAmount("5113") == 2, 300));
             Assert.Empty(errors);
         }
         finally { GameHost.Reset(); }
