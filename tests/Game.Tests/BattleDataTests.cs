@@ -56,8 +56,7 @@ public class BattleDataTests
         try
         {
             var errors = NewGameTests.StartNewGame(job, "");
-            var battle = NewGameJobsTests.Battle(2602);
-            BattleTests.StartBattle(battle);
+            var battle = HeroControlTests.Battle();
             var hero = battle.players[0];
             var brute = battle.enemys[0];
             hero.transform.position = brute.transform.position + Vector3.forward * -2;

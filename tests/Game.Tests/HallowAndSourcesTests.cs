@@ -249,7 +249,8 @@ public class HallowAndSourcesTests
         Played(brute);
     }
 
-    static void Played(CharacterBattleCtrl caster)
+    // The engine's end of the caster's skill state (SkillingChange at 0%).
+    internal static void Played(CharacterBattleCtrl caster)
     {
         var end = new SkillingChange { percent = 0 };
         end.OnStateEnter(caster.ani, default, 0);

@@ -28,9 +28,7 @@ public class HeroControlTests
             Assert.Equal(brute.gameObject, hero.target);
             Assert.Equal("Attack", hero.fsm.ActiveStateName);
 
-            var played = new SkillingChange { percent = 0 };
-            played.OnStateEnter(hero.ani, default, 0);
-            played.OnStateUpdate(hero.ani, default, 0);
+            HallowAndSourcesTests.Played(hero);
             // the battle scene's ground (layer 10)
             var ground = new GameObject("Ground") { layer = 10 }.AddComponent<BoxCollider>();
             ground.size = new Vector3(100, 0.1f, 100);
@@ -133,7 +131,8 @@ public class HeroControlTests
         Assert.All(huds, hud => Assert.True(FacadeMgr.uiMgr.GetUI(hud).gameObject.activeSelf));
     }
 
-    static SimBattle Battle()
+    // The Brute's battle (group 2602) for the new hero, started.
+    internal static SimBattle Battle()
     {
         var battle = NewGameJobsTests.Battle(2602);
         BattleTests.StartBattle(battle);
