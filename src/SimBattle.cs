@@ -918,6 +918,7 @@ public class SimBattle : MonoSingleton<SimBattle>
                     cost.Id = propConfig.Name;
                     cost.SkillModelId = hallowLayer.Value.hallowId;
                     cost.Desc = propConfig.des;
+                    cost.nameId = propConfig.nameId;
                     enemysBuff.Add(cost);
                 }
             }
@@ -932,6 +933,7 @@ public class SimBattle : MonoSingleton<SimBattle>
                     cost.Id = propConfig.Name;
                     cost.Desc = propConfig.des;
                     cost.SkillModelId = hallowLayer.Value.hallowId;
+                    cost.nameId = propConfig.nameId;
                     playersBuff.Add(cost);
                 }
             }

@@ -19,12 +19,14 @@ public class HallowAndSourcesTests
     {
         errors = NewGameTests.StartNewGame(JobType.战士, "Tester");
         SceneManager.sceneLoaded += (scene, mode) => { if (scene.name == "InGame") World.BuildInGame(); };
-        if (forestDepth > 0)
-        {
-            FacadeMgr.gameData.currentMapRootName.Value = World.Forest;
-            FacadeMgr.gameData.GetMapSave(World.Forest);
-            FacadeMgr.gameData.AddMapSave(new MapSaveData { MapName = World.Forest, currentDepth = forestDepth });
-        }
+        return forestDepth > 0 ? Forest(forestDepth) : World.EnterBoard();
+    }
+
+    static MCS Forest(int depth)
+    {
+        FacadeMgr.gameData.currentMapRootName.Value = World.Forest;
+        FacadeMgr.gameData.GetMapSave(World.Forest);
+        FacadeMgr.gameData.AddMapSave(new MapSaveData { MapName = World.Forest, currentDepth = depth });
         return World.EnterBoard();
     }
 
@@ -50,7 +52,7 @@ public class HallowAndSourcesTests
 
     // The altar (beside the glove card) tells of and gives the hallow lying on its node; on its own map the hallow
     // bag lists it; the hallow list names it and releases it for its cost; the town's trap room, a battle on the
-    // town's board, carries the relic's buff.
+    // town's board, carries the relic's buff, its card shown by name as the battle starts.
     [Fact]
     public void The_towns_moon_altar_gives_its_hallow_which_the_bag_lists_the_list_releases_and_the_towns_battles_carry()
     {
@@ -79,6 +81,8 @@ public class HallowAndSourcesTests
             FacadeMgr.uiMgr.CloseUI(SystemType.HallowSystem);
             altar.Close();
             Assert.True(TrapRoomTests.EnterTrapRoom(board).players[0].ContainBuff("9204"));
+            var shown = FacadeMgr.uiMgr.GetUI<BuffShowEffect>(SystemType.BuffEffectSystem).playerBuffCards.Single();
+            Assert.Equal("Moon Relic", Utility.FindChild<Text>(shown.transform, "Text").text);
             Assert.Empty(errors);
         }
         finally { GameHost.Reset(); }
@@ -284,5 +288,60 @@ public class HallowAndSourcesTests
             Assert.Empty(errors);
         }
         finally { GameHost.Reset(); }
+    }
+
+    // The Forest's cards that hand something out give once: the way's draw, the chest's pick (and its loss), the
+    // courier's errand (the town parcel's letter handed over) and the hoard, each entered again by E, run nothing.
+    [Fact]
+    public void The_forests_way_chest_courier_and_hoard_give_once()
+    {
+        try
+        {
+            TakeParcel();
+            var board = Forest(3);
+            var gd = FacadeMgr.gameData;
+            World.Click(board.cardsCache[1]);
+            FacadeMgr.uiMgr.GetUI<ContentEventPanel>(SystemType.ContentEvent).selects[1].GetComponent<Button>().onClick.Invoke();
+            World.Click(board.cardsCache[2]);
+            CardEventTests.Click(CardEventTests.WaitForCard<WayCard>());
+            Assert.True(EngineLoop.RunUntil(() => FacadeMgr.eventMgr.ActiveStateName == "Lucky", 500));
+            Again();
+
+            World.Click(board.cardsCache[3]);
+            CardEventTests.Click(CardEventTests.WaitForCard<PropCard>());
+            Assert.True(EngineLoop.RunUntil(() => FacadeMgr.eventMgr.ActiveStateName == "Loss", 1000));
+            EngineLoop.Step();
+            CardEventTests.Click(CardEventTests.WaitForCard<PropCard>());
+            Assert.True(EngineLoop.RunUntil(() => FacadeMgr.eventMgr.ActiveStateName == "End", 1000));
+            Again();
+
+            World.Click(board.cardsCache[4]);
+            var pick = FacadeMgr.uiMgr.GetUI<PickPropSystem>(SystemType.PickPropSystem);
+            PickPropInterator letter = null;
+            Assert.True(EngineLoop.RunUntil(() => (letter = pick.baglayout.GetComponentsInChildren<PickPropInterator>().FirstOrDefault(i => i.data.Value.propId == "9202")) != null, 50));
+            CardEventTests.Click(letter);
+            pick.withDraw.onClick.Invoke();
+            Assert.Equal("Hand", FacadeMgr.eventMgr.ActiveStateName);
+            Again();
+
+            World.Click(board.cardsCache[5]);
+            CardEventTests.Click(CardEventTests.WaitForCard<PropCard>());
+            Assert.True(EngineLoop.RunUntil(() => FacadeMgr.eventMgr.ActiveStateName == "Taken", 500));
+            Again();
+            Assert.Empty(errors);
+        }
+        finally { GameHost.Reset(); }
+    }
+
+    // E once the player has closed the award list: the finished card runs nothing, and no screen opens.
+    static void Again()
+    {
+        var awards = FacadeMgr.uiMgr.GetUI(SystemType.AwardsSystem);
+        if (awards != null && awards.gameObject.activeSelf) awards.transform.Find("Close").GetComponent<Button>().onClick.Invoke();
+        var state = FacadeMgr.eventMgr.ActiveStateName;
+        Assert.Equal(0, FacadeMgr.uiMgr.GetStackCount());
+        Enter();
+        Assert.Equal(state, FacadeMgr.eventMgr.ActiveStateName);
+        Assert.Equal(0, FacadeMgr.uiMgr.GetStackCount());
     }
 }

@@ -68,7 +68,7 @@ public class NewGameJobsTests
         finally { GameHost.Reset(); }
     }
 
-    // Each learned skill's key is a skill group: the soul ring describes each, its buffs by name, and the hero carrying them spawns with
+    // Each learned skill's key is a skill group: the soul ring describes each, its buffs by name (and their effects with one sign), and the hero carrying them spawns with
     // them (the worn book and the heavy cut are the starting skill's Power Strike, which each takes the place of).
     [Fact]
     public void The_learned_skills_are_described_by_the_soul_ring_and_carried_into_battle()
@@ -90,6 +90,7 @@ public class NewGameJobsTests
             }
             Assert.Contains("Stunned: lasts 1 s", described);
             Assert.Contains("Weakened: lasts 1 s", described);
+            Assert.Contains("<color=#FF0005>Attack -50%</color> to the target", described);
             ring.Close();
             gd.GetSingleFight().ChangeSkillState(1, books[0]);
             gd.GetSingleFight().ChangeSkillState(2, books[2]);

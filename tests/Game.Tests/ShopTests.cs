@@ -75,6 +75,7 @@ public class ShopTests
         }
     }
 
+    // The rotating shop's button (a later scene's start object carrying OpenBuffCards) shows all 13 of its group.
     [Fact]
     public void The_rotating_shop_opens_on_the_hero_job_tab_and_its_tabs_filter_by_job()
     {
@@ -82,23 +83,26 @@ public class ShopTests
         {
             NewGame(money: 100);
             var errors = Errors();
-            RunAction(new RandomStore { storeName = "RandomStall", groupName = "N1", showNum = 4 });
+            var open = new GameObject("OpenBuffCards").AddComponent<Button>();
+            open.gameObject.AddComponent<OpenBuffCards>();
+            open.onClick.Invoke();
             var shop = FacadeMgr.uiMgr.GetUI<RandomStoreSystem>(SystemType.RandomStoreSystem);
             var tabs = shop.vlayout.GetComponentsInChildren<Button>();
             Assert.Equal(6, tabs.Length);
             Assert.Equal(new[] { "Warrior", "Knight", "Mage", "Ranger", "Priest" }, tabs.Take(5).Select(t => t.GetComponentInChildren<Text>().text));
-            Assert.Equal(new[] { "5301", "5304" }, Shown(shop));
+            var ranger = new[] { "5102", "5120", "5301", "5304", "5313", "5611", "5612" };
+            Assert.Equal(ranger, Shown(shop));
             tabs[(int)GameTypes.JobType.战士].onClick.Invoke();
-            Assert.Equal(new[] { "5301", "5304", "5305" }, Shown(shop));
+            Assert.Equal(new[] { "5102", "5120", "5301", "5304", "5305", "5311", "5312", "5313", "5611", "5612" }, Shown(shop));
             tabs[5].onClick.Invoke();
-            Assert.Equal(new[] { "5302" }, Shown(shop));
+            Assert.Equal(new[] { "5302", "5303" }, Shown(shop));
 
-            Click(shop.GetComponentsInChildren<StoreItem>().Single());
+            Click(shop.GetComponentsInChildren<StoreItem>().Single(i => i.slot.propId == "5302"));
             Find<Button>(FacadeMgr.uiMgr.GetUI(SystemType.AmountSelection).transform, "confirm").onClick.Invoke();
             Assert.Equal(90, FacadeMgr.gameData.money.Value);
             Assert.Equal(1, FacadeMgr.gameData.GetPropAmount("5302"));
-            RunAction(new RandomStore { storeName = "RandomStall", groupName = "N1", showNum = 4 });
-            Assert.Equal(new[] { "5301", "5304" }, Shown(shop));
+            open.onClick.Invoke();
+            Assert.Equal(ranger, Shown(shop));
             Assert.Empty(errors);
         }
         finally
