@@ -110,6 +110,8 @@ public class CardEventTests
             var card = StartEvent("Test Ambush");
             Assert.Equal(new[] { 1001 }, FacadeMgr.gameData.confirmedMonster);
             var preview = FacadeMgr.uiMgr.GetUI<ShowMonsterInfoSystem>(SystemType.ShowMonsterInfoSystem);
+            HeroControlTests.Dismiss(); // during the deal: the preview stays open
+            Assert.True(preview.gameObject.activeSelf);
             Until(() => preview.canExit, 500);
             Assert.Equal("X2", Object.FindObjectOfType<MonsterCard>().amountText.text);
 

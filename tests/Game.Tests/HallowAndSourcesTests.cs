@@ -159,7 +159,8 @@ public class HallowAndSourcesTests
         finally { GameHost.Reset(); }
     }
 
-    // The Brute's card (past the duel card) leads into its battle. Its Slash fells the unsteered hero: the battle is
+    // The Brute's card (past the duel card) leads into its battle, whose placement screen stays open on a right click
+    // and on Escape. Its Slash fells the unsteered hero: the battle is
     // lost and, left, the card stands lost; entered again by E (after a battle and two more board builds, whose quest
     // trackers stay off the screen stack), the hero's Slash fells the Brute, who drops his horn, and the card stands won.
     [Fact]
@@ -169,7 +170,10 @@ public class HallowAndSourcesTests
         {
             var board = PastTheDuel();
             World.Click(board.allcards[2]);
-            var battle = Battle();
+            var battle = BattleTests.LoadedBattle();
+            HeroControlTests.Dismiss();
+            Assert.True(Object.FindObjectOfType<PickSystem>().gameObject.activeSelf);
+            BattleTests.StartBattle(battle);
             var (hero, brute) = (battle.players[0], battle.enemys[0]);
             while (!hero.isDead) BruteHits(brute, hero);
             Assert.True(battle.gameIsFinish);
@@ -290,7 +294,8 @@ public class HallowAndSourcesTests
         finally { GameHost.Reset(); }
     }
 
-    // The Forest's cards that hand something out give once: the way's draw, the chest's pick (and its loss), the
+    // The Forest's cards that hand something out give once: the way's draw, the chest's pick (and its loss, whose
+    // screen stays open on a right click and on Escape), the
     // courier's errand (the town parcel's letter handed over) and the hoard, each entered again by E, run nothing.
     [Fact]
     public void The_forests_way_chest_courier_and_hoard_give_once()
@@ -311,7 +316,10 @@ public class HallowAndSourcesTests
             CardEventTests.Click(CardEventTests.WaitForCard<PropCard>());
             Assert.True(EngineLoop.RunUntil(() => FacadeMgr.eventMgr.ActiveStateName == "Loss", 1000));
             EngineLoop.Step();
-            CardEventTests.Click(CardEventTests.WaitForCard<PropCard>());
+            var loss = CardEventTests.WaitForCard<PropCard>();
+            HeroControlTests.Dismiss();
+            Assert.True(FacadeMgr.uiMgr.GetUI(SystemType.PickPropCardSystem).gameObject.activeSelf);
+            CardEventTests.Click(loss);
             Assert.True(EngineLoop.RunUntil(() => FacadeMgr.eventMgr.ActiveStateName == "End", 1000));
             Again();
 

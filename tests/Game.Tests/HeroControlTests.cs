@@ -131,6 +131,50 @@ public class HeroControlTests
         Assert.All(huds, hud => Assert.True(FacadeMgr.uiMgr.GetUI(hud).gameObject.activeSelf));
     }
 
+    // Escape over an open screen closes that screen alone and shows no options: the bag (the hero sheet's all-props
+    // button), the sheet's own bag panel and the hero sheet (the party HUD's icon) close one a press; then, with only
+    // the board's HUDs open, Escape shows the options window and hides it again.
+    [Fact]
+    public void Escape_closes_the_open_screens_one_a_press_and_shows_the_options_only_over_the_HUDs()
+    {
+        try
+        {
+            var errors = NewGameTests.StartNewGame(JobType.战士, "Tester");
+            SceneManager.sceneLoaded += (scene, mode) => { if (scene.name == "InGame") World.BuildInGame(); };
+            World.EnterBoard();
+            ResourceMgr.CreateUIPrefab("PlayerHuds/PlayerHud", FacadeMgr.uiMgr.Canvas);
+            EngineLoop.Step();
+            Utility.FindChild<Button>(Object.FindObjectOfType<PlayerHudItem>().transform, "Icon").onClick.Invoke();
+            EngineLoop.Run(2);
+            var team = FacadeMgr.uiMgr.GetUI<TeamSystem>(SystemType.Team);
+            team.allProps.onClick.Invoke();
+            EngineLoop.Run(2);
+            var bag = FacadeMgr.uiMgr.GetUI(SystemType.BagInteratorSystem);
+            var panel = FacadeMgr.uiMgr.GetUI(SystemType.BagEquipChangeSystem);
+            foreach (var (screen, open) in new[] { (bag, false), (panel, false), (team, false), (null, true), (null, false) })
+            {
+                Input.QueueKeyDown(KeyCode.Escape);
+                EngineLoop.Step();
+                if (screen != null) Assert.False(screen.gameObject.activeSelf);
+                Assert.Equal(open, GameOptions.Instance.isOptionsWindowShown);
+            }
+            Assert.Empty(errors);
+        }
+        finally { GameHost.Reset(); }
+    }
+
+    // A right click, then Escape twice (the options window shown and hidden again).
+    internal static void Dismiss()
+    {
+        Input.QueueMouseButtonDown(1);
+        EngineLoop.Step();
+        for (int i = 0; i < 2; i++)
+        {
+            Input.QueueKeyDown(KeyCode.Escape);
+            EngineLoop.Step();
+        }
+    }
+
     // The Brute's battle (group 2602) for the new hero, started.
     internal static SimBattle Battle()
     {

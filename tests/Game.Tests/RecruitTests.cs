@@ -107,6 +107,8 @@ public class RecruitTests
             var creator = OpenCreator();
 
             var inherit = FacadeMgr.uiMgr.GetUI<GetHePropSystem>(SystemType.GetHePropSystem);
+            HeroControlTests.Dismiss();
+            Assert.True(inherit.gameObject.activeSelf);
             var cards = inherit.layout.GetComponentsInChildren<InheritItemInterator>();
             Assert.Equal(new[] { "5630", "5631" }, cards.Select(c => c.data.Value.propId).OrderBy(p => p));
             var archer = cards.Single(c => c.data.Value.propId == "5631");

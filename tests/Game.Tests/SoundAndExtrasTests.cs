@@ -102,8 +102,9 @@ public class SoundAndExtrasTests
     }
 
     // A new game on the town board steps onto the duel node, agrees to play (card button, alert), and in the
-    // CardScene (its controller, music, the AI with its tree asset's task, the pick screen, made as the scene would) picks
-    // five cards and plays the strongest on a cell next to an opponent's card; the AI moves on its own.
+    // CardScene (its controller, music, the AI with its tree asset's task, the pick screen, made as the scene would), past
+    // a right click and Escape that leave the pick screen open, picks five cards and plays the strongest on a cell next
+    // to an opponent's card; the AI moves on its own.
     [Fact]
     public void A_duel_met_on_the_board_is_played_out_against_the_card_levels_deck_and_a_win_adds_its_event_and_leads_back()
     {
@@ -123,6 +124,8 @@ public class SoundAndExtrasTests
             ai.bt.GetBehaviorSource().RootTask = new PickCard_BT();
             var pick = (CardPickSystem)FacadeMgr.uiMgr.OpenUI(SystemType.PickedCardSystem);
             Assert.True(EngineLoop.RunUntil(() => pick.cards.Count == Cards.Length, 100));
+            HeroControlTests.Dismiss();
+            Assert.True(pick.gameObject.activeSelf);
             foreach (var item in pick.cards.Select(c => c.GetComponent<CardPickItem>()))
                 if (item.cardData.Value.propId != Cards[0]) item.btn.onClick.Invoke();
             pick.start.onClick.Invoke();
