@@ -127,6 +127,7 @@ public class HeroControlTests
         {
             Input.QueueKeyDown(KeyCode.Escape);
             EngineLoop.Step();
+            Assert.Equal(i % 2 == 0, GameOptions.Instance.isOptionsWindowShown);
         }
         Assert.All(huds, hud => Assert.True(FacadeMgr.uiMgr.GetUI(hud).gameObject.activeSelf));
     }

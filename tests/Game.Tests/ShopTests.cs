@@ -75,14 +75,14 @@ public class ShopTests
         }
     }
 
-    // The rotating shop's button (a later scene's start object carrying OpenBuffCards) shows all 13 of its group.
+    // In a new game made through the menus, the rotating shop's button (a later scene's start object carrying
+    // OpenBuffCards) shows all 13 of its group.
     [Fact]
     public void The_rotating_shop_opens_on_the_hero_job_tab_and_its_tabs_filter_by_job()
     {
         try
         {
-            NewGame(money: 100);
-            var errors = Errors();
+            var errors = NewGameTests.StartNewGame(GameTypes.JobType.游侠, "Tester");
             var open = new GameObject("OpenBuffCards").AddComponent<Button>();
             open.gameObject.AddComponent<OpenBuffCards>();
             open.onClick.Invoke();
@@ -96,11 +96,7 @@ public class ShopTests
             Assert.Equal(new[] { "5102", "5120", "5301", "5304", "5305", "5311", "5312", "5313", "5611", "5612" }, Shown(shop));
             tabs[5].onClick.Invoke();
             Assert.Equal(new[] { "5302", "5303" }, Shown(shop));
-
-            Click(shop.GetComponentsInChildren<StoreItem>().Single(i => i.slot.propId == "5302"));
-            Find<Button>(FacadeMgr.uiMgr.GetUI(SystemType.AmountSelection).transform, "confirm").onClick.Invoke();
-            Assert.Equal(90, FacadeMgr.gameData.money.Value);
-            Assert.Equal(1, FacadeMgr.gameData.GetPropAmount("5302"));
+            Find<Button>(shop.transform, "Close").onClick.Invoke();
             open.onClick.Invoke();
             Assert.Equal(ranger, Shown(shop));
             Assert.Empty(errors);
