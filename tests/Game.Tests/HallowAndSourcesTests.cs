@@ -160,9 +160,9 @@ public class HallowAndSourcesTests
     }
 
     // The Brute's card (past the duel card) leads into its battle, whose placement screen stays open on a right click
-    // and on Escape. Its Slash fells the unsteered hero: the battle is
-    // lost and, left, the card stands lost; entered again by E (after a battle and two more board builds, whose quest
-    // trackers stay off the screen stack), the hero's Slash fells the Brute, who drops his horn, and the card stands won.
+    // and on Escape. Its Slash fells the unsteered hero: the battle is lost and, left, the card stands lost; entered
+    // again by E (after a battle and two more board builds, whose quest trackers stay off the screen stack), the hero's
+    // Slash fells the Brute, who drops his horn, and the card stands won.
     [Fact]
     public void The_brutes_battle_is_lost_when_it_fells_the_hero_and_won_when_entered_again()
     {
@@ -295,8 +295,8 @@ public class HallowAndSourcesTests
     }
 
     // The Forest's cards that hand something out give once: the way's draw, the chest's pick (and its loss, whose
-    // screen stays open on a right click and on Escape), the
-    // courier's errand (the town parcel's letter handed over) and the hoard, each entered again by E, run nothing.
+    // screen stays open on a right click and on Escape), the courier's errand (the town parcel's letter handed over)
+    // and the hoard, each entered again by E, run nothing.
     [Fact]
     public void The_forests_way_chest_courier_and_hoard_give_once()
     {
@@ -304,7 +304,6 @@ public class HallowAndSourcesTests
         {
             TakeParcel();
             var board = Forest(3);
-            var gd = FacadeMgr.gameData;
             World.Click(board.cardsCache[1]);
             FacadeMgr.uiMgr.GetUI<ContentEventPanel>(SystemType.ContentEvent).selects[1].GetComponent<Button>().onClick.Invoke();
             World.Click(board.cardsCache[2]);

@@ -119,8 +119,8 @@ public class HeroControlTests
         finally { GameHost.Reset(); }
     }
 
-    // Escape pressed twice as often as there are HUDs (every other press opens or shuts the options window,
-    // GameOptions.Update), which stay open.
+    // Escape pressed twice as often as there are HUDs: every other press opens or shuts the options window
+    // (GameOptions.Update), and the HUDs stay open.
     static void Escape(params SystemType[] huds)
     {
         for (int i = 0; i < 2 * huds.Length; i++)
