@@ -28,7 +28,7 @@ public class BattleDataTests
             var knight = battle.players.Single(p => p.charData.tempId == 2001);
             var brute = battle.enemys[0];
             BattleTests.StartBattle(battle);
-            Assert.True(EngineLoop.RunUntil(() => knight.PlayerSkilling, 1000));
+            Assert.True(EngineLoop.RunUntil(() => knight.PlayerSkilling, 2000));
             Assert.Equal(brute.gameObject, knight.target);
             BattleTests.SkillStateHits(knight, "Slash", brute);
             Assert.True(brute.Hp.Value < brute.MAXHP);

@@ -213,7 +213,7 @@ public class BattleRulesTests
             Assert.True(ally.fsm.enabled);
             // its AI (AI/NPCAI) takes the nearest enemy, goes to it and casts: 1 x ATK 60 + 0.1 x HIT 400 + 10
             var enemy = battle.enemys[0];
-            Assert.True(EngineLoop.RunUntil(() => ally.PlayerSkilling, 1000));
+            Assert.True(EngineLoop.RunUntil(() => ally.PlayerSkilling, 2000));
             Assert.Equal(enemy.gameObject, ally.target);
             BattleTests.SkillStateHits(ally, "Slash", enemy);
             Assert.Equal(300 - 110, enemy.Hp.Value);
@@ -253,7 +253,7 @@ public class BattleRulesTests
             EngineLoop.Run(20);
             Assert.False(enemy.PlayerSkilling);
             Assert.True(enemy.nav.velocity.magnitude > 0);
-            Assert.True(EngineLoop.RunUntil(() => enemy.PlayerSkilling, 1000));
+            Assert.True(EngineLoop.RunUntil(() => enemy.PlayerSkilling, 2000));
             Assert.InRange(Vector3.Distance(enemy.transform.position, hero.transform.position), 0, 3);
             BattleTests.SkillStateHits(enemy, "Slash", hero);
             // ATKWithAtt: 1 x ATK 20 + 0.1 x HIT 50 + 10

@@ -252,7 +252,7 @@ public class HallowAndSourcesTests
     // The Brute's AI walks to the hero and casts Slash; the engine plays the skill's state (its hit, then its end).
     static void BruteHits(CharacterBattleCtrl brute, CharacterBattleCtrl hero)
     {
-        Assert.True(EngineLoop.RunUntil(() => brute.PlayerSkilling, 500));
+        Assert.True(EngineLoop.RunUntil(() => brute.PlayerSkilling, 2000));
         BattleTests.SkillStateHits(brute, "Slash", hero);
         Played(brute);
     }

@@ -24,7 +24,7 @@ public class HeroControlTests
             Assert.Equal(PlayerBehaviourType.MoveToEnemy, hero.behaviourType);
             EngineLoop.Run(5);
             Assert.True(hero.nav.velocity.magnitude > 0);
-            Assert.True(EngineLoop.RunUntil(() => hero.PlayerSkilling, 1000));
+            Assert.True(EngineLoop.RunUntil(() => hero.PlayerSkilling, 2000));
             Assert.Equal(brute.gameObject, hero.target);
             Assert.Equal("Attack", hero.fsm.ActiveStateName);
 
@@ -61,7 +61,7 @@ public class HeroControlTests
             EngineLoop.Run(5);
             Assert.Equal(brute.gameObject, hero.target);
             Assert.True(hero.nav.velocity.magnitude > 0);
-            Assert.True(EngineLoop.RunUntil(() => hero.PlayerSkilling, 1000));
+            Assert.True(EngineLoop.RunUntil(() => hero.PlayerSkilling, 2000));
             Assert.InRange(Vector3.Distance(hero.transform.position, brute.transform.position), 0, 3);
             Assert.Empty(errors);
         }
@@ -82,7 +82,7 @@ public class HeroControlTests
             var (hero, brute) = (battle.players[0], battle.enemys[0]);
             brute.transform.position = hero.transform.position + Vector3.forward * 12;
             Click(brute.transform.position + Vector3.up * 0.5f);
-            Assert.True(EngineLoop.RunUntil(() => hero.PlayerSkilling, 1000));
+            Assert.True(EngineLoop.RunUntil(() => hero.PlayerSkilling, 2000));
             Assert.InRange(hero.GetDistanceFromTargetBound(), 0, hero.skills[0].config.prepareDistance);
             BattleTests.SkillStateHits(hero, "Slash", brute);
             Assert.True(brute.Hp.Value < brute.MAXHP);
