@@ -251,9 +251,10 @@ public class RemovePropRandom : FsmStateAction
     {
         base.OnEnter();
         var items = FacadeMgr.gameData.GetPropFromGiveConditions((prop) => (!prop.isGodProp && !prop.CantSell));
-        if (items.Count < num)
+        var count = num;
+        if (items.Count < count)
         {
-            num = items.Count;
+            count = items.Count;
         }
 
         if (items.Count == 0)
@@ -265,7 +266,7 @@ public class RemovePropRandom : FsmStateAction
 
         List<long> longs = new List<long>();
 
-        for (int i = 0; i < num; i++)
+        for (int i = 0; i < count; i++)
         {
             var index = Utility.RollIndex(0, items.Count);
             if (dirRemove)
@@ -277,10 +278,14 @@ public class RemovePropRandom : FsmStateAction
             {
                 var id = items[index];
                 longs.Add(id);
-                FacadeMgr.uiMgr.OpenUI(SystemType.PickPropCardSystem, PickPropUseConfig.RemoveProps, showType,
-                    longs,num);
                 items.RemoveAt(index);
             }
+        }
+
+        if (!dirRemove && longs.Count > 0)
+        {
+            FacadeMgr.uiMgr.OpenUI(SystemType.PickPropCardSystem, PickPropUseConfig.RemoveProps, showType,
+                longs,count);
         }
     }
 }
