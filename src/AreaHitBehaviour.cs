@@ -14,8 +14,8 @@ public class AreaHitBehaviour : MonoBehaviour
     public LayerType layerType;
     public CharacterCtrlBase from;
     /// <summary>
-    /// Characters already hit in Once mode, or collected for periodic hits in Loop mode. Entries
-    /// are removed only in OnDestroy.
+    /// Characters already hit in Once mode, or collected for periodic hits in Loop mode. Loop mode
+    /// entries are removed when they leave the trigger; all entries are removed in OnDestroy.
     /// </summary>
     public List<GameObject> targets = new List<GameObject>();
     public string hitEffectName;
@@ -132,6 +132,14 @@ public class AreaHitBehaviour : MonoBehaviour
             }
 
             targets.Add(other.gameObject);
+        }
+    }
+
+    public void OnTriggerExit(Collider other)
+    {
+        if (effectType == EffectType.Loop)
+        {
+            targets.Remove(other.gameObject);
         }
     }
 
