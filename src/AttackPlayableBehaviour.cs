@@ -23,7 +23,7 @@ public class AttackPlayableBehaviour : PlayableBehaviour
             {
                 if (CastRadiusRay(Quaternion.Euler(0, 0, 0), data.射线长度, out hit, Color.red, data.检测层级, data.相对位置))
                 {
-                    if (!hits.Contains(hit))
+                    if (!hits.Exists(h => h.collider == hit.collider))
                     {
                         hits.Add(hit);
                     }
@@ -34,7 +34,7 @@ public class AttackPlayableBehaviour : PlayableBehaviour
                     if (CastRadiusRay(Quaternion.Euler(0, -1f * angerPer * (i + 1), 0), data.射线长度, out hit,
                         Color.red, data.检测层级,data.相对位置))
                     {
-                        if (!hits.Contains(hit))
+                        if (!hits.Exists(h => h.collider == hit.collider))
                         {
                             hits.Add(hit);
                         }
@@ -43,7 +43,7 @@ public class AttackPlayableBehaviour : PlayableBehaviour
                     if (CastRadiusRay(Quaternion.Euler(0, 1f * angerPer * (i + 1), 0), data.射线长度, out hit,
                         Color.red, data.检测层级,data.相对位置))
                     {
-                        if (!hits.Contains(hit))
+                        if (!hits.Exists(h => h.collider == hit.collider))
                         {
                             hits.Add(hit);
                         }
@@ -74,12 +74,12 @@ public class AttackPlayableBehaviour : PlayableBehaviour
         int layMask,Vector3 offset, float duration = 2f)
     {
         Debug.DrawRay(transform.position + offset, eulerAngler * transform.forward * range, debugColor, 1f);
-        var rts = Physics.RaycastAll(transform.position + offset, eulerAngler * transform.forward, range);
+        var rts = Physics.RaycastAll(transform.position + offset, eulerAngler * transform.forward, range, 1 << layMask);
         for (int i = 0; i < rts.Length; i++)
         {
             if (rts[i].collider.GetComponent<IBeHit>() != null)
             {
-                if (!hits.Contains(rts[i]))
+                if (!hits.Exists(h => h.collider == rts[i].collider))
                 {
                     hits.Add(rts[i]);
                 }
