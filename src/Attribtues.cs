@@ -159,6 +159,7 @@ public class Attribtues
         result.Water = l.Water * rate;
         result.Holy = l.Holy * rate;
         result.Dark = l.Dark * rate;
+        result.Time = l.Time * rate;
         result.HpAcc = l.HpAcc * rate;
         result.APAcc = l.APAcc * rate;
         result.APRAcc = l.APRAcc * rate;
@@ -245,6 +246,7 @@ public class Attribtues
             Water = l.Water + r.Water,
             Holy = l.Holy + r.Holy,
             Dark = l.Dark + r.Dark,
+            Time = l.Time + r.Time,
 
             HpAcc = l.HpAcc + r.HpAcc,
             APAcc = l.APAcc + r.APAcc,
@@ -314,6 +316,7 @@ public class Attribtues
             Water = l.Water - r.Water,
             Holy = l.Holy - r.Holy,
             Dark = l.Dark - r.Dark,
+            Time = l.Time - r.Time,
 
             HpAcc = l.HpAcc - r.HpAcc,
             APAcc = l.APAcc - r.APAcc,
