@@ -110,8 +110,8 @@ public class AudioSourcePro : MonoBehaviour
     IEnumerator waitDo(AudioCtrlData acd,AudioSource ass) {
         yield return new WaitForSeconds(acd.delay);
         // A num of 1 always uses suffix 1. Otherwise the integer Random.Range excludes its upper
-        // bound, so a num of 3 picks suffix 1 or 2.
-        string path = acd.soundPath + (acd.num == 1 ? 1 : UnityEngine.Random.Range(1, acd.num));
+        // bound, so it is given num + 1 and a num of 3 picks suffix 1, 2 or 3.
+        string path = acd.soundPath + (acd.num == 1 ? 1 : UnityEngine.Random.Range(1, acd.num + 1));
         Debug.Log(path);
         ass.clip = ResourceMgr.Load<AudioClip>(path);
         ass.Play();
