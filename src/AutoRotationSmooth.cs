@@ -35,9 +35,9 @@ public class AutoRotationSmooth : StateMachineBehaviour
             var targetRotation = Quaternion.LookRotation(dir, Vector3.up);
             var curRotation = cbc.transform.rotation;
             var targetAngle = Quaternion.Angle(curRotation, targetRotation);
-            // Curve is sampled at the clamped time divided by the window length, e.g. start 0.2,
-            // end 0.6, time 0.4 gives 0.4 / 0.4 = 1. The result is degrees allowed this frame.
-            var speed = useCurved ? this.speed * Time.deltaTime * Curve.Evaluate(Mathf.Clamp(stateInfo.normalizedTime, start, end) / (Mathf.Abs(sub) < 0.01f ? 0 : sub)) : this.speed * Time.deltaTime;
+            // Curve is sampled at the clamped time minus start, divided by the window length, e.g. start 0.2,
+            // end 0.6, time 0.4 gives (0.4 - 0.2) / 0.4 = 0.5. The result is degrees allowed this frame.
+            var speed = useCurved ? this.speed * Time.deltaTime * Curve.Evaluate((Mathf.Clamp(stateInfo.normalizedTime, start, end) - start) / (Mathf.Abs(sub) < 0.01f ? 1 : sub)) : this.speed * Time.deltaTime;
             curRotation = Quaternion.RotateTowards(curRotation, targetRotation, speed);
             cbc.transform.rotation = curRotation;
         }
