@@ -36,7 +36,7 @@ public class AwardAddtive:MUIBase
     public override void OnAwake()
     {
         base.OnAwake();
-        timeleftRate = new ReactiveProperty<float>().AddTo(this);
+        timeleftRate = new ReactiveProperty<float>(1f).AddTo(this);
         timeleftRate.Subscribe(x =>
         {
             timeleft.fillAmount = x;
@@ -116,6 +116,10 @@ public class AwardAddtive:MUIBase
             timeleftRate.Value = 1 - (float)passtime /_monsterSepcialDropConfig.maxSecondTime;
 
             RefreshTimeText();
+            if (passtime >= _monsterSepcialDropConfig.maxSecondTime)
+            {
+                StopCountTime();
+            }
         }).AddTo(this);
     }
 
