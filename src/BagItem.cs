@@ -26,6 +26,7 @@ public class BagItem : ItemBase<EquipData>
             {
                 mark = ResourceMgr.CreateUIPrefab("Seal", transform);
             }
+            mark.SetActive(true);
         }
         else
         {
