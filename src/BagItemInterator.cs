@@ -62,6 +62,7 @@ public class BagItemInterator:ItemInterator<EquipData>,IShowGodTip,IMarkTip,ISho
         else if (FacadeMgr.gameData.BagShowType == InteratorShowType.UseProp)
         {
             //使用模式只使用消耗品
+            this.onClick = null;
             if (pc.isRecovery && pc.propfuc != GameTypes.PropFuc.药剂)
             {
                 this.onClick = null;
