@@ -92,6 +92,7 @@ public class BattleCtrlHUD : MUIBase
 
 	private void OnTeamSettingRefresh(object[] parms)
 	{
+		this.otherPlayerTrackers.Clear();
 		Utility.ResetCache<GameObject>(this.players);
 		this.buttons.Clear();
 	}
@@ -359,12 +360,12 @@ public class BattleCtrlHUD : MUIBase
 				image.color = new Color(0.5f, 0.5f, 0.5f);
 			}
 			hptext.text = string.Format("{0}/{1}", (int)value, (int)cbc.MAXHP);
-		}).AddTo(cbc);
+		}).AddTo(cbc).AddTo(this.otherPlayerTrackers);
 		cbc.AP.Subscribe(delegate(double value)
 		{
 			ap.DOFillAmount((float)(value / (double)cbc.MAXAP), 0.5f);
 			aptext.text = string.Format("{0}/{1}", (int)value, (int)cbc.MAXAP);
-		}).AddTo(cbc);
+		}).AddTo(cbc).AddTo(this.otherPlayerTrackers);
 		image.sprite = cbc.charData.GetFaceIcon();
 		for (int i = 0; i < cbc.skills.Count; i++)
 		{
@@ -430,6 +431,15 @@ public class BattleCtrlHUD : MUIBase
 	public override void OnDestroy()
 	{
 		base.OnDestroy();
+		if (this.hptracker != null)
+		{
+			this.hptracker.Dispose();
+		}
+		if (this.aptracker != null)
+		{
+			this.aptracker.Dispose();
+		}
+		this.otherPlayerTrackers.Clear();
 		if (this.lastCbc != null)
 		{
 			this.lastCbc.info.OnExpChanged -= this.OnExpChanged;
@@ -482,6 +492,8 @@ public class BattleCtrlHUD : MUIBase
 	private IDisposable hptracker;
 
 	private IDisposable aptracker;
+
+	private CompositeDisposable otherPlayerTrackers = new CompositeDisposable();
 
 	private LevelConfig lvconfig;
 

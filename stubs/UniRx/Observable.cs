@@ -320,8 +320,30 @@ namespace UniRx
         }
     }
 
+    public sealed class CompositeDisposable : IDisposable
+    {
+        private readonly List<IDisposable> items = new List<IDisposable>();
+
+        public void Add(IDisposable item) { items.Add(item); }
+
+        public void Clear()
+        {
+            var all = items.ToArray();
+            items.Clear();
+            foreach (var item in all) item.Dispose();
+        }
+
+        public void Dispose() { Clear(); }
+    }
+
     public static class DisposableExtensions
     {
+        public static T AddTo<T>(this T disposable, CompositeDisposable container) where T : IDisposable
+        {
+            container.Add(disposable);
+            return disposable;
+        }
+
         public static T AddTo<T>(this T disposable, Component gameObjectComponent) where T : IDisposable
         {
             if (gameObjectComponent == null) { disposable.Dispose(); return disposable; }
