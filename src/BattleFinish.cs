@@ -65,7 +65,7 @@ public abstract class BattleFinish
 			return;
         }
 
-		winstate = allPlayerDead;
+		winstate = !allPlayerDead;
         SimBattle.Instance.gameIsFinish = true;
         Fail();
 	}
