@@ -15,6 +15,7 @@ public class BattleInfo : MonoBehaviour
         from = otherinfo.from;
         Layer = otherinfo.Layer;
         gc = otherinfo.gc;
+        skillGroupConfig = null;
         buffindex = otherinfo.buffindex;
         isReflection = otherinfo.isReflection;
     }
