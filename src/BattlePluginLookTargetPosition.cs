@@ -12,8 +12,8 @@ public class BattlePluginLookTargetPosition : BattlePluginsBase
     {
         var dir = SimBattle.Instance.CurCtrlPlayer.Value.transform.position - transform.position;
         dir = Vector3.ProjectOnPlane(dir, Vector3.up);
-        // The factor is Time.time, seconds since startup, times followSpeed. SlerpUnclamped
-        // extrapolates beyond the target rotation for values above 1.
-        transform.rotation = Quaternion.SlerpUnclamped(transform.rotation, Quaternion.LookRotation(dir), Time.time * followSpeed);
+        // The factor is Time.deltaTime, seconds since the last frame, times followSpeed. Slerp
+        // clamps values above 1 to the target rotation.
+        transform.rotation = Quaternion.Slerp(transform.rotation, Quaternion.LookRotation(dir), Time.deltaTime * followSpeed);
     }
 }
