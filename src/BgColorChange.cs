@@ -15,6 +15,6 @@ public class BgColorChange : MonoBehaviour
         sq.Append(mat.DOColor(Color.red, 5f));
         sq.Append(mat.DOColor(Color.magenta, 5f));
         
-        sq.SetLoops(-1);
+        sq.SetLoops(-1).SetLink(gameObject);
     }
 }

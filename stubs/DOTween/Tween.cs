@@ -1,5 +1,5 @@
 // Stand-in for DOTween's core: Tween/Tweener/Sequence/TweenerCore, DOTween.To/Sequence, the settings
-// (SetDelay/SetEase/SetLoops/SetUpdate/OnComplete/OnUpdate/SetOptions) and controls
+// (SetDelay/SetEase/SetLoops/SetUpdate/OnComplete/OnUpdate/SetLink/SetOptions) and controls
 // (Play/PlayForward/Kill/Complete/WaitForCompletion). Holds only what src calls. Real behaviour: tweens
 // run on the engine's player loop (UnityEngine.EngineLoop.Updating), starting on the frame after they are
 // created, with Time.deltaTime (Time.unscaledDeltaTime after SetUpdate(true)); the start value is read
@@ -42,6 +42,7 @@ namespace DG.Tweening
         internal bool unscaled, active = true, started, isComplete;
         internal Sequence parent;
         internal TweenCallback onComplete, onUpdate;
+        internal GameObject link;
 
         internal Tween() { TweenManager.Add(this); }
 
@@ -51,7 +52,8 @@ namespace DG.Tweening
         internal abstract void Evaluate(float position);
 
         // As DOTween's safe mode: a shortcut tween whose target is missing or destroyed is killed quietly.
-        internal bool TargetGone => hasTarget && (m_target == null || m_target is UnityEngine.Object o && o == null);
+        internal bool TargetGone => hasTarget && (m_target == null || m_target is UnityEngine.Object o && o == null)
+            || link is not null && link == null;
 
         internal void Start()
         {
@@ -277,6 +279,8 @@ namespace DG.Tweening
         public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween { t.unscaled = isIndependentUpdate; return t; }
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.onComplete = action; return t; }
         public static T OnUpdate<T>(this T t, TweenCallback action) where T : Tween { t.onUpdate = action; return t; }
+        // As DOTween's default LinkBehaviour.KillOnDestroy: the tween is killed once the object is destroyed.
+        public static T SetLink<T>(this T t, GameObject gameObject) where T : Tween { t.link = gameObject; return t; }
 
         public static Sequence Append(this Sequence s, Tween t) => s.Insert(s.duration, t, null);
         public static Sequence Join(this Sequence s, Tween t) => s.Insert(s.LastTweenAt, t, null);
