@@ -8,6 +8,7 @@ public class BlackHoleBehaviour : MonoBehaviour
     public float duration;
     private float acc;
     private bool stop;
+    private float lastGravityTime = -1f;
     private void Update()
     {
         if (acc >= duration)
@@ -23,6 +24,11 @@ public class BlackHoleBehaviour : MonoBehaviour
             return;
         }
         // 当有物体停留在黑洞触发区域时，调用该方法
+        if (lastGravityTime == Time.fixedTime)
+        {
+            return;
+        }
+        lastGravityTime = Time.fixedTime;
         ApplyGravity(); // 应用引力
     }
 

@@ -27,6 +27,7 @@ namespace UnityEngine
             for (int n = 0; n < 10 && Time.fixedDeltaTime > 0f && fixedAccumulator >= Time.fixedDeltaTime - 1e-6f; n++)
             {
                 fixedAccumulator -= Time.fixedDeltaTime;
+                Time.fixedTime += Time.fixedDeltaTime;
                 inFixedUpdate = true;
                 try { Lifecycle.RunPhase(Lifecycle.FixedUpdate); }
                 finally { inFixedUpdate = false; }
@@ -79,6 +80,7 @@ namespace UnityEngine
         public static float unscaledDeltaTime => s_Unscaled;
         public static float time { get; private set; }
         public static float unscaledTime { get; private set; }
+        public static float fixedTime { get; internal set; }
         public static float realtimeSinceStartup => unscaledTime;
         public static int frameCount { get; private set; }
         public static float timeScale { get => s_TimeScale; set => s_TimeScale = Math.Max(0f, value); }
@@ -99,7 +101,7 @@ namespace UnityEngine
             s_Delta = s_Unscaled = 0f;
             s_TimeScale = 1f;
             s_FixedDelta = 0.02f;
-            time = unscaledTime = 0f;
+            time = unscaledTime = fixedTime = 0f;
             frameCount = 0;
         }
     }
