@@ -67,5 +67,6 @@ public class CanShowMgr : MonoSingleton<CanShowMgr>
         base.Dispose();
         FacadeMgr.RemoveMessage(Commands.ChangePropInfo, this);
         FacadeMgr.RemoveMessage(Commands.EventChanged, this);
+        FacadeMgr.RemoveMessage(Commands.StartSceneLoaded, this);
     }
 }
