@@ -248,6 +248,7 @@ public class ChapterContentSystem : MUIBase
     /// </summary>
     private void CreateEnemys()
     {
+        sets.Clear();
         if (config.monster == null)
         {
             return;
