@@ -37,6 +37,10 @@ public class ChapterSystem : MUIBase
             items.Add(item.name, item);
             item.transform.SetParent(MapRoot, false);
         }
+        else
+        {
+            Destroy(item.gameObject);
+        }
     }
     public override void Close(params object[] parms)
     {
