@@ -25,6 +25,7 @@ public class CharacterCreateModule
         CostCreateAP = new ReactiveProperty<int>(0);
         characterData = new CharacterData();
         characterData.battleInfo.job = jobType;
+        currentJob = jobType;
         InitAttribute();
 
         characterData.Cid = id;
