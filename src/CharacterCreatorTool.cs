@@ -41,6 +41,7 @@ public class CharacterCreatorTool : MonoBehaviour
     public double AVGAcc ;
     public double SPDAcc;
     public int level = 1;
+    private Vector2 scrollPos;
    
     void OnGUI()
     {
@@ -48,7 +49,7 @@ public class CharacterCreatorTool : MonoBehaviour
             CreateAssets();
             
         }
-        GUILayout.BeginScrollView(Vector2.zero, GUILayout.Width(Screen.width), GUILayout.Height(Screen.height));
+        scrollPos = GUILayout.BeginScrollView(scrollPos, GUILayout.Width(Screen.width), GUILayout.Height(Screen.height));
         foreach (var item in characterDataAssets.characters)
         {
             var fields = item.GetType().GetFields();
@@ -70,6 +71,7 @@ public class CharacterCreatorTool : MonoBehaviour
             tex.SetPixels(pixels);
             tex.Apply();
             GUILayout.Button(tex);
+            Destroy(tex);
         }
         GUILayout.EndScrollView();
     }
