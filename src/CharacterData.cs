@@ -738,7 +738,7 @@ public class CharacterData
         }
         if (pastEquip != null)
         {
-            RemoveWeaponState(i_slot);
+            RemoveWeaponState(slot);
 
             pastEquip.WithDraw();
             if (pastEquip.id == equip.id)
@@ -890,12 +890,13 @@ public class CharacterData
             }
 
         }
-        if (newEquip.ownerId != 0)
-        {
-            FacadeMgr.gameData.mapCharacterInfos[newEquip.ownerId].ResetCountRuneMatrix();
-        }
+        var oldOwnerId = newEquip.ownerId;
         newEquip.slot = slot;
         newEquip.ownerId = Cid;
+        if (oldOwnerId != 0)
+        {
+            FacadeMgr.gameData.mapCharacterInfos[oldOwnerId].ResetCountRuneMatrix();
+        }
         ResetCountRuneMatrix();
     }
 
