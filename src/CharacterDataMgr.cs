@@ -65,14 +65,14 @@ public class CharacterDataMgr
 
 
 
-        for (int i = 0; i < highernum; i++)
+        for (int i = 0; i < lownum; i++)
         {
             int index = UnityEngine.Random.Range(0, atts1.Count);
             type.GetField(atts1[index]).SetValue(battle.att, Math.Round(UnityEngine.Random.Range(lower.x, lower.y), 0));
             atts1.RemoveAt(index);
         }
 
-        for (int i = 0; i < atts1.Count; i++)
+        for (int i = atts1.Count - 1; i >= 0; i--)
         {
             type.GetField(atts1[i]).SetValue(battle.att, Math.Round(UnityEngine.Random.Range(remain.x, remain.y), 2));
             atts1.RemoveAt(i);
@@ -123,14 +123,14 @@ public class CharacterDataMgr
             atts.RemoveAt(index);
         }
         lownum = UnityEngine.Random.Range(0, 3);
-        for (int i = 0; i < highernum; i++)
+        for (int i = 0; i < lownum; i++)
         {
             int index = UnityEngine.Random.Range(0, atts.Count);
             type.GetField(atts[index]).SetValue(battle.att, Math.Round(UnityEngine.Random.Range(lower1.x, lower1.y), 1));
             atts.RemoveAt(index);
         }
 
-        for (int i = 0; i < atts.Count; i++)
+        for (int i = atts.Count - 1; i >= 0; i--)
         {
             type.GetField(atts[i]).SetValue(battle.att, Math.Round(UnityEngine.Random.Range(remain1.x, remain1.y), 1));
             atts.RemoveAt(i);
