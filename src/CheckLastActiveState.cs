@@ -99,7 +99,7 @@ public class CharacterCondition : EventConditionBase
         for (int i = 0; i < pcc.Count; i++)
         {
             bool contain = FacadeMgr.gameData.ContainCharacter(pcc[i].characterId);
-            contain &= pcc[i].contain;
+            contain = contain == pcc[i].contain;
 
             if (i > 0)
             {
@@ -149,7 +149,7 @@ public class PropCondition : EventConditionBase
         for (int i = 0; i < pcc.Count; i++)
         {
             bool contain = FacadeMgr.gameData.ContainProp(pcc[i].propId, pcc[i].number);
-            contain &= pcc[i].contain;
+            contain = contain == pcc[i].contain;
 
             if (i > 0)
             {
