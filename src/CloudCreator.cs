@@ -46,6 +46,8 @@ public class CloudCreator : MonoBehaviour
 
     void MoveCloud(GameObject creatCloud, Bounds boud)
     {
+        creatCloud.transform.DOKill();
+        creatCloud.GetComponent<SpriteRenderer>().DOKill();
         creatCloud.transform.position = GetRoundPos(boud);
         creatCloud.GetComponent<SpriteRenderer>().DOFade(1, 1);
         try

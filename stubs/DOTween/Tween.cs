@@ -225,6 +225,13 @@ namespace DG.Tweening
 
         private static void Clear() => tweens.Clear();
 
+        internal static int Kill(object target, bool complete)
+        {
+            var killed = tweens.FindAll(t => t.active && t.parent == null && t.target == target);
+            foreach (var t in killed) t.Kill(complete);
+            return killed.Count;
+        }
+
         private static void Tick()
         {
             foreach (var t in tweens.ToArray())
