@@ -37,7 +37,7 @@ public class CombatDetector : MonoBehaviour
         for (int i = 0; i < enemies.Count; i++) {
             if (enemies[i] == root.gameObject) {
                 enemies.RemoveAt(i);
-                i--;
+                break;
             }
         }
 
