@@ -40,10 +40,14 @@ public class CombieSkinned {
                 material = smr.sharedMaterial;
             }
 
-            CombineInstance ci = new CombineInstance();
-            ci.mesh = smr.sharedMesh;
-            ci.transform = smr.transform.localToWorldMatrix;
-            combineInstances.Add(ci);
+            for (int s = 0; s < smr.sharedMesh.subMeshCount; s++)
+            {
+                CombineInstance ci = new CombineInstance();
+                ci.mesh = smr.sharedMesh;
+                ci.subMeshIndex = s;
+                ci.transform = smr.transform.localToWorldMatrix;
+                combineInstances.Add(ci);
+            }
 
             int meshBonesBeginIndex = meshBones.Count;
             foreach (Transform meshBone in smr.bones)
