@@ -8,7 +8,7 @@ public class CompareGoldEnough : FsmStateAction
     {
         base.OnEnter();
 
-        if (FacadeMgr.gameData.money.Value > cost)
+        if (FacadeMgr.gameData.money.Value >= cost)
         {
             FacadeMgr.eventMgr.SendEvent("Yes");
         }

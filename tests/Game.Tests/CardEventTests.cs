@@ -88,10 +88,10 @@ public class CardEventTests
             Assert.Equal("Poor", FacadeMgr.eventMgr.ActiveStateName);
             Assert.Equal(4, gd.stima.Value);
 
-            gd.money.Value = 500;
+            gd.money.Value = 100;
             card.cardEvent.DoCardEvent(InGameMgr.Board, card);
             Assert.Equal("Pay", FacadeMgr.eventMgr.ActiveStateName);
-            Assert.Equal(400, gd.money.Value);
+            Assert.Equal(0, gd.money.Value);
             Assert.Equal(2, gd.stima.Value);
             Until(() => SceneManager.GetActiveScene().name == "Battle1", 500);
             Assert.Equal(7, gd.LevelGroupId);
