@@ -6,6 +6,7 @@
  * call arguments.
  */
 using System;
+using System.Text.RegularExpressions;
 using XLua;
 using UnityEngine;
 
@@ -82,8 +83,8 @@ public class ConditionMgr
         // Every ')' gains the two arguments and each 'and' and 'or' is removed. So 'f(1) and g(2)'
         // runs as 'f(1,target,prop)  g(2,target,prop)', which is two statements.
         gramma = gramma.Replace(")", ",target,prop)");
-        gramma = gramma.Replace("and", "");
-        gramma = gramma.Replace("or", "");
+        gramma = Regex.Replace(gramma, @"\band\b", "");
+        gramma = Regex.Replace(gramma, @"\bor\b", "");
         string func = $"t = {{}} function t.ExcutePropInBattle (target,prop) {gramma} end return t";
         object[] res = FacadeMgr.luaMgr.DoLuaString(func);
         
@@ -107,8 +108,8 @@ public class ConditionMgr
             return;
         }
         gramma = gramma.Replace(")", ",target,prop)");
-        gramma = gramma.Replace("and", "");
-        gramma = gramma.Replace("or", "");
+        gramma = Regex.Replace(gramma, @"\band\b", "");
+        gramma = Regex.Replace(gramma, @"\bor\b", "");
         string func = $"t = {{}} function t.ExcuteProp (target,prop) {gramma} end return t";
         object[] res = FacadeMgr.luaMgr.DoLuaString(func);
         if (res != null)
@@ -127,8 +128,8 @@ public class ConditionMgr
             return;
         }
         gramma = gramma.Replace(")", ",target,prop)");
-        gramma = gramma.Replace("and", "");
-        gramma = gramma.Replace("or", "");
+        gramma = Regex.Replace(gramma, @"\band\b", "");
+        gramma = Regex.Replace(gramma, @"\bor\b", "");
         string func = $"t = {{}} function t.ExcuteProp (target,prop) {gramma} end return t";
         object[] res = FacadeMgr.luaMgr.DoLuaString(func);
         if (res != null)
