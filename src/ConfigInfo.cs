@@ -141,8 +141,9 @@ public class ConfigInfo:ManagerBase
                 field.SetValue(Instance, methodForInvoke.Invoke(Instance, new object[] {config.Path}), null); //将方法赋值
             }
         }
-        catch (Exception)
+        catch (Exception e)
         {
+            Debug.LogError(e);
         }
     }
 
@@ -641,7 +642,7 @@ public class ConfigInfo:ManagerBase
                     }
                     else if (item.Value.Type.Equals("Dungeons"))
                     {
-                        _allDungounes.Add(item.Key, item.Value);
+                        _allDungounes[item.Key] = item.Value;
                     }
                 }
             }
@@ -663,7 +664,7 @@ public class ConfigInfo:ManagerBase
                 {
                     if (item.Value.Type.Equals("City"))
                     {
-                        _allCities.Add(item.Key, item.Value);
+                        _allCities[item.Key] = item.Value;
                     }
                     else if (item.Value.Type.Equals("Dungeons"))
                     {
@@ -740,6 +741,8 @@ public class ConfigInfo:ManagerBase
     {
         props.Clear();
         propXCards.Clear();
+        propGroups.Clear();
+        QualityProps.Clear();
         ConfigInfo.PropGroupInit();
     }
 
@@ -934,7 +937,10 @@ public class ConfigInfo:ManagerBase
     public void ReloadSkillConfigs()
     {
         Skills?.Clear();
-        skills = ES3.Load<Dictionary<string, SkillConfig>>(AppConst.skillDic, AppConst.SkillSave);
+        runesSkills.Clear();
+        godSkills.Clear();
+        elementsTriggerSkills.Clear();
+        var reloadedSkills = Skills;
     }
 
     /// <summary>
