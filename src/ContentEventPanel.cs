@@ -92,6 +92,7 @@ public class ContentEventPanel : MUIBase
                  MonoSingleton<LocalizationJsons>.Instance.CurrentLanguage == Language.ko)
             {
                 textPlayer = content.DOText(text, Mathf.Clamp(text.Length / timeDelay, 1, 3), true);
+                content.gameObject.SetActive(true);
                 content2.gameObject.SetActive(false);
             }
             else
@@ -100,6 +101,7 @@ public class ContentEventPanel : MUIBase
                 TweenerCore = DOTween.To(() => string.Empty, value => { content2.text = value; }, ContentStr,
                                   Mathf.Clamp(text.Length / timeDelay, 1, 2)).SetEase(Ease.Linear);
                 TweenerCore.SetOptions(true);
+                content2.gameObject.SetActive(true);
                 content.gameObject.SetActive(false);
             }
         }
@@ -249,7 +251,7 @@ public class ContentEventPanel : MUIBase
         }
         catch (Exception) { }
 
-        for (int i = 0; i < selects.Count; i++)
+        for (int i = 0; i < selects.Count && i < Selections.Length; i++)
         {
             if (Input.GetButtonDown(Selections[i]))
             {
