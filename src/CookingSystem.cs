@@ -122,15 +122,15 @@ public class CookingSystem : MUIBase {
         {
             FacadeMgr.UnLockAchievements("COK_ACH_4");
         }
-        else if (FacadeMgr.gameData.CookingTime >= 50)
+        if (FacadeMgr.gameData.CookingTime >= 50)
         {
             FacadeMgr.UnLockAchievements("COK_ACH_3");
         }
-        else if (FacadeMgr.gameData.CookingTime >= 10)
+        if (FacadeMgr.gameData.CookingTime >= 10)
         {
             FacadeMgr.UnLockAchievements("COK_ACH_2");
         }
-        else if (FacadeMgr.gameData.CookingTime >= 1)
+        if (FacadeMgr.gameData.CookingTime >= 1)
         {
             FacadeMgr.UnLockAchievements("COK_ACH_1");
         }
@@ -179,7 +179,7 @@ public class CookingSystem : MUIBase {
         }
         else if (whatNeed > 0)
         {
-            whatNeed = Mathf.Clamp(whatNeed, 0, MaterialItems.Count - 1 - whatNeed);
+            whatNeed = result.CheckPropResults.Count;
             for (int i = MaterialItems.Count - 1; i >= whatNeed; i--)
             {
                 MaterialItems[i].SetView(null);
@@ -282,6 +282,7 @@ public class CookingSystem : MUIBase {
             }
             catch (System.Exception e)
             {
+                forgeBtn.interactable = false;
             }
         }
         else
