@@ -23,7 +23,7 @@ public class CreateBuffEffect : MonoBehaviour
             // 同队的人不触发特效
             if (bi.from != null
                 && sameLayerHit == false
-                && bi.from.layer == cbcs[i].gameObject.layer) return;
+                && bi.from.layer == cbcs[i].gameObject.layer) continue;
             cbcs[i].BeHit(new object[] {bi.from, buffName,index,bi});
         }
     }
