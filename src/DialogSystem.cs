@@ -209,6 +209,7 @@ public class DialogSystem : MUIBase
         messageTween = message.DOText(str, d).SetUpdate(true).OnComplete(() =>
         {
             showingMessage = false;
+            messageTween = null;
         });
        
     }

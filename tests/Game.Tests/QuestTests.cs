@@ -59,7 +59,8 @@ public class QuestTests
         {
             StartGame();
             Run(State("开始", new FsmStateAction[] { new ShowDialogSystem { messageId = new FsmInt(), hideView = true } }, ("Next", "Second")),
-                State("Second", new FsmStateAction[] { new ShowDialogSystem { messageId = new FsmInt(), hideView = true } }));
+                State("Second", new FsmStateAction[] { new ShowDialogSystem { messageId = new FsmInt(), hideView = true } }, ("Next", "Third")),
+                State("Third", new FsmStateAction[0]));
             var dialog = FacadeMgr.uiMgr.GetUI<DialogSystem>(SystemType.DialogSystem);
             Assert.Same(FacadeMgr.eventMgr, FacadeMgr.guideFsm);
             var bg = EventListener.Get(dialog.Bg.gameObject);
@@ -70,6 +71,10 @@ public class QuestTests
             bg.onClick(new PointerEventData(EventSystem.current));
             Assert.Equal("Second", FacadeMgr.eventMgr.ActiveStateName);
             Assert.Equal(2, FacadeMgr.eventMgr.Fsm.GetFsmInt("AudioName").Value);
+            // Once a line has shown in full, one click moves on.
+            EngineLoop.Run(500);
+            bg.onClick(new PointerEventData(EventSystem.current));
+            Assert.Equal("Third", FacadeMgr.eventMgr.ActiveStateName);
             Assert.Empty(errors);
         }
         finally { GameHost.Reset(); }
