@@ -66,7 +66,7 @@ public class DropConfig
         for (int i = 0; i < list.Count; i++)
         {
             Utility.lastSeed++;
-            int a = Utility.RollIndex(0, list.Count - 1);
+            int a = Utility.RollIndex(0, list.Count - i);
             T temp = list[a];
             list[a] = list[list.Count - i - 1];
             list[list.Count - 1 - i] = temp;
@@ -105,7 +105,7 @@ public class DropConfig
                         {
                             for (int j = 0; j < temp; j++)
                             {
-                                tempDpcs.Add(new DropPropConfig(ConfigInfo.GetProp(item.dropPropId), temp));
+                                tempDpcs.Add(new DropPropConfig(ConfigInfo.GetProp(item.dropPropId), 1));
                             }
                         }
                     }
@@ -152,7 +152,7 @@ public class DropConfig
                     {
                         for (int j = 0; j < temp; j++)
                         {
-                            tempDpcs.Add(new DropPropConfig(propData, temp));
+                            tempDpcs.Add(new DropPropConfig(propData, 1));
                         }
                     }
                 }
@@ -215,7 +215,7 @@ public class DropConfig
                                 int temp2 = Utility.RollIndex(item.min, item.max + 1);
                                 for (int j = 0; j < temp2; j++)
                                 {
-                                    list.Add(new DropPropConfig(ConfigInfo.GetProp(item.dropPropId), temp2));
+                                    list.Add(new DropPropConfig(ConfigInfo.GetProp(item.dropPropId), 1));
                                 }
                             }
                         }
@@ -277,7 +277,7 @@ public class DropConfig
                             int temp = Utility.RollIndex(item.min, item.max + 1);
                             for (int j = 0; j < temp; j++)
                             {
-                                list.Add(new DropPropConfig(ConfigInfo.GetProp(item.dropPropId), temp));
+                                list.Add(new DropPropConfig(ConfigInfo.GetProp(item.dropPropId), 1));
                             }
                         }
                     }
