@@ -85,7 +85,7 @@ public class EffectMgr : MonoManagerBase
         {
             Transform trans = Utility.FindChild<Transform>(objTarget.transform, sce.followPos);
             if (effecFab == null) return;
-            effectobj = ResourceMgr.CreateObj(effecFab, objTarget.transform, worldPositionStays: true);
+            effectobj = ResourceMgr.CreateObj(effecFab, trans != null ? trans : objTarget.transform, worldPositionStays: true);
             effectobj.transform.localPosition = sce.localPos;
             if (sce.useEffectTime)
             {
