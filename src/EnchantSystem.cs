@@ -164,7 +164,7 @@ public class EnchantSystem : MUIBase
         }
         else if (needDecAmount > 0)
         {
-            needDecAmount = Mathf.Clamp(needDecAmount, 0, MaterialItems.Count - 1 - needDecAmount);
+            needDecAmount = result.CheckPropResults.Count;
             for (int i = MaterialItems.Count - 1; i >= needDecAmount; i--)
             {
                 MaterialItems[i].SetView(null);
