@@ -169,7 +169,7 @@ public class EventConfig
             catch (System.Exception e)
             {
 
-                Debug.LogError("这个状态错误" + template.name);
+                Debug.LogError("这个状态错误" + template.name + "\n" + e);
             }
 
         }
@@ -265,18 +265,20 @@ public class EventConfig
         var value = GetEventInfo(EventName);
         if (value != null)
         {
-            foreach (var item in value.monsterGroups)
+            var cached = value;
+            value = new EventDropData();
+            value.eventId = cached.eventId;
+            value.monsterGroups = new HashSet<int>(cached.monsterGroups);
+            foreach (var item in cached.monsterGroups)
             {
                 if (onlymonter == 0 || item == onlymonter)
                 {
                     var monster = MonsterConfig.GetGroup(item);
                     var monsters = monster.GetMonsters();
-                    value.monsterAmounts.Clear();
                     foreach (var monsterItem in monsters)
                     {
                         value.AddMonsterInfo(monsterItem.Key, monsterItem.Value);
                     }
-                    value.propAmounts.Clear();
                     foreach (var propItem in monster.GetProps())
                     {
                         value.AddPropInfo(propItem);
