@@ -66,7 +66,7 @@ public class FinshCameraFollow : MonoSingleton<FinshCameraFollow>
 		{
 			this.paper3 = (Camera.main.gameObject.AddComponent <CameraFilterPack_Drawing_Paper3>());
 		}
-		this.ScrollWheelSpeed = FacadeMgr.inputMgr.GetCameraRotationSpeed();
+		this.verticalSpeed = FacadeMgr.inputMgr.GetCameraRotationSpeed();
 		if ((FacadeMgr.sceneMgr != null) && !string.IsNullOrEmpty(FacadeMgr.sceneMgr.SceneName))
 		{
 			string path = "PostProcessing/PostProcessingProfiles/" + FacadeMgr.sceneMgr.SceneName;
@@ -77,7 +77,7 @@ public class FinshCameraFollow : MonoSingleton<FinshCameraFollow>
 		{
 			_outliner = cam.gameObject.AddComponent<Outliner>();
 		}
-		// Replaces the setting read above, so the zoom speed always ends up as 20.
+		// The zoom speed is always 20.
 		this.ScrollWheelSpeed = 20f;
 		// Dispose removes this subscription again.
 		FacadeMgr.AddMessage(Commands.OnSettingChange, this, new DoSomething(this.OnSettingChange));
@@ -100,8 +100,8 @@ public class FinshCameraFollow : MonoSingleton<FinshCameraFollow>
 		trackFirst = true;
 		Transform tf = base.transform;
 		Vector3 eulerAngles = tf.eulerAngles;
-		this.mx = eulerAngles.x;
-		this.my = eulerAngles.y;
+		this.mx = eulerAngles.y;
+		this.my = eulerAngles.x;
 
 		if (useFixedAngle)
 		{
