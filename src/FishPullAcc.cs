@@ -25,10 +25,15 @@ public class FishPullAcc : StateMachineBehaviour
   //代表上一个音效
   private AudioSource lastclip;
 
+  private float? initialDecayRate;
+
   public override void OnStateEnter (Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
   {
     base.OnStateEnter (animator, stateInfo, layerIndex);
     tension = 0;
+    if (initialDecayRate == null)
+      initialDecayRate = decayRate;
+    decayRate = initialDecayRate.Value;
     var ctrl = MonoSingleton<NormalSearchSystem>.Instance.GetCtrl<FishMgrCtrl> ();
     ctrl.CreateDropConfig ();
     MonoSingleton<NormalSearchSystem>.Instance.currentDrop = ctrl.currentDrops.First ();
