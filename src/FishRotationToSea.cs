@@ -10,6 +10,7 @@ public class FishRotationToSea : StateMachineBehaviour
     base.OnStateEnter (animator, stateInfo, layerIndex);
     acc = 0;
     var transform = animator.transform;
+    facePoint = transform.position + transform.forward;
     var points = new Vector3 (transform.position.x, transform.position.y, transform.position.z);
     for (int i = 5; i > 0; i--)
     {
