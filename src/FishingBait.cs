@@ -62,6 +62,11 @@ public class FishingBait : MonoBehaviour
             
             }));
         }
+        else
+        {
+            jump = transform.DOJump(player.transform.TransformPoint(new Vector3(0, 0, jumpDirection)), jumpDirection, 1,
+                jumpTime).OnComplete((() => { player.CantFish(); }));
+        }
         
         jump.PlayForward();
 
