@@ -26,7 +26,7 @@ public class FrequenceHitDetect : MonoBehaviour
             acc = 0;
             TimeDo();
         }
-        if (repeatTime >= 0)
+        if (repeatTime <= 0)
         {
             Destroy(this);
         }
