@@ -109,7 +109,7 @@ public class MyGuideProcessing : MonoBehaviour
             return;
         }
         index++;
-        objs[index].Active();
+        currentINs = objs[index].Active();
     }
 
     void OnDone()
