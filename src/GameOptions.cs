@@ -580,7 +580,7 @@ public class GameOptions : MonoBehaviour
 						strValue = CleanUpStr(strValue);
 
 						bool val2 = false;
-						if (strValue == "") strValue = "false";
+						if (strValue == "") strValue = optionsList[i].usesQuality ? optionsList[i].NormalValue : optionsList[i].defaultValue;
 
 						if (bool.TryParse(strValue, out val2) == false) {
 							bool.TryParse(optionsList[i].defaultValue, out val2);
@@ -1001,7 +1001,7 @@ public class GameOptions : MonoBehaviour
 
                 strValue = optionsList[i].defaultValue;
                 if (optionsList[i].usesQuality == true) {
-                    strValue = optionsList[i].UltraValue;
+                    strValue = optionsList[i].NormalValue;
                 }
 
                 for (int j = 0; j < optionsList[i].dropdown1.options.Count; j++) {
@@ -1240,6 +1240,10 @@ public class GameOptions : MonoBehaviour
     public void SetQualityDropDown(Dropdown change) {
 
         string text = GlobalQualities.options[GlobalQualities.value].text;
+        if (text == Localization.Get(200196)) text = "Low";
+        else if (text == Localization.Get(200197)) text = "Normal";
+        else if (text == Localization.Get(200198)) text = "High";
+        else if (text == Localization.Get(200199)) text = "Ultra";
         OptionQuality quality = OptionQuality.Normal;
         Enum.TryParse(text, out quality);
         SetQualitySettings(quality);
@@ -1811,6 +1815,7 @@ public class GameOptions : MonoBehaviour
 		if (entered == ";") entered = "Semicolon";
 		if (entered == "<") entered = "Less";
 		if (entered == ">") entered = "Greater";
+		if (entered == "=") entered = "Equals";
 		if (entered == "?") entered = "Question";
 		if (entered == "@") entered = "At";
 		if (entered == "[") entered = "LeftBracket";
@@ -2462,7 +2467,7 @@ public class GameOptions : MonoBehaviour
                     cameras[i].GetComponent<PostProcessLayer>().antialiasingMode = PostProcessLayer.Antialiasing.SubpixelMorphologicalAntialiasing;
                 }
 
-				if (val == "TXAA" || val == "Ultra" || val == "Normal") {
+				if (val == "TXAA" || val == "Ultra" || val == "High") {
 					cameras[i].GetComponent<PostProcessLayer>().antialiasingMode = PostProcessLayer.Antialiasing.TemporalAntialiasing;
 				}
 
