@@ -76,15 +76,15 @@ public class GodEquipInterator : ItemInterator<EquipData>, IShowLevelTip, IMarkT
             _eventListener.onExit = delegate (PointerEventData e) { FacadeMgr.BoardMessage(Commands.TipObjExit, this); };
             _eventListener.onClick = delegate (PointerEventData e)
             {
-                FacadeMgr.gameData.godBattleData.equipGodWeapon = value;
+                FacadeMgr.gameData.godBattleData.equipGodWeapon = data.Value;
 
                 FacadeMgr.BoardMessage(Commands.GodWeaponChanged, this);
             };
         }
 
         icon.sprite = pc.Icon;
-        lv.fillAmount = value.currentLevelExp / (float)value.nextLevelExp;
         expText.text = value.Lv == pc.MaxLevel ? Localization.Get(90095) : $"{value.currentLevelExp}/{value.nextLevelExp}";
+        lv.fillAmount = value.currentLevelExp / (float)value.nextLevelExp;
         nameText.text = $"<color=#{ColorMgr.GetPropQualityHex(pc.quality)}>{pc.ShowName}</color>";
         equiped.SetActive(FacadeMgr.gameData.godBattleData.equipGodWeapon == value);
         ShowInterator();
