@@ -472,6 +472,7 @@ public class GodEyeSystem : MonoBehaviour
 		FacadeMgr.RemoveMessage(Commands.ActiveGodSkillInEditor, this);
 		FacadeMgr.RemoveMessage(Commands.OnGodSystemOpened, this);
 		FacadeMgr.RemoveMessage(Commands.OpenGodTimeGuide, this);
+		FacadeMgr.RemoveMessage(Commands.OnStartBattle, this);
 		FacadeMgr.RemoveMessage(Commands.乌兰迪亚, this);
 		FacadeMgr.RemoveMessage(Commands.OnGodWheelRefresh, this);
 	}
