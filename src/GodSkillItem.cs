@@ -92,6 +92,7 @@ public class GodSkillItem : MonoBehaviour
 			((Component)this).gameObject.SetActive(false);
 			return;
 		}
+		((Component)this).gameObject.SetActive(true);
 		if (skill != null)
 		{
 			Object.Destroy(skill);
