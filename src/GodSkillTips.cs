@@ -37,6 +37,10 @@ public class GodSkillTips : MonoBehaviour, IPointerEnterHandler, IPointerExitHan
             LevelUpButton.transform.localPosition = new Vector3(20, 0, 0);
             LevelUpButton.gameObject.SetActive(true);
         }
+        else if (LevelUpButton != null)
+        {
+            LevelUpButton.gameObject.SetActive(false);
+        }
         if (level > 0)
         {
             if (LevelDownButton == null)
@@ -57,6 +61,10 @@ public class GodSkillTips : MonoBehaviour, IPointerEnterHandler, IPointerExitHan
             );
             LevelDownButton.transform.localPosition = new Vector3(-20, 0, 0);
             LevelDownButton.gameObject.SetActive(true);
+        }
+        else if (LevelDownButton != null)
+        {
+            LevelDownButton.gameObject.SetActive(false);
         }
     }
 
