@@ -179,7 +179,7 @@ public class GodSkillWheelSystem : MUIBase
         }
         else if (currentNum > 0)
         {
-            currentNum = Mathf.Clamp(currentNum, 0, _interators.Count - 1 - currentNum);
+            currentNum = Mathf.Clamp(_interators.Count - currentNum, 0, _interators.Count - 1);
             for (int i = _interators.Count - 1; i >= currentNum; --i)
             {
                 _interators[i].SetView(null);
