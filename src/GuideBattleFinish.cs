@@ -14,7 +14,7 @@ public class GuideBattleFinish : BattleFinish
     {
         base.Win();
 
-        Observable.Interval(TimeSpan.FromSeconds(2)).Subscribe(x =>
+        Observable.Timer(TimeSpan.FromSeconds(2)).Subscribe(x =>
         {
             Time.timeScale = 1;
         }).AddTo(MonoSingleton<SimBattle>.Instance);
