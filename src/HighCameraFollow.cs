@@ -71,10 +71,8 @@ public class HighCameraFollow : MonoSingleton<HighCameraFollow>
 		{
 			this.paper3 = (Camera.main.gameObject.AddComponent <CameraFilterPack_Drawing_Paper3>());
 		}
-		// Starts at 35 and takes the user's rotation-speed setting only when OnSettingChange
-		// fires.
-		this.verticalSpeed = 35f;
-		this.ScrollWheelSpeed = FacadeMgr.inputMgr.GetCameraRotationSpeed();
+		// Takes the user's rotation-speed setting; OnSettingChange keeps it current.
+		this.verticalSpeed = FacadeMgr.inputMgr.GetCameraRotationSpeed();
 		FacadeMgr.AddMessage(Commands.OnStartBattle, this, new DoSomething(this.OnStartBattle));
 		FacadeMgr.AddMessage(Commands.CurrentCtrlPlayerChanged, this, new DoSomething(this.OnCharChange));
 		if (MonoSingleton<SimBattle>.Instance.EditorMode)
@@ -128,6 +126,7 @@ public class HighCameraFollow : MonoSingleton<HighCameraFollow>
 		base.Dispose();
 		FacadeMgr.RemoveMessage(Commands.OnStartBattle, this);
 		FacadeMgr.RemoveMessage(Commands.CurrentCtrlPlayerChanged, this);
+		FacadeMgr.RemoveMessage(Commands.OnSettingChange, this);
 	}
 
 	private void OnCharChange(object[] parms)
@@ -154,8 +153,8 @@ public class HighCameraFollow : MonoSingleton<HighCameraFollow>
 		trackFirst = true;
 		Transform tf = base.transform;
 		Vector3 eulerAngles = tf.eulerAngles;
-		this.mx = eulerAngles.x;
-		this.my = eulerAngles.y;
+		this.mx = eulerAngles.y;
+		this.my = eulerAngles.x;
 
 		if (useFixedAngle)
 		{
