@@ -498,8 +498,8 @@ public class MCSMapBase
                     }
                     continue;
                 }
-                mCSCard.eventConfig = EventConfig.GetEvent(nodeInfo.events[0].sepcaleventId);
-                mCSCard.saveData.eventId = nodeInfo.events[0].sepcaleventId;
+                mCSCard.eventConfig = EventConfig.GetEvent(gameEvent.sepcaleventId);
+                mCSCard.saveData.eventId = gameEvent.sepcaleventId;
                 mCSCard.ReLoadCoreImg();
                 mCSCard.stimaValue.SetValue(mCSCard.gameEvent.costStima);
             }
