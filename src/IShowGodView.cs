@@ -222,6 +222,7 @@ public class IShowFaceView : TransformTip, IShowFaceTip, IMarkTip
         base.SetSmartTipView(dataValue, transform);
         if (pc == null)
         {
+            FaceEquip.gameObject.SetActive(false);
             return;
         }
         if (data.ownerId != 0)
