@@ -301,7 +301,6 @@ public class AddAp : InstructionConfig
 
         string des = "";
         var instructionConfig = InstructionConfig.GetInstrctionConfig(InstructionType);
-        if (usePercent)
         {
             var showvalue = value >= 0 ? Localization.Get(200122) : Localization.Get(90603);
             var showMutil = usePercent ? (Math.Round((value * 100), 2).ToString()) : ((int)value).ToString();
