@@ -92,7 +92,7 @@ public abstract class ItemBase<T> : MonoBehaviour, IDragHandler, IBeginDragHandl
         {
 
 
-            return new Color(0x53 / 255f, 0xff, 0);
+            return new Color(0x53 / 255f, 0xff / 255f, 0);
         }
 
         if (att <= 9)
@@ -129,7 +129,7 @@ public abstract class ItemBase<T> : MonoBehaviour, IDragHandler, IBeginDragHandl
         {
             var eff = this.gameObject.AddComponent<Coffee.UIEffects.UIEffect>();
             eff.colorMode = Coffee.UIEffects.ColorMode.Add;
-            DOTween.To(() => eff.colorFactor, (x) => eff.colorFactor = x, 0, 1).SetLoops(-1, LoopType.Yoyo);
+            DOTween.To(() => eff.colorFactor, (x) => eff.colorFactor = x, 0, 1).SetLoops(-1, LoopType.Yoyo).SetLink(this.gameObject);
             Debug.Log(eff);
         }
 
