@@ -11,6 +11,7 @@ public class ItemClickMgr : Singleton<ItemClickMgr>
     private GameObject content;
     private CanvasGroup cg;
     private List<GameObject> btns;
+    private bool isOpen;
     public void ShowItemMethodsView(ItemBase<EquipData> data)
     {
         if (content == null)
@@ -52,7 +53,7 @@ public class ItemClickMgr : Singleton<ItemClickMgr>
             btn.GetComponent<Button>().Select();
             Debug.Log(Localization.Get((90553)));
             int stars=HallowConfig.GetConfigByName(pc.Name).Cost;
-            if (FacadeMgr.gameData.stars.Value <= stars)
+            if (FacadeMgr.gameData.stars.Value < stars)
             {
                 FacadeMgr.uiMgr.ShowPopMessage(Localization.Get((90554)));
                 return;
@@ -66,6 +67,7 @@ public class ItemClickMgr : Singleton<ItemClickMgr>
     {
         Utility.ResetCache(btns);
         UITools.ReLimitPos(content.transform, FacadeMgr.uiMgr.Canvas,trans.position,FacadeMgr.uiMgr.Canvas.GetComponent<Canvas>());
+        isOpen = true;
         content?.SetActive(true);
 
         cg.DOFade(1, 0.5f);
@@ -73,9 +75,13 @@ public class ItemClickMgr : Singleton<ItemClickMgr>
 
     public void CloseContent()
     {
+        isOpen = false;
         Utility.Instance.WaitForSecond(0.5f, () =>
         {
-            content?.SetActive(false);
+            if (!isOpen)
+            {
+                content?.SetActive(false);
+            }
         });
         cg.DOFade(0, 0.5f);
     }
