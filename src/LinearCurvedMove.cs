@@ -32,6 +32,7 @@ public class LinearCurvedMove : StateMachineBehaviour
 
     public bool ctrlCheck;
     public Vector3 dir = Vector3.forward;
+    Vector3 moveDir;
 
     // OnStateEnter is called when a transition starts and the state machine starts to evaluate this state
     override public void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
@@ -47,11 +48,12 @@ public class LinearCurvedMove : StateMachineBehaviour
         lastState = rig.isKinematic;
         rig.isKinematic = false;
         cbc = rig.GetComponent<CharacterBattleCtrl>();
+        moveDir = dir;
         if (ctrlCheck)
         {
             if (cbc.isPlayer.Value && !cbc.isCtrl.Value) //不是操控者就反向
             {
-                dir = -dir;
+                moveDir = -dir;
             }
         }
     }
@@ -72,12 +74,12 @@ public class LinearCurvedMove : StateMachineBehaviour
 
             if (randomX)
             {
-                dir.x = Random.Range(-dir.x, dir.x);
+                moveDir.x = Random.Range(-dir.x, dir.x);
             }
 
             if (randomZ)
             {
-                dir.z = Random.Range(-dir.z, dir.z);
+                moveDir.z = Random.Range(-dir.z, dir.z);
             }
 
             if (!DoMove)
@@ -87,7 +89,7 @@ public class LinearCurvedMove : StateMachineBehaviour
                 // Projecting onto the ground plane and normalizing keeps the step horizontal, so
                 // its length depends only on speed, the frame time and the curve value, not on the
                 // length of dir.
-                var p = rig.position + Vector3.ProjectOnPlane(rig.transform.TransformDirection(dir), (Vector3.up))
+                var p = rig.position + Vector3.ProjectOnPlane(rig.transform.TransformDirection(moveDir), (Vector3.up))
                     .normalized * speed * Time.deltaTime * ac.Evaluate(i);
                 p = Utility.DoRigMove(rig, p);
 
@@ -98,9 +100,9 @@ public class LinearCurvedMove : StateMachineBehaviour
             {
                 //一次性移动到终点
                 moved = true;
-                var p = rig.position + rig.transform.TransformDirection(dir) * speed;
+                var p = rig.position + rig.transform.TransformDirection(moveDir) * speed;
 
-                _tween = rig.DOMove(Utility.DoRigMove(rig, p), subtime).OnUpdate(() =>
+                _tween = rig.DOMove(Utility.DoRigMove(rig, p), subtime * stateInfo.length).OnUpdate(() =>
                 {
                     cbc.lastPressPoint = (rig.position);
                 });
