@@ -31,6 +31,7 @@ public class LocalizationLanague : MonoBehaviour
 
 
         Dropdown.value = (int) LocalizationJsons.Instance.CurrentLanguage;
+        first = true;
         Dropdown.RefreshShownValue();
     }
 }
