@@ -121,6 +121,12 @@ public class LuaState
     luaEnter = null;
     luaUpdate = null;
     luaExit = null;
+    luaOnTriggerEnter = null;
+    luaOnTriggerStay = null;
+    luaOnTriggerExit = null;
+    luaOnCollisionEnter = null;
+    luaOnCollisionStay = null;
+    luaOnCollisionExit = null;
     scriptEnv.Dispose ();
   }
   #endregion
