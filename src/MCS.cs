@@ -328,7 +328,7 @@ public class MCS : MUIBase
             depthSaveData.savePath.Add(nodeSaveData);
         });
 
-        MapSaveData currentMapSave = FacadeMgr.gameData.GetMapSave(currentMapConfig.MapName);
+        MapSaveData currentMapSave = FacadeMgr.gameData.GetMapSave(currentMapConfig.Id);
         if (currentMapSave == null)
         {
             currentMapSave = new MapSaveData();
