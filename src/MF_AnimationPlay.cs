@@ -33,6 +33,8 @@ public class MF_AnimationPlay : FsmStateAction
             Sm.MuteAll();
             if (!string.IsNullOrEmpty(returnStateName))
                 Fsm.SetState(returnStateName);
+            else
+                Finish();
         }
     }
 }
