@@ -59,6 +59,7 @@ public class MUIMgr : ManagerBase
         sequence.Join(canvas.DOFade(1, 0.5f));
         sequence.Append(canvas.transform.DOLocalMoveY(canvas.transform.localPosition.y + 100, duration));
         sequence.Append(canvas.DOFade(0, 0.5f));
+        sequence.OnComplete(() => UnityEngine.Object.Destroy(canvas.gameObject));
         sequence.PlayForward();
     }
     private void OnMessage(params object[] parms)
@@ -566,7 +567,7 @@ public class MUIMgr : ManagerBase
         }
         headtip.transform.SetSiblingIndex(sibindex);
         Vector3 localpos = data.showPos == Vector3.zero ? Vector3.up * 2 : data.showPos;
-        var pos = RectTransformUtility.WorldToScreenPoint(Camera.main, from.TransformPoint(localpos) / from.localScale.magnitude);
+        var pos = RectTransformUtility.WorldToScreenPoint(Camera.main, from.TransformPoint(localpos));
         headtip.transform.position = pos;
 
         var Text = headtip.transform.Find("text");
@@ -673,21 +674,30 @@ public class MUIMgr : ManagerBase
         for (int i = 0; i < callback.Length; i++)
         {
             Action<GameObject> call = callback[i];
-            if (btns == null)
+            if (btns == null || btns.Length < callback.Length)
             {
-                btns = new Button[callback.Length];
+                Array.Resize(ref btns, callback.Length);
             }
             if (btns[i] == null)
             {
                 btns[i] = ResourceMgr.CreateUIPrefab("DropDownSystem/DropDownItem", layout).GetComponent<Button>();
             }
 
+            btns[i].gameObject.SetActive(true);
             btns[i].GetComponentInChildren<Text>().text = texts[i];
             btns[i].onClick.RemoveAllListeners();
             btns[i].onClick.AddListener(() =>
             {
                 call(dropDownSystem);
             });
+        }
+        for (int i = callback.Length; btns != null && i < btns.Length; i++)
+        {
+            if (btns[i] != null)
+            {
+                btns[i].onClick.RemoveAllListeners();
+                btns[i].gameObject.SetActive(false);
+            }
         }
         return dropDownSystem;
     }
@@ -762,7 +772,7 @@ public class MUIMgr : ManagerBase
         }
         if (head == null)
         {
-            head = new GameObject().transform;
+            head = new GameObject("Head").transform;
             head.SetParent(transform);
             head.localPosition = Vector3.up * 2;
         }
