@@ -300,6 +300,10 @@ public class MagicalRingSystem : MUIBase
 
     void OnWantExtractSkills(object[] parms)
     {
+        if (UpgradeSoulAmount.Value > 0)
+        {
+            FacadeMgr.gameData.skillPoint.Value += UpgradeSoulAmount.Value;
+        }
         UpgradeSoulAmount.Value = 0;
         foreach (var item in Interators)
         {
