@@ -34,6 +34,7 @@ public class MainMenuExample : MonoBehaviour
         MainMenuExample[] obj = GameObject.FindObjectsOfType<MainMenuExample>();
         if (obj != null && obj.Length > 1) {
             Object.Destroy(this.gameObject);
+            return;
         }
 
         if (mainMenu == null)
