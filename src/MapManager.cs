@@ -69,7 +69,10 @@ public class MapManager : MonoSingleton<MapManager>
             var map = GetMap(item);
             map.isOver.Value = true;
         }
-        startCity = new MapRootPoint();
+        if (startCity == null)
+        {
+            startCity = new MapRootPoint();
+        }
         FacadeMgr.uiMgr.OpenUI(SystemType.Charpter);
     }
 
@@ -114,6 +117,7 @@ public class MapManager : MonoSingleton<MapManager>
         {
             v.mapName = v.name;
             v.ClearNeibour();
+            AllMaps.Add(v);
         });
         foreach (var map in AllMaps)
         {
