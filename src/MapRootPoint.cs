@@ -79,7 +79,10 @@ public class MapRootPoint : MonoBehaviour
                     Timer += 0.5f;
                 }
             }
-            FacadeMgr.BoardMessage(Commands.开启新的地图, this, this);
+            if (!isOpen.Value)
+            {
+                FacadeMgr.BoardMessage(Commands.开启新的地图, this, this);
+            }
         }).AddTo(this);
     }
 
