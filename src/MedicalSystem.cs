@@ -37,7 +37,7 @@ public class MedicalSystem : MUIBase {
 
     private void ReFindAllForges()
     {
-        foreach (var item in Interators)
+        foreach (var item in Interators.Concat(Interators2))
         {
             if (item.gameObject.activeSelf == false)
             {
@@ -210,7 +210,7 @@ public class MedicalSystem : MUIBase {
         }
         else if (whatNeed > 0)
         {
-            whatNeed = Mathf.Clamp(whatNeed, 0, MaterialItems.Count - 1- whatNeed);
+            whatNeed = result.CheckPropResults.Count;
             for (int i = MaterialItems.Count-1; i >= whatNeed ; i--)
             {
                 MaterialItems[i].SetView(null);
