@@ -606,6 +606,8 @@ public class 检测附近可攻击对象 : Action
     public override TaskStatus OnUpdate()
     {
         var enemy = TragetFinder.SeekTarget(FindMode.NearEnemy, cbc.gameObject, null);
+        if (enemy != null && Vector3.Distance(enemy.transform.position, cbc.transform.position) > 检测距离)
+            enemy = null;
         cbc.SetTarget(enemy);
         if (enemy != null)
         {
@@ -690,7 +692,8 @@ public class 自身是不是正被集火 : Conditional
     public override TaskStatus OnUpdate()
     {
         
-        var go = SimBattle.GetMaxHartedCharacter();
+        var hatedCbc = SimBattle.GetMaxHartedCharacter();
+        var go = hatedCbc != null ? hatedCbc.gameObject : null;
 
         if (isTarget)
         {
@@ -830,7 +833,7 @@ public class 附近生命值最低队友 : Action
             if (UtilityCmpare.CompareValue(
                 判断, 
                 (float)cbc.DeathRate,
-                频死百分比判断))
+                频死百分比判断) && !cbc.isDead)
             {
                 cbcList.Add(cbc);
             }
@@ -844,7 +847,7 @@ public class 附近生命值最低队友 : Action
                 return TaskStatus.Success;
             }
         }
-        else if (cbcList.Count != 0)
+        if (cbcList.Count != 0)
         {
             myCbc.SetTarget(cbcList.OrderBy(x => x.DeathRate).First().gameObject);
             return TaskStatus.Success;
