@@ -92,7 +92,8 @@ public class FaceSpriteFolderMethod : FolderMethod
         {
             if (Utility.SearchForSpritesSubfolder(folderpath, "Sprites",out targetpath))
             {
-                ModInit.outFaceSpritePath = targetpath.Replace("Sprites","");
+                int spritesIndex = targetpath.LastIndexOf("Sprites", System.StringComparison.Ordinal);
+                ModInit.outFaceSpritePath = spritesIndex >= 0 ? targetpath.Remove(spritesIndex, "Sprites".Length) : targetpath;
                 Debug.LogError(targetpath);
              
             }
