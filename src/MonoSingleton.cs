@@ -63,7 +63,8 @@ public abstract class MonoSingleton<T> : MonoBehaviour
 	public void OnDestroy()
 	{
 		Dispose();
-		MonoSingleton<T>._instance = null;
+		if (MonoSingleton<T>._instance == this)
+			MonoSingleton<T>._instance = null;
 	}
 
 	public static bool HasInstance
