@@ -14,7 +14,7 @@ public class MoveTest : MonoBehaviour
         }
         else if (testMode == 1)
         {
-            GetComponent<Rigidbody>().AddRelativeForce((transform.position + transform.forward * 10),
+            GetComponent<Rigidbody>().AddRelativeForce((Vector3.forward * 10),
                 ForceMode.Impulse);
         }
         else if (testMode == 2)
