@@ -12,8 +12,12 @@ public class MoveToTargetHead : StateMachineBehaviour
 
     public override void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
     {
-        point = GameObject.Find("BossPoint");
-        if (point == null)
+        GameObject found = GameObject.Find("BossPoint");
+        if (found != null)
+        {
+            point = found;
+        }
+        else if (point == null)
         {
             point = new GameObject();
         }
