@@ -101,8 +101,11 @@ public class MusicManager : MonoBehaviour
             Debug.Log("[MusicManager] Lobby Music is not set.");
             return;
         }
+        nextMusic.Stop();
+        switchMusicIndex = 0;
         currentMusic.loop = true;
         currentMusic.clip = lobbyMusic;
+        currentMusic.volume = 1;
         currentMusic.Play();
         Debug.Log("[MusicManager] Start Lobby Music.");
     }
