@@ -50,6 +50,11 @@ public static class ParticalSystemExtension
         velocityOverLifetimeW.constantMax *= scale;
         velocityOverLifetime.z = velocityOverLifetimeW;
 
+        ParticleSystem.MinMaxCurve limitVelocityOverLifetimeW = limitVelocityOverLifetime.limit;
+        limitVelocityOverLifetimeW.constantMin *= scale;
+        limitVelocityOverLifetimeW.constantMax *= scale;
+        limitVelocityOverLifetime.limit = limitVelocityOverLifetimeW;
+
       
 
         ParticleSystem.MinMaxCurve forceOverLifetimeW = forceOverLifetime.x;

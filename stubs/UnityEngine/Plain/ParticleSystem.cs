@@ -55,6 +55,7 @@ namespace UnityEngine
         public struct LimitVelocityOverLifetimeModule
         {
             internal ParticleSystem ps;
+            public MinMaxCurve limit { get => ps.m_Limit; set => ps.m_Limit = value; }
         }
 
         public struct EmissionModule
@@ -74,6 +75,7 @@ namespace UnityEngine
         internal float[] m_Shape = { 1f, 25f, 0f, 0f, 0f };
         internal Vector3 m_ShapeScale = Vector3.one;
         internal MinMaxCurve[] m_Velocity = new MinMaxCurve[3], m_Force = new MinMaxCurve[3];
+        internal MinMaxCurve m_Limit;
         internal Burst[] m_Bursts = new Burst[0];
         bool m_Playing;
 
