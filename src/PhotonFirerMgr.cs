@@ -23,6 +23,8 @@ public class PhotonFirerMgr : TrapCtrlBase
 
     public Collider co;
 
+    private bool finishHandled;
+
     void Awake()
     {
         mainLight.color = PickColor;
@@ -30,11 +32,14 @@ public class PhotonFirerMgr : TrapCtrlBase
     }
 
     /// <summary>
-    /// This runs once for every emitter that finishes. The follow-up traps can therefore be
-    /// triggered several times for a single round.
+    /// This runs once for every emitter that finishes. Only the first message of a round
+    /// triggers the follow-up traps.
     /// </summary>
     void OnFinish(params object[] parms)
     {
+        if (finishHandled)
+            return;
+        finishHandled = true;
         co.enabled = true;
         mainLight.color = Color.black;
         if (onFinishTrigger != null)
@@ -56,6 +61,7 @@ public class PhotonFirerMgr : TrapCtrlBase
     {
         base.Trigger();
         co.enabled = false;
+        finishHandled = false;
         foreach (var item in PhotonFirers)
         {
             item.Trigger();
