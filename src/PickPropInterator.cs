@@ -36,6 +36,7 @@ public class PickPropInterator : ItemInterator<EquipData>, IShowGodTip, IMarkTip
                 FacadeMgr.BoardMessage(Commands.PickProp, this, isSelected, value);
             }
         };
+        isSelected = false;
         selected.SetActive(false);
     }
 }
