@@ -98,6 +98,12 @@ public class PickPropSystem : MUIBase
 
     void ShowProps(object[] parms)
     {
+        if (co != null)
+        {
+            Utility.Instance.StopCoroutine(co);
+            co = null;
+        }
+
         for (var i = 0; i < interators.Count; i++)
         {
             interators[i].HideInterator();
