@@ -94,6 +94,7 @@ public class PlaySoundPhotonMgr : MonoBehaviour
         if (sound.Contains(Orignal))
         {
             Debug.LogError("完成");
+            sound = "";
             foreach (var ctrl in trap)
             {
                 ctrl.Trigger();
