@@ -88,8 +88,8 @@ public class PlayerRaderValue : MonoBehaviour
         magScale = result.MAGAcc * 2 + result.MAG + result.CRI * 50 + (result.CRIM - 1) * 15 + (result.SPD - 1.4) * 100;
         resScale = (result.CURE - 1) * 100 + result.MAG * 1.2 + (data.battleInfo.job==GameTypes.JobType.牧师?200:0);
         float vitPercent = (float)vit / divs[0];
-        float atkPercent = (float)magScale / divs[1];
-        float magPercent = (float)atkScale / divs[2];
+        float atkPercent = (float)atkScale / divs[1];
+        float magPercent = (float)magScale / divs[2];
         float resPercent = (float)rateScale / divs[3];
         float ratePercent = (float)resScale / divs[4];
 
