@@ -95,6 +95,8 @@ public class PotionSlot : InteratorSlot, IPointerEnterHandler, IPointerExitHandl
             pc = idata.GetProp();
             icon.sprite = pc.Icon;
             quality.color = ColorMgr.GetPropQuality(pc.quality);
+            if (redDot != null)
+                redDot.SetActive(false);
         }
         else
         {
