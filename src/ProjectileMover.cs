@@ -139,7 +139,7 @@ public class ProjectileMover : MonoBehaviour {
             if (target != null) {
                 disPos = pos;
             }
-            transform.position = new Vector3(pos.x, disPos.y, pos.z) + transform.TransformPoint(localPos);
+            transform.position = new Vector3(pos.x, disPos.y, pos.z) + transform.TransformVector(localPos);
         }
         else if (trackType == TrackShowType.所有友军) {
             if (cbc != null) {

@@ -54,6 +54,12 @@ namespace UnityEngine
             return m_Parent == null ? v : m_Parent.TransformPoint(v);
         }
 
+        public Vector3 TransformVector(Vector3 v)
+        {
+            v = m_LocalRotation * Vector3.Scale(v, m_LocalScale);
+            return m_Parent == null ? v : m_Parent.TransformVector(v);
+        }
+
         public Vector3 InverseTransformPoint(Vector3 p)
         {
             Vector3 q = (m_Parent == null ? p : m_Parent.InverseTransformPoint(p)) - m_LocalPosition;
