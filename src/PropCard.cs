@@ -253,7 +253,7 @@ public class PropCard : MonoBehaviour,
             _se.AppendInterval(.1f);
             _se.AppendCallback(() =>
             {
-                transform.SetSiblingIndex(Utility.RollIndex(3, transform.childCount));
+                transform.SetSiblingIndex(Utility.RollIndex(3, transform.parent.childCount));
 
             });
         }
