@@ -83,6 +83,11 @@ public class PropMarkView
             return;
         }
 
+        if (!this.mark.activeSelf)
+        {
+            this.mark.SetActive(true);
+        }
+
         // 獲取目標物體的世界坐標
         Vector3 targetPos = this.target.transform.position;
 
