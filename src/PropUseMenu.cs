@@ -12,6 +12,7 @@ public class PropUseMenu : WheelPicker
 
     List<ItemInterator<EquipData>> interators;
     List<EquipData> showList;
+    int propsVersion;
     public Transform baglayout;
     public CharacterBattleCtrl currentPlayer;
     public override void OnAwake()
@@ -91,7 +92,7 @@ public class PropUseMenu : WheelPicker
                 sequence.Play();
             }
         }
-        MonoSingleton<Timer>.Instance.AddTimerTask(0.5f, () => { base.Close(parms); godinterators.Clear();
+        MonoSingleton<Timer>.Instance.AddTimerTask(0.5f, () => { if (isshow) return; base.Close(parms); godinterators.Clear();
             FacadeMgr.BoardMessage(Commands.TipObjExit, this);
             FacadeMgr.BoardMessage(Commands.ShowBattleLine, this, false);
             FacadeMgr.BoardMessage(Commands.OnExitPause, this);
@@ -213,6 +214,7 @@ public class PropUseMenu : WheelPicker
         {
             interators[i].HideInterator();
         }
+        propsVersion++;
         FillterData();
         for (int i = 0; i < showList.Count; i++)
         {
@@ -231,10 +233,12 @@ public class PropUseMenu : WheelPicker
             interators[i].HideInterator();
         }
         FillterData();
+        int version = ++propsVersion;
         if (showList.Count != 0)
         {
             Utility.Instance.CreateFrameDo(showList.Count, 0.01f, (index) =>
             {
+                if (version != propsVersion) return;
                 OnCreate(index);
             });
         }
@@ -264,7 +268,7 @@ public class PropUseMenu : WheelPicker
         {
             return;
         }
-        var offsetangle = 360 / exsits.Count;
+        var offsetangle = 360f / exsits.Count;
         for (int i = 0; i < exsits.Count; i++)
         {
             GameObject temp = GameObject.Instantiate(Picker, createTarget);
