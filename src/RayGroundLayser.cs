@@ -41,7 +41,7 @@ public class RayGroundLayser : MonoBehaviour
                 LineRenderer.SetPosition(1, new Vector3(0, 0, (hit.point - transform.position).magnitude));
         }
 
-        if (radius < 0.1f) return;
+        if (radius < 0.1f || LineRenderer == null) return;
 
         Debug.DrawRay(transform.position, dir.forward * LineRenderer.GetPosition(1).magnitude, Color.red);
 
