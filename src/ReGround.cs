@@ -15,7 +15,7 @@ public class ReGround : MonoBehaviour
         if (other.tag == "Player" && other.GetComponent<CharacterBattleCtrl>())
         {
             Vector3 p = other.transform.position;
-            other.transform.position = new Vector3(p.x, co.bounds.extents.y, p.z);
+            other.transform.position = new Vector3(p.x, co.bounds.max.y, p.z);
         }
     }
 }

@@ -360,6 +360,7 @@ namespace UnityEngine
         public Vector3 size { get; set; }
         public Vector3 extents => size * 0.5f;
         public Vector3 min => center - extents;
+        public Vector3 max => center + extents;
     }
 
     public static class Random
