@@ -8,5 +8,6 @@ public class RemoveEventQuest: FsmStateAction
     {
         base.OnEnter();
         FacadeMgr.gameData.RemoveQuestId(questId);
+        Finish();
     }
 }
