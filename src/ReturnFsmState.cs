@@ -25,6 +25,7 @@ public class ReturnFsmState : StateMachineBehaviour
     {
         if (stateInfo.normalizedTime >= percent && !cache)
         {
+            cache = true;
             // 接管时 特殊处理
             if (cbc.isContrlling)
             {
