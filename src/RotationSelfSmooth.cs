@@ -16,7 +16,7 @@ public class RotationSelfSmooth : StateMachineBehaviour {
 
     public override void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) {
         if (stateInfo.normalizedTime >= start && stateInfo.normalizedTime <= end) {
-            float x = useCurved ? speed * Time.deltaTime * Curve.Evaluate(Mathf.Clamp(stateInfo.normalizedTime, start, end) / (Mathf.Abs(sub) < 0.01f ? 0 : sub)): speed * Time.deltaTime;
+            float x = useCurved ? speed * Time.deltaTime * Curve.Evaluate((Mathf.Clamp(stateInfo.normalizedTime, start, end) - start) / (Mathf.Abs(sub) < 0.01f ? 1f : sub)): speed * Time.deltaTime;
             animator.transform.Rotate(axie, x);
 
         }
