@@ -24,6 +24,7 @@ public class RoundTimeView : MonoBehaviour
                     RoundViews.Add(item.Key, view);
                     RoundViews[item.Key].icon.sprite = CharacterData.GetCharacter(item.Key.monsterId).GetFaceIcon();
                     view.leftCount.text = item.Value.ToString();
+                    item.Value.Subscribe(x => view.leftCount.text = x.ToString()).AddTo(this);
                 }
             }
         }).AddTo(this);
