@@ -63,23 +63,23 @@ public class RuneItemSlot : InteratorSlot, IPointerEnterHandler, IPointerExitHan
         {
             return new Color(1f, 1f, 1f);  //白 
         }
-        if (att >= 0.5)
+        if (att < 0.5)
         {
             return new Color(0f, 0.5f, 1f);  //蓝
         }
-        if (att >= 1)
+        if (att < 1)
         {
-            return new Color(0.3254902f, 255f, 0f);  //绿
+            return new Color(0.3254902f, 1f, 0f);  //绿
         }
-        if (att >= 2)
+        if (att < 2)
         {
             return new Color(1f, 0.9f, 0f);  //黄
         }
-        if (att >= 3)
+        if (att < 3)
         {
             return new Color(1f, 0.4f, 0f);  //橙
         }
-        if (att >= 4)
+        if (att < 4)
         {
             return new Color(1f, 0.2f, 0f);  //红
         }
@@ -107,7 +107,7 @@ public class RuneItemSlot : InteratorSlot, IPointerEnterHandler, IPointerExitHan
         }, (x =>
         {
             eff.colorFactor = x;
-        }), 1, 1).SetLoops(-1, LoopType.Yoyo);
+        }), 1, 1).SetLoops(-1, LoopType.Yoyo).SetLink(gameObject);
     }
     UIEffect eff;
     GameObject addObj;
