@@ -66,7 +66,11 @@ public class SaveItem : MonoBehaviour, IPointerExitHandler,IPointerEnterHandler
             soul.text = tempData.skillPoint.Value.ToString();
             skill.text = tempData.GetCoin(GameTypes.JobType.战士).ToString();
             saveName.text = saveNames;
-            mapIcon.sprite = ResourceMgr.LoadSprite(ConfigInfo.GetMapConfig(tempData.currentMapRootName.Value).icon);
+            var iconConfig = tempData.currentMapRootName != null ? ConfigInfo.GetMapConfig(tempData.currentMapRootName.Value) : null;
+            if (iconConfig != null)
+            {
+                mapIcon.sprite = ResourceMgr.LoadSprite(iconConfig.icon);
+            }
             finishObj.SetActive(tempData.isOverGame);
             finishText.text=tempData.OverGameTime.ToString();
 
