@@ -134,6 +134,7 @@ public class SaveTests
 
             Assert.DoesNotContain(SaveFiles(), f => f.Name.Contains("(autosave)"));
             Assert.False(Assert.Single(ListedItems(list)).isAutoSave);
+            Assert.False(Find<Button>(list.transform, "deleteSave").interactable);
         }
         finally
         {
