@@ -14,12 +14,13 @@ public class Screenshotter : MonoBehaviour
     {
         if (!usePrintScreen && InputManager.GetKeyDown(key1))
         {
+            string path = GetScreenShotPath();
             if (debugLogging)
             {
-                Debug.Log("Save Screenshot to: " + GetScreenShotPath());
+                Debug.Log("Save Screenshot to: " + path);
             }
 
-            ScreenCapture.CaptureScreenshot(GetScreenShotPath());
+            ScreenCapture.CaptureScreenshot(path);
         }
     }
 
@@ -29,13 +30,13 @@ public class Screenshotter : MonoBehaviour
         {
             if (Event.current.type == EventType.KeyUp && Event.current.keyCode == KeyCode.SysReq)
             {
-
+                string path = GetScreenShotPath();
                 if (debugLogging)
                 {
-                    Debug.Log("Save Screenshot to: " + GetScreenShotPath());
+                    Debug.Log("Save Screenshot to: " + path);
                 }
 
-                ScreenCapture.CaptureScreenshot(GetScreenShotPath());
+                ScreenCapture.CaptureScreenshot(path);
             }
         }
     }
@@ -48,7 +49,7 @@ public class Screenshotter : MonoBehaviour
 
 
 
-        var timeString = DateTime.Now.ToString("yyyy-MM-dd HH-mm") + ".png";
+        var timeString = DateTime.Now.ToString("yyyy-MM-dd HH-mm-ss-fff") + ".png";
 
 
         filepth = Application.dataPath + Path.DirectorySeparatorChar + "Screenshots" + Path.DirectorySeparatorChar + timeString;
