@@ -77,7 +77,7 @@ public class ScrollViewHideBar : MonoBehaviour
 			//check to see the width as well
 			if(parentWidth > contentRect.sizeDelta.x)
 			{
-				contentRect.sizeDelta = new Vector2(parentWidth, parentHeight);
+				contentRect.sizeDelta = new Vector2(parentWidth, contentRect.sizeDelta.y);
 			}
 		}
 		
