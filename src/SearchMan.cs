@@ -68,10 +68,10 @@ public class SearchMan : MonoBehaviour
             {
                 if (item.GetComponent<TrapTreasure>())
                 {
-                    // Both branches break, so only the first TrapTreasure or ExcavateTrigger in
-                    // the result counts; a trap whose ExcavateTime is used up ends the scan
-                    // without a hint.
-                    if (item.GetComponent<TrapTreasure>().ExcavateTime <= 0) break;
+                    // A trap whose ExcavateTime is used up is skipped; the first usable
+                    // TrapTreasure or ExcavateTrigger in the result sets the hint and ends
+                    // the scan.
+                    if (item.GetComponent<TrapTreasure>().ExcavateTime <= 0) continue;
                     is2 = true;
                     break;
                 }
