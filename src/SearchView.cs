@@ -31,6 +31,11 @@ public class SearchView
             return;
         }
 
+        if (!this.mark.gameObject.activeSelf)
+        {
+            this.mark.gameObject.SetActive(true);
+        }
+
         Vector3 targetPos = this.target.transform.position;
 
         float distance = Vector3.Distance(player.position, targetPos);
