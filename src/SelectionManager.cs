@@ -396,7 +396,7 @@ public class SelectionManager : MonoSingleton<SelectionManager>
                     needUnSelection = false;
                 }
                 CharacterBattleCtrl newCharacter = MonoSingleton<SimBattle>.Instance.players[copyI];
-                newCharacter.isSelected = true;
+                newCharacter.isSelected = !newCharacter.isDead;
                 newSelectPlayers.Add(newCharacter);
             }
         }
@@ -417,7 +417,7 @@ public class SelectionManager : MonoSingleton<SelectionManager>
 			{
                 if(newSelectPlayers.Count!=0)
                 {
-                    if (newSelectPlayers.First() != null)
+                    if (newSelectPlayers.First() != null && !newSelectPlayers.First().isDead && !currentSelectPlayers.Contains(newSelectPlayers.First()))
                     {
                         currentSelectPlayers.Add(newSelectPlayers.First());
                     }
