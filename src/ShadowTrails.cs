@@ -41,6 +41,8 @@ public class ShadowTrails : MonoBehaviour
         public Matrix4x4 _matrix;
         // 材质
         public Material _material;
+        // 网格由BakeMesh生成
+        public bool _baked;
     }
 
     // 拖尾列表
@@ -74,7 +76,13 @@ public class ShadowTrails : MonoBehaviour
             }
             else
             {
-                meshList.Remove(meshList[i]);
+                Destroy(meshList[i]._material);
+                if (meshList[i]._baked)
+                {
+                    Destroy(meshList[i]._mesh);
+                }
+                meshList.RemoveAt(i);
+                i--;
             }
         }
 
@@ -99,6 +107,7 @@ public class ShadowTrails : MonoBehaviour
                 _smr.BakeMesh(mesh);
                 MeshInfo _meshInfo = new MeshInfo();
                 _meshInfo._mesh = mesh;
+                _meshInfo._baked = true;
                 _meshInfo._matrix = _smr.transform.localToWorldMatrix;
                 _meshInfo._material = new Material(Shader.Find("Shader Forge/XRay"));
                 meshList.Add(_meshInfo);
