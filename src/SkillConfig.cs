@@ -273,8 +273,9 @@ public class SkillConfig
                 {
                     func.Invoke(from, to, this, go, battleInfoTransition);
                 }
-                catch (System.Exception)
+                catch (System.Exception e)
                 {
+                    Debug.LogException(e);
                 }
             }
         }
@@ -312,7 +313,7 @@ public class SkillConfig
             }
 
 
-            SoundManager.PlayEffectUsePool(skillSound + (soundNum == 0 ? "" : Random.Range(1, soundNum).ToString()), IsChild, SimBattle.AudioListener().transform, soundPitch, volume, true, false, audioPriority);
+            SoundManager.PlayEffectUsePool(skillSound + (soundNum == 0 ? "" : Random.Range(1, soundNum + 1).ToString()), IsChild, SimBattle.AudioListener().transform, soundPitch, volume, true, false, audioPriority);
         }
     }
 

@@ -82,7 +82,7 @@ namespace UnityEngine
     {
         public static void Log(object message) => Write(message?.ToString() ?? "Null", LogType.Log, "");
         public static void LogError(object message) => Write(message?.ToString() ?? "Null", LogType.Error, "");
-        internal static void LogException(Exception e)
+        public static void LogException(Exception e)
         {
             if (e is TargetInvocationException t && t.InnerException != null) e = t.InnerException;
             Write(e.GetType().FullName + ": " + e.Message, LogType.Exception, e.StackTrace ?? "");
