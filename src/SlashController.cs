@@ -42,7 +42,7 @@ public class SlashController : MonoBehaviour
             info.gameObject.SetActive(true);
             info.DOFade(1, 1);
             info.text = Localization.Get(90032);
-            info.DOFade(0, 3).OnComplete(() =>
+            info.DOFade(0, 3).SetDelay(1).OnComplete(() =>
             {
                 info.text = "";
                 info.text = Localization.Get(90033);
