@@ -51,7 +51,7 @@ public class SliderPercent : MonoBehaviour
 			max = 0.000001f;
 		
 		//check to see if we are at max
-		if(CompareFloats(value, max) && showDecibals == false)
+		if(Mathf.Approximately(value, max) && showDecibals == false)
 		{
 			percentText.text = "100%";
 			return;
