@@ -61,6 +61,7 @@ public class SoundManager : MonoSingleton<SoundManager>
         au.outputAudioMixerGroup = GetMixerGroup(type);
         au.loop = isLoop;
         au.pitch = pitch;
+        au.volume = 0;
         au.DOFade(volume, fadeInTime);
      
         au.spatialBlend = is3D ? 1 : 0;
@@ -97,6 +98,7 @@ public class SoundManager : MonoSingleton<SoundManager>
         au.outputAudioMixerGroup = GetMixerGroup(type);
         au.loop = isLoop;
         au.pitch = pitch;
+        au.volume = 0;
         au.DOFade(volume, fadeInTime);
 
         au.spatialBlend = is3D ? 1 : 0;
@@ -171,7 +173,10 @@ public class SoundManager : MonoSingleton<SoundManager>
         au.dopplerLevel = 0;
         au.priority = priority;
         au.loop = isLoop;
-        Destroy(obj, ac.length + 1);
+        if (!isLoop)
+        {
+            Destroy(obj, ac.length + 1);
+        }
         return au;
     }
     public static AudioSource PlayEffectUsePool(string audioClippath,bool isChild, Transform target, float pitch = 1, float volumeFactor = 1, bool is3D = true, bool isLoop = false, int priority = 128)
@@ -343,10 +348,8 @@ public class SoundManager : MonoSingleton<SoundManager>
             bgmsource.DOFade(0, 0.5f).OnComplete(() =>
             {
                 bgmsource.clip = aus;
-                bgmsource.DOFade(1, 1).OnComplete(() =>
-                {
                 bgmsource.Play();
-                });
+                bgmsource.DOFade(1, 1);
             });
         }
     }
