@@ -41,16 +41,17 @@ public class SoundSESpwaner : StateMachineBehaviour
             for (int i = 0; i < sounds.Count; i++)
             {
                 var sound = sounds[i];
+                float t = sound.useLoop ? stateInfo.normalizedTime % 1f : stateInfo.normalizedTime;
                 // A clip plays on the first update where normalizedTime reaches its time; with
                 // time 0.3 it plays once playback is 30% through.
-                if (!sound.isPlay && stateInfo.normalizedTime >= sound.time)
+                if (!sound.isPlay && t >= sound.time)
                 {
                     //2D的短促音频
                     SoundManager.PlayEffect(sound.clip);
                     sound.isPlay = true;
                 }
 
-                if (stateInfo.normalizedTime <= sound.time && sound.useLoop)
+                if (t <= sound.time && sound.useLoop)
                 {
                     sound.isPlay = false;
                 }
