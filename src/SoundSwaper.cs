@@ -109,7 +109,7 @@ public class SoundSwaper : StateMachineBehaviour
                 s.isChild, transT, s.pitch, factor,is3D:true, isLoop:false,type);
         }
 
-        if (s.useCurve)
+        if (s.useCurve && source != null)
         {
             var controller= source.gameObject.AddComponent<AudiosController>();
             controller.SetValue(source, s.volumeFactor, s.curveFactor);
