@@ -108,9 +108,9 @@ public class SpwanEffects : StateMachineBehaviour
                             {
                                 EffectMgr.ScalerAllParticleSystem(obj, info.showScaler, false);
                             }
-                            // Any nonzero duration, negative included, goes straight to Destroy,
-                            // so the automatic branch runs only when duration is exactly zero.
-                            if (info.duration != 0)
+                            // Only a positive duration goes straight to Destroy,
+                            // so the automatic branch runs when duration is zero or negative.
+                            if (info.duration > 0)
                             {
                                 GameObject.Destroy(obj, info.duration);
                             }
