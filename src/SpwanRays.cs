@@ -72,10 +72,13 @@ public class SpwanRays : StateMachineBehaviour
                 }
                 else if (data.战斗判定类型 == BattleType.球体射线)
                 {
-                    var hits = Physics.SphereCastAll(new Ray(transform.position+ data.相对位置, transform.TransformDirection(data.相对欧拉角)), ((int)data.检测层级) / 2, data.射线长度);
+                    var hits = Physics.SphereCastAll(new Ray(transform.position+ data.相对位置, transform.TransformDirection(data.相对欧拉角)), ((int)data.检测层级) / 2, data.射线长度, 1 << mask);
                     for (int i = 0; i < hits.Length; i++)
                     {
-                        hitTargets.Add(hits[i].collider.gameObject);
+                        if (hits[i].collider.GetComponent<IBeHit>() != null && !hitTargets.Contains(hits[i].collider.gameObject))
+                        {
+                            hitTargets.Add(hits[i].collider.gameObject);
+                        }
                     }
 
                 }
