@@ -60,5 +60,6 @@ public class StartTimer : MonoBehaviour
     private void OnDestroy()
     {
         FacadeMgr.RemoveMessage(Commands.OnStartBattle, this);
+        FacadeMgr.RemoveMessage(Commands.OnEndBattle, this);
     }
 }
