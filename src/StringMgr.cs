@@ -290,8 +290,8 @@ public static class StringMgr
         StringBuilder sb = new StringBuilder();
         double baseV = Math.Round(charData.battleInfo.BaseAtt.GetValue(fieldName) * des.factor, des.round);
         sb.AppendLine(string.Format(Localization.Get(90171), string.Format(des.showtext, baseV, "")));
-        double addV = Math.Round(attrMgr.GetAddAttribtues().GetValue(fieldName), des.round);
-        sb.AppendLine(string.Format("{0} {1} {2} </color>", GetColor(addV), GetOperation(addV), string.Format(des.showtext, addV * des.factor, "")));
+        double addV = Math.Round(attrMgr.GetAddAttribtues().GetValue(fieldName) * des.factor, des.round);
+        sb.AppendLine(string.Format("{0} {1} {2} </color>", GetColor(addV), addV < 0 ? "-" : "+", string.Format(des.showtext, Math.Abs(addV), "")));
         return sb.ToString();
     }
 
@@ -370,7 +370,7 @@ public static class StringMgr
             var des = GetAtt(info.Name);
             double value = Math.Round((double)info.GetValue(att) * des.factor, des.round);
             if (value == 0) continue;
-            sb.AppendLine(string.Format("{0} {1} {2} </color>", GetColor(value), GetOperation(value), string.Format(des.showtext, value, "")));
+            sb.AppendLine(string.Format("{0} {1} {2} </color>", GetColor(value), GetOperation(value), string.Format(des.showtext, Math.Abs(value), "")));
         }
         return sb.ToString();
     }
