@@ -70,7 +70,7 @@ public class TTSMgr : MonoSingleton<TTSMgr>
         int ret = 0;
         string strLoginConfig = "appid = " + MonoSingleton<TTSMgr>.Instance.appId;
         string encode_text = str;
-        string encString = PathMgr.PersistentDataPath+"/" +str+".wav";
+        string encString = PathMgr.PersistentDataPath+"/" +string.Join("_", str.Split(Path.GetInvalidFileNameChars()))+".wav";
         uint audio_len = 0;
         TTS.SynthStatus synth_status = TTS.SynthStatus.MSP_TTS_FLAG_STILL_HAVE_DATA;
         ret = TTS.mscdll.MSPLogin(null, null, strLoginConfig);
@@ -112,6 +112,14 @@ public class TTSMgr : MonoSingleton<TTSMgr>
             Thread.Sleep(150);
         }
         while (synth_status != TTS.SynthStatus.MSP_TTS_FLAG_DATA_END && ret == 0);
+        if (ret != 0)
+        {
+            UnityEngine.Debug.Log("QTTSAudioGet error: " + ret);
+            sWriter.Close();
+            ret = TTS.mscdll.QTTSSessionEnd(Marshal.PtrToStringAnsi(session_ID), "");
+            ret = TTS.mscdll.MSPLogout();
+            return;
+        }
         var data_len = (int)sWriter.Length;
         byte[] wave_header = StructToBytes(getWave_Header(data_len));
         sWriter.Position = 0;//重置流读取位置为0
@@ -143,7 +151,7 @@ public class TTSMgr : MonoSingleton<TTSMgr>
         {
             yield return req.SendWebRequest();
 
-            if (req.isDone || req.error == null)
+            if (req.isDone && req.error == null)
             {
                 var dh = req.downloadHandler as DownloadHandlerAudioClip;
                 Debug.Log(dh.audioClip);
