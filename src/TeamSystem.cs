@@ -770,7 +770,8 @@ public class TeamSystem : MUIBase
         base.OnUpdate();
         if (InputManager.GetKeyDown(KeyCode.A))
         {
-            var characterList = characters.Values.ToList();
+            var characterList = characters.Values.OrderBy(x => x.transform.GetSiblingIndex()).ToList();
+            if (currentSelect.Value != null && characters.TryGetValue(currentSelect.Value.Cid, out var current)) pickIndex = characterList.IndexOf(current);
             pickIndex--;
             if (pickIndex < 0)
             {
@@ -783,7 +784,8 @@ public class TeamSystem : MUIBase
 
         if (InputManager.GetKeyDown(KeyCode.D))
         {
-            var characterList = characters.Values.ToList();
+            var characterList = characters.Values.OrderBy(x => x.transform.GetSiblingIndex()).ToList();
+            if (currentSelect.Value != null && characters.TryGetValue(currentSelect.Value.Cid, out var current)) pickIndex = characterList.IndexOf(current);
 
             pickIndex++;
             pickIndex %= characterList.Count;
