@@ -21,9 +21,9 @@ public class TimerAutoClick : MonoBehaviour
     void Update()
     {
         acc += Time.deltaTime;
-         // The shown value is clamped to 0..3 and truncated: with waitTime 3 and 1.4 s elapsed it
+         // The shown value is clamped to 0..waitTime and truncated: with waitTime 3 and 1.4 s elapsed it
          // shows 1.
-         leftText.text =((int)Mathf.Clamp(waitTime - acc, 0, 3)).ToString();
+         leftText.text =((int)Mathf.Clamp(waitTime - acc, 0, waitTime)).ToString();
         if (acc>=waitTime&&!isClick)
         {
             isClick = true;
