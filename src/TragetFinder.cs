@@ -378,7 +378,7 @@ public class TragetFinder
         {
             // Keeps the current target when it is a dead ally. Otherwise it asks the character for
             // a dead ally and returns null when there is none.
-            if (cbc.target.layer == cbc.gameObject.layer && cbc.target.GetComponent<CharacterBattleCtrl>().isDead)
+            if (cbc.target != null && cbc.target.layer == cbc.gameObject.layer && cbc.target.GetComponent<CharacterBattleCtrl>().isDead)
             {
                 return cbc.target;
             }
