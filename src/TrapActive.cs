@@ -22,7 +22,7 @@ public class TrapActive : TrapBase
         {
             foreach (var trapObj in objs)
             {
-                Observable.Interval(TimeSpan.FromSeconds(trapObj.time)).Subscribe(x =>
+                Observable.Timer(TimeSpan.FromSeconds(trapObj.time)).Subscribe(x =>
                 {
                     trapObj.obj.SetActive(trapObj.active);
                 }).AddTo(this);
