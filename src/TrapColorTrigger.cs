@@ -15,7 +15,7 @@ public class TrapColorTrigger : TrapTriggerBase
         base.OnStart();
         // Gives this trap its own material instance so tinting it does not touch the original
         // material, and starts it white.
-        mat = MeshRenderer.material = Instantiate(MeshRenderer.material);
+        mat = MeshRenderer.material;
         mat.color = Color.white;
     }
 
