@@ -45,6 +45,7 @@ public class TrapRay : TrapCtrlBase
         else
         {
             lineRenderer.SetPosition(vertexCount, rayOriganl + dir * maxDistance);
+            lineRenderer.positionCount = vertexCount + 1;
         }
     }
 }
