@@ -20,6 +20,7 @@ public class TrapTimerArea : TrapBase
     {
         base.OnTrapTriggerArea(target);
         if (time == 0) return;
+        acc += Time.deltaTime;
         if(time>0)
         {
             if (acc >= duration)
