@@ -40,7 +40,7 @@ public class TrapUseSkillConfigAllEffect : TrapBase
                         var target = characters[i] as CharacterBattleCtrl;
                         if (target.isDead)
                         {
-                            return;
+                            continue;
                         }
                         target?.AddBattleBuff(item);
                     }
