@@ -66,6 +66,7 @@ public class VoiceInCanvas : MonoBehaviour
                 var cu = new CustomerIns();
                 cu.index = item.id;
                 cu.ins = new List<string>();
+                if(!cins.ContainsKey(cu.index))
                 cins.Add(cu.index, cu);
             }
             foreach (var item in cins)
