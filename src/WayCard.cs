@@ -42,12 +42,14 @@ public class WayCard : MonoBehaviour, IPointerClickHandler
 
     void UnClicked()
     {
+        cg.blocksRaycasts = false;
         transform.DOMoveY(transform.position.y - 100, 1);
         cg.DOFade(0, .5f);
     }
 
     void Clicked()
     {
+        cg.blocksRaycasts = false;
         var seq = DOTween.Sequence();
         seq.Append(transform.DORotate(new Vector3(0, 90, 0), 0.2f));
         seq.AppendCallback(ChangeToCardFornt);
@@ -101,7 +103,7 @@ public class WayCard : MonoBehaviour, IPointerClickHandler
             seq.AppendInterval(0.1f);
             seq.AppendCallback(() =>
             {
-                transform.SetSiblingIndex(Utility.RollIndex(3, transform.childCount));
+                transform.SetSiblingIndex(Utility.RollIndex(3, transform.parent.childCount));
             });
         }
 
