@@ -59,7 +59,7 @@ public class WeaponMgr
                     rightPath = bigswords[UnityEngine.Random.Range(0, bigswords.Count)];
                     break;
                 case GameTypes.JobType.法师:
-                    leftPath = mages[UnityEngine.Random.Range(0, mages.Count)];
+                    rightPath = mages[UnityEngine.Random.Range(0, mages.Count)];
                     break;
                 case GameTypes.JobType.牧师:
                     leftPath = presients[UnityEngine.Random.Range(0, presients.Count)];
