@@ -77,8 +77,8 @@ public class WheelPicker : MUIBase
 
         isshow = true;
         float current = 0;
-        float pos = 360 / buttonText.Count;
-        float pos2 = 360 / (buttonText.Count * 2);
+        float pos = 360f / buttonText.Count;
+        float pos2 = 360f / (buttonText.Count * 2);
 
         for (int i = 0; i < buttonText.Count; i++)
         {
