@@ -181,6 +181,7 @@ public class WithDrawSystem : MUIBase
                     this.recy.Clear();
                     // 刷新界面
                     command.SendMessage(Commands.ChangePropInfo, this);
+                    RefreshButtonToggle();
                 }, null, title, content,
                     color1,color2);
                 RefreshButtonToggle();
@@ -308,6 +309,7 @@ public class WithDrawSystem : MUIBase
         {
             selltotal.gameObject.SetActive(true);
         }
+        colorstring = ColorUtility.ToHtmlStringRGB(currentCurrency.GetCurrencyColor());
         selltotal.text = string.Format(tipText, colorstring, 0);
         OnPropSell();
 
@@ -544,7 +546,7 @@ public class WithDrawSystem : MUIBase
         {
             if (recy[i].id == info.id)
             {
-                recy[i] = info;
+                if (info.num == 0) recy.RemoveAt(i); else recy[i] = info;
                 UpdateRecy();
                 ui.delete.Value = info.num == 0 ? false : true;
                 ui.removeText.text = info.num.ToString();
@@ -552,7 +554,7 @@ public class WithDrawSystem : MUIBase
             }
         }
 
-        recy.Add(info);
+        if (info.num != 0) recy.Add(info);
         ui.delete.Value = info.num == 0 ? false : true;
         ui.removeText.text = info.num.ToString();
     }
