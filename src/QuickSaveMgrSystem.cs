@@ -65,6 +65,8 @@ public class QuickSaveMgrSystem : MUIBase
             File.Delete(fileInfo.Value.FullName);
             FacadeMgr.uiMgr.ShowPopMessage(Localization.Get(90363));
             LoadAllSaveFiles();
+            selectSave.Value = null;
+            fileInfo.Value = null;
 
         }, null, Localization.Get(200061), string.Format(Localization.Get(90365), fileInfo.Value.Name.Remove(fileInfo.Value.Name.IndexOf("."))), Localization.Get(90366), Localization.Get(200297));
     }
