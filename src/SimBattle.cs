@@ -538,6 +538,7 @@ public class SimBattle : MonoSingleton<SimBattle>
                 {
                     FacadeMgr.gameData.AddEquipByConfig(dropConfigs[p].config.Id, dropConfigs[p].num, true, false, false);
                     button.interactable = false;
+                    button.onClick.RemoveAllListeners();
                     TweenTransform tt = item.AddComponent<TweenTransform>();
                     tt.AddOnFinished(() =>
                     {
