@@ -110,7 +110,7 @@ public class BagEquipHallowSystem : MUIBase
         this.FillterData();
         
         if (co != null)
-            StopCoroutine(co);
+            Utility.Instance.StopCoroutine(co);
         if (showList.Count > 0)
         {
             co = Utility.Instance.CreateFrameDo(showList.Count, 0.01f, (index) =>

@@ -126,7 +126,7 @@ public class GodInteratorSystem : MUIBase
         this.FillterData();
 
         if (co != null)
-            StopCoroutine(co);
+            Utility.Instance.StopCoroutine(co);
         if (showList.Count > 0)
         {
             co = Utility.Instance.CreateFrameDo(showList.Count, 0.01f, (index) =>

@@ -110,7 +110,7 @@ public class PropSystem : MUIBase
         FillterData();
         if (co != null)
         {
-            StopCoroutine(co);
+            Utility.Instance.StopCoroutine(co);
         }
 
         if (showList.Count != 0)
