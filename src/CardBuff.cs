@@ -99,7 +99,7 @@ public class CardBuff : MonoBehaviour
 
             long amount = index % showamount;
 
-            _daotu.transform.DOBlendableLocalMoveBy(new Vector3(0, (index / showamount) * this.x, 0) + _daotu.transform.localPosition, 0.2f);
+            _daotu.transform.DOBlendableLocalMoveBy(new Vector3(0, (index / showamount) * this.x, 0), 0.2f);
             _daotu.transform.DOLocalRotate(new Vector3(0, 0, y * amount), 0.2f);
 
 
@@ -128,7 +128,7 @@ public class CardBuff : MonoBehaviour
 
             long amount = i % showamount;
 
-            _daotu.transform.DOBlendableLocalMoveBy(new Vector3(0, (i / showamount) * x, 0) + _daotu.transform.localPosition, 0.2f);
+            _daotu.transform.DOBlendableLocalMoveBy(new Vector3(0, (i / showamount) * x, 0), 0.2f);
             _daotu.transform.DOLocalRotate(new Vector3(0, 0, y * amount), 0.2f);
 
 

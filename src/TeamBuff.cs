@@ -52,7 +52,7 @@ public class TeamBuff : MonoBehaviour
 
             long amount = index % 5;
 
-            _daotu.transform.DOBlendableLocalMoveBy(new Vector3(0, (index / 7) * 60, 0) + _daotu.transform.localPosition, 0.2f);
+            _daotu.transform.DOBlendableLocalMoveBy(new Vector3(0, (index / 7) * 60, 0), 0.2f);
             _daotu.transform.DOLocalRotate(new Vector3(0, 0, 10 * amount), 0.2f);
 
 
@@ -112,7 +112,7 @@ public class TeamBuff : MonoBehaviour
 
             long amount = index % 5;
 
-            _daotu.transform.DOBlendableLocalMoveBy(new Vector3(0, (index / 5) * 80, 0) + _daotu.transform.localPosition, 0.2f);
+            _daotu.transform.DOBlendableLocalMoveBy(new Vector3(0, (index / 5) * 80, 0), 0.2f);
             _daotu.transform.DOLocalRotate(new Vector3(0, 0, 15 * amount), 0.2f);
 
 
