@@ -91,9 +91,9 @@ public class Test2 : StateMachineBehaviour
                 if(item.clip!=null)
                     AudioSource.PlayClipAtPoint(item.clip, item.audioNearListener ?
                         Camera.main.transform.position : actor.transform.position);
-                // A nonzero duration is used directly. Zero is replaced by the prefab's particle
+                // A positive duration is used directly. Zero or less is replaced by the prefab's particle
                 // length, raised to at least 2 seconds, e.g. 1.2 becomes 2.
-                if (item.duration != 0)
+                if (item.duration > 0)
                 {
                     Destroy(effect, item.duration);
                 }
