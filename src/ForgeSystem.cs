@@ -257,7 +257,7 @@ public class ForgeSystem : MUIBase
         }
         else if (altered > 0)
         {
-            altered = Mathf.Clamp(altered, 0, MaterialItems.Count - 1 - altered);
+            altered = result.CheckPropResults.Count;
             for (int i = MaterialItems.Count - 1; i >= altered; i--)
             {
                 MaterialItems[i].SetView(null);
