@@ -73,7 +73,6 @@ public class BattleData
 					if (tmpI <= tmpLv)
                     {
 						FacadeMgr.UnLockAchievements("Level_" + flag);
-						break;
                     }
 					flag--;
 				}
