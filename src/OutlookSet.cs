@@ -142,7 +142,7 @@ public class ModelInfo : MonoBehaviour
     public  void ResetAllMats()
     {
         var tranlist = transform.GetComponentsInChildren<Renderer>(true);
-        mat = Instantiate(tranlist[0].material);
+        mat = Instantiate(tranlist[0].sharedMaterial);
         foreach (var trans in tranlist)
         {
             trans.material = mat;
