@@ -64,7 +64,7 @@ namespace DG.Tweening
 
     public static class ShortcutExtensions
     {
-        public static int DOKill(this Component target, bool complete = false) => TweenManager.Kill(target, complete);
+        public static void DOKill(this Component target) => TweenManager.Kill(target);
 
         public static Tweener DOMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
             => Make.V3(target, () => target.position, v => target.position = v, endValue, duration);

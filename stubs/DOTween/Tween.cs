@@ -225,11 +225,9 @@ namespace DG.Tweening
 
         private static void Clear() => tweens.Clear();
 
-        internal static int Kill(object target, bool complete)
+        internal static void Kill(object target)
         {
-            var killed = tweens.FindAll(t => t.active && t.parent == null && t.target == target);
-            foreach (var t in killed) t.Kill(complete);
-            return killed.Count;
+            foreach (var t in tweens.FindAll(t => t.active && t.parent == null && t.target == target)) t.Kill();
         }
 
         private static void Tick()

@@ -320,7 +320,7 @@ namespace UniRx
         }
     }
 
-    public sealed class CompositeDisposable : IDisposable
+    public sealed class CompositeDisposable
     {
         private readonly List<IDisposable> items = new List<IDisposable>();
 
@@ -328,12 +328,9 @@ namespace UniRx
 
         public void Clear()
         {
-            var all = items.ToArray();
+            foreach (var item in items) item.Dispose();
             items.Clear();
-            foreach (var item in all) item.Dispose();
         }
-
-        public void Dispose() { Clear(); }
     }
 
     public static class DisposableExtensions

@@ -16,10 +16,10 @@ namespace UnityEngine
     public struct AnimatorStateInfo
     {
         internal int m_Name, m_FullPath, m_Tag;
-        internal float m_NormalizedTime, m_Length;
+        internal float m_NormalizedTime;
 
         public float normalizedTime => m_NormalizedTime;
-        public float length => m_Length;
+        public float length => 0f;
         public bool IsName(string name) { int h = Animator.StringToHash(name); return h == m_Name || h == m_FullPath; }
         public bool IsTag(string tag) => Animator.StringToHash(tag) == m_Tag;
     }
