@@ -1857,12 +1857,8 @@ public class GameDataMgr : ManagerBase
             {
                 return;
             }
-            if (quest.AddSubTask(state))
+            if (quest.AddSubTask(state) && (state != 0 || questconfig.questType != GameTypes.QuestType.QuestType_Main))
             {
-                if (state == 0 && questconfig.questType == GameTypes.QuestType.QuestType_Main)
-                {
-                    return;
-                }
                 var statEx = Localization.Get(90022);
                 if (state >= questconfig.messages.Count - 1)
                 {

@@ -27,10 +27,10 @@ public class HallowSystemBase : MUIBase
     public override void OnAwake()
     {
         base.OnAwake();
+        mat = ani2.GetComponent<Renderer>().material;
         ShowHallow();
         leave.onClick.AddListener(() => { Close(); });
         command.AddMessage(Commands.HallowChanged, this, OnPropChanged);
-        mat = ani2.GetComponent<Renderer>().material;
     }
 
     void OnPropChanged(params object[] parms)

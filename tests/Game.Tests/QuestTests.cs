@@ -19,10 +19,11 @@ public class QuestTests
             StartGame();
             var gd = FacadeMgr.gameData;
             gd.AddEquipByConfig("5101", 2);
-            Run(State("开始", new FsmStateAction[] { new AddEventQuest { questId = "Test Errand", state = 0 } }, ("1", "Done")),
+            Run(State("开始", new FsmStateAction[] { new AddEventQuest { questId = "Test Errand", state = 0 }, new AddEventQuest { questId = "主要任务", state = 0 } }, ("1", "Done")),
                 State("Done", new FsmStateAction[] { new AddEventQuest { questId = "Test Errand", state = 1 } }));
             Assert.Equal(0, gd.questStatus["Test Errand"].currentState);
             Assert.True(gd.GetTaskTraceState("Test Errand"));
+            Assert.Equal(0, gd.questStatus["主要任务"].currentState);
 
             FacadeMgr.eventMgr.SendEvent("1");
             Assert.Equal(1, gd.questStatus["Test Errand"].currentState);
@@ -172,6 +173,7 @@ public class QuestTests
             Assert.True(gd.ContainProp("9201", 1));
             Assert.Equal(CardEventType.Sun, gd.currentPickHallowType);
             Assert.Equal("9201", gd.GetCurrentNodeHallow());
+            Assert.Null(Resources.Load<Material>("Materials/HallowGlow").GetTexture("_MainTex"));
 
             PickHallow(altar);
             Assert.Equal("", gd.GetCurrentNodeHallow());
