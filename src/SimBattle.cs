@@ -2012,6 +2012,7 @@ public class SimBattle : MonoSingleton<SimBattle>
             Observable.Timer(TimeSpan.FromSeconds(3)).Subscribe(_ =>
             {
                 CreateMonsterInline(monsterData);
+                if (leftTimes.ContainsKey(monsterData)) leftTimes[monsterData].Value--;
             }).AddTo(this);
         }
 

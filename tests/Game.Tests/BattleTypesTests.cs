@@ -99,6 +99,8 @@ public class BattleTypesTests
 
             Assert.True(EngineLoop.RunUntil(() => battle.enemys.Count == 1 && hero.skills[0].canActive, 1000));
             EngineLoop.Run(100);
+            // The second wave comes at its start; nothing is left to come.
+            Assert.All(battle.leftTimes.Values, left => Assert.Equal(0, left.Value));
             battle.enemys[0].Hp.Value = 1;
             BattleTests.CastAndHit(hero, 0, battle.enemys[0]);
             Assert.True(battle.gameIsFinish);
