@@ -104,7 +104,7 @@ public class PickPropCardSystem : MUIBase
                 PickPropConfigs.Add(new PickPropConfig
                 {
                     Id = dons.dropPropId,
-                    num = Utility.RollIndex(dons.min, dons.max)//如果最小和最大值相同，返回最小值
+                    num = Utility.RollIndex(dons.min, dons.max + 1)//如果最小和最大值相同，返回最小值
                 });
                 candidate.RemoveAt(index);
             }

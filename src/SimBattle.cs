@@ -192,7 +192,7 @@ public class SimBattle : MonoSingleton<SimBattle>
             else
             {
                 //在有封闭区域下限制鼠标指向区域,超过最大半径,则设置为最大半径点
-                Vector3 furthestTransform = transform.position + dir * 12;
+                Vector3 furthestTransform = startPos + dir * 12;
                 var dis = Vector3.Distance(hitInfo.point, furthestTransform);
                 if (Physics.Raycast(startPos, dir, out RaycastHit hitInfoDir, dis, 1280))
                 {
@@ -455,14 +455,14 @@ public class SimBattle : MonoSingleton<SimBattle>
 
         CharacterDropConfig config = CharacterDropConfig.GetCharacterDropConfig(tempId);
 
-        var dropNum = Random.Range(config.minDrop, config.maxDrop);
+        var dropNum = Random.Range(config.minDrop, config.maxDrop + 1);
         var datas = SelectRandomIndices(config, dropNum);
         foreach (var drop in datas)
         {
             if (Utility.Roll100(drop.rate))
             {
                 DropConfig.DropPropConfig dropconfig =
-                    new DropConfig.DropPropConfig(drop.dropId, Utility.RollRound(drop.min, drop.max));
+                    new DropConfig.DropPropConfig(drop.dropId, Utility.RollRound(drop.min, drop.max + 1));
                 singleDrops.Add(dropconfig);
             }
         }
