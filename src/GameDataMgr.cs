@@ -652,7 +652,7 @@ public class GameDataMgr : ManagerBase
 
         for (int i = 0; i < EquipedCards.Length; i++)
         {
-            if (EquipedCards[i] == -1)
+            if (EquipedCards[i] == 0)
             {
                 return false;
             }
@@ -3859,7 +3859,7 @@ public class GameDataMgr : ManagerBase
                 }
 
                 SoundManager.Create2DAudio("Potion");
-                FacadeMgr.gameData.RemoveEquipByConfigId(prop.Id, 1, true);
+                FacadeMgr.gameData.RemoveEquipByConfigId(prop.Id, value.num, true);
                 FacadeMgr.BoardMessage(Commands.TipObjExit, this, new object[] { });
                 FacadeMgr.BoardMessage(Commands.OnUseProp, this, new object[] { });
 
