@@ -5,7 +5,7 @@ public class EnchantMaterialsBtn : GroupButton
 {
     protected override void OnClicked()
     {
-        FacadeMgr.BoardMessage(Commands.SelectWantEnchantedProp, this, Utility.CTInt(this.name));
+        FacadeMgr.BoardMessage(Commands.SelectEnchantPropType, this, Utility.CTInt(this.name));
     }
 
 }

@@ -45,8 +45,8 @@ public class SellItemInterator : ItemInterator<EquipData>, IShowGodTip, IMarkTip
         if (soulAmount == null)
         {
             soulAmount = ResourceMgr.CreateUIPrefab("SoulAmount", transform).GetComponent<Text>();
-            soulAmount.color = ColorMgr.GetCurrencyColor(pc.costCurrentType);
         }
+        soulAmount.color = ColorMgr.GetCurrencyColor(pc.costCurrentType);
         soulAmount.text = pc.costCurrentType == PropConfig.CurrencyType.sliver ? (pc.buyPrice / 2).ToString() : pc.buyPrice.ToString();
         num.text = data.Value.num.ToString();
     }

@@ -91,6 +91,7 @@ public class SoulSystem : MUIBase
             var sprite = soulData.GetFaceView();
             if (sprite != null)
             {
+                faceView.gameObject.SetActive(true);
                 faceView.transform.localEulerAngles = Vector3.up * 90f;
                 faceView.alpha = 0;
                 faceView.DOFade(1, 1.2f);
