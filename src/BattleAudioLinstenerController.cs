@@ -13,7 +13,7 @@ public class BattleAudioLinstenerController : BattleController
             if (mau == null)
             {
                 mau = new GameObject().AddComponent<AudioListener>();
-                Object.Destroy(Camera.main.GetComponent<AudioListener>());
+                if (Camera.main != null) Object.Destroy(Camera.main.GetComponent<AudioListener>());
                 _followTarget = mau.gameObject.AddComponent<FollowTarget>();
             }
 

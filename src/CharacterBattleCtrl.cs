@@ -221,7 +221,8 @@ public class CharacterBattleCtrl : TargetObjCtrl, IBeHit, IFreezen, ITimeScale, 
             timer.TimeInterval().BatchFrame().Subscribe(_ => { timer.Value += 1; }).AddTo(this);
             for (var i = 0; i < time; i++)
             {
-                timer.Where(t => t == i).Subscribe(_ => { callback(this); });
+                var tick = i;
+                timer.Where(t => t == tick).Subscribe(_ => { callback(this); });
             }
 
             timer.Where(t => t >= time).Subscribe(_ => { timer.Dispose(); });

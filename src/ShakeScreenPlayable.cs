@@ -10,7 +10,7 @@ public class ShakeScreenPlayable : PlayableAsset
     public override Playable CreatePlayable(PlayableGraph graph, GameObject owner)
     {
         var playable = ScriptPlayable<ShakePlayableComponent>.Create(graph);
-        playable.GetBehaviour();
+        playable.GetBehaviour().gameInfo = info;
         return playable;
     }
 }
