@@ -51,7 +51,7 @@ public class SliderPercent : MonoBehaviour
 			max = 0.000001f;
 		
 		//check to see if we are at max
-		if(Mathf.Approximately(value, max) && showDecibals == false)
+		if(CompareFloats(value, max) && showDecibals == false)
 		{
 			percentText.text = "100%";
 			return;
@@ -75,7 +75,7 @@ public class SliderPercent : MonoBehaviour
 	
 	public bool CompareFloats(float a1, float b1)
     {
-        const float epsilon = .1f; // some small number
+        const float epsilon = .000001f; // some small number
         return Mathf.Abs(a1 - b1) < epsilon;
     }
 }
