@@ -1587,7 +1587,7 @@ public class CharacterBattleCtrl : TargetObjCtrl, IBeHit, IFreezen, ITimeScale, 
                     callback(this);
                 }
             })
-            .AddTo(this);
+            .AddTo(this).AddTo(timer);
     }
 
     public void AddTimerToPlayerUntilDead(double time, Action callback)
@@ -3306,7 +3306,7 @@ public class CharacterBattleCtrl : TargetObjCtrl, IBeHit, IFreezen, ITimeScale, 
             if (hitPoint == null)
             {
                 hitPoint = Utility.FindChild<Transform>(transform, "HitPoint");
-                if (hitPoint == null)
+                if (hitPoint == null && ani.GetBoneTransform(HumanBodyBones.Neck) != null)
                 {
                     Transform neckBone = ani.GetBoneTransform(HumanBodyBones.Neck);
                     hitPoint = new GameObject("HitPoint").transform;

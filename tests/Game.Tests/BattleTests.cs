@@ -292,6 +292,24 @@ public class BattleTests
     }
 
     [Fact]
+    public void A_timer_given_to_a_hero_with_its_object_stops_when_that_object_is_destroyed()
+    {
+        try
+        {
+            var hero = EnterBattle().players[0];
+            var timer = new GameObject("timer");
+            int calls = 0;
+            hero.AddTimerToPlayer(0.1, c => calls++, timer);
+            EngineLoop.Run(6);
+            Assert.Equal(1, calls);
+            UnityEngine.Object.Destroy(timer);
+            EngineLoop.Run(20);
+            Assert.Equal(1, calls);
+        }
+        finally { GameHost.Reset(); }
+    }
+
+    [Fact]
     public void A_timed_battle_is_lost_when_its_countdown_runs_out()
     {
         try
