@@ -3306,9 +3306,9 @@ public class CharacterBattleCtrl : TargetObjCtrl, IBeHit, IFreezen, ITimeScale, 
             if (hitPoint == null)
             {
                 hitPoint = Utility.FindChild<Transform>(transform, "HitPoint");
-                if (hitPoint == null && ani.GetBoneTransform(HumanBodyBones.Neck) != null)
+                Transform neckBone = ani.GetBoneTransform(HumanBodyBones.Neck);
+                if (hitPoint == null && neckBone != null)
                 {
-                    Transform neckBone = ani.GetBoneTransform(HumanBodyBones.Neck);
                     hitPoint = new GameObject("HitPoint").transform;
                     hitPoint.SetParent(neckBone);
                     hitPoint.localPosition = Vector3.zero;
